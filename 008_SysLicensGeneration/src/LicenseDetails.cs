@@ -1,19 +1,10 @@
 using System;
 using System.Linq;
-using SysLicensGeneration.XmlFileCreation;
-using SysLicensGeneration.XmlFilereader;
-using SysLicensGeneration.Security;
 using System.Windows.Forms;
 using System.Xml;
-using SysLicensGeneration.jobDataBase;
 using System.Data;
-using SOLMETEC.DataAccessLayer.BaseUtility;
-using SOLMETEC.CommonLayer.Constants;
-using SOLMETEC.Common;
-using SysLicensGeneration.HardDriveInfo;
 using System.Reflection;
 using System.IO;
-using SOLMETEC.DataAccessLayer.BaseUtility.Constants;
 
 namespace SysLicensGeneration
 {
