@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Security.Tests.Licence
 {
+    [Collection("Licence folder")]
     public class LicenseStatusTests
     {
         private static readonly string LicenceFolder = Path.GetDirectoryName(typeof(SysLicenseUtil).Assembly.Location);

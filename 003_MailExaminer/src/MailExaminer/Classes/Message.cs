@@ -20,6 +20,7 @@ namespace MailExaminer.Classes
         public static string CCAddress_Release = "support@vendor.example";
         public static String Password = "<SMTP_PASSWORD>";
         public static String SmtpHostName = "mail.vendor.example";
+        public static int SmtpPort = 25;
         /// <summary>
         /// The body ends with a newline so the order and purchase details can be appended after it.
         /// </summary>
