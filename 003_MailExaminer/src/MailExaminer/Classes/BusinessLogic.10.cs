@@ -10,7 +10,6 @@ namespace MailExaminer.Classes
     using TORTEZA.SysMessagingItems;
     using MailExaminer;
     using MailExaminerManager;
-    using GalneVan.Widgets.ContentReader;
     using GalneVan.Widgets.SysMessagingPreviewList;
     using GalneVan.Widgets.SysMessagingPreviewList.Contacts;
 

@@ -12,7 +12,6 @@ using TORTEZA.PrinoVex.Recovery;
 using TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework;
 using System.Collections;
 using System.Collections.Generic;
-using UIGadgets;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.MailExaminerCommon;
 using Logger;

@@ -11,15 +11,12 @@ using TORTEZA.SysMessagingItems;
 
 using Logger;
 
-using MailExaminer.UI;
 using MailExaminer.Classes;
 using MailExaminer.Forms;
 
-using SysMessagingItems;
 
 using PrinoVex.Gadgets;
 
-using MailExaminerCommon;
 
 namespace MailExaminer.Classes
 {
@@ -268,12 +265,12 @@ namespace MailExaminer.Classes
             bool showAddToEvidenceMenu, bool sendForReview, bool showAddComments)
         {
             string strFuncName = "GetContextMenuStrip";
-            MailExaminer.UI.ContextMenuClass f_objMenuClass = null;
+            ContextMenuClass f_objMenuClass = null;
             ContextMenuStrip returnObj = null;
 
             try
             {
-                f_objMenuClass = new MailExaminer.UI.ContextMenuClass(
+                f_objMenuClass = new ContextMenuClass(
                     showDeleteMenu,
                     showExportMenu,
                     showAddToEvidenceMenu,

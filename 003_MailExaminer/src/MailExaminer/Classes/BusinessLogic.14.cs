@@ -4,19 +4,12 @@ namespace MailExaminer.Classes
 
     using TORTEZA.MailExaminerCommon;
     using TORTEZA.SysMessagingItems;
-    using TORTEZA.SysMVPCommon;
-    using GalneVan.ControlLibrary;
     using GalneVan.Tools.SysDataGridView;
-    using TORTEZA.SysMessagingPreviewList;
-    using ExceptionHandler.CustomExceptionHandling;
     using Logger;
     using MailExaminerManager;
     using MailExaminerManager.Classes;
-    using MailExaminerManager.Classes.Message;
-    using MessagingHelper.SourceTypeInfo;
+    using static MailExaminerManager.Classes.Message;
     using Microsoft.Win32;
-    using SYSLocalLibrary.SysProcess;
-    using SYSLocalLibrary.SysProcess.CustomEventArgs;
     using PrinoVex.Gadgets;
     using System;
     using System.Collections;

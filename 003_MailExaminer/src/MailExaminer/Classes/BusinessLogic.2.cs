@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Data;
-using MailExaminer.Controls;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Threading;
@@ -10,12 +9,8 @@ using System.Collections.Generic;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.PrinoVex;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.UIGadgets;
 using System.Text.RegularExpressions;
-using UtilitiesLibrary;
-using MailExaminer.Common;
 using System.ComponentModel;
-using TORTEZA.MailExaminerCommon.Network;
 
 namespace MailExaminer.Classes
 {
@@ -30,30 +25,19 @@ namespace MailExaminer.Classes
         public DataView CloneEvidenceListDataView;
         public DataTable m_dtCategoryAndIcon;
         public Object m_postForm = null;
-        public MailExaminer.Common.Message m_objMailExaminerMessage;
-        public MailExaminer.APIClasses.Messages m_objMailExaminerMessages;
-        public MailExaminer.APIClasses.Calendar m_objMailExaminerCalendar;
-        public MailExaminer.APIClasses.Contacts m_objMailExaminerContacts;
-        public MailExaminer.APIClasses.Tasks m_objMailExaminerTasks;
-        public MailExaminer.APIClasses.Notes m_objMailExaminerNotes;
-        public MailExaminer.APIClasses.Journals m_objMailExaminerJournals;
-        public MailExaminer.Common.ModifiedSessionHandler m_objModifiedSessionHandler;
         public Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_arrLstSelectedAttachmentItems;
         public Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_arrLstSelectedEvidenceAttachmentList;
-        private Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_arrLstSingleEvidenceAttachmentList;
         public Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_arrLstSearchAttachmentList;
         public Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_dicExpMails;
         public Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_dicExpSingleMail;
         public Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_dicExpEvidenceMails;
         public Dictionary<string, MailExaminerManager.Classes.Message.ExportValue> m_dicExpSearchMails;
         public Dictionary<string, DataTable> m_FilePathAndAttachmentsList;
-        public TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework.Case m_obCase;
         public DataTable dtEnumFolderType;
         public string m_strExportExcelPreviewPath;
         public System.IO.StreamWriter writeTextBoxLog;
         Font m_font;
         public DataTable dtNodeCountMapping;
-        SYSLocalLibrary.ClassResourceManager m_objSYSLocal;
         public Dictionary<string, Thread> m_hshEnqueueThreadsRunning = new Dictionary<string, Thread>();
          public DataTable m_dtExportReportList;
         public DataTable m_objExportReportDt;
@@ -63,10 +47,8 @@ namespace MailExaminer.Classes
         public Hashtable m_objQueueMap = new Hashtable();
         public string m_strActiveScanReaderID = "";
         public Dictionary<string, string> m_dictFileAndTab_ForPreview;
-        public Dictionary<string, MailPreview.MailAndTabCntrl> m_dictAttachmentSourceFileAndMailAndTabControl_ForPreview;
         #region System Resource
 
-        TORTEZA.PrinoVex.Recovery.SRCache.mdlQueryNames.enmRedirectCategory m_enmActiveCategory;
         public DataTable dtSearchResult;
 
         #endregion
@@ -75,7 +57,6 @@ namespace MailExaminer.Classes
         int m_DequeueExeptionCount;
         BackgroundWorker m_objEnqueueWorker;
 
-        Enums.EvidenceNavigatorType m_ActiveEvidenceNavigatorType;
         bool m_QueueStarted = true;
 
         public Dictionary<string, List<string>> m_dictTreeNodeAndSourceFilePaths;
@@ -100,9 +81,6 @@ namespace MailExaminer.Classes
 
         public delegate void AttachmentExportComplete();
         public event AttachmentExportComplete eAttachmentExportComplete;
-
-        public delegate void ExportComplete();
-        public event ExportComplete eExportComplete;
 
         #endregion
 
@@ -185,8 +163,6 @@ namespace MailExaminer.Classes
             }
             catch (Exception ex)
             {
-                // m_objLogFile is not assigned here. If it is null, this catch itself throws out
-                // of the constructor.
                 m_objLogFile.LogError(CLASS_NAME, CLASS_NAME, ex);
             }
         }

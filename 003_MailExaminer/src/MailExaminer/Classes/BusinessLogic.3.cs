@@ -642,7 +642,7 @@ namespace MailExaminer.Classes
             {
                 if (am != null)
                 {
-                    return am(ref dataTable, AttachmentCount, Tag, Checked, Subject, SenderEmailAddress, To, SentOn, ReceivedDateTime, Size, CompleteMailID);
+                    return am(dataTable, AttachmentCount, Tag, Checked, Subject, SenderEmailAddress, To, SentOn, ReceivedDateTime, Size, CompleteMailID);
                 }
             }
             catch (Exception exp)

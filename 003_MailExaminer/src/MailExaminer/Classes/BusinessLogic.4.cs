@@ -12,7 +12,6 @@ using TORTEZA.Reader;
 using TORTEZA.Reader.Reader2;
 using TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework;
 using TORTEZA.SysMessagingItems;
-using System.Data.SQLite;
 using System.Xml;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -123,6 +122,8 @@ namespace MailExaminer.Classes
                 MessageClass.DeserializedReviewFileValues.EvidenceDT = (DataTable)m_binaryFormatter.Deserialize(m_objFileStream);
                 MessageClass.DeserializedReviewFileValues.MailCount = (int)m_binaryFormatter.Deserialize(m_objFileStream);
                 MessageClass.DeserializedReviewFileValues.AttachmentCount = (int)m_binaryFormatter.Deserialize(m_objFileStream);
+                // the contacts count, which the review file holds before the tags
+                m_binaryFormatter.Deserialize(m_objFileStream);
                 MessageClass.DeserializedReviewFileValues.EvidenceHT = (Hashtable)m_binaryFormatter.Deserialize(m_objFileStream);
 
                 bResult = true;

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Reader;
 using System.Drawing;
-using TORTEZA.SysWriterCommon;
 
 namespace MailExaminer.Classes
 {

@@ -8,7 +8,6 @@ using System.Collections;
 using System.Drawing;
 using TORTEZA.SysMessagingItems;
 
-using MessageClass = MailExaminer.Classes.Message;
 using System.Windows.Forms;
 
 namespace MailExaminer.Classes

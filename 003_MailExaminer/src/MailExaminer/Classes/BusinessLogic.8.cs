@@ -7,12 +7,8 @@ using SYSLocalLibrary;
 using System.Data;
 using System.Threading;
 using Logger;
-using UIGadgets;
 using System.IO;
 using TORTEZA.SysMessagingItems;
-using Reader;
-using Reader2;
-using CG.Controls.Grid;
 
 using TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework;
 namespace MailExaminer.Classes

@@ -10,7 +10,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.MailExaminerManager.Type;
 using TORTEZA.Reader;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework;
@@ -340,7 +339,7 @@ namespace MailExaminer.Classes
             try
             {
                 MailMessage mailMessage = new MailMessage();
-                Attachment attachMail = new Attachment(p_strAttachment);
+                System.Net.Mail.Attachment attachMail = new System.Net.Mail.Attachment(p_strAttachment);
                 mailMessage.Attachments.Add(attachMail);
 
                 mailMessage.Body = p_strMessage;

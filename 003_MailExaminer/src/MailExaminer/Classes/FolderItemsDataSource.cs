@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections;
 
-using MailExaminer.Classes.MessagingHelper;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 

@@ -185,6 +185,21 @@ namespace MailExaminer.Classes
 
         internal static bool MailPreviewInProgress = false;
 
+        #region Reviewer
+        /// <summary>
+        /// Header text of the icon and check box columns.
+        /// </summary>
+        internal static string INDICATOR_BLANK = string.Empty;
+        /// <summary>
+        /// True once the review has been saved; previewing depends on it.
+        /// </summary>
+        internal static bool ReviewSaved = false;
+        internal static string str_MailCnt = null;
+        internal static string str_AttachmentCnt = null;
+        internal static string str_ReviewFileName = null;
+        internal static string str_StoragePath = null;
+        #endregion
+
         /// <summary>
         /// Builds a fresh list of the file extensions that can be previewed and also stores it in
         /// m_objSupportedPrevieFileExtention. Every key is upper case with a leading dot, so
@@ -1780,6 +1795,11 @@ namespace MailExaminer.Classes
 
                 internal static string MAIL = "Mail";
 
+                /// <summary>
+                /// Value of the TYPE column for mails.
+                /// </summary>
+                internal const string MAILS = "mails";
+
                 internal static string REVIEW_STATUS = "ReviewStatus";
 
                 internal static string COMMENTS = "Comments";
@@ -1942,6 +1962,11 @@ namespace MailExaminer.Classes
                 internal static string ATTACHMENT_SIZE = "Size";
 
                 internal static string EMBEDED_ATTACHMENT = "EmbededAttachment";
+
+                /// <summary>
+                /// Value of the EvidenceType column for attachments.
+                /// </summary>
+                internal const string ATTACHMENTS = "attachment";
             }
 
             #endregion
@@ -2116,7 +2141,11 @@ namespace MailExaminer.Classes
         internal enum ScanType
         {
             Quick,
-            Advance
+            Advance,
+            FullScan,
+            Basic,
+            Smart,
+            Standard
         }
         /// <summary>
         /// Quick is the scan type until another is selected.
