@@ -1,0 +1,61 @@
+namespace TORTEZA.SysMessagingItems
+{
+    /// <summary>
+    /// Kind of a folder. Each reader names the kinds in its own spelling; the spellings of
+    /// one kind share its value.
+    /// </summary>
+    [System.Serializable]
+    public enum FolderType
+    {
+        Mail = 0, MAIL = Mail, Mails = Mail, MAIL_TYPE = Mail, ipmemail = Mail, Mbox = Mail,
+        FOLDER_MBOX = Mail, FOLDER_EUDORA = Mail, eGeneral = Mail,
+        Contacts = 1, CONTACT = Contacts, Contact = Contacts, ContactFolder = Contacts, ipmcontact = Contacts,
+        FOLDER_EUDORA_NICK = Contacts,
+        Calendar = 2, CALENDAR = Calendar, ipmappointment = Calendar,
+        Task = 3, TASK = Task, Tasks = Task, ipmtask = Task,
+        Note = 4, NOTE = Note, Notes = Note, ipmnote = Note,
+        Journal = 5, JOURNAL = Journal, JournalFolder = Journal, ipmjournal = Journal,
+        /// <summary>A container class the readers do not know.</summary>
+        mixed = 6, GENERIC = mixed, NONE = mixed
+    }
+
+    /// <summary>
+    /// Kind of an item. IPM_NOTE is the mail (IPM.Note); IPM_Note is the sticky note.
+    /// </summary>
+    [System.Serializable]
+    public enum IPMClassType
+    {
+        Mail = 0, TYPE_MAIL = Mail, IPM_NOTE = Mail, IPM_MESSAGE = Mail,
+        Contact = 1, CONTACT = Contact, IPM_CONTACT = Contact, IPM_Contact = Contact, ipmcontact = Contact, ipmContact = Contact,
+        Appointment = 2, CALENDAR = Appointment, IPM_APPOINTMENT = Appointment, IPM_Appointment = Appointment,
+        ipmappointment = Appointment, ipmAppointment = Appointment,
+        Task = 3, TASK = Task, IPM_Task = Task, ipmtask = Task, ipmTask = Task,
+        Note = 4, NOTE = Note, IPM_Note = Note, ipmnote = Note, ipmNote = Note,
+        Journal = 5, JOURNAL = Journal, ipmjournal = Journal, ipmActivity = Journal, CLASS_NOTE = Journal,
+        Document = 6
+    }
+
+    [System.Serializable]
+    public enum Status { NoTask = 0, InProgress = 1, Done = 2, Complete = Done, Waiting = 3, Deferred = 4 }
+
+    [System.Serializable]
+    public enum AppoinmentType { AppoinmentAttribute, ReminderAttribute, AnniversaryAttribute, AllDayEvent, Meeting, ATAppointment, ATEvent }
+
+    [System.Serializable]
+    public enum MoveRecurrence { None, Move }
+
+    [System.Serializable]
+    public enum RecType { Daily, Weekly, Monthly, Yearly }
+
+    [System.Serializable]
+    public enum RecSubType { AbsoluteMonthly, RelativeMonthly, AbsoluteYearly, RelativeYearly }
+
+    [System.Serializable]
+    public enum Months { January = 1, February, March, April, May, June, July, August, September, October, November, December }
+
+    [System.Serializable]
+    public enum WeekDays { Sunday, Monday, Tuesday, Wednesday, Thursday, Friday, Saturday, EveryDay, WeekDay, WeekEndDays }
+
+    [System.Serializable]
+    public enum Weeks { One = 1, Two, Three, Four, Five }
+}
