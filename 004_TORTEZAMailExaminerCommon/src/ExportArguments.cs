@@ -30,7 +30,27 @@ namespace TORTEZA.MailExaminerCommon
         /// <summary>
         /// Journal Type when exporting.
         /// </summary>
-        Journal
+        Journal,
+        /// <summary>
+        /// No item type (the examiner's mail grid export).
+        /// </summary>
+        NONE,
+        /// <summary>
+        /// The examiner's own names for Mail.
+        /// </summary>
+        mail = Mail,
+        MAIL = Mail,
+        message = Mail,
+        MaiItems = Mail,
+        /// <summary>
+        /// The examiner's own names for Contact (EmailInGrid and SelectedItems are contact
+        /// exports from the evidence grid and the contact list).
+        /// </summary>
+        contact = Contact,
+        CONTACT = Contact,
+        ContactItems = Contact,
+        EmailInGrid = Contact,
+        SelectedItems = Contact
     }
     /// <summary>
     /// Class to store exported Column Content

@@ -14,7 +14,30 @@ namespace TORTEZA.MailExaminerCommon
         /// <summary>
         /// Object and Eml file mode.
         /// </summary>
-        ObjectAndEmlFile
+        ObjectAndEmlFile,
+        /// <summary>
+        /// The readers' own names for ObjectAndEmlFile: the item's EML (or ICS) file is written
+        /// and kept (Edb2003, Edb2010, Edb2007, OLM, Eudora, The Bat!, mbox, and the examiner's
+        /// tree scan).
+        /// </summary>
+        ExportAsEmail = ObjectAndEmlFile,
+        EXPORT = ObjectAndEmlFile,
+        FILE = ObjectAndEmlFile,
+        EXTRACT = ObjectAndEmlFile,
+        ViewState = ObjectAndEmlFile,
+        CREATEEMLANDMETADATA = ObjectAndEmlFile,
+        eRegular = ObjectAndEmlFile,
+        NONE_DELETED = ObjectAndEmlFile,
+        Tree = ObjectAndEmlFile,
+        /// <summary>
+        /// The readers' own names for Object: only the item object is kept, its EML file is
+        /// deleted (OLM, Eudora, The Bat!, mbox, and the examiner's contact and journal getters).
+        /// </summary>
+        SYSSCAN = Object,
+        CREATEMETADATAONLY = Object,
+        eForensic = Object,
+        ALL = Object,
+        binary = Object
     }
     /// <summary>
     /// Addition params that are required to be input during extraction

@@ -14,7 +14,21 @@ namespace TORTEZA.MailExaminerCommon
         /// <summary>
         /// To Enumerate Advance Scan
         /// </summary>
-        AdvanceScan
+        AdvanceScan,
+        /// <summary>
+        /// The readers' and the examiner's own names for QuickScan.
+        /// </summary>
+        QUICK = QuickScan,
+        Smart = QuickScan,
+        /// <summary>
+        /// The readers' and the examiner's own names for AdvanceScan: the thorough scan
+        /// (EDB page carving, Eudora's marker search, the examiner's indexing while scanning).
+        /// </summary>
+        ADVANCE = AdvanceScan,
+        Advance = AdvanceScan,
+        Advance_Scan = AdvanceScan,
+        NORMAL = AdvanceScan,
+        SearchedOnly = AdvanceScan
     }
     /// <summary>
     /// To hold Parameters for this class

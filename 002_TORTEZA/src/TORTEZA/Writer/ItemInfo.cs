@@ -38,7 +38,16 @@ namespace TORTEZA.Writer
 		/// <summary>
 		/// Item of type Others.
 		/// </summary>
-		OTHERS
+		OTHERS,
+		/// <summary>
+		/// Item of type Mail: a mail message is the MAPI class IPM.Note, the same as NOTE
+		/// (the sticky note is STICKYNOTE).
+		/// </summary>
+		mail = NOTE,
+		/// <summary>
+		/// Item of type Mail, as the MSG writer names it; the same as NOTE.
+		/// </summary>
+		MESSAGE_TYPE_MAIL = NOTE
 	};
 
 

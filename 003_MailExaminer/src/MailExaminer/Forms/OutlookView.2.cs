@@ -730,7 +730,7 @@ namespace MailExaminer.Forms
                 {
                     // An advance-scan stop carries the scan type in place of a folder ID. That
                     // case matches search nodes by file path instead of by folder ID.
-                    if (p_folderId.ToUpper() == TORTEZA.MailExaminerCommon.ScanType.AdvanceScan.ToString().ToUpper())
+                    if (p_folderId.ToUpper() == nameof(TORTEZA.MailExaminerCommon.ScanType.AdvanceScan).ToUpper())
                     {
                         // Invoke marshals the tree update to the UI thread. This assumes the event
                         // arrives on a worker thread, because updateSearchTreeForAdvanceScan does
