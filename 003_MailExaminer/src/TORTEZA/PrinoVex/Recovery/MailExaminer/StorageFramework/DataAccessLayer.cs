@@ -7,7 +7,10 @@ using System.Collections.Specialized;
 using System.Text;
 using System.Data.OracleClient;
 using ADOX;
-using Finisar.SQLite;
+// Finisar.SQLite is not to be had; its three types are handed on to Mono.Data.Sqlite.
+using SQLiteConnection = Mono.Data.Sqlite.SqliteConnection;
+using SQLiteCommand = Mono.Data.Sqlite.SqliteCommand;
+using SQLiteDataAdapter = Mono.Data.Sqlite.SqliteDataAdapter;
 
 using log4net;
 using log4net.Config;
@@ -205,6 +208,9 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
                     }
                 }
 
+                // SQLite form of the Jet column types: an INTEGER key counts itself, and dates stay the text they are given.
+                if (m_DatabaseType == StoreType.SQLite)
+                    columnData = columnData.Replace(" AUTOINCREMENT PRIMARY KEY", " INTEGER PRIMARY KEY AUTOINCREMENT").Replace(" TimeStamp", " Text");
                 createQuery.Append("CREATE TABLE " + tableName.ToUpper() + "(" + columnData + ")");
             }
             catch (Exception exp)
@@ -851,6 +857,9 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
             {
                 StringBuilder addingForeignKey = new StringBuilder();
 
+                // SQLite cannot add a foreign key to an existing table; it keeps those of CREATE TABLE.
+                if (m_DatabaseType == StoreType.SQLite)
+                    return success;
                 addingForeignKey.Append("Alter Table " + tableName1 + " Add Foreign Key (" + column1 + ") References " + tableName2 + " (" + column2 + ")");//IGNORE LOCALIZATION
 
                 return this.ExecuteQuery(addingForeignKey);
@@ -932,10 +941,10 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
                 connection.Open();
                 if (command.ExecuteNonQuery() > 0)
                 {
-                    string cmdText = "Select @@Identity";
+                    string cmdText = m_DatabaseType == StoreType.SQLite ? "Select last_insert_rowid()" : "Select @@Identity";
                     command.CommandText = cmdText;
 
-                    id = (int)command.ExecuteScalar();
+                    id = Convert.ToInt32(command.ExecuteScalar());
                     status = true;
                 }
                 else
@@ -982,7 +991,7 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
                         tableExist = this.RecordExist(sqlCmd);
                         break;
                     case StoreType.SQLite:
-                        sqlCmd = "SELECT 1 FROM sqlite_master WHERE type='table' AND name='" + tableName + "'";//IGNORE LOCALIZATION
+                        sqlCmd = "SELECT 1 FROM sqlite_master WHERE type='table' AND name='" + tableName.ToUpper() + "'";//IGNORE LOCALIZATION
                         tableExist = this.RecordExist(sqlCmd);
                         break;
                     case StoreType.Oracle:

@@ -8,7 +8,6 @@ using System.Collections.Specialized;
 using log4net;
 using log4net.Config;
 
-using UIGadgets;
 
 namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
 {
@@ -66,12 +65,12 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
 
 			try
 			{
-				// The path is pasted into the connection string as it is given. The Jet 4.0
-				// provider opens .mdb files and runs only in a 32-bit process.
-				string strConStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + p_strMasterDBPath + ";Jet OLEDB:Database Password=YOUR_DB_PASSWORD;";
+				// The path is pasted into the connection string as it is given. The file is a
+				// SQLite database (Jet and OleDb are not to be had), under the name the caller gives.
+				string strConStr = "Data Source=" + p_strMasterDBPath + ";Version=3;";
 
 				//create an instance of dataAccessLayer.
-				m_objMasterDataAccessLayer = new DataAccessLayer(strConStr,DataAccessLayer.StoreType.MSAccess);
+				m_objMasterDataAccessLayer = new DataAccessLayer(strConStr,DataAccessLayer.StoreType.SQLite);
 
 				// Tables are created only when the file is new. An existing file is taken to have
 				// the full schema already, and it is not checked.
@@ -130,10 +129,10 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
 			bool flag = false;
 			try
 			{
-				string strConStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + p_strLogDBPath + ";Jet OLEDB:Database Password=YOUR_DB_PASSWORD;";
+				string strConStr = "Data Source=" + p_strLogDBPath + ";Version=3;";
 
 				//create an instance of dataAccessLayer.
-				m_objLogDataAccessLayer = new DataAccessLayer(strConStr,DataAccessLayer.StoreType.MSAccess);
+				m_objLogDataAccessLayer = new DataAccessLayer(strConStr,DataAccessLayer.StoreType.SQLite);
 
 
 				if(File.Exists(p_strLogDBPath) == false)
@@ -560,6 +559,8 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
                 if (m_objMasterDataAccessLayer.TableExist("CaseTab"))
                 {
                     string strTemp = "ALTER TABLE CaseTab ADD COLUMN SearchResultsFileID Int , CONSTRAINT fk_CaseTab FOREIGN KEY(SearchResultsFileID) REFERENCES SearchTable(SearchResultsFileID)";
+                    if (m_objMasterDataAccessLayer.DatabaseType == DataAccessLayer.StoreType.SQLite)
+                        strTemp = "ALTER TABLE CaseTab ADD COLUMN SearchResultsFileID Int REFERENCES SearchTable(SearchResultsFileID)";
                     m_objMasterDataAccessLayer.ExecuteQuery(new System.Text.StringBuilder(strTemp));
                 }
 
