@@ -1085,7 +1085,7 @@ namespace MailExaminerManager
         {
             try
             {
-                string strUniqueFolderID = this.GetUniqueFolderID(p_ClsFolderCompletion.m_objFolderID);
+                string strUniqueFolderID = this.GetUniqueFolderID((FolderID)p_ClsFolderCompletion.m_objFolderID);
 
                 // Clearing the folder's flag tells its indexing thread to stop waiting once the
                 // queue has been drained. The auto-reset event is set next to wake that thread so

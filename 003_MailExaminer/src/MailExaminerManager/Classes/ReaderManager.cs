@@ -175,7 +175,7 @@ namespace MailExaminerManager.Classes
                                     string strClassName = readerNode.Attributes[Message.Reader.CLASS_NAME].Value;
                                     string strScanMode = readerNode.Attributes[Message.Reader.SUPPORTED_SCAN_MODES].Value;
 
-                                    ReaderDetails readerDetails = new ReaderDetails();
+                                    MailExaminerManager.ReaderDetails readerDetails = new MailExaminerManager.ReaderDetails();
                                     readerDetails.Name = strName;
                                     readerDetails.Extensions = strExtensions;
                                     readerDetails.DllName = strDllName;

@@ -5,7 +5,6 @@ using System.Xml;
 using System.IO;
 using PrinoVex.ISearch;
 using TORTEZA.MailExaminerCommon;
-using Message;
 
 namespace MailExaminerManager.Classes
 {
