@@ -24,8 +24,7 @@ namespace GalneVan.Tools.SysForm
         #region Static Declarations
         
         /// <summary>
-        /// Shared by every instance because it is static; errors in this class are actually
-        /// reported through SearchUserControl.LogError.
+        /// Shared by every instance because it is static; errors in this class are reported through it.
         /// </summary>
         public static ExceptionLogger m_objLogFile = new ExceptionLogger("");
         private static Color FocusColor = Color.Red;
@@ -54,26 +53,6 @@ namespace GalneVan.Tools.SysForm
             set { this.f_IsRoundedEdges = value; }
         }
 
-        /// <summary>
-        /// Returns a GDI region handle that the caller owns and must release with DeleteObject.
-        /// </summary>
-        [DllImport("Gdi32.dll", EntryPoint = "CreateRoundRectRgn")]
-        private static extern IntPtr CreateRoundRectRgn
-        (
-            int nLeftRect,     // x-coordinate of upper-left corner
-            int nTopRect,      // y-coordinate of upper-left corner
-            int nRightRect,    // x-coordinate of lower-right corner
-            int nBottomRect,   // y-coordinate of lower-right corner
-            int nWidthEllipse, // width of ellipse
-            int nHeightEllipse // height of ellipse
-        );
-
-        [DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
-        private static extern Boolean DeleteObject(IntPtr hObject);
-
-        [DllImport("user32.dll", EntryPoint = "GetFocus")]
-        private static extern IntPtr GetFocus();
-
         #endregion Private Declarations
 
         #region Constructor & Destructor
@@ -89,20 +68,60 @@ namespace GalneVan.Tools.SysForm
             {
                 // Construction failures are logged and swallowed, so the form can exist without
                 // its components container.
-                SelriVel.Tools.SearchUI.SearchUserControl.LogError(CLASS_NAME, CLASS_NAME, Ex);
+                m_objLogFile.LogError(CLASS_NAME, CLASS_NAME, Ex);
             }
         }
 
         #endregion Constructor & Destructor
 
+        /// <summary>
+        /// Hooks the focus-border, hover-image and focus handlers below to the given controls and
+        /// all controls inside them.
+        /// </summary>
+        public void RegisterControlEvents(Control.ControlCollection p_objControls)
+        {
+            foreach (Control control in p_objControls)
+            {
+                if (control is Panel)
+                {
+                    control.Paint += new PaintEventHandler(ControlPaintEvent);
+                }
+                else if (control is Button)
+                {
+                    control.MouseEnter += new EventHandler(ControlMouseEnter);
+                    control.MouseLeave += new EventHandler(ControlMouseLeave);
+                }
+                else if (control is TextBox)
+                {
+                    control.GotFocus += new EventHandler(ControlReceivedFocus);
+                    control.LostFocus += new EventHandler(ControlReceivedFocus);
+                }
+                else if (control is ToolStrip)
+                {
+                    foreach (ToolStripItem item in ((ToolStrip)control).Items)
+                    {
+                        if (item is ToolStripButton)
+                        {
+                            item.MouseEnter += new EventHandler(ControlMouseEnter);
+                            item.MouseLeave += new EventHandler(ControlMouseLeave);
+                        }
+                    }
+                }
+                RegisterControlEvents(control.Controls);
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ControlPaintEvent(object sender, PaintEventArgs e)
         {
             Pen myPen = null;
-            // GetFocus only sees focus for windows on the calling thread; FromHandle gives null
-            // for handles not owned by a WinForms control, and the checks below handle that.
-            IntPtr focusedControlHandle = GetFocus();
-            Control focussedControl = Control.FromHandle(focusedControlHandle);
+            // Follows the active control down from this form; null when nothing here has focus.
+            Control focussedControl = this;
+            while (focussedControl is ContainerControl && ((ContainerControl)focussedControl).ActiveControl != null)
+            {
+                focussedControl = ((ContainerControl)focussedControl).ActiveControl;
+            }
+            focussedControl = focussedControl.Focused ? focussedControl : null;
             Color focussedBorderColor = Color.Orange;
             Color leavedControlSelectionBkColor = Color.FromArgb(227, 239, 255);
 
@@ -137,7 +156,7 @@ namespace GalneVan.Tools.SysForm
             }
             catch (Exception ex)
             {
-                SelriVel.Tools.SearchUI.SearchUserControl.LogError(CLASS_NAME, "ControlPaintEvent", ex);
+                m_objLogFile.LogError(CLASS_NAME, "ControlPaintEvent", ex);
             }
             finally
             {
@@ -170,7 +189,7 @@ namespace GalneVan.Tools.SysForm
             }
             catch (Exception ex)
             {
-                SelriVel.Tools.SearchUI.SearchUserControl.LogError(CLASS_NAME, "ControlMouseLeave", ex);
+                m_objLogFile.LogError(CLASS_NAME, "ControlMouseLeave", ex);
             }
         }
 
@@ -202,7 +221,7 @@ namespace GalneVan.Tools.SysForm
             }
             catch (Exception ex)
             {
-                SelriVel.Tools.SearchUI.SearchUserControl.LogError(CLASS_NAME, "ControlMouseEnter", ex);
+                m_objLogFile.LogError(CLASS_NAME, "ControlMouseEnter", ex);
             }
         }
 
@@ -226,7 +245,7 @@ namespace GalneVan.Tools.SysForm
             }
             catch (Exception ex)
             {
-                SelriVel.Tools.SearchUI.SearchUserControl.LogError(CLASS_NAME, "GetBackGroundImageOfButton", ex);
+                m_objLogFile.LogError(CLASS_NAME, "GetBackGroundImageOfButton", ex);
             }
             return null;
         }
@@ -250,7 +269,7 @@ namespace GalneVan.Tools.SysForm
             }
             catch (Exception ex)
             {
-                SelriVel.Tools.SearchUI.SearchUserControl.LogError(CLASS_NAME, "ControlReceivedFocus", ex);
+                m_objLogFile.LogError(CLASS_NAME, "ControlReceivedFocus", ex);
             }
         }
 
@@ -267,17 +286,19 @@ namespace GalneVan.Tools.SysForm
                     this.FormBorderStyle = FormBorderStyle.None;
                     // Corner ellipse of 50x50, which gives a radius of 25 pixels, over the current
                     // outer size of the form.
-                    IntPtr ptr = CreateRoundRectRgn(0, 0, this.Width, this.Height, 50, 50);
-                    this.Region = Region.FromHrgn(ptr);
-                    // Region.FromHrgn copies the region, so the GDI handle is released at once to
-                    // avoid leaking it.
-                    DeleteObject(ptr);
+                    System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
+                    path.AddArc(0, 0, 50, 50, 180, 90);
+                    path.AddArc(this.Width - 50, 0, 50, 50, 270, 90);
+                    path.AddArc(this.Width - 50, this.Height - 50, 50, 50, 0, 90);
+                    path.AddArc(0, this.Height - 50, 50, 50, 90, 90);
+                    path.CloseFigure();
+                    this.Region = new Region(path);
                 }
             }
 
             catch (Exception ex)
             {
-                SelriVel.Tools.SearchUI.SearchUserControl.LogError(CLASS_NAME, "SysForm_Paint", ex);
+                m_objLogFile.LogError(CLASS_NAME, "SysForm_Paint", ex);
             }
         }
 
