@@ -1,0 +1,94 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using PrinoVex.ISearch;
+using Xunit;
+using S = PrinoVex.ISearch.ISearch;
+
+namespace Security.Tests.Search
+{
+    /// <summary>
+    /// Three mails indexed through the plug-in the way the examiner's SearchManager hands them
+    /// over, and searched with filters shaped the way the Search panel's query builder makes them.
+    /// </summary>
+    public class EMLSearchTests
+    {
+        private const string Folder = "R1_MB1_F1";
+        private static readonly string[] Fields = { "Subject", "Body", "SenderEmailAddress" };
+        private static readonly S Engine = IndexThreeMails();
+
+        private static S IndexThreeMails()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "srch" + Path.GetRandomFileName());
+            string dll = Path.Combine(Path.GetDirectoryName(typeof(EMLSearchTests).Assembly.Location), "PrinoVex.ISearch.EMLSearch.dll");
+            S engine = SearchFactory.GetSearcher(dll, root);
+            WorkerCounter counter;
+            engine.CreateIndex(Path.Combine(root, Folder), Folder, "source.pst", out counter, Folder);
+            Add(engine, counter, root, "m1", "Quarterly invoice", "Please pay the invoice soon.", "ann@example.com", new DateTime(2020, 1, 10));
+            Add(engine, counter, root, "m2", "Lunch", "The invoice for lunch is attached.", "bob@example.com", new DateTime(2020, 3, 5));
+            Add(engine, counter, root, "m3", "Holiday", "See you next week.", "ann@example.com", new DateTime(2021, 6, 1));
+            engine.CloseIndex(counter, Folder, "source.pst");
+            return engine;
+        }
+
+        private static void Add(S engine, WorkerCounter counter, string root, string id, string subject, string body, string from, DateTime sent)
+        {
+            string eml = Path.Combine(root, id + ".eml");
+            File.WriteAllText(eml, "From: " + from + "\r\nTo: x@example.com\r\nSubject: " + subject + "\r\n\r\n" + body + "\r\n");
+            var fields = new Hashtable { { "Subject", subject }, { "Body", body }, { "SenderEmailAddress", from },
+                                         { "m_strFolderID", Folder }, { "ItemType", S.ItemType.Mail } };
+            var dates = new Hashtable { { "SentOn", sent } };
+            engine.Index(eml, fields, dates, id, null, counter, Folder);
+        }
+
+        private static string[] Search(params S.Filter[] global)
+        {
+            var query = new Dictionary<S.SearchFilterItem, S.Filter[]>
+            {
+                { S.SearchFilterItem.GlobalFilter, global },
+                { S.SearchFilterItem.DataFilter, new[] { F("ItemType", "MAIL", null, S.Conjuntions.NOT) } },
+                { S.SearchFilterItem.FolderFilter, new[] { F("m_strFolderID", Folder, null, S.Conjuntions.OR) } },
+            };
+            return Engine.Search(query, Engine.IndexPath).Select(r => (string)r.ItemID).OrderBy(x => x).ToArray();
+        }
+
+        private static S.Filter F(string field, string value, string operand3, S.Conjuntions conj, S.SearchType type = S.SearchType.STRING)
+        {
+            return new S.Filter { Operand1 = field, Operand2 = value, Operand3 = operand3, Conjuntion = conj, Type = type };
+        }
+
+        /// <summary>The global keyword: one filter per field, any field may hold it.</summary>
+        private static S.Filter[] Keyword(string word)
+        {
+            return Fields.Select(f => F(f, word, "", S.Conjuntions.AND)).ToArray();
+        }
+
+        [Fact]
+        public void KeywordFoundInTwoOfThreeMails()
+        {
+            Assert.Equal(new[] { "m1", "m2" }, Search(Keyword("invoice")));
+        }
+
+        [Fact]
+        public void KeywordNoMailHoldsFindsNothing()
+        {
+            Assert.Empty(Search(Keyword("submarine")));
+        }
+
+        [Fact]
+        public void DateRangeFindsTheMailsSentInIt()
+        {
+            Assert.Equal(new[] { "m1", "m2" }, Search(F("SentOn", new DateTime(2019, 12, 1).ToString(), new DateTime(2020, 12, 31).ToString(), S.Conjuntions.AND, S.SearchType.DATE)));
+        }
+
+        [Fact]
+        public void FieldFilterJoinsTheKeywordByItsConjunction()
+        {
+            Assert.Equal(new[] { "m1" }, Search(Keyword("invoice").Concat(new[] { F("SenderEmailAddress", "ann@example.com", null, S.Conjuntions.AND) }).ToArray()));
+            Assert.Equal(new[] { "m2" }, Search(Keyword("invoice").Concat(new[] { F("SenderEmailAddress", "ann@example.com", null, S.Conjuntions.NOT) }).ToArray()));
+            Assert.Equal(new[] { "m1", "m2", "m3" }, Search(Keyword("invoice").Concat(new[] { F("Subject", "holiday", null, S.Conjuntions.OR) }).ToArray()));
+        }
+    }
+}
