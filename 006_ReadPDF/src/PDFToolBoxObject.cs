@@ -104,7 +104,7 @@ namespace ReadPDF
         /// </summary>
         public enum PageSpecification { ALL, ODD, EVEN };
 
-        public log4net.ILog AppLogFile;
+        public log4net.ILog AppLogFile = LogManager.GetLogger("");
         internal string LicenseCode = "YOUR-DOCOTIC-LICENSE-KEY";
         protected string m_textDemoWatermark = "PrinoVex PDF ToolBox Demo Version. \nFor Full Version Visit: http://www.pdf-vendor.example/pdf-tool-box \n";
 
@@ -271,10 +271,6 @@ namespace ReadPDF
             }
         }
 
-        /// <summary>
-        /// AppLogFile must be set by the caller first, or logging itself throws a
-        /// NullReferenceException.
-        /// </summary>
         public void LogError(String functionName, Exception ex)
         {
             AppLogFile.Error("Function:: " + this.GetType().Name + " -> " + functionName + "()");
