@@ -1,5 +1,6 @@
 using System;
 using TORTEZA.Writer;
+using CreateParams = TORTEZA.Writer.CreateParams;
 using TORTEZA.SysMessagingItems;
 using log4net;
 using System.Windows.Forms;

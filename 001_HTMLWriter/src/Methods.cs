@@ -11,12 +11,12 @@ using TORTEZA.SysMessagingItems;
 using TORTEZA.MessagingHelper;
 using System.Collections.Generic;
 using TORTEZA.MailExaminerCommon;
-using Itenso.Rtf.Parser;
 using Itenso.Rtf;
 using Itenso.Rtf.Interpreter;
 using Itenso.Rtf.Converter.Html;
 using Itenso.Rtf.Support;
 using TORTEZA.Writer;
+using CreateParams = TORTEZA.Writer.CreateParams;
 using System.Threading;
 
 

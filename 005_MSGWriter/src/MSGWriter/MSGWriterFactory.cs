@@ -21,7 +21,7 @@ namespace MSGWriter
         /// </summary>
         /// <param name="p_objCreateParam">parameters holding the destination path</param>
         /// <returns>the msg writer</returns>
-        public override IWriter CreateInstance(SysWriterCommon.CreateWriterParams p_objCreateParam)
+        public override IWriter CreateInstance(TORTEZA.Writer.SysWriterCommon.CreateWriterParams p_objCreateParam)
         {
             // On any failure the error is logged and null is returned, so callers must check the
             // result.

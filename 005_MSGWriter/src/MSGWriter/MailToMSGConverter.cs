@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using TORTEZA.SysMessagingItems;
 using System.Diagnostics;
 using TORTEZA.Writer;
+using CreateParams = TORTEZA.Writer.CreateParams;
 namespace MSGWriter
 {
     /// <summary>
