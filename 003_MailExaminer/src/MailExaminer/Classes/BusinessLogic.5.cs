@@ -15,13 +15,6 @@ namespace MailExaminer.Classes
 {
     public partial class BusinessLogic
     {
-        #region Local_Variable_Declaration
-        /// <summary>
-        /// FolderHashtable
-        /// </summary>
-        public Hashtable m_FolderHT { get; set; }
-        #endregion
-
         #region Serialize_DESerialize_Start
         /// <summary>
         /// Restores the saved reader of every source file in the current case whose SrcIsInUse

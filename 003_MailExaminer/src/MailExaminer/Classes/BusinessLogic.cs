@@ -65,7 +65,6 @@ namespace MailExaminer.Classes
         private Dictionary<string, Dictionary<string, FolderItemsDataSource>> m_dictFilePathAndFolderDetails;
         private Dictionary<string, Folder> m_dictFolderIDAndFolderPath;
         private DataTable m_dtReadersAndIcon;
-        private DataTable m_dtMailsReviewList;
         private Queue m_AttachmentQueue;        
         private bool m_AttachmentQueuingInitiated;
         private bool m_MailQueuingInitiated;
