@@ -50,14 +50,4 @@ namespace TORTEZA.SysMessagingItems
         [NonSerialized]
         public FileStream m_objFileStream;
     }
-
-    [Serializable]
-    public class DistListEntry
-    {
-        public string Name { get; set; }
-        public string flags { get; set; }
-        public string Type { get; set; }
-        public string EmailID { get; set; }
-        public string EntryID { get; set; }
-    }
 }

@@ -4,7 +4,6 @@ namespace TORTEZA.SysMessagingItems
     /// Kind of a folder. Each reader names the kinds in its own spelling; the spellings of
     /// one kind share its value.
     /// </summary>
-    [System.Serializable]
     public enum FolderType
     {
         Mail = 0, MAIL = Mail, Mails = Mail, MAIL_TYPE = Mail, ipmemail = Mail, Mbox = Mail,
@@ -22,7 +21,6 @@ namespace TORTEZA.SysMessagingItems
     /// <summary>
     /// Kind of an item. IPM_NOTE is the mail (IPM.Note); IPM_Note is the sticky note.
     /// </summary>
-    [System.Serializable]
     public enum IPMClassType
     {
         Mail = 0, TYPE_MAIL = Mail, IPM_NOTE = Mail, IPM_MESSAGE = Mail,
@@ -35,27 +33,19 @@ namespace TORTEZA.SysMessagingItems
         Document = 6
     }
 
-    [System.Serializable]
     public enum Status { NoTask = 0, InProgress = 1, Done = 2, Complete = Done, Waiting = 3, Deferred = 4 }
 
-    [System.Serializable]
     public enum AppoinmentType { AppoinmentAttribute, ReminderAttribute, AnniversaryAttribute, AllDayEvent, Meeting, ATAppointment, ATEvent }
 
-    [System.Serializable]
     public enum MoveRecurrence { None, Move }
 
-    [System.Serializable]
     public enum RecType { Daily, Weekly, Monthly, Yearly }
 
-    [System.Serializable]
     public enum RecSubType { AbsoluteMonthly, RelativeMonthly, AbsoluteYearly, RelativeYearly }
 
-    [System.Serializable]
     public enum Months { January = 1, February, March, April, May, June, July, August, September, October, November, December }
 
-    [System.Serializable]
     public enum WeekDays { Sunday, Monday, Tuesday, Wednesday, Thursday, Friday, Saturday, EveryDay, WeekDay, WeekEndDays }
 
-    [System.Serializable]
     public enum Weeks { One = 1, Two, Three, Four, Five }
 }
