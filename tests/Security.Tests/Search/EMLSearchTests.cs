@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PrinoVex.ISearch;
+using TORTEZA.SysMessagingItems;
 using Xunit;
 using S = PrinoVex.ISearch.ISearch;
 
@@ -24,6 +25,7 @@ namespace Security.Tests.Search
             string root = Path.Combine(Path.GetTempPath(), "srch" + Path.GetRandomFileName());
             string dll = Path.Combine(Path.GetDirectoryName(typeof(EMLSearchTests).Assembly.Location), "PrinoVex.ISearch.EMLSearch.dll");
             S engine = SearchFactory.GetSearcher(dll, root);
+            engine.EventGetIndexAttachmentData += id => new Attachment { Attachment_ID = (AttachmentID)id, FileName = "minutes.txt", AsArray = System.Text.Encoding.UTF8.GetBytes("Minutes: the submarine budget.") };
             WorkerCounter counter;
             engine.CreateIndex(Path.Combine(root, Folder), Folder, "source.pst", out counter, Folder);
             Add(engine, counter, root, "m1", "Quarterly invoice", "Please pay the invoice soon.", "ann@example.com", new DateTime(2020, 1, 10));
@@ -40,7 +42,8 @@ namespace Security.Tests.Search
             var fields = new Hashtable { { "Subject", subject }, { "Body", body }, { "SenderEmailAddress", from },
                                          { "m_strFolderID", Folder }, { "ItemType", S.ItemType.Mail } };
             var dates = new Hashtable { { "SentOn", sent } };
-            engine.Index(eml, fields, dates, id, null, counter, Folder);
+            var attachments = id != "m3" ? null : new[] { new S.AttachField { AttachID = new AttachmentID("R1", "MB1", "F1", id, "a1"), AttachName = "minutes.txt", AttachExt = ".txt" } };
+            engine.Index(eml, fields, dates, new MailID("R1", "MB1", "F1", id), attachments, counter, Folder);
         }
 
         private static string[] Search(params S.Filter[] global)
@@ -51,7 +54,7 @@ namespace Security.Tests.Search
                 { S.SearchFilterItem.DataFilter, new[] { F("ItemType", "MAIL", null, S.Conjuntions.NOT) } },
                 { S.SearchFilterItem.FolderFilter, new[] { F("m_strFolderID", Folder, null, S.Conjuntions.OR) } },
             };
-            return Engine.Search(query, Engine.IndexPath).Select(r => (string)r.ItemID).OrderBy(x => x).ToArray();
+            return Engine.Search(query, Engine.IndexPath).Select(r => r.ItemID is MailID ? ((MailID)r.ItemID).m_strMailID : ((AttachmentID)r.ItemID).m_strAttachmentID).OrderBy(x => x).ToArray();
         }
 
         private static S.Filter F(string field, string value, string operand3, S.Conjuntions conj, S.SearchType type = S.SearchType.STRING)
@@ -75,6 +78,12 @@ namespace Security.Tests.Search
         public void KeywordNoMailHoldsFindsNothing()
         {
             Assert.Empty(Search(Keyword("submarine")));
+        }
+
+        [Fact]
+        public void AttachmentTextIsFoundByTheAttachmentFilterOnly()
+        {
+            Assert.Equal(new[] { "a1" }, Search(F("ATTACHMENT", "submarine", null, S.Conjuntions.OR)));
         }
 
         [Fact]
