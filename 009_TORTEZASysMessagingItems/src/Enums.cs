@@ -8,14 +8,14 @@ namespace TORTEZA.SysMessagingItems
     {
         Mail = 0, MAIL = Mail, Mails = Mail, MAIL_TYPE = Mail, ipmemail = Mail, Mbox = Mail,
         FOLDER_MBOX = Mail, FOLDER_EUDORA = Mail, eGeneral = Mail,
+        /// <summary>A folder of no known container class holds mails, as in Outlook.</summary>
+        mixed = Mail, GENERIC = Mail, NONE = Mail,
         Contacts = 1, CONTACT = Contacts, Contact = Contacts, ContactFolder = Contacts, ipmcontact = Contacts,
         FOLDER_EUDORA_NICK = Contacts,
         Calendar = 2, CALENDAR = Calendar, ipmappointment = Calendar,
         Task = 3, TASK = Task, Tasks = Task, ipmtask = Task,
         Note = 4, NOTE = Note, Notes = Note, ipmnote = Note,
-        Journal = 5, JOURNAL = Journal, JournalFolder = Journal, ipmjournal = Journal,
-        /// <summary>A container class the readers do not know.</summary>
-        mixed = 6, GENERIC = mixed, NONE = mixed
+        Journal = 5, JOURNAL = Journal, JournalFolder = Journal, ipmjournal = Journal
     }
 
     /// <summary>
