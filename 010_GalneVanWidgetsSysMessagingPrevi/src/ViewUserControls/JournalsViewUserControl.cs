@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
 using GalneVan.Tools.SysDataGridView;
-using GalneVan.Tools.Shared.GlobalConst;
 using GalneVan.Tools.SysMVPCommon;
 
 

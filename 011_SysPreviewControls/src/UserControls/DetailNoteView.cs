@@ -53,7 +53,7 @@ namespace SysPreviewControls.UserControls
 					// Rich text wins over plain text; when both are empty the previous note's text
 					// stays displayed.
 					if (!string.IsNullOrEmpty(noteItemClsObj.RTFBody))
-						sysrichTextBox_Note.Text = noteItemClsObj.RTFBody; 
+						sysrichTextBox_Note.Rtf = noteItemClsObj.RTFBody; 
 					else if (!string.IsNullOrEmpty(noteItemClsObj.Body))
 						sysrichTextBox_Note.Text = noteItemClsObj.Body;
 				}

@@ -134,6 +134,8 @@ namespace SysPreviewControls.UserControls.Task
             // a logger to write to.
             m_objLogFile = new Logger.ExceptionLogger(Constants.PROJECT_NAME);
             InitializeComponent();
+            this.Load += new EventHandler(DetailCalendarView_Load);
+            this.Resize += new EventHandler(DetailCalendarView_Resize);
             m_ToolTip = new ToolTip();
 
             //fill time in comboboxes
