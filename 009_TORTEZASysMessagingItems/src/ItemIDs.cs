@@ -63,17 +63,19 @@ namespace TORTEZA.SysMessagingItems
         }
 
         /// <summary>
-        /// Parses a key made by GetUniqueFolderID; null unless it holds exactly four parts.
+        /// Parses a key made by GetUniqueFolderID; null unless it holds exactly four parts, the
+        /// last a number.
         /// </summary>
         public static FolderID GetFolderObject(string p_strUniqueFolderID)
         {
             string[] arrstrParts = p_strUniqueFolderID.Split('_');
-            if (arrstrParts.Length != 4)
+            int iFolderType;
+            if (arrstrParts.Length != 4 || !int.TryParse(arrstrParts[3], out iFolderType))
             {
                 return null;
             }
             FolderID lobjFolderID = new FolderID(arrstrParts[0], arrstrParts[1], arrstrParts[2]);
-            lobjFolderID.m_FolderType = int.Parse(arrstrParts[3]);
+            lobjFolderID.m_FolderType = iFolderType;
             return lobjFolderID;
         }
     }
@@ -90,19 +92,19 @@ namespace TORTEZA.SysMessagingItems
         }
 
         /// <summary>
-        /// Splits an item key into its folder and its item part; false unless it holds exactly
-        /// five parts.
+        /// Splits an item key into its folder and its item part; false unless the folder part
+        /// is a folder key.
         /// </summary>
         internal static bool ParseUniqueID(string p_strUniqueID, GenericItemID p_objItemID)
         {
-            if (p_strUniqueID.Split('_').Length != 5)
+            int iLast = p_strUniqueID.LastIndexOf('_');
+            if (iLast < 0)
             {
                 return false;
             }
-            int iLast = p_strUniqueID.LastIndexOf('_');
             p_objItemID.m_objFolderID = FolderID.GetFolderObject(p_strUniqueID.Substring(0, iLast));
             p_objItemID.m_strGenericID = p_strUniqueID.Substring(iLast + 1);
-            return true;
+            return p_objItemID.m_objFolderID != null;
         }
     }
 
