@@ -505,6 +505,12 @@ namespace HtmlWriter
                 MessageClass.ObjLogger.Error("Methods->raiseEvent :: " + exp.Message);
                 MessageClass.ObjLogger.Error("StackTrace :: " + exp.StackTrace);
             }
+            finally
+            {
+                // The examiner's drive-full handler returns once it has resumed, so the waiting
+                // conversion goes on from here.
+                m_objAutoReset.Set();
+            }
         }
 
         /// <summary>
@@ -988,9 +994,8 @@ namespace HtmlWriter
                         // handler run before the wait starts.
                         Thread thread = new Thread(new ThreadStart(raiseEvent));
                         thread.Start();
-                        // Blocks the converting thread until some other code sets m_objAutoReset
-                        // after the drive-full event has been handled; if nothing ever sets it,
-                        // this call never returns.
+                        // Blocks the converting thread until raiseEvent has returned from the
+                        // drive-full handlers.
                         m_objAutoReset.WaitOne();
                         m_objAutoReset.Reset();
 

@@ -61,8 +61,7 @@ namespace MSGWriter
         {
             try
             {
-                // With no listener nothing is raised, and the export thread waiting in
-                // ConvertEmlToMSG stays blocked until m_objAutoReset is set.
+                // With no listener nothing is raised.
                 if (eDriveFullInfo != null)
                     eDriveFullInfo();
             }

@@ -439,7 +439,7 @@ namespace MSGWriter
                         // away.
                         Thread objThread = new Thread(raiseEvent);
                         objThread.Start();
-                        // Waits with no timeout; the export stops until m_objAutoReset is set.
+                        // Waits until raiseEvent has returned from the drive-full handlers.
                         m_objAutoReset.WaitOne();
                         // WaitOne has already reset the event, so this call changes nothing.
                         m_objAutoReset.Reset();
@@ -475,6 +475,12 @@ namespace MSGWriter
             {
                 MessageClass.ObjLogger.Error("Methods->raiseEvent :: " + e.Message);
                 MessageClass.ObjLogger.Error("StackTrace :: " + e.StackTrace);
+            }
+            finally
+            {
+                // The examiner's drive-full handler returns once it has resumed, so the waiting
+                // conversion goes on from here.
+                m_objAutoReset.Set();
             }
         }
 
