@@ -72,7 +72,7 @@ namespace MailConverter
             }
             html.Append("</table>");
             if (on.Contains("rfcheaders"))
-                html.Append("<pre id=\"rfc_headers\">").Append(Encode(message.Headers.ToString())).Append("</pre>");
+                html.Append("<pre id=\"rfc_headers\">").Append(Encode(string.Join("\n", message.Headers))).Append("</pre>");
             html.Append("<hr><div id=\"msg_body\">").Append(Body(message, !off.Contains("images"))).Append("</div></body></html>");
             File.WriteAllText(page, html.ToString(), Encoding.UTF8);
         }
