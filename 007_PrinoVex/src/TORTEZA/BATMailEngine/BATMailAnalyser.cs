@@ -102,7 +102,7 @@ namespace TORTEZA.BATMailEngine
             this.m_ReaderGuid = System.Guid.NewGuid();
             this.m_objHelperClass = new HelperClass();
             this.m_objAllMails = new System.Collections.Hashtable();
-            this.m_objQMailObjToWrite = new Queue();
+            this.m_objQMailObjToWrite = Queue.Synchronized(new Queue());
         }
 
         public BATMailAnalyser(DeSerialiseParams p_objDeSerialiseParams, string p_strkey)
@@ -163,7 +163,7 @@ namespace TORTEZA.BATMailEngine
             this.m_objHelperClass.SetSourceFilePath(ref p_strSourcePath);
             this.m_objHelperClass.SetDestinationFilePath(ref p_strDestFolderPath);
             this.m_objAllMails = new System.Collections.Hashtable();
-            this.m_objQMailObjToWrite = new Queue();
+            this.m_objQMailObjToWrite = Queue.Synchronized(new Queue());
         }
 
         private bool AllThreadsCompleted()
@@ -448,9 +448,9 @@ namespace TORTEZA.BATMailEngine
             {
                 if (objSrcEMLFile.ReadData(out bytMailData, (UInt64)p_objMailInfo.m_lStartMailOffset, (UInt32)p_objMailInfo.m_lSize))
                 {
-                    System.IO.File.WriteAllBytes(p_strDstPath + "\\" + strName, bytMailData);
-                    this.CreateNewEmlFile(p_strDstPath + "\\" + strName);
-                    p_objMailInfo.m_strEmlPath = p_strDstPath + "\\" + strName;
+                    System.IO.File.WriteAllBytes(Path.Combine(p_strDstPath, strName), bytMailData);
+                    this.CreateNewEmlFile(Path.Combine(p_strDstPath, strName));
+                    p_objMailInfo.m_strEmlPath = Path.Combine(p_strDstPath, strName);
                 }
                 else
                 {
@@ -898,7 +898,7 @@ namespace TORTEZA.BATMailEngine
 
                                 try
                                 {
-                                    objFile = new FileStream(this.m_objHelperClass.m_strDestinationPath + "\\" + strAttachName, FileMode.Create);
+                                    objFile = new FileStream(Path.Combine(this.m_objHelperClass.m_strDestinationPath, strAttachName), FileMode.Create);
                                     objFile.Write(bytData, 0, bytData.Length);
                                 }
                                 catch (Exception ex)
@@ -912,11 +912,11 @@ namespace TORTEZA.BATMailEngine
                                     bytData = null;
                                 }
 
-                                chilkatMailNew.AddFileAttachment(this.m_objHelperClass.m_strDestinationPath + "\\" + strAttachName);
+                                chilkatMailNew.AddFileAttachment(Path.Combine(this.m_objHelperClass.m_strDestinationPath, strAttachName));
 
                                 try
                                 {
-                                    File.Create(this.m_objHelperClass.m_strDestinationPath + "\\" + strAttachName);
+                                    File.Create(Path.Combine(this.m_objHelperClass.m_strDestinationPath, strAttachName));
                                 }
                                 catch (Exception ex)
                                 {
@@ -1161,6 +1161,7 @@ namespace TORTEZA.BATMailEngine
             ThreadParams objThreadParam = new ThreadParams();
             objThreadParam.m_doneEvent = new ManualResetEvent(false);
             objGetMailListParams.m_objThreadParam = objThreadParam;
+            objGetMailListParams.m_objMailIds = new MailID[p_objMailIds.Length];
             p_objMailIds.CopyTo(objGetMailListParams.m_objMailIds, 0);
             Thread tMailListRetrievalThread = new Thread(new ParameterizedThreadStart(ThreadProcGetMailList));
             tMailListRetrievalThread.Start(objGetMailListParams);
@@ -1205,6 +1206,7 @@ namespace TORTEZA.BATMailEngine
             ThreadParams objThreadParam = new ThreadParams();
             objThreadParam.m_doneEvent = new ManualResetEvent(false);
             objGetAttachmentsFromIdsParams.m_objThreadParam = objThreadParam;
+            objGetAttachmentsFromIdsParams.m_objAttachmentIds = new AttachmentID[p_objAttachmentIds.Length];
             p_objAttachmentIds.CopyTo(objGetAttachmentsFromIdsParams.m_objAttachmentIds, 0);
             Thread tAttachmentListRetrievalThread = new Thread(new ParameterizedThreadStart(ThreadProcGetAttachmentsFromAttachmentIds));
             tAttachmentListRetrievalThread.Start(objGetAttachmentsFromIdsParams);

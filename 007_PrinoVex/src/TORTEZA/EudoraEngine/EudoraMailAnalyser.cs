@@ -160,7 +160,7 @@ namespace TORTEZA.EudoraEngine
             m_ReaderGuid = Guid.NewGuid();
             m_objHelperClass = new HelperClass();
             m_objAllMails = new Hashtable();
-            m_objQMailObjToWrite = new Queue();
+            m_objQMailObjToWrite = Queue.Synchronized(new Queue());
         }
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace TORTEZA.EudoraEngine
             m_objHelperClass.SetSourceFilePath(ref p_strSourcePath);
             m_objHelperClass.SetDestinationFilePath(ref p_strDestFolderPath);
             m_objAllMails = new Hashtable();
-            m_objQMailObjToWrite = new Queue();
+            m_objQMailObjToWrite = Queue.Synchronized(new Queue());
         }
 
 
@@ -495,6 +495,7 @@ namespace TORTEZA.EudoraEngine
                     j++;
                 }
                 //Initialise Mail Data with Mail Body only.
+                Array.Resize(ref bytBodyDataWithoutAttachments, j);
                 p_bytMailData = bytBodyDataWithoutAttachments;
             }
             catch (Exception ex)
@@ -786,6 +787,7 @@ namespace TORTEZA.EudoraEngine
                     j++;
                 }
                 //Initialise Mail Data with Mail Body only.
+                Array.Resize(ref bytBodyDataWithoutAttachments, j);
                 p_bytMailData = bytBodyDataWithoutAttachments;
             }
             catch (Exception ex)
@@ -1366,7 +1368,7 @@ namespace TORTEZA.EudoraEngine
                     //Recurse.
                     if (sData[1].ToLower().Contains("fol"))
                     {
-                        FindEudoraFolders(p_sFilePath + "\\" + sData[1], oFolderId.m_strFolderID, strSubFolderPath);
+                        FindEudoraFolders(Path.Combine(p_sFilePath, sData[1]), oFolderId.m_strFolderID, strSubFolderPath);
                     }
                 }
             }
@@ -1404,7 +1406,7 @@ namespace TORTEZA.EudoraEngine
                 {
                     eGetFolder(objContactFolder);
                 }
-                strKeyPath = m_strSrcFilePath + "\\Nickname";
+                strKeyPath = Path.Combine(m_strSrcFilePath, "Nickname");
                 if (Directory.Exists(strKeyPath))
                 {
                     string[] strFileNameArray = Directory.GetFiles(strKeyPath, "*.toc");
@@ -1675,6 +1677,7 @@ namespace TORTEZA.EudoraEngine
             ThreadParams objThreadParam = new ThreadParams();
             objThreadParam.m_doneEvent = new ManualResetEvent(false);
             objGetMailListParams.m_objThreadParam = objThreadParam;
+            objGetMailListParams.m_objMailIds = new MailID[p_objMailIds.Length];
             p_objMailIds.CopyTo(objGetMailListParams.m_objMailIds, 0);
             Thread objThread = new Thread(new ParameterizedThreadStart(ThreadProcGetMailList));
             objThread.Start(objGetMailListParams);
@@ -2123,6 +2126,7 @@ namespace TORTEZA.EudoraEngine
             ThreadParams objThreadParam = new ThreadParams();
             objThreadParam.m_doneEvent = new ManualResetEvent(false);
             objGetAttachmentsFromIdsParams.m_objThreadParam = objThreadParam;
+            objGetAttachmentsFromIdsParams.m_objAttachmentIds = new AttachmentID[p_objAttachmentIds.Length];
             p_objAttachmentIds.CopyTo(objGetAttachmentsFromIdsParams.m_objAttachmentIds, 0);
             Thread objThread = new Thread(new ParameterizedThreadStart(ThreadProcGetAttachmentsFromAttachmentIds));
             objThread.Start(objGetAttachmentsFromIdsParams);

@@ -107,7 +107,7 @@ namespace TORTEZA.MboxEngine
             m_ReaderGuid = System.Guid.NewGuid();
             m_objHelperClass = new HelperClass();
             m_objAllMails = new Hashtable();
-            m_objQMailObjToWrite = new Queue();
+            m_objQMailObjToWrite = Queue.Synchronized(new Queue());
         }
 
         public MailAnalyser(DeSerialiseParams p_objDeSerialiseParams, String p_strkey)
@@ -166,7 +166,7 @@ namespace TORTEZA.MboxEngine
             m_objHelperClass.SetSourceFilePath(ref p_strSourcePath);
             m_objHelperClass.SetDestinationFilePath(ref p_strDestFolderPath);
             m_objAllMails = new Hashtable();
-            m_objQMailObjToWrite = new Queue();
+            m_objQMailObjToWrite = Queue.Synchronized(new Queue());
         }
         private void ResetCountVariables()
         {
@@ -470,8 +470,8 @@ namespace TORTEZA.MboxEngine
             {
                 if (m_objFile.ReadData(out bytBuffer, Convert.ToUInt64(p_objMailInfo.m_lStartMailOffset), Convert.ToUInt32(p_objMailInfo.m_lSize)))
                 {
-                    System.IO.File.WriteAllBytes(p_strDstPath + @"\" + strMailFileName, bytBuffer);
-                    p_objMailInfo.m_strEmlPath = p_strDstPath + @"\" + strMailFileName;
+                    System.IO.File.WriteAllBytes(System.IO.Path.Combine(p_strDstPath, strMailFileName), bytBuffer);
+                    p_objMailInfo.m_strEmlPath = System.IO.Path.Combine(p_strDstPath, strMailFileName);
                 }
                 else
                 {
@@ -960,6 +960,7 @@ namespace TORTEZA.MboxEngine
             p_objThreadParam.m_doneEvent = new ManualResetEvent(false);
 
             objGetMailListParams.m_objThreadParam = p_objThreadParam;
+            objGetMailListParams.m_objMailIds = new MailID[p_objMailIds.Length];
             p_objMailIds.CopyTo(objGetMailListParams.m_objMailIds, 0);
             Thread p_objGetMailListThread = new Thread(new ParameterizedThreadStart(ThreadProcGetMailList));
             p_objGetMailListThread.Start(objGetMailListParams);
@@ -1005,6 +1006,7 @@ namespace TORTEZA.MboxEngine
             p_objThreadParam.m_doneEvent = new ManualResetEvent(false);
 
             objGetAttachmentsFromIdsParams.m_objThreadParam = p_objThreadParam;
+            objGetAttachmentsFromIdsParams.m_objAttachmentIds = new AttachmentID[p_objAttachmentIds.Length];
             p_objAttachmentIds.CopyTo(objGetAttachmentsFromIdsParams.m_objAttachmentIds, 0);
             Thread p_objGetAttachmentsFromAttachmntIdThread = new Thread(new ParameterizedThreadStart(ThreadProcGetAttachmentsFromAttachmentIds));
             p_objGetAttachmentsFromAttachmntIdThread.Start(objGetAttachmentsFromIdsParams);

@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader;
+using TORTEZA.SysMessagingItems;
+using Xunit;
+
+namespace Security.Tests.Readers
+{
+    public class EudoraReaderTests
+    {
+        /// <summary>
+        /// An Eudora data folder: descmap.pce naming the mailbox In (In.mbx + In.TOC: a 104-byte header whose
+        /// last two bytes count the 218-byte entries, each starting with the mail's offset and size in In.mbx)
+        /// and the nickname file NNdbase.TOC (alias line + four offsets/lengths into NNdbase.txt).
+        /// </summary>
+        internal static string EudoraFolder(string p_strAttachmentPath)
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            File.WriteAllText(Path.Combine(strDir, "descmap.pce"), "In,In.mbx,S,N\r\n");
+            string[] strMails =
+            {
+                "From ???@??? Mon Jan 01 10:00:00 2024\r\nFrom: Alice <alice@example.com>\r\nTo: bob@example.com\r\nSubject: First\r\n\r\nHello Bob\r\n\r\n",
+                "From ???@??? Mon Jan 01 11:00:00 2024\r\nFrom: Carol <carol@example.com>\r\nTo: bob@example.com\r\nSubject: Second\r\n" +
+                "X-Attachments: " + p_strAttachmentPath + ";\r\n\r\nSee the note\r\n\r\n"
+            };
+            MemoryStream objToc = new MemoryStream();
+            byte[] bytHeader = new byte[104];
+            BitConverter.GetBytes((short)strMails.Length).CopyTo(bytHeader, 102);
+            objToc.Write(bytHeader, 0, bytHeader.Length);
+            StringBuilder objMbx = new StringBuilder();
+            foreach (string strMail in strMails)
+            {
+                byte[] bytEntry = new byte[218];
+                BitConverter.GetBytes(objMbx.Length).CopyTo(bytEntry, 0);
+                BitConverter.GetBytes(strMail.Length).CopyTo(bytEntry, 4);
+                objToc.Write(bytEntry, 0, bytEntry.Length);
+                objMbx.Append(strMail);
+            }
+            File.WriteAllText(Path.Combine(strDir, "In.mbx"), objMbx.ToString(), Encoding.ASCII);
+            File.WriteAllBytes(Path.Combine(strDir, "In.TOC"), objToc.ToArray());
+
+            const string strAddress = "dan@example.com", strNote = "<name:Dan Doe>";
+            File.WriteAllText(Path.Combine(strDir, "NNdbase.txt"), strAddress + strNote, Encoding.ASCII);
+            MemoryStream objNick = new MemoryStream();
+            objNick.Write(new byte[2], 0, 2);
+            byte[] bytAlias = Encoding.ASCII.GetBytes("dan\r\n");
+            objNick.Write(bytAlias, 0, bytAlias.Length);
+            foreach (int iValue in new[] { 0, strAddress.Length, strAddress.Length, strNote.Length })
+                objNick.Write(BitConverter.GetBytes(iValue), 0, 4);
+            File.WriteAllBytes(Path.Combine(strDir, "NNdbase.TOC"), objNick.ToArray());
+            return strDir;
+        }
+
+        [Fact]
+        public void QuickScanReadsFoldersMailsAttachmentAndContact()
+        {
+            string strAttachment = Path.Combine(ReaderHarness.NewTempDir(), "note.txt");
+            File.WriteAllText(strAttachment, "note text");
+            string strDir = EudoraFolder(strAttachment);
+            string strDest = ReaderHarness.NewTempDir();
+
+            ReaderHarness objHarness = ReaderHarness.Open("Eudora", Path.Combine(strDir, "descmap.pce"), strDest);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal("Eudora", objHarness.Mailboxes.Single().m_strMailboxName);
+            Folder objIn = objHarness.Folders.Single(f => f.m_strFolderName == "In");
+            Folder objNicknames = objHarness.Folders.Single(f => f.m_strFolderName == "Eudora Nicknames");
+
+            ((IReader)objHarness.Reader).GetFolderItems(objIn.m_objFolderID);
+            Assert.Equal(2, objHarness.Mails.Count);
+            Assert.Equal("alice@example.com", objHarness.MailWithSubject("First").SenderEmailAddress);
+            Mail objSecond = objHarness.MailWithSubject("Second");
+            Assert.Equal("See the note", objSecond.Body.Trim());
+            Attachment objAttachment = ((IReader)objHarness.Reader).GetAttachment(((Attachment)objSecond.Attachments.Cast<object>().Single()).Attachment_ID);
+            Assert.Equal("note.txt", objAttachment.FileName);
+
+            ((IReader)objHarness.Reader).GetFolderItems(objNicknames.m_objFolderID);
+            ContactItem objContact = objHarness.Contacts.Single();
+            Assert.Equal("dan@example.com", objContact.Email1Address);
+            Assert.Equal("Dan Doe", objContact.FullName);
+        }
+
+        [Fact]
+        public void FolderWithoutDescmapIsRefused()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            ReaderHarness objHarness = ReaderHarness.Open("Eudora", strDir, strDir);
+            Assert.False(objHarness.Scan(ScanType.Smart));
+            Assert.Empty(objHarness.Folders);
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader;
+using TORTEZA.SysMessagingItems;
+using Xunit;
+
+namespace Security.Tests.Readers
+{
+    public class MboxReaderTests
+    {
+        internal const string Mbox =
+            "From alice@example.com Mon Jan  1 10:00:00 2024\n" +
+            "From: Alice <alice@example.com>\nTo: bob@example.com\nSubject: First\n" +
+            "Message-ID: <1@example.com>\nMIME-Version: 1.0\nContent-Type: text/plain\n\nHello Bob\n\n" +
+            "From carol@example.com Mon Jan  1 11:00:00 2024\n" +
+            "From: Carol <carol@example.com>\nTo: bob@example.com\nSubject: Second\n" +
+            "Message-ID: <2@example.com>\nMIME-Version: 1.0\nContent-Type: multipart/mixed; boundary=\"b1\"\n\n" +
+            "--b1\nContent-Type: text/plain\n\nSee the note\n--b1\nContent-Type: text/plain; name=\"note.txt\"\n" +
+            "Content-Disposition: attachment; filename=\"note.txt\"\n\nnote text\n--b1--\n";
+
+        [Fact]
+        public void ScanReadsMailboxFolderMailsAndAttachment()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Inbox.mbox");
+            File.WriteAllText(strSource, Mbox, Encoding.ASCII);
+            string strDest = Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName;
+
+            ReaderHarness objHarness = ReaderHarness.Open("MBOX", strSource, strDest);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+
+            Assert.Equal("Inbox.mbox", objHarness.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal("Inbox.mbox", objHarness.Folders.Single().m_strFolderName);
+            Assert.Equal(2, objHarness.Mails.Count);
+            Mail objFirst = objHarness.MailWithSubject("First");
+            Assert.Equal("alice@example.com", objFirst.SenderEmailAddress);
+            Assert.Equal("Hello Bob", objFirst.Body.Trim());
+
+            objHarness.Mails.Clear();
+            Assert.Equal(2u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[0].m_objFolderID));
+            Mail objSecond = objHarness.MailWithSubject("Second");
+            Assert.Equal("Carol", objSecond.SenderName);
+            Attachment objAttachment = ((IReader)objHarness.Reader).GetAttachment(((Attachment)objSecond.Attachments.Cast<object>().Single()).Attachment_ID);
+            Assert.Equal("note.txt", objAttachment.FileName);
+            Assert.Equal("note text", Encoding.ASCII.GetString(objAttachment.AsArray).Trim());
+        }
+
+        [Fact]
+        public void EmptyFileGivesNoMails()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Empty.mbox");
+            File.WriteAllBytes(strSource, new byte[0]);
+
+            ReaderHarness objHarness = ReaderHarness.Open("MBOX", strSource, strDir);
+            Assert.False(objHarness.Scan(ScanType.Smart));
+            Assert.Empty(objHarness.Mails);
+        }
+    }
+}
