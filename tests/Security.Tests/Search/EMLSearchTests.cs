@@ -25,7 +25,7 @@ namespace Security.Tests.Search
             string root = Path.Combine(Path.GetTempPath(), "srch" + Path.GetRandomFileName());
             string dll = Path.Combine(Path.GetDirectoryName(typeof(EMLSearchTests).Assembly.Location), "PrinoVex.ISearch.EMLSearch.dll");
             S engine = SearchFactory.GetSearcher(dll, root);
-            engine.EventGetIndexAttachmentData += id => new Attachment { Attachment_ID = (AttachmentID)id, FileName = "minutes.txt", AsArray = System.Text.Encoding.UTF8.GetBytes("Minutes: the submarine budget.") };
+            engine.EventGetIndexAttachmentData += id => new Attachment { Attachment_ID = (AttachmentID)id, FileName = "minutes.pdf", AsArray = Pdf("Minutes: the submarine budget.") };
             WorkerCounter counter;
             engine.CreateIndex(Path.Combine(root, Folder), Folder, "source.pst", out counter, Folder);
             Add(engine, counter, root, "m1", "Quarterly invoice", "Please pay the invoice soon.", "ann@example.com", new DateTime(2020, 1, 10));
@@ -42,8 +42,16 @@ namespace Security.Tests.Search
             var fields = new Hashtable { { "Subject", subject }, { "Body", body }, { "SenderEmailAddress", from },
                                          { "m_strFolderID", Folder }, { "ItemType", S.ItemType.Mail } };
             var dates = new Hashtable { { "SentOn", sent } };
-            var attachments = id != "m3" ? null : new[] { new S.AttachField { AttachID = new AttachmentID("R1", "MB1", "F1", id, "a1"), AttachName = "minutes.txt", AttachExt = ".txt" } };
+            var attachments = id != "m3" ? null : new[] { new S.AttachField { AttachID = new AttachmentID("R1", "MB1", "F1", id, "a1"), AttachName = "minutes.pdf", AttachExt = ".pdf" } };
             engine.Index(eml, fields, dates, new MailID("R1", "MB1", "F1", id), attachments, counter, Folder);
+        }
+
+        private static byte[] Pdf(string text)
+        {
+            var builder = new UglyToad.PdfPig.Writer.PdfDocumentBuilder();
+            var font = builder.AddStandard14Font(UglyToad.PdfPig.Fonts.Standard14Fonts.Standard14Font.Helvetica);
+            builder.AddPage(595, 842).AddText(text, 12, new UglyToad.PdfPig.Core.PdfPoint(50, 700), font);
+            return builder.Build();
         }
 
         private static string[] Search(params S.Filter[] global)
@@ -81,7 +89,7 @@ namespace Security.Tests.Search
         }
 
         [Fact]
-        public void AttachmentTextIsFoundByTheAttachmentFilterOnly()
+        public void PdfAttachmentTextIsFoundByTheAttachmentFilterOnly()
         {
             Assert.Equal(new[] { "a1" }, Search(F("ATTACHMENT", "submarine", null, S.Conjuntions.OR)));
         }

@@ -6,7 +6,8 @@ namespace PrinoVex.ISearch.EMLSearch
 {
     /// <summary>
     /// The text of an attachment the host hands over for indexing: an embedded mail's subject and
-    /// body, the text of text and HTML files. Other files are found by their name only.
+    /// body, the text of text and HTML files and of PDF files (006 ReadPDF). Other files are found
+    /// by their name only.
     /// </summary>
     internal static class AttachmentText
     {
@@ -30,6 +31,19 @@ namespace PrinoVex.ISearch.EMLSearch
             if (System.Array.IndexOf(TEXT_EXTENSIONS, strExtension) >= 0)
             {
                 return StripTags(Encoding.UTF8.GetString(p_arrData));
+            }
+            if (strExtension == ".pdf")
+            {
+                string strFile = System.IO.Path.GetTempFileName();
+                try
+                {
+                    System.IO.File.WriteAllBytes(strFile, p_arrData);
+                    return new ReadPDF.PDFToText().ConvertPDFToText(strFile);
+                }
+                finally
+                {
+                    System.IO.File.Delete(strFile);
+                }
             }
             return null;
         }
