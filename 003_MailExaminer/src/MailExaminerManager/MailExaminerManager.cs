@@ -657,6 +657,65 @@ namespace MailExaminerManager
             return blRetVal;
         }
 
+        /// <summary>
+        /// Takes the mails and contacts queued for export and hands each one, with the export's
+        /// arguments, to the writer, until reading is complete and the queue is empty.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void ExportMailsDequeue(object p_obj)
+        {
+            GenericMessageItem objItem = null;
+            SaveWithNamingConv objSaveConv = null;
+
+            try
+            {
+                while (!m_bComplete || m_objReaderManager.m_objMailsQueue.Count > 0)
+                {
+                    if (m_blStopExport)
+                    {
+                        m_blStopExport = false;
+                        return;
+                    }
+                    if (m_objReaderManager.m_objMailsQueue.Count <= 0)
+                    {
+                        m_objReaderManager.m_objMailManualResetEvt.WaitOne();
+                        m_objReaderManager.m_objMailManualResetEvt.Reset();
+                    }
+
+                    try
+                    {
+                        if (m_objReaderManager.m_objMailsQueue.Count > 0)
+                        {
+                            objItem = (GenericMessageItem)m_objReaderManager.m_objMailsQueue.Dequeue();
+                        }
+                        else { continue; }
+                        // The reader waits once more than 50 items are queued; it goes on again
+                        // when the queue is back to 50.
+                        if (m_objReaderManager.m_objMailsQueue.Count <= 50)
+                        {
+                            m_objReaderManager.m_objExportPauseEvent.Set();
+                        }
+                        objSaveConv = new SaveWithNamingConv();
+                        objSaveConv.ExportArgs = m_objExpArgs;
+                        SaveGenericMsgItem(objSaveConv, objItem);
+                    }
+                    catch (Exception ex)
+                    {
+                        m_objLogFile.LogError(CLASS_NAME, "ExportMailsDequeue", ex);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "ExportMailsDequeue", ex);
+            }
+            finally
+            {
+                objItem = null;
+                objSaveConv = null;
+            }
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void ExportAttachmentsDequeue(object p_obj)
         {
@@ -1658,11 +1717,13 @@ namespace MailExaminerManager
             string strAttachmentID = "";
             try
             {
-                // The ID string is the reader, mailbox, folder, item and attachment IDs joined by
-                // "_". If any part of the chain throws, the result is an empty string.
+                // The ID string is the reader, mailbox, folder, folder type, item and attachment
+                // IDs joined by "_" (the key AttachmentID.GetUniqueID makes). If any part of the
+                // chain throws, the result is an empty string.
                 strAttachmentID = strAttachmentID + p_objAttachmentID.m_objItemID.m_objFolderID.m_objMailboxId.m_strReaderID + "_";
                 strAttachmentID = strAttachmentID + p_objAttachmentID.m_objItemID.m_objFolderID.m_objMailboxId.m_strMailboxID + "_";
                 strAttachmentID = strAttachmentID + p_objAttachmentID.m_objItemID.m_objFolderID.m_strFolderID + "_";
+                strAttachmentID = strAttachmentID + p_objAttachmentID.m_objItemID.m_objFolderID.m_FolderType + "_";
                 strAttachmentID = strAttachmentID + p_objAttachmentID.m_objItemID.m_strGenericID + "_";
 
                 strAttachmentID = strAttachmentID + p_objAttachmentID.m_strAttachmentID;

@@ -1442,16 +1442,18 @@ namespace MailExaminerManager.Classes
             try
             {
                 string strID = p_ID;
-                // The id is split on its first four underscores into reader, mailbox, folder, mail
-                // and attachment parts. For example, "g_m_f_x_a_b" gives reader "g", mailbox "m",
-                // folder "f", mail "x" and attachment "a_b". Only the attachment part may contain
-                // underscores. With fewer than four, IndexOf returns -1, Substring throws, and
-                // null is returned after logging.
+                // The id (AttachmentID.GetUniqueID) is split on its first five underscores into
+                // reader, mailbox, folder, folder type, mail and attachment parts. For example,
+                // "g_m_f_0_x_a_b" gives reader "g", mailbox "m", folder "f" of type 0, mail "x" and
+                // attachment "a_b". Only the attachment part may contain underscores. With fewer
+                // than five, IndexOf returns -1, Substring throws, and null is returned after logging.
                 sReaderGuid = strID.Substring(0, strID.IndexOf('_'));
                 strID = strID.Substring(strID.IndexOf('_') + 1);
                 sMailBoxId = strID.Substring(0, strID.IndexOf('_'));
                 strID = strID.Substring(strID.IndexOf('_') + 1);
                 sFolderId = strID.Substring(0, strID.IndexOf('_'));
+                strID = strID.Substring(strID.IndexOf('_') + 1);
+                int iFolderType = int.Parse(strID.Substring(0, strID.IndexOf('_')));
                 strID = strID.Substring(strID.IndexOf('_') + 1);
                 sMailId = strID.Substring(0, strID.IndexOf('_'));
                 strID = strID.Substring(strID.IndexOf('_') + 1);
@@ -1462,6 +1464,7 @@ namespace MailExaminerManager.Classes
                 FolderID objFolder = new FolderID();
                 objFolder.m_objMailboxId = objMailBox;
                 objFolder.m_strFolderID = sFolderId;
+                objFolder.m_FolderType = iFolderType;
                 objMailID = new MailID();
                 objMailID.m_objFolderID = objFolder;
                 objMailID.m_strMailID = sMailId;
