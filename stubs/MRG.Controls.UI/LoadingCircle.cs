@@ -33,13 +33,14 @@ namespace MRG.Controls.UI
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (!Active || Width < 4 || Height < 4)
+            int intSide = Math.Min(Width, Height) - 5;
+            if (!Active || intSide < 1)
             {
                 return;
             }
             using (Pen objPen = new Pen(m_objColor, 3))
             {
-                e.Graphics.DrawArc(objPen, 2, 2, Width - 5, Height - 5, m_intAngle, 270);
+                e.Graphics.DrawArc(objPen, 2, 2, intSide, intSide, m_intAngle, 270);
             }
         }
 
