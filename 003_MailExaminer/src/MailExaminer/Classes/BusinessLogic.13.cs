@@ -100,7 +100,7 @@ namespace MailExaminer.Classes
                 // runs after its attachments are handled.
                 if (objItem != null && objItem.Attachments != null && objItem.Attachments.Count > 0)
                 {
-                    processAttachment(objItem.Attachments, (int)MessageItemType.Contact);
+                    processAttachment(objItem.Attachments, (int)IPMClassType.Contact);
                 }
 
                 if (ca != null)

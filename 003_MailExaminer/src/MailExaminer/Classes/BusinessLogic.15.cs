@@ -10,6 +10,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysMessagingItems;
+using Attachment = TORTEZA.SysMessagingItems.Attachment;
 
 namespace MailExaminer.Classes
 {
@@ -61,8 +62,7 @@ namespace MailExaminer.Classes
             {
                 foreach (object objRow in p_arrRows)
                 {
-                    DataRow drSource = objRow is DataGridViewRow ? ((DataRowView)((DataGridViewRow)objRow).DataBoundItem).Row : (DataRow)objRow;
-                    if (!AddRowToEvidenceList(drSource, p_objEvidenceType))
+                    if (!AddRowToEvidenceList(((DataRowView)((DataGridViewRow)objRow).DataBoundItem).Row, p_objEvidenceType))
                     {
                         intDupCount++;
                     }

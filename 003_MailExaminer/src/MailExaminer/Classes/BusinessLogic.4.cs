@@ -528,7 +528,7 @@ namespace MailExaminer.Classes
                             foreach (DataRow dr in dt.Rows)
                             {
                                 string strReaderArchiveFile = Convert.ToString(dr["ReaderArchiveFile"]);
-                                string[] strCategoryAndClassName = null;
+                                string strCategoryAndClassName = null;
                                 string strFilePath = null;
                                 bool bIsCategoryDefined = false;
                                 string dllName = m_objManager.GetDllNameAndCategoryAndClassNameFromXmlFile(ReaderName, MessageClass.str_ReaderXmlFilePath, out strCategoryAndClassName, out strFilePath, out bIsCategoryDefined);

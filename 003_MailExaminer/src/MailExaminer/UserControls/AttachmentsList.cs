@@ -15,7 +15,7 @@ using Logger;
 using SYSLocalLibrary;
 using PrinoVex.Gadgets;
 using MailExaminer.Classes;
-using MailExaminerManager.Classes.Message;
+using static MailExaminerManager.Classes.Message;
 #endregion
 
 namespace MailExaminer.UserControls

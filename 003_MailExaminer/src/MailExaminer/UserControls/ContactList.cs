@@ -14,7 +14,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 using GalneVan.Widgets.SysMessagingPreviewList.TabControls;
 using System.ComponentModel;
-using GalneVan.Widgets.FilterBox;
 
 namespace MailExaminer.UserControls
 {
