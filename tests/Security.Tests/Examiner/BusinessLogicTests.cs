@@ -221,6 +221,7 @@ namespace Security.Tests.Examiner
             AddEvidence(objCase);
 
             // Save case, as OutlookView.SaveCase does
+            objCase.BL.Update(TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework.TableType.SourceFiles, new[] { "SrcIsInUse" }, new[] { "-1" }, "CaseID", MessageClass.i_CurrentCaseID.ToString());
             objCase.BL.SerailizeAllReaders();
             objCase.BL.SerializeUIDataStructures();
             objCase.BL.SaveUIDataStructuresList();
@@ -256,6 +257,12 @@ namespace Security.Tests.Examiner
             ScannedCase objCase = NewScannedCase();
             AddEvidence(objCase);
             string strShare = Directory.CreateDirectory(Path.Combine(objCase.Dir, "share")).FullName;
+            // the Reviewer program that is uploaded with the review file, where the examiner looks for it
+            Directory.CreateDirectory(MessageClass.str_SourceReviewerFolderPath);
+            foreach (string strName in new[] { "MailExaminer.exe", "MailExaminer.exe.config", "MailExaminer.exe.manifest" })
+            {
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reviewer.dll"), MessageClass.str_SourceReviewerFolderPath + "\\" + strName, true);
+            }
             MessageClass.str_SendForReviewSharedLocation = strShare;
 
             using (SmtpSink objSink = new SmtpSink())
