@@ -4,7 +4,6 @@
 	using System.Data;
 	using System.Windows.Forms;
 	using System.Runtime.CompilerServices;
-	using MessagingCommonObjects;
 using System.Collections.Generic;
 	#endregion
 

@@ -1288,6 +1288,25 @@ namespace SelriVel.Tools.SearchUI
             }
         }
 
+        /// <summary>
+        /// A row's text box gets the Enter-key and text-changed handlers when it is added to the row.
+        /// </summary>
+        private void flowLayoutPanel_ControlAdded(object sender, ControlEventArgs e)
+        {
+            try
+            {
+                if (e.Control is TextBox)
+                {
+                    e.Control.KeyPress += new KeyPressEventHandler(txtSearchString_KeyPress);
+                    e.Control.TextChanged += new EventHandler(txtSearchString_TextChanged);
+                }
+            }
+            catch (Exception objException)
+            {
+                SearchUserControl.LogError(CLASS_NAME, "flowLayoutPanel_ControlAdded", objException);
+            }
+        }
+
         private void txtSearchString_KeyPress(object sender, KeyPressEventArgs e)
         {
             try

@@ -6,22 +6,10 @@ using System.Data;
 using System.Threading;
 using System.Windows.Forms;
 
-using TORTEZA.Reader;
-using TORTEZA.Reader2;
-using TORTEZA.SysMVPCommon;
-using TORTEZA.SysMVPCommon.Helper;
-using TORTEZA.SysWriterCommon;
-using TORTEZA.SysWriterCommon.Helper;
-using TORTEZA.SYSMessagingItems;
 
-using GalneVan.Controls;
 using GalneVan.Widgets.SysMessagingPreviewList.Contacts;
-using GalneVan.Widgets.SysMessagingPreviewList.Tasks;
-using GalneVan.Widgets.SysMessagingPreviewList.eMails;
 
-using TreeListView;
 
-using MailPrevReader2;
 
 
 namespace SelriVel.Tools.SearchUI
@@ -63,6 +51,28 @@ namespace SelriVel.Tools.SearchUI
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 		}
 		#endregion
+		/// <summary>
+		/// The contact results pane: a ContactListView filled by the contact processor's rows.
+		/// </summary>
+		public ListViewForContactResults(DataTableWithPaging p_dataTableWithPaging)
+			: base(p_dataTableWithPaging)
+		{
+			try
+			{
+				InitializeComponent();
+				this.m_contactListView = new GalneVan.Widgets.SysMessagingPreviewList.Contacts.ContactListView();
+				this.m_contactListView.Dock = DockStyle.Fill;
+				this.m_contactListView.OnFetchingContact += new ContactListView.FetchContactObject(m_contactListView_OnFetchingContact);
+				panelListView.Controls.Add(this.m_contactListView);
+				((ProcessResultItem.ProcessContactResult)p_dataTableWithPaging).OnCreateDataTable += new ProcessResultItem.ProcessContactResult.EventCreateDataTable(ListViewForContactResults_OnCreateDataTable);
+				p_dataTableWithPaging.OnAddDataTableRow += new DataTableWithPaging.EventAddDataTableRow(ListViewForContactResults_OnAddDataTableRow);
+			}
+			catch (Exception p_excp)
+			{
+				SearchUserControl.LogError(CLASS_NAME, CLASS_NAME, p_excp);
+			}
+		}
+
 		/// <summary>
 		/// Clears the contact rows before the base pane resets the count and button. If
 		/// m_contactListView is null, the throw is logged and the base reset is skipped.

@@ -5,14 +5,9 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 
-using TORTEZA.SysLocal;
-using TORTEZA.SYSMessagingItems;
 
-using GalneVan.Controls;
 using GalneVan.Widgets;
 using GalneVan.Widgets.SysMessagingPreviewList.Contacts;
-using GalneVan.Widgets.SysMessagingPreviewList.Tasks;
-using GalneVan.Widgets.SysMessagingPreviewList.eMails;
 
 
 namespace SelriVel.Tools.SearchUI
@@ -188,7 +183,7 @@ namespace SelriVel.Tools.SearchUI
 				#region "Add Remove Duplicates Code"
                 // The button starts disabled and is enabled only when the table reports an update
                 // as complete.
-                if (p_dataTableWithPaging.ResultItemType == ResultItemType.eMail)
+                if (p_dataTableWithPaging.ResultItemType == MessagingItemType.MAIL)
                 {
                     this.m_btnRemoveDuplicates = new System.Windows.Forms.Button();
                     // The Name doubles as the button's state flag. btnRemoveDuplicates means

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using SYSLocalLibrary;
-using SYSMAILEXAMINER;
 
 namespace SelriVel.Tools.SearchUI
 {
@@ -112,7 +111,7 @@ namespace SelriVel.Tools.SearchUI
                             List<string> conjunctionList = new List<string>();
                             try
                             {
-                                foreach (string conj in SYSSEARCHCONTROLLS.FiltersUserControl.m_ConjunctionList)
+                                foreach (string conj in FiltersUserControl.m_ConjunctionList)
                                 {
                                     // Conjunctions other than AND, OR and NONE produce an empty
                                     // entry, so the list keeps the same count and order as

@@ -7,14 +7,11 @@ using System.Windows.Forms;
 using CG.Controls.Grid;
 using CG.Controls.Grid.Kernel;
 using CG.Controls.Grid.Data;
-using CG.Controls.Grid.Printing;
 using CG.Controls.Grid.Events;
 using CG.Controls.Grid.Util;
-using TORTEZA.Logger;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysLocalLibrary;
+using SelriVel.UI.MailPreview;
 
-using TORTEZA.Reader;
 
 using TORTEZA.MessagingHelper;
 

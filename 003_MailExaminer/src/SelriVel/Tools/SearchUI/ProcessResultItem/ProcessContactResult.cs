@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
 using PrinoVex.ISearch;
-using SysMessagingItems;
-using SysMVPCommon;
-using PrinoVex.Reader;
-using SysMessagingPreviewList;
-using SysMVPCommon.Items;
 using SelriVel.Tools.SearchUI;
 
 namespace SelriVel.Tools.SearchUI.ProcessResultItem

@@ -1,7 +1,5 @@
 using System;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.DataExaminer.Common;
-using SYSMAILEXAMINER;
 
 namespace SelriVel.Tools.SearchUI.ProcessResultItem
 {

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Text;
 using SelriVel.Tools.SearchUI;
 using SelriVel.Tools.SearchUI.ProcessResultItem;
-using SelriVel.Tools.MessagingHelper;
 
 namespace SelriVel.Tools.SearchUI.ProcessResultItem
 {
@@ -169,7 +168,7 @@ namespace SelriVel.Tools.SearchUI.ProcessResultItem
                 if (m_ResultArray.Length > p_index)
                 {
                     result = m_ResultArray[p_index];
-                    string itemID = result.ItemID;
+                    object itemID = result.ItemID;
                 }
             }
             catch (Exception ex)
