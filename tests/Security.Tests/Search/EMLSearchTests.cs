@@ -16,9 +16,11 @@ namespace Security.Tests.Search
     /// </summary>
     public class EMLSearchTests
     {
-        private const string Folder = "R1_MB1_F1";
+        internal const string Folder = "R1_MB1_F1";
         private static readonly string[] Fields = { "Subject", "Body", "SenderEmailAddress" };
-        private static readonly S Engine = IndexThreeMails();
+        /// <summary>The three mails, by their MailID's m_strMailID, as the host's reader would hand them back.</summary>
+        internal static readonly Dictionary<string, Mail> Mails = new Dictionary<string, Mail>();
+        internal static readonly S Engine = IndexThreeMails();
 
         private static S IndexThreeMails()
         {
@@ -42,6 +44,7 @@ namespace Security.Tests.Search
             var fields = new Hashtable { { "Subject", subject }, { "Body", body }, { "SenderEmailAddress", from },
                                          { "m_strFolderID", Folder }, { "ItemType", S.ItemType.Mail } };
             var dates = new Hashtable { { "SentOn", sent } };
+            Mails[id] = new Mail { m_objMailID = new MailID("R1", "MB1", "F1", id), Subject = subject, Body = body, SenderEmailAddress = from, SentOn = sent };
             var attachments = id != "m3" ? null : new[] { new S.AttachField { AttachID = new AttachmentID("R1", "MB1", "F1", id, "a1"), AttachName = "minutes.pdf", AttachExt = ".pdf" } };
             engine.Index(eml, fields, dates, new MailID("R1", "MB1", "F1", id), attachments, counter, Folder);
         }

@@ -514,8 +514,8 @@ namespace SelriVel.Tools.SearchUI
         }
 
         /// <summary>
-        /// Maps the conjunction code sent from the form: "0" is AND, "1" is OR, "2" is NOT, and
-        /// anything else, including null, is AND.
+        /// Maps the conjunction code sent from the form (the combo index: NONE, OR, AND): "1" is
+        /// OR, anything else, including null, is AND.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private ISearch.Conjuntions stringToConjuntion(string p_strConjuntion)
@@ -535,7 +535,7 @@ namespace SelriVel.Tools.SearchUI
                         break;
 
                     case "2":
-                        conj = ISearch.Conjuntions.NOT;
+                        conj = ISearch.Conjuntions.AND;
                         break;
 
                     default:
