@@ -41,9 +41,10 @@ namespace Security.Tests.Search
         {
             string eml = Path.Combine(root, id + ".eml");
             File.WriteAllText(eml, "From: " + from + "\r\nTo: x@example.com\r\nSubject: " + subject + "\r\n\r\n" + body + "\r\n");
-            var fields = new Hashtable { { "Subject", subject }, { "Body", body }, { "SenderEmailAddress", from },
+            // IndexAttribute.xml types SentOn "DATE", which the manager's field reader counts as a plain field (its own date table takes "DATETIME" only)
+            var fields = new Hashtable { { "Subject", subject }, { "Body", body }, { "SenderEmailAddress", from }, { "SentOn", sent },
                                          { "m_strFolderID", Folder }, { "ItemType", S.ItemType.Mail } };
-            var dates = new Hashtable { { "SentOn", sent } };
+            var dates = new Hashtable();
             Mails[id] = new Mail { m_objMailID = new MailID("R1", "MB1", "F1", id), Subject = subject, Body = body, SenderEmailAddress = from, SentOn = sent };
             var attachments = id != "m3" ? null : new[] { new S.AttachField { AttachID = new AttachmentID("R1", "MB1", "F1", id, "a1"), AttachName = "minutes.pdf", AttachExt = ".pdf" } };
             engine.Index(eml, fields, dates, new MailID("R1", "MB1", "F1", id), attachments, counter, Folder);
