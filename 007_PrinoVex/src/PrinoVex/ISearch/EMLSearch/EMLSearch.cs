@@ -191,7 +191,8 @@ namespace PrinoVex.ISearch.EMLSearch
             // the item's folder, type and dates go with the attachment, so the folder, type and date filters reach it
             AddFields(objDoc, p_Fields, false);
             AddFields(objDoc, p_DateTimeFields, false);
-            AddText(objDoc, FIELD_ATTACHMENT, p_objAttachField.AttachName);
+            // the name also without its extension: the analyzer keeps "invoice.pdf" as one word
+            AddText(objDoc, FIELD_ATTACHMENT, p_objAttachField.AttachName + " " + Path.GetFileNameWithoutExtension(p_objAttachField.AttachName ?? ""));
             byte[] arrData = null;
             string strText = AttachmentText.GetText(EventGetIndexAttachmentData != null ? EventGetIndexAttachmentData(p_objAttachField.AttachID) : null, p_objAttachField.AttachExt, out arrData);
             AddText(objDoc, FIELD_ATTACHMENT, strText);
