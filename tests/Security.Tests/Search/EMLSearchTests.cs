@@ -87,6 +87,22 @@ namespace Security.Tests.Search
         }
 
         [Fact]
+        public void AMailIndexedAgainIsFoundOnce()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "srch" + Path.GetRandomFileName());
+            S engine = SearchFactory.GetSearcher(Path.Combine(Path.GetDirectoryName(typeof(EMLSearchTests).Assembly.Location), "PrinoVex.ISearch.EMLSearch.dll"), root);
+            for (int scan = 0; scan < 2; scan++)
+            {
+                WorkerCounter counter;
+                engine.CreateIndex(Path.Combine(root, Folder), Folder, "source.pst", out counter, Folder);
+                engine.Index("", new Hashtable { { "Subject", "Quarterly invoice" } }, new Hashtable(), new MailID("R1", "MB1", "F1", "m1"), null, counter, Folder);
+                engine.CloseIndex(counter, Folder, "source.pst");
+            }
+            var query = new Dictionary<S.SearchFilterItem, S.Filter[]> { { S.SearchFilterItem.GlobalFilter, new[] { F("Subject", "invoice", "", S.Conjuntions.AND) } } };
+            Assert.Single(engine.Search(query, root));
+        }
+
+        [Fact]
         public void KeywordNoMailHoldsFindsNothing()
         {
             Assert.Empty(Search(Keyword("submarine")));

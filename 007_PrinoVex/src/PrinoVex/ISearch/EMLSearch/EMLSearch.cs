@@ -33,6 +33,8 @@ namespace PrinoVex.ISearch.EMLSearch
         private const string CLASS_NAME = "EMLSearch";
         private const LuceneVersion VERSION = LuceneVersion.LUCENE_48;
         private const string FIELD_ID = "ID";
+        /// <summary>The hash of the serialized ID: an item indexed again (a folder scanned again) replaces its document.</summary>
+        private const string FIELD_ID_KEY = "IDKey";
         private const string FIELD_HASH = "EMLHashCode";
         private const string FIELD_DOCTYPE = "DocType";
         private const string FIELD_BODY = "Body";
@@ -91,7 +93,7 @@ namespace PrinoVex.ISearch.EMLSearch
             {
                 Document objDoc = new Document();
                 objDoc.Add(new StringField(FIELD_DOCTYPE, DOCTYPE_ITEM, Field.Store.NO));
-                objDoc.Add(new StoredField(FIELD_ID, Serialize(p_objID)));
+                string strIDKey = AddID(objDoc, p_objID);
                 AddFields(objDoc, p_Fields, true);
                 AddFields(objDoc, p_DateTimeFields, true);
                 if (!string.IsNullOrEmpty(p_strFilePath) && File.Exists(p_strFilePath))
@@ -100,7 +102,7 @@ namespace PrinoVex.ISearch.EMLSearch
                     objDoc.Add(new StringField(FIELD_HASH, GetHash(arrEml), Field.Store.YES));
                     AddText(objDoc, FIELD_BODY, GetEmlText(arrEml));
                 }
-                objWriter.AddDocument(objDoc);
+                objWriter.UpdateDocument(new Term(FIELD_ID_KEY, strIDKey), objDoc);
 
                 if (p_AttachFields != null)
                 {
@@ -187,7 +189,7 @@ namespace PrinoVex.ISearch.EMLSearch
         {
             Document objDoc = new Document();
             objDoc.Add(new StringField(FIELD_DOCTYPE, DOCTYPE_ATTACHMENT, Field.Store.NO));
-            objDoc.Add(new StoredField(FIELD_ID, Serialize(p_objAttachField.AttachID)));
+            string strIDKey = AddID(objDoc, p_objAttachField.AttachID);
             // the item's folder, type and dates go with the attachment, so the folder, type and date filters reach it
             AddFields(objDoc, p_Fields, false);
             AddFields(objDoc, p_DateTimeFields, false);
@@ -200,7 +202,17 @@ namespace PrinoVex.ISearch.EMLSearch
             {
                 objDoc.Add(new StringField(FIELD_HASH, GetHash(arrData), Field.Store.YES));
             }
-            p_objWriter.AddDocument(objDoc);
+            p_objWriter.UpdateDocument(new Term(FIELD_ID_KEY, strIDKey), objDoc);
+        }
+
+        /// <summary>Stores the ID (serialized) and its key; returns the key.</summary>
+        private static string AddID(Document p_objDoc, object p_objID)
+        {
+            byte[] arrID = Serialize(p_objID);
+            string strIDKey = GetHash(arrID);
+            p_objDoc.Add(new StoredField(FIELD_ID, arrID));
+            p_objDoc.Add(new StringField(FIELD_ID_KEY, strIDKey, Field.Store.NO));
+            return strIDKey;
         }
 
         /// <summary>Adds each value of the table: dates as numbers, the rest as text (p_blnText) and whole.</summary>
