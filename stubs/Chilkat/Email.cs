@@ -303,6 +303,9 @@ namespace Chilkat
             return true;
         }
 
+        /// <summary>Adds a header field to the MIME part of the attachment at that index.</summary>
+        public void AddAttachmentHeader(int p_iIndex, string p_strName, string p_strValue) { m_objAttachments[p_iIndex].Headers.Add(p_strName, p_strValue); }
+
         public bool AddDataAttachment2(string p_strName, byte[] p_bytData, string p_strContentType)
         {
             ContentType objType;

@@ -1,12 +1,17 @@
 using System;
 using System.Data;
 using System.IO;
+using TORTEZA.MailExaminerCommon;
 using TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework;
 using Xunit;
+using Manager = global::MailExaminerManager.MailExaminerManager;
 
 namespace Security.Tests.Storage
 {
-    /// <summary>The master and log databases (SQLite files under the names the examiner gives them).</summary>
+    /// <summary>
+    /// The master and log databases (SQLite files under the names and the "\"-joined paths the
+    /// examiner gives them), through MailExaminerManager the way BusinessLogic calls it.
+    /// </summary>
     public class CaseStorageTests
     {
         private static string NewFolder()
@@ -16,32 +21,49 @@ namespace Security.Tests.Storage
             return dir;
         }
 
+        private static DataTable Row(DataTable table, params object[] columnsAndValues)
+        {
+            DataRow row = table.NewRow();
+            for (int i = 0; i < columnsAndValues.Length; i += 2)
+                row[(string)columnsAndValues[i]] = columnsAndValues[i + 1];
+            table.Rows.Add(row);
+            return table;
+        }
+
         [Fact]
         public void CaseSourceFileEvidenceAndLogAreSavedReadBackAndUpdated()
         {
             string dir = NewFolder();
-            string master = Path.Combine(dir, "MailXaminer.mdb"), log = Path.Combine(dir, "MailXaminerLogs.mdb");
-            var storage = new StorageBusiness();
-            int caseId = 0;
+            string master = dir + "\\MailXaminer.mdb", log = dir + "\\MailXaminerLogs.mdb";
+            var manager = new Manager();
+            int currentCaseID = 0;
 
-            int id = storage.Save(master, TableType.Case, new CaseTab { CaseName = "Case A", CaseCreationDate = DateTime.Now, LastModifiedDate = DateTime.Now }, ref caseId);
-            Assert.True(id > 0);
-            Assert.True(File.Exists(master));
-            Assert.True(storage.Save(master, TableType.SourceFiles, new SourceFiles { CaseID = id, SrcFileName = "/tmp/a.pst", ReaderName = "PST" }, ref caseId) > 0);
-            Assert.True(storage.Save(master, TableType.EvidenceList, new EvidenceList { CaseID = id, EvidenceArchivePath = "_Case A_EVL.dat" }, ref caseId) > 0);
-            Assert.True(storage.Save(log, TableType.Log, new Log { CaseID = id, LogDescription = "Scanning completed", StartTime = DateTime.Now, CompleteDate = DateTime.Now }, ref caseId) > 0);
-            Assert.True(File.Exists(log));
+            int caseID = manager.Save(master, TableType.Case, Row(CaseTabInfo.getTableWithCaseCols(),
+                "CaseName", "Case A", "CaseCreationDate", DateTime.Now, "LastModifiedDate", DateTime.Now), ref currentCaseID);
+            Assert.True(caseID > 0);
+            Assert.Equal(caseID, currentCaseID);
+            Assert.True(File.Exists(Path.Combine(dir, "MailXaminer.mdb")));
+            Assert.True(manager.Save(master, TableType.SourceFiles, Row(SourceFilesInfo.getTableWithSourceFilesCols(),
+                "CaseID", caseID, "SrcFileName", "/tmp/a.pst", "ReaderName", "PST", "SrcIsInUse", "0"), ref currentCaseID) > 0);
+            Assert.True(manager.Save(master, TableType.EvidenceList, Row(EvidenceListInfo.getTableWithEvidenceListCols(),
+                "CaseID", caseID, "EvidenceArchivePath", "_1_EVL.dat", "EvidenceListDeleted", "false"), ref currentCaseID) > 0);
+            int logCase = caseID;
+            Assert.True(manager.Save(log, TableType.Log, Row(LogInfo.getTableWithLogCols(),
+                "CaseID", caseID, "LogDescription", "Scanning completed", "StartTime", DateTime.Now.ToString(), "CompleteDate", DateTime.Now.ToString()), ref logCase) > 0);
+            Assert.True(File.Exists(Path.Combine(dir, "MailXaminerLogs.mdb")));
 
-            Filter[] ofCase = { new Filter("CaseID", id) };
-            DataRow row = storage.Get(master, TableType.Case, ofCase).Tables[0].Rows[0];
+            Filter[] ofCase = { new Filter("CaseID", Operator.EQUALTO, caseID) };
+            DataRow row = manager.Get(master, TableType.Case, ofCase).Tables[0].Rows[0];
             Assert.Equal("Case A", row["CaseName"]);
             Assert.Equal(DateTime.Now.Date, DateTime.Parse((string)row["CaseCreationDate"]).Date);
-            Assert.Equal("/tmp/a.pst", storage.Get(master, TableType.SourceFiles, ofCase).Tables[0].Rows[0]["SrcFileName"]);
-            Assert.Equal("_Case A_EVL.dat", storage.Get(master, TableType.EvidenceList, ofCase).Tables[0].Rows[0]["EvidenceArchivePath"]);
-            Assert.Equal("Scanning completed", storage.Get(log, TableType.Log, ofCase).Tables[0].Rows[0]["LogDescription"]);
+            DataRow source = manager.getAllSourceFilesForCurrentCase(master, caseID).Tables[0].Rows[0];
+            Assert.Equal("/tmp/a.pst", source["SrcFileName"]);
+            Assert.Equal(false, source["SrcIsInUse"]);
+            Assert.Equal("_1_EVL.dat", manager.Get(master, TableType.EvidenceList, ofCase).Tables[0].Rows[0]["EvidenceArchivePath"]);
+            Assert.Equal("Scanning completed", manager.Get(log, TableType.Log, ofCase).Tables[0].Rows[0]["LogDescription"]);
 
-            Assert.True(storage.Update(TableType.Case, new[] { "CaseName", "CaseStatus" }, new[] { "Case B", "Closed" }, "CaseID", id.ToString()));
-            row = storage.Get(master, TableType.Case, ofCase).Tables[0].Rows[0];
+            Assert.True(manager.Update(TableType.Case, new[] { "CaseName", "CaseStatus", null }, new[] { "Case B", "Closed", null }, "CaseID", caseID.ToString()));
+            row = manager.Get(master, TableType.Case, ofCase).Tables[0].Rows[0];
             Assert.Equal("Case B", row["CaseName"]);
             Assert.Equal("Closed", row["CaseStatus"]);
         }
@@ -49,21 +71,21 @@ namespace Security.Tests.Storage
         [Fact]
         public void ASecondRunOpensTheExistingDatabase()
         {
-            string master = Path.Combine(NewFolder(), "MailXaminer.mdb");
-            int caseId = 0;
-            int first = new StorageBusiness().Save(master, TableType.Case, new CaseTab { CaseName = "First" }, ref caseId);
+            string master = NewFolder() + "\\MailXaminer.mdb";
+            int currentCaseID = 0;
+            int first = new Manager().Save(master, TableType.Case, Row(CaseTabInfo.getTableWithCaseCols(), "CaseName", "First"), ref currentCaseID);
 
-            var second = new StorageBusiness();
-            Assert.True(second.ConnectToMasterDb(master));
-            Assert.Equal(first + 1, second.Save(master, TableType.Case, new CaseTab { CaseName = "Second" }, ref caseId));
+            var second = new Manager();
+            Assert.True(second.ConnectToMasterDatabase(master));
+            Assert.Equal(first + 1, second.Save(master, TableType.Case, Row(CaseTabInfo.getTableWithCaseCols(), "CaseName", "Second"), ref currentCaseID));
             Assert.Equal(2, second.Get(master, TableType.Case, null).Tables[0].Rows.Count);
         }
 
         [Fact]
         public void AMissingCaseGivesNoRows()
         {
-            string master = Path.Combine(NewFolder(), "MailXaminer.mdb");
-            DataSet none = new StorageBusiness().Get(master, TableType.Case, new[] { new Filter("CaseID", 42) });
+            string master = NewFolder() + "\\MailXaminer.mdb";
+            DataSet none = new Manager().Get(master, TableType.Case, new[] { new Filter("CaseID", Operator.EQUALTO, 42) });
             Assert.Empty(none.Tables[0].Rows);
         }
     }
