@@ -48,5 +48,20 @@ namespace Security.Tests.Storage
             Assert.Contains("Subject: Second", File.ReadAllText(Path.Combine(dest, "Second.eml")));
             Assert.True(File.Exists(Path.Combine(dest, "First.eml")));
         }
+
+        [Fact]
+        public void APluginOfAnotherCompanyIsNotImported()
+        {
+            string baseDir = AppDomain.CurrentDomain.BaseDirectory, catalogue = Path.Combine(baseDir, "XML", "Reader.xml");
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "im" + Path.GetRandomFileName())).FullName;
+            string dll = Path.Combine(dir, "OtherPlugin.dll"), xml = Path.Combine(dir, "Reader.xml");
+            File.Copy(Path.Combine(baseDir, "xunit.assert.dll"), dll);
+            File.WriteAllText(xml, "<Readers />");
+            string before = File.ReadAllText(catalogue);
+
+            Assert.False(new Manager().ImportDll(dll, xml));
+            Assert.Equal(before, File.ReadAllText(catalogue));
+            Assert.False(File.Exists(Path.Combine(baseDir, "OtherPlugin.dll")));
+        }
     }
 }
