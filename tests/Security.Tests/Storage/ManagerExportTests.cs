@@ -15,8 +15,10 @@ namespace Security.Tests.Storage
     /// <summary>A source loaded from the reader catalogue, scanned and exported through MailExaminerManager.</summary>
     public class ManagerExportTests
     {
-        [Fact]
-        public void AMailboxIsScannedAndItsMailsExportedAsEml()
+        [Theory]
+        [InlineData("EML", ".eml")]
+        [InlineData("HTML", ".html")]
+        public void AMailboxIsScannedAndItsMailsExported(string type, string extension)
         {
             string dir = Path.Combine(Path.GetTempPath(), "ex" + Path.GetRandomFileName());
             string source = Path.Combine(dir, "Inbox.mbox"), dest = Path.Combine(dir, "out");
@@ -38,15 +40,21 @@ namespace Security.Tests.Storage
             manager.eGetMail -= onMail;
             Assert.Equal(2, mails.Count);
 
+            if (type != "EML")
+            {
+                string writerXml = Path.Combine(baseDir, "XML", "Writer.xml");
+                string writerDll = manager.GetDllNameAndCategoryAndClassNameFromXmlFile(type, writerXml, out category, out className, out status);
+                Assert.NotNull(manager.CreateInstance(type, Path.Combine(baseDir, writerDll + ".dll"), writerXml, className, new object[] { new TORTEZA.Writer.SysWriterCommon.CreateWriterParams() }));
+            }
             var done = new List<WriterExportInfo>();
             manager.eExportStatus += info => { lock (done) done.Add(info); };
-            var args = new ExportArguments { ExportType = "EML", Destination = dest, Extension = ".eml", NamingConvention = "Subject", exportItemType = exportType.mail };
+            var args = new ExportArguments { ExportType = type, Destination = dest, Extension = extension, TempStoragePath = dir, NamingConvention = "Subject", exportItemType = exportType.mail };
             var selection = new Message.ExportValue { FilePath = source, MailIdList = new ArrayList(mails.Select(m => m.m_objMail_ID).ToList()), ExportType = exportType.mail };
             manager.ExportGenericMsgItem(args, new Dictionary<string, Message.ExportValue> { { mails[0].m_objMail_ID.m_objFolderID.GetUniqueFolderID(), selection } }, true);
 
             Assert.Equal(2, done.Count(i => i.ExportStatus));
-            Assert.Contains("Subject: Second", File.ReadAllText(Path.Combine(dest, "Second.eml")));
-            Assert.True(File.Exists(Path.Combine(dest, "First.eml")));
+            Assert.Contains("Second", File.ReadAllText(Path.Combine(dest, "Second" + extension)));
+            Assert.True(File.Exists(Path.Combine(dest, "First" + extension)));
         }
 
         [Fact]
