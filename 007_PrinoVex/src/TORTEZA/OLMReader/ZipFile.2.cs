@@ -287,9 +287,9 @@ namespace TORTEZA.OLMReader
                                 // or anything above 100 is not reported.
                                 float pct = ((float)objZipEntry.EndOffset / (float)objfs.Length);
                                 int p = (int)(pct * 100);
-                                if (p > 0 && 100 >= p && fv != null)
+                                if (p > 0 && 100 >= p && ePecentage != null)
                                 {
-                                    fv(p);
+                                    ePecentage(p);
                                 }
                             }
                             objZipEntry = null;
@@ -327,9 +327,9 @@ namespace TORTEZA.OLMReader
                                 Read_FileEntry(objfs, objZipEntry);
                                 float pct = ((float)objZipEntry.EndOffset / (float)objfs.Length);
                                 int p = (int)(pct * 100);
-                                if (p > 0 && 100 >= p && fv != null)
+                                if (p > 0 && 100 >= p && ePecentage != null)
                                 {
-                                    fv(p);
+                                    ePecentage(p);
                                 }
                             }
                             objZipEntry = null;
@@ -352,9 +352,9 @@ namespace TORTEZA.OLMReader
             {
                 // 100 is reported only for a run that was not stopped. m_objDqueueEvent is set
                 // last so a waiter learns the worker is finished.
-                if (fv != null && !m_bStopProcess)
+                if (ePecentage != null && !m_bStopProcess)
                 {
-                    fv(100);
+                    ePecentage(100);
                 }
                 if (objfs != null)
                     objfs.Close();
@@ -752,7 +752,7 @@ namespace TORTEZA.OLMReader
                     // is found under a '/'-separated path.
                     strMailFolderPath = strMailFolderPath.Replace(@"\", @"/");
                 }
-                objFolderID = FindFolder(strMailFolderPath, out sourceFolderID, FolderType.MAIL_TYPE);
+                objFolderID = FindFolder(strMailFolderPath, ref sourceFolderID, FolderType.MAIL_TYPE);
 
                 // Each mail gets a fresh GUID as its item id, so reading the same entry twice
                 // yields two different ids.
@@ -768,7 +768,7 @@ namespace TORTEZA.OLMReader
                 objAList = null;
                 p_strEMLFilePath = null;
                 //Added code to resolve mail offset entry.
-                SaveEMLFromChilkat(eml, folderPath, out p_strEMLFilePath, p_oOffsetEntry.FileName, out isLoaded);
+                SaveEMLFromChilkat(eml, folderPath, ref p_strEMLFilePath, p_oOffsetEntry.FileName, ref isLoaded);
 
 
                 oMail.Size = eml.Size;
@@ -810,9 +810,9 @@ namespace TORTEZA.OLMReader
                     objFldrList = null;
                 }
 
-                if (this.fn != null)
+                if (this.eMail != null)
                 {
-                    this.fn(oMail);
+                    this.eMail(oMail);
                 }
             }
             catch (Exception e)
@@ -896,7 +896,7 @@ namespace TORTEZA.OLMReader
                     //This is filter method called for extracting based On Filter for RMBX.
                     bool status1 = false;
                     SysReader2CommanMethods comnMethodObj = new SysReader2CommanMethods();
-                    comnMethodObj.applyFilter(out status1, p_oGetParams, oMail, MailItemType.TYPE_MAIL);
+                    comnMethodObj.applyFilter(ref status1, p_oGetParams, oMail, MailItemType.TYPE_MAIL);
                     comnMethodObj = null;
                     if (!status1)
                     {
@@ -924,7 +924,7 @@ namespace TORTEZA.OLMReader
                             if (objAttachmentEntry.m_strRawFilePath.Equals(sAttachRefId))
                             {
                                 objAttachment = new Attachment();
-                                ReadAttachment(objAttachmentEntry, out objAttachment);
+                                ReadAttachment(objAttachmentEntry, ref objAttachment);
                                 #region To migrate embedded mail in one level [Active Profile - 1.0.0.0]
                                 try
                                 {
@@ -1001,7 +1001,7 @@ namespace TORTEZA.OLMReader
                 }
 
                 // strItemId receives the path of the saved EML file, not an item id.
-                SaveEMLFromChilkat(emlClass, folderPath, out strItemId, p_objZipFileObject.m_objZipOffsetEntry.FileName, out isLoaded);
+                SaveEMLFromChilkat(emlClass, folderPath, ref strItemId, p_objZipFileObject.m_objZipOffsetEntry.FileName, ref isLoaded);
 
                 oMail.Size = emlClass.Size;
                 oMail.TransportMessageHeader = emlClass.Header;

@@ -182,9 +182,9 @@ namespace TORTEZA.OLMReader
                         this.m_objFolderList.Add(strKey, objFolder);
 
                         // Called only for newly created folders, never for ones found in the list.
-                        if (this.fo!=null)
+                        if (this.eFolder!=null)
                         {
-                            fo(objFolder);
+                            eFolder(objFolder);
                         }
                     }
                 }
@@ -382,9 +382,9 @@ namespace TORTEZA.OLMReader
                                     ht.Add(key1, sn);
                                     key1 = null;
 
-                                    if (fr != null)
+                                    if (eContact != null)
                                     {
-                                        fr(objContact);
+                                        eContact(objContact);
                                     }
                                 }
                                 catch (Exception e1)
@@ -440,9 +440,9 @@ namespace TORTEZA.OLMReader
                             ht.Add(key1, sn);
                             key1 = null;
                             
-                            if (fr != null)
+                            if (eContact != null)
                             {
-                                fr(objContact);
+                                eContact(objContact);
                             }
                         }
                         catch (Exception ex1)

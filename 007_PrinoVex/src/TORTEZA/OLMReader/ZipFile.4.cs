@@ -157,9 +157,9 @@ namespace TORTEZA.OLMReader
                         // duplicate key throws, and that appointment is then not passed to fq.
                         p_objIDList.Add(l_strAppointmentItemId, l_iEmailCount);
 
-                        if (fq != null)
+                        if (eCalendar != null)
                         {
-                            fq(l_objAppointmentItem);
+                            eCalendar(l_objAppointmentItem);
                         }
                     }
                     catch (Exception ex)

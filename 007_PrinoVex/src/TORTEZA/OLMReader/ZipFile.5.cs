@@ -2,23 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.OleDb;
-using ADOX;
 using System.Xml;
 using System.Text.RegularExpressions;
 using System.IO;
 using System.Runtime.CompilerServices;
-using TORTEZA.Logger;
-using TORTEZA.SysCC;
-using TORTEZA.SysCC.Chilkat;
 using TORTEZA.Reader;
-using TORTEZA.MBOX;
-using Oyster.IntX;
-using TORTEZA.SysReader;
 using TORTEZA.SysReader2Helper;
-using Reader2;
 using TORTEZA.SysMessagingItems;
-using Empowerware.PST.MessagingHelper;
-using TORTEZA.SysMessagingItems.BaseClasses;
 namespace TORTEZA.OLMReader
 {
     public partial class ZipFile
@@ -699,9 +689,9 @@ namespace TORTEZA.OLMReader
                         noteList.Add(uniqueID, nNoteCount);
                         uniqueID = null;
 
-                        if (ft != null)
+                        if (eNote != null)
                         {
-                            ft(nNote);
+                            eNote(nNote);
                         }
                     }
                     catch (Exception excep)
@@ -865,9 +855,9 @@ namespace TORTEZA.OLMReader
                         taskList.Add(uniqueID, nCounter);
                         uniqueID = null;
 
-                        if (fs != null)
+                        if (eTask != null)
                         {
-                            fs(task);
+                            eTask(task);
                         }
                     }
                     catch (Exception excep)
@@ -927,8 +917,7 @@ namespace TORTEZA.OLMReader
 
             int nCounter = 0;
             
-            // This local stream shadows the fs field that CreateTasks uses for its item callback;
-            // the finally block closes it.
+            // The finally block closes this stream.
             FileStream fs = null;
             try
             {

@@ -18,7 +18,6 @@ using TORTEZA.SysMessagingItems;
 
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
-using TORTEZA.ReaderHelper;
 
 using TORTEZA.SysReader2Helper;
 
@@ -829,9 +828,9 @@ namespace TORTEZA.OLMReader
                                 #region Raising event                                
                                 // The callback receives the attachment before it is added to the
                                 // mail's list, and only when a handler is set.
-                                if (fp != null)
+                                if (eAttachment != null)
                                 {
-                                    fp(objAttach);           
+                                    eAttachment(objAttach);           
                                 }
                                 #endregion
                                 // Attachments is created lazily, so a mail without extracted

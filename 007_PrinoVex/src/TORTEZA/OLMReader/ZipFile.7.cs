@@ -473,8 +473,8 @@ namespace TORTEZA.OLMReader
                         if (mail != null)
                         {
                             // The mail is counted even when no callback is set.
-                            if (fn != null)
-                                fn(mail);
+                            if (eMail != null)
+                                eMail(mail);
                             _NoOfMails++;
                         }
                     }
@@ -516,8 +516,8 @@ namespace TORTEZA.OLMReader
                         mail = processMail(p_objGetParams, l_omailid);
                         if (mail != null)
                         {
-                            if (fn != null)
-                                fn(mail);
+                            if (eMail != null)
+                                eMail(mail);
                             _NoOfMails++;
                         }
                     }
@@ -798,9 +798,9 @@ namespace TORTEZA.OLMReader
                     l_objNoteItem = getNote(p_objGetParams, l_objNoteId);
                     // A note is counted only when the ft callback is set, unlike GetMailList which
                     // counts regardless.
-                    if (ft != null && l_objNoteItem != null)
+                    if (eNote != null && l_objNoteItem != null)
                     {
-                        ft(l_objNoteItem);
+                        eNote(l_objNoteItem);
                         l_uintNotesFound++;
                     }
                 }
@@ -868,9 +868,9 @@ namespace TORTEZA.OLMReader
                 {
                     l_objCalendarItem = GetCalendar(p_objGetParams, l_objCalendarId);
                     // Calendars are counted only when the fq callback is set.
-                    if (fq != null && l_objCalendarItem != null)
+                    if (eCalendar != null && l_objCalendarItem != null)
                     {
-                        fq(l_objCalendarItem);
+                        eCalendar(l_objCalendarItem);
                         l_uintCalendarsFound++;
                     }
                 }
@@ -897,9 +897,9 @@ namespace TORTEZA.OLMReader
                 {
                     l_objContactItem = GetContactObject(l_objContactId);
                     // Contacts are counted only when the fr callback is set.
-                    if (fr != null && l_objContactItem != null)
+                    if (eContact != null && l_objContactItem != null)
                     {
-                        fr(l_objContactItem);
+                        eContact(l_objContactItem);
                         l_uintContactsFound++;
                     }
                 }
@@ -926,9 +926,9 @@ namespace TORTEZA.OLMReader
                 {
                     l_objTaskItem = GetTaskObject(p_objGetParams, l_objTaskid);
                     // Tasks are counted only when the fs callback is set.
-                    if (fs != null && l_objTaskItem != null)
+                    if (eTask != null && l_objTaskItem != null)
                     {
-                        fs(l_objTaskItem);
+                        eTask(l_objTaskItem);
                         l_uintTasksFound++;
                     }
                 }

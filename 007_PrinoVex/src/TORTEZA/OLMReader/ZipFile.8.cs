@@ -10,7 +10,7 @@ using Logger;
 
 namespace TORTEZA.OLMReader
 {
-    public class ZipFile
+    public partial class ZipFile
     {
         #region Delegetes and Events Declaration ...
 
@@ -25,62 +25,9 @@ namespace TORTEZA.OLMReader
         public delegate void UpdatePercentage(int p_iPercentatge);
         public delegate void MailboxFound(object p_objMailbox);
 
-        private MailFoundDel fn;
-        private FolderFoundDel fo;
-        private CalendarFoundDel fq;
-        private ContactFoundDel fr;
-        private TaskFoundDel fs;
-        private NoteFoundDel ft;
-        private MailboxFound fw;
 
         #endregion Delegetes and Events Declaration
 
-        #region Variables
-
-        public static Logger.ExceptionLogger m_objLogFile = new Logger.ExceptionLogger("TORTEZA.OLMReader");
-
-        /// <summary>
-        /// error count
-        /// </summary>
-        public static int m_intErrorCount = 0;
-
-        /// <summary>
-        /// path in which to save
-        /// </summary>
-        internal string m_sPathToSave;
-
-        /// <summary>
-        /// path to read the file
-        /// </summary>
-        public string FileName;
-
-        /// <summary>
-        /// name of the class
-        /// </summary>
-        public string CLASS_NAME;
-
-        /// <summary>
-        /// current mailbox being scanned
-        /// </summary>
-        public Mailbox m_objMailbox;
-
-        public bool m_bStopProcess = false;
-        #endregion Variables
-
-        #region Data Stores
-
-        /// <summary>
-        /// dictionary that contains all the folders that have been enumerated
-        /// </summary>
-        private LeafNodeDictionary<string, Folder> m_objFolderList;
-
-        private LeafNodeDictionary<string, AttachmentEntry> m_objAttachmentsList;
-
-        private LeafNodeDictionary<string, ObjectList> m_objFolderWiseList;
-
-        private scanObject m_objScanObject;
-
-        #endregion Data Stores
 
         #region Public Methods
 
@@ -116,9 +63,9 @@ namespace TORTEZA.OLMReader
 
                             if (objMail != null)
                             {
-                                if (fn != null)
+                                if (eMail != null)
                                 {
-                                    fn(objMail);
+                                    eMail(objMail);
                                 }
                                 ++iRetValue;
                             }
@@ -145,9 +92,9 @@ namespace TORTEZA.OLMReader
 
                                     objContact.Contact_ID = contactId;
                                     ++iRetValue;
-                                    if (fr != null)
+                                    if (eContact != null)
                                     {
-                                        fr(objContact);
+                                        eContact(objContact);
                                     }
                                 }
                                 catch (System.Exception objGenExp)
@@ -188,18 +135,18 @@ namespace TORTEZA.OLMReader
                                             if (catch_all)
                                             {
                                                 ++iRetValue;
-                                                if (fq != null)
+                                                if (eCalendar != null)
                                                 {
-                                                    fq(objMeeting);
+                                                    eCalendar(objMeeting);
                                                 }
                                             }
                                         }
                                         else
                                         {
                                             ++iRetValue;
-                                            if (fq != null)
+                                            if (eCalendar != null)
                                             {
-                                                fq(objMeeting);
+                                                eCalendar(objMeeting);
                                             }
                                         }
                                     }
@@ -245,18 +192,18 @@ namespace TORTEZA.OLMReader
                                             objCommonMethods = null;
                                             if (catch_all)
                                             {
-                                                if (fs != null)
+                                                if (eTask != null)
                                                 {
-                                                    fs(objTask);
+                                                    eTask(objTask);
                                                 }
                                                 ++iRetValue;
                                             }
                                         }
                                         else
                                         {
-                                            if (fs != null)
+                                            if (eTask != null)
                                             {
-                                                fs(objTask);
+                                                eTask(objTask);
                                             }
                                             ++iRetValue;
                                         }
@@ -294,9 +241,9 @@ namespace TORTEZA.OLMReader
                                     objNote = new NoteItem();
                                     createNoteOnDemand(objIds, objNoteId, ref objNote);
                                     objNote.Note_ID = objNoteId;
-                                    if (ft != null && objNote != null)
+                                    if (eNote != null && objNote != null)
                                     {
-                                        ft(objNote);
+                                        eNote(objNote);
                                         ++iRetValue;
                                     }
                                 }
@@ -428,9 +375,9 @@ namespace TORTEZA.OLMReader
             try
             {
                 ++iRetValue;
-                if (fw != null)
+                if (eGetMailBox != null)
                 {
-                    fw(m_objMailbox);
+                    eGetMailBox(m_objMailbox);
                 }
             }
             catch (System.Exception objExp)
@@ -464,9 +411,9 @@ namespace TORTEZA.OLMReader
                     if (objFolder.m_objFolderID.m_objMailboxId.m_strMailboxID.Equals(p_objMailBoxId.m_strMailboxID))
                     {
                         ++iRetValue;
-                        if (fo != null)
+                        if (eFolder != null)
                         {
-                            fo(objFolder);
+                            eFolder(objFolder);
                         }
                     }
                 }

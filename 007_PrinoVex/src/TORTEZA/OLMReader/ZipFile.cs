@@ -10,11 +10,9 @@ using System.Collections;
 using System.Threading;
 using TORTEZA.MailExaminerCommon;
 using System.Data;
-using Message = TORTEZA.SysMessagingItems.Message;
 using log4net;
 using TORTEZA.MboxHelper;
 using System.Runtime.InteropServices;
-using TORTEZA.Reader2;
 using System.Globalization;
 using Logger;
 using AttachmentProperties = TORTEZA.SysMessagingItems.AttachmentProperties;
@@ -42,7 +40,7 @@ namespace TORTEZA.OLMReader
         internal const string MAILBOX_PATH_SEP = "\\\\";
         internal const string FOLDER_PATH_SEP = "\\";
 
-        public static ExceptionLogger m_objLogFile;
+        public static ExceptionLogger m_objLogFile = new Logger.ExceptionLogger("TORTEZA.OLMReader");
         public string CLASS_NAME = "ZipFile Class";
 
         #region Delegates & Events
@@ -147,16 +145,6 @@ namespace TORTEZA.OLMReader
         /// </summary>
         private char[] f_invalid = Path.GetInvalidFileNameChars();
 
-        public delegate void MailFoundDel(string p_strFileName, Message p_objMessage);
-        public delegate void FolderFoundDel(string p_strFileName);
-        public delegate void AttachmentFoundDel(string p_strFileName, Attachment p_objAttachment);
-        public delegate void CalendarFoundDel(string p_strFileName, Calendar p_objCalendar);
-        public delegate void ContactFoundDel(string p_strFileName, Contacts p_objContact);
-        public delegate void TaskFoundDel(string p_strFileName, Tasks p_objTask);
-        public delegate void NoteFoundDel(string p_strFileName, Notes p_objNote);
-        public delegate void JournalFoundDel(string p_strFileName, Journal p_objJournal);
-        public delegate void UpdatePercentage(int p_intPercentage);
-        public delegate void MailboxFound(Mailbox p_objMailBox, DataTable p_objDT);
 
         private LeafNodeDictionary<string, Folder> m_objFolderList;
         private LeafNodeDictionary<string, AttachmentEntry> m_objAttachmentsList;

@@ -51,6 +51,8 @@ namespace TORTEZA.SysReader2Helper
         /// </summary>
         public void GetScanObject(CheckItemType p_objCheckItemType, ref scanObject p_objScanObject)
         {
+            if (p_objScanObject == null)
+                p_objScanObject = new scanObject();
             bool bAll = p_objCheckItemType == null || p_objCheckItemType.bChkAll;
             p_objScanObject.m_bMail = bAll || p_objCheckItemType.bCkhMail;
             p_objScanObject.m_bContact = bAll || p_objCheckItemType.bCkhContact;

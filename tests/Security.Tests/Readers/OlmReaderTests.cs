@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader;
+using TORTEZA.SysMessagingItems;
+using Xunit;
+
+namespace Security.Tests.Readers
+{
+    public class OlmReaderTests
+    {
+        /// <summary>
+        /// A zip archive with stored (uncompressed) entries, local headers, central directory and end record.
+        /// </summary>
+        internal static byte[] StoredZip(params KeyValuePair<string, byte[]>[] p_objEntries)
+        {
+            MemoryStream objZip = new MemoryStream();
+            MemoryStream objDirectory = new MemoryStream();
+            foreach (KeyValuePair<string, byte[]> objEntry in p_objEntries)
+            {
+                byte[] bytName = Encoding.UTF8.GetBytes(objEntry.Key);
+                uint uiCrc = Crc32(objEntry.Value);
+                int iOffset = (int)objZip.Length;
+                Write(objZip, 0x04034b50, (short)20, (short)0x0800, (short)0, (short)0, (short)0, (int)uiCrc, objEntry.Value.Length, objEntry.Value.Length, (short)bytName.Length, (short)0);
+                objZip.Write(bytName, 0, bytName.Length);
+                objZip.Write(objEntry.Value, 0, objEntry.Value.Length);
+                Write(objDirectory, 0x02014b50, (short)20, (short)20, (short)0x0800, (short)0, (short)0, (short)0, (int)uiCrc, objEntry.Value.Length, objEntry.Value.Length,
+                    (short)bytName.Length, (short)0, (short)0, (short)0, (short)0, 0, iOffset);
+                objDirectory.Write(bytName, 0, bytName.Length);
+            }
+            int iDirectoryOffset = (int)objZip.Length;
+            objDirectory.WriteTo(objZip);
+            Write(objZip, 0x06054b50, (short)0, (short)0, (short)p_objEntries.Length, (short)p_objEntries.Length, (int)objDirectory.Length, iDirectoryOffset, (short)0);
+            return objZip.ToArray();
+        }
+
+        private static void Write(Stream p_objStream, params object[] p_objValues)
+        {
+            foreach (object objValue in p_objValues)
+            {
+                byte[] bytValue = objValue is short ? BitConverter.GetBytes((short)objValue) : BitConverter.GetBytes((int)objValue);
+                p_objStream.Write(bytValue, 0, bytValue.Length);
+            }
+        }
+
+        private static uint Crc32(byte[] p_bytData)
+        {
+            uint uiCrc = 0xFFFFFFFF;
+            foreach (byte b in p_bytData)
+            {
+                uiCrc ^= b;
+                for (int i = 0; i < 8; i++)
+                    uiCrc = (uiCrc & 1) != 0 ? (uiCrc >> 1) ^ 0xEDB88320 : uiCrc >> 1;
+            }
+            return ~uiCrc;
+        }
+
+        private static KeyValuePair<string, byte[]> Entry(string p_strName, string p_strText)
+        {
+            return new KeyValuePair<string, byte[]>(p_strName, Encoding.UTF8.GetBytes(p_strText));
+        }
+
+        /// <summary>
+        /// An .olm file: an attachment, a mail of folder Inbox that lists it, an address book and a folder entry.
+        /// </summary>
+        internal static byte[] Olm()
+        {
+            const string strAttachment = "Local/com.microsoft.__Attachments/note.txt";
+            return StoredZip(
+                Entry(strAttachment, "note text"),
+                Entry("Local/com.microsoft.__Messages/Inbox/__message_attachment__1.xml",
+                    "<?xml version=\"1.0\" encoding=\"UTF-8\"?><emails><email>" +
+                    "<OPFMessageCopySubject>First</OPFMessageCopySubject><OPFMessageCopyBody>Hello Bob</OPFMessageCopyBody>" +
+                    "<OPFMessageCopySentTime>2024-01-01T10:00:00</OPFMessageCopySentTime>" +
+                    "<OPFMessageCopyFromAddresses><emailAddress OPFContactEmailAddressAddress=\"alice@example.com\" OPFContactEmailAddressName=\"Alice\"/></OPFMessageCopyFromAddresses>" +
+                    "<OPFMessageCopyToAddresses><emailAddress OPFContactEmailAddressAddress=\"bob@example.com\"/></OPFMessageCopyToAddresses>" +
+                    "<OPFMessageCopyAttachmentList><messageAttachment OPFAttachmentURL=\"" + strAttachment + "\" OPFAttachmentName=\"note.txt\" OPFAttachmentContentExtension=\"txt\"/></OPFMessageCopyAttachmentList>" +
+                    "</email></emails>"),
+                Entry("Local/Address Book/Contacts.xml",
+                    "<?xml version=\"1.0\" encoding=\"UTF-8\"?><contacts><contact><OPFContactCopyFirstName>Dan</OPFContactCopyFirstName>" +
+                    "<OPFContactCopyDefaultEmailAddress><contactEmailAddress OPFContactEmailAddressAddress=\"dan@example.com\"/></OPFContactCopyDefaultEmailAddress>" +
+                    "</contact></contacts>"),
+                Entry("Local/", ""));
+        }
+
+        [Fact]
+        public void ScanReadsMailboxFolderMailAttachmentAndContact()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Outlook.olm");
+            File.WriteAllBytes(strSource, Olm());
+            string strDest = Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName;
+
+            ReaderHarness objHarness = ReaderHarness.Open("OLM", strSource, strDest);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal("Outlook.olm", objHarness.Mailboxes.Single().m_strMailboxName);
+            Folder objInbox = objHarness.Folders.Single(f => f.m_strFolderName == "Inbox");
+            Mail objMail = objHarness.MailWithSubject("First");
+            Assert.Equal("alice@example.com", objMail.SenderEmailAddress);
+            Assert.Equal("Hello Bob", objMail.Body);
+            Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
+
+            objHarness.Mails.Clear();
+            ((IReader)objHarness.Reader).GetFolderItems(objInbox.m_objFolderID);
+            Attachment objAttachment = (Attachment)objHarness.MailWithSubject("First").Attachments.Cast<object>().Single();
+            Assert.Equal("note.txt", objAttachment.FileName);
+            Assert.Equal("note text", Encoding.UTF8.GetString(((IReader)objHarness.Reader).GetAttachment(objAttachment.Attachment_ID).AsArray));
+        }
+
+        [Fact]
+        public void EmptyFileIsRefused()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Empty.olm");
+            File.WriteAllBytes(strSource, new byte[0]);
+
+            ReaderHarness objHarness = ReaderHarness.Open("OLM", strSource, strDir);
+            Assert.False(objHarness.Scan(ScanType.Smart));
+            Assert.Empty(objHarness.Mails);
+        }
+    }
+}
