@@ -48,6 +48,25 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void SerializedReaderIsRestoredByItsFactory()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Inbox.mbox");
+            File.WriteAllText(strSource, Mbox, Encoding.ASCII);
+            ReaderHarness objHarness = ReaderHarness.Open("MBOX", strSource, strDir);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            string strState = Path.Combine(strDir, "reader.bin");
+            Assert.True(((IReader)objHarness.Reader).Serialize(strState));
+
+            CreateParam objParam = new CreateParam(strSource, strDir, null, strState);
+            ReaderHarness objRestored = ReaderHarness.Open("MBOX", objParam);
+            Assert.Equal(1u, ((IReader)objRestored.Reader).GetAllMailBoxes());
+            Assert.Equal(objHarness.Mailboxes[0].m_objMailboxID.m_strMailboxID, objRestored.Mailboxes.Single().m_objMailboxID.m_strMailboxID);
+            Assert.Equal(2u, ((IReader)objRestored.Reader).GetFolderItems(objHarness.Folders[0].m_objFolderID));
+            Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body.Trim());
+        }
+
+        [Fact]
         public void EmptyFileGivesNoMails()
         {
             string strDir = ReaderHarness.NewTempDir();

@@ -33,16 +33,21 @@ namespace Security.Tests.Readers
 
         internal static ReaderHarness Open(string p_strReaderName, string p_strSourcePath, string p_strDestPath)
         {
+            CreateParam objParam = new CreateParam();
+            objParam.m_strSourcePath = p_strSourcePath;
+            objParam.m_strDestinationPath = p_strDestPath;
+            return Open(p_strReaderName, objParam);
+        }
+
+        internal static ReaderHarness Open(string p_strReaderName, CreateParam p_objParam)
+        {
             string strBase = AppDomain.CurrentDomain.BaseDirectory;
             XmlDocument objDoc = new XmlDocument();
             objDoc.LoadXml(new FileProtection().DecryptXMLFile(Path.Combine(strBase, "XML", "Reader.xml")));
             XmlNode objNode = objDoc.GetElementsByTagName("Reader").Cast<XmlNode>().Single(n => n.Attributes["Name"].Value == p_strReaderName);
 
-            CreateParam objParam = new CreateParam();
-            objParam.m_strSourcePath = p_strSourcePath;
-            objParam.m_strDestinationPath = p_strDestPath;
             object objReader = new TORTEZA.ReaderManager.ReaderManager().GetReader(
-                Path.Combine(strBase, objNode.Attributes["Dll"].Value), objNode.Attributes["ClassName"].Value, new object[] { objParam, Key });
+                Path.Combine(strBase, objNode.Attributes["Dll"].Value), objNode.Attributes["ClassName"].Value, new object[] { p_objParam, Key });
 
             ReaderHarness objHarness = new ReaderHarness();
             objHarness.Reader = (IReader2)objReader;
