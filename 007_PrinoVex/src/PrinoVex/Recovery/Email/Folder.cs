@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
+using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Email
 {

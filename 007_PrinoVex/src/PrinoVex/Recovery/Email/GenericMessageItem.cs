@@ -3,7 +3,6 @@ using TORTEZA.Reader;
 using System.Data;
 using System.Text;
 using System.Collections;
-using transfer.Recovery.Email;
 using System.IO;
 namespace PrinoVex.Recovery.Email
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Data;
 using System.Collections;
-using Oyster.Math;
-using TORTEZA.OFF_Engine;
-using System.Data.OleDb;
+using TORTEZA.SysReader2Helper;
 namespace PrinoVex.Recovery.Email
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using transfer.Recovery.Email;
 using PrinoVex.Recovery.Email;
 using TORTEZA.Reader;
 using log4net;

@@ -4,7 +4,6 @@ using System.IO;
 using log4net;
 using System.Threading;
 using System.Runtime.CompilerServices;
-using PrinoVex.Reader2;
 using System.Threading.Tasks;
 
 namespace PrinoVex.Recovery.Email

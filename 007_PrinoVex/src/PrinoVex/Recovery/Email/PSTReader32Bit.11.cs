@@ -2,6 +2,7 @@ using System;
 using log4net;
 using System.IO;
 using System.Collections;
+using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Email
 {

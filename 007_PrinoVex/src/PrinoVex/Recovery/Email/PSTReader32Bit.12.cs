@@ -5,6 +5,7 @@ using System.Collections;
 using TORTEZA.Reader;
 using System.Data;
 using System.Collections.Generic;
+using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Email
 {

@@ -5,12 +5,11 @@ using System.Data;
 using System.Linq;
 using log4net;
 using System.Runtime.Serialization.Formatters.Binary;
-using PrinoVex.BMailMessage;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Oyster.IntX;
 using System.Runtime.CompilerServices;
 using PrinoVex.Recovery.Email;
+using TORTEZA.SysReader2Helper;
 
 
 namespace PrinoVex.Recovery.Email

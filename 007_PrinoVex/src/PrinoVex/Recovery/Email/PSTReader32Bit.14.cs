@@ -8,8 +8,8 @@ using System.Threading;
 
 using log4net;
 using log4net.Config;
+using TORTEZA.SysReader2Helper;
 
-using PrinoVex.LogHelper;
 
 namespace PrinoVex.Recovery.Email
 {

@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using log4net;
 using log4net.Config;
 using PrinoVex;
+using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Email
 {

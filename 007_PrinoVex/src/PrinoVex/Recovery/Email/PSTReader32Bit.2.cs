@@ -7,14 +7,13 @@ namespace PrinoVex.Recovery.Email
     using System.Globalization;
     using System.IO;
     using System.Text;
-    using PrinoVex.Core;
+    using TORTEZA.SysReader2Helper;
 
     /// <summary>
     /// Reads message data from files whose node and block identifiers are 32-bit; it turns property
     /// blocks, named-property maps, table rows and subnode lists into DataTable rows and columns.
     /// </summary>
-    [Serializable]
-    public class PSTReader32Bit : PSTReaderManager
+    public partial class PSTReader32Bit : PSTReaderManager
     {
         /// <summary>
         /// Fills the table with one column for each 7C column descriptor, named by its item type in

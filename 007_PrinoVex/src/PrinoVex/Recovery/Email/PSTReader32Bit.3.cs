@@ -7,13 +7,11 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 
 using PrinoVex;
-using Oyster.Math;
 
 using TORTEZA.Reader;
 
-using CommonMessagingItems;
-using BinaryHelpers;
-using SysReader.Messages;
+using TORTEZA.SysReader2Helper;
+
 
 namespace PrinoVex.Recovery.Email
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
 
-using Io_Helper;
 
 using PrinoVex.Recovery.Email;
 

@@ -2,14 +2,12 @@ using System;
 using System.Collections;
 using System.Text;
 using System.IO;
-using DataRecoveryHelper;
 using log4net;
 using log4net.Config;
 using log4net.Appender;
 using log4net.Repository;
 using log4net.Repository.Hierarchy;
 using log4net.Layout;
-using System.Data.OleDb;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 

@@ -3,12 +3,9 @@ using System.Collections;
 using System.Text;
 using System.Data;
 using System.IO;
-using Reader2;
 using log4net;
 using log4net.Config;
-using Reader;
 using System.Runtime.InteropServices;
-using Oyster.Math;
 
 namespace PrinoVex.Recovery.Email
 {

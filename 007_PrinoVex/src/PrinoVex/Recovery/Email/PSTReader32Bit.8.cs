@@ -4,6 +4,7 @@ using System.IO;
 using log4net;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Email
 {

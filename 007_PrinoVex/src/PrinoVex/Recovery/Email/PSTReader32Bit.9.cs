@@ -6,6 +6,7 @@ using System.Collections;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using TORTEZA.SysReader2Helper;
 
 #endregion
 

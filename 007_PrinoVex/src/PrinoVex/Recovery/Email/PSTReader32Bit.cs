@@ -7,6 +7,7 @@ using System.Text;
 using System.Data;
 using System.Globalization;
 using log4net;
+using TORTEZA.SysReader2Helper;
 
 #endregion
 
