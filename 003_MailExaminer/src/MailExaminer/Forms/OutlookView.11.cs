@@ -3,19 +3,13 @@ using System.Collections;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using TORTEZA.IWriter;
-using TORTEZA.Legacy;
 using Logger;
-using TORTEZA.MailArchiver;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.SysGadgets;
 using SYSLocalLibrary;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer.SysWriterCommon;
-using TORTEZA.UIGadgets;
 using CG.Controls.Grid;
 using CG.Controls.NavigationBar;
-using Logger_Demo;
 using MailExaminer.Classes;
 using MailExaminer.UserControls;
 using MailExaminerManager.Classes;
@@ -53,11 +47,8 @@ namespace MailExaminer.Forms
 
         #region Delegates
 
-        private delegate void ChangeTreeNodeImageIndex(TreeNode p_node, int p_index);
-        private delegate void ChangeTreeNodeImageIndexAdvanceScan(bool p_isRunning, string p_folderId, string p_filePath);
         private delegate void UpdateTreeNode(TreeNode p_objTreeNode, string NewText, BusinessLogic.TagValue p_objTagValue);
         private delegate void delegate_checkTreeNode(TreeNode p_treeNode, bool p_checkState);
-        private delegate void delegate_initSearchUserControl(string SearchResultsArchivePath);
         private delegate void UpdateAttachmentCategoryCount(TreeNode p_objTreeNode, string p_NewText);
         private delegate void LoadAttachmentTreeViewDelegate(SysTreeView treeView_Attachments, string SourceFilePath, string SelectedFileType);
         private delegate void UpdateScanPercentage(ProgressBar p_objProgressBar, Label p_objStatusLabel, int p_Percentage);
@@ -74,20 +65,15 @@ namespace MailExaminer.Forms
         private delegate void AddEvidenceComplition(int p_intTotalCount, int p_intCount, string CurrentContext);
         private delegate void UpdateLabelValue(Label lbl, string Text);
         private delegate void SetCursor(Cursor p_cursor);
-        private delegate void UncheckTreeViewNode(string p_strCurrentContext, String p_strUniqueFolderId);
         private delegate void AddNode(TreeNode parentNode, TreeNode ChildNode);
-        private delegate void EnablerOrDisableTreeView(TreeView p_treeView, bool Enabled);
         private delegate void DisableToolStipControls();
         private delegate void EnableToolStripControls();
         private delegate void DisableExport();
         private delegate void EnableExport();
-        private delegate void ShowIndexLoadingControl(bool p_isRunning);
-        private delegate void EnableOrDisableNavigationBarDelegate(ExNavigationBar objNavigationBar, bool Enabled);
         private delegate void EnableOrDisableToolStripButton(ToolStripButton toolStripBtn, bool Enabled);
         private delegate void EnableOrDisableTreeViewDelegate(TreeView treeView, bool Enable);
         private delegate void HideOrShowStatusBarControls(ProgressBar p_objProgressBar, Label p_objStatusLabel, bool p_Enable);
         private delegate void Attach_TreeViewUpdate(TreeNode p_objNode);
-        private delegate void UpdateContactUI(object p_objContact);
         private delegate void UpdateJournalUI(object p_objJournal);
         private delegate void OnTreeViewFolderAfterSelect(object p_objSelectedNode);
         private delegate void SelectNode(TreeView p_treeView, TreeNode p_TreeNode);

@@ -7,21 +7,17 @@ using GalneVan.Tools.SysForm;
 using SYSLocalLibrary;
 using System.Runtime.CompilerServices;
 using CG.Controls.NavigationBar;
-using SysMessagingPreviewList;
-using SysWriterCommon;
 using MailExaminer.Forms;
 using MRG.Controls.UI;
 using Logger;
 using MailExaminer.Classes;
-using MailExaminer.Classes.ContextMenuClass;
+using static MailExaminer.Classes.ContextMenuClass;
 using GalneVan;
 using GalneVan.Tools.SysTreeView;
 using SelriVel.Tools.SearchUI;
 using PrinoVex.ISearch;
-using MailExaminer.Classes.noise;
 using TORTEZA.SysMessagingItems;
 
-using MailExaminer.ReadmeFileDisplay;
 
 
 namespace MailExaminer.Forms

@@ -9,16 +9,13 @@ using System.Threading;
 using System.ComponentModel;
 using System.Timers;
 
-using PrinoVex.MailBox.MailBoxClasses.Item;
 using MailExaminer.UserControls;
-using SQLite.NET;
 using MailExaminer.Forms;
 using System.Data.OleDb;
 using Logger;
 using MailExaminer.Classes;
 using System.Configuration;
 using System.Security.Policy;
-using PrinoVex.WriterCommon;
 using PrinoVexLicenseGenerater;
 using Microsoft.Win32;
 using SysLicensGeneration;

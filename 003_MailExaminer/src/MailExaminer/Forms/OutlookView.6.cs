@@ -7,36 +7,20 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Threading;
 using System.Runtime.CompilerServices;
-using TORTEZA.PrinoVex.Recovery.SYSLocalLibrary;
 using TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework;
-using TORTEZA.PrinoVex.Recovery.MailExaminer.Logger;
 using TORTEZA.PrinoVex.Recovery.MailExaminer;
 using GalneVan.Tools.SysForm;
-using TORTEZA.PrinoVex.Recovery.SysMessagingItems.Core;
-using MExControls;
 using CG.Controls.Grid;
-using PrinoVex.ISearch.ExchangeEDBSearch;
 using PrinoVex.ISearch;
 using TORTEZA;
 using MailExaminer.Classes;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.Dictionaries;
-using TORTEZA.ControlClasses;
-using TORTEZA.SYSCRU;
-using TORTEZA.SYSCRU.UiCollection;
-using TORTEZA.SYSCRU.XmlFileProcessing;
-using TORTEZA.CRU.Report;
 using System.IO.Compression;
 using System.Security.Cryptography;
-using TORTEZA.EncryptsDecrypts;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Linq.Expressions;
 using Logger;
-using TORTEZA.SQLIteOperations;
-using TORTEZA.Elegance;
 using System.Security.Cryptography.X509Certificates;
-using TORTEZA.PrinoVex.Recovery.MessagingHelper;
-using MailExaminer.Forms.EvidenceList; 
 
 
 namespace MailExaminer.Forms

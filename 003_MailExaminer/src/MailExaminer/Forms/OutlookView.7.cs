@@ -12,29 +12,17 @@ using MailExaminer;
 using MailExaminer.Classes;
 using MailExaminer.UserControls;
 using MailExaminer.Forms;
-using MailExaminer.Classes.ContextMenuClass;
-using MailExaminer.Classes.PSTClass.PstNative;
-using MailExaminer.ProductRegistration;
+using static MailExaminer.Classes.ContextMenuClass;
 
 using Logger;
-using UIGadgets;
-using UIGadgets.SmartListView;
-using CruUtils.TimerCallback;
 using PrinoVex;
 using PrinoVex.Gadgets;
 using PrinoVex.ISearch;
 using SYSLocalLibrary;
-using BusinessObjects;
-using EDT.Reader;
-using EDT.Writer;
-using SysMVPCommon.MessagingItems;
 
 using PlugIn = CG.Controls.NavigationBar.ExNavigationPanel;
-using ListView = UIGadgets.SmartListView.SmartListView;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.MessagingItemPreviewPlugin;
 using SelriVel.Tools.SearchUI;
-using TORTEZA.Tools.Search.ISearch;
 
 namespace MailExaminer.Forms
 {
@@ -44,40 +32,6 @@ namespace MailExaminer.Forms
     /// </summary>
     public partial class OutlookView : GalneVan.Tools.SysForm.SysForm
     {
-        #region Class Constants
-        public const string CLASS_NAME = "OutlookView";
-        #endregion
-
-        #region Controls
-
-        private CG.Controls.NavigationBar.ExNavigationBar exNavigationBar;
-        private CG.Controls.NavigationBar.ExNavigationPanel exNavigationPanel_Attachments;
-        private CG.Controls.NavigationBar.ExNavigationPanel exNavigationPanel_EvidenceList;
-        private GalneVan.Tools.SysTreeView.SysTreeView trvEvidence;
-        private CG.Controls.NavigationBar.ExNavigationPanel exNavigationPanel_Mails;
-        private MailExaminer.Classes.NonFlickerSplitContainer splitContainer1;
-        private CG.Controls.NavigationBar.ExNavigationPanel exNavigationPanel_Search;
-        private GalneVan.Tools.SysTreeView.SysTreeView trv_Search;
-        private CG.Controls.NavigationBar.ExNavigationPanel exNavigationPanel_Contacts;
-        #endregion
-
-        #region Class Members
-        public static Logger.ExceptionLogger m_objLogFile;
-        public SYSLocalLibrary.ClassResourceManager m_objSYSLocal;
-
-        private MailExaminer.Classes.BusinessLogic m_objBusinessLogic;
-
-        private AttachmentsList m_objAttachmentList;
-        private MailsList m_objMailsList;
-        private ContactList m_objContactList;
-        private EvidenceList m_objEvidenceList;
-        private SearchUserControl m_objSearchControl;
-
-        private System.Drawing.Font m_font;
-
-        private GalneVan.Widgets.SysMessagingPreviewList.Journals.SysJournalControl m_SysJournalControlObj=null;
-        #endregion
-
         #region EventHandlers
 
         /// <summary>

@@ -10,17 +10,10 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using PrinoVex.Gadgets;
-using DevComponents.DotNetBar;
 using GalneVan.Tools.SysForm;
-using PrinoVex.ISearch.Controls;
 using PrinoVexLicenseGenerater;
-using GalneVan.Tools.SysText;
-using PrinoVex.ISearch.DataObject;
-using MailExaminer.Classes.UiGadget;
-using MailExaminer.Classes.Common;
 using System.Runtime.Serialization.Formatters.Binary;
-using TORTEZA.SysMessagingPreviewList;
-using MailExaminer.Classes.BusinessLogic;
+using static MailExaminer.Classes.BusinessLogic;
 using static MailExaminer.Classes.MessageClass;
 using TORTEZA.SysMessagingItems;
 #endregion

@@ -12,13 +12,10 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 
 
-using CalroNix.ApplicationInfo;
 using PrinoVex.Gadgets;
 
 using MailExaminer.Classes;
-using MailExaminer.Classes.BusinessLogic;
-using MailExaminer.Controls.Gui;
-using MailExaminer.UserControls.Mail;
+using static MailExaminer.Classes.BusinessLogic;
 using MailExaminer.UserControls;
 
 using GalneVan.Tools.SysForm;

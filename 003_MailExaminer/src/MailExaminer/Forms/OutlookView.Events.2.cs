@@ -8,14 +8,10 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 using TORTEZA.SysMessagingItems;  
-using GalneVan.Tools.SysComctl32.Ex;
 using GalneVan.Tools.SysForm;
 
-using PrinoVex.Lib;
 using PrinoVex.Gadgets;
 using TORTEZA.MailExaminerCommon;
-using SysReader.Lib;
-using TORTEZA.MVPCommon;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
 

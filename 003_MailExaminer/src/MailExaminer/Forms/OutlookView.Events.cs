@@ -7,7 +7,6 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using System.Data.OracleClient;
 
 using System.Security.Permissions;
 
@@ -15,45 +14,19 @@ using AxDSOFramer;
 
 using log4net;
 
-using PDFView;
-using IWriter;
-using Reader;
-using Reader2;
-using clsSearch;
 
-using GalneVan.Forms;
-using GalneVan.Enums;
-using GalneVan.Helper;
-using GalneVan.Classes;
-using GalneVan.Constants;
 using GalneVan.Tools.SysForm;
-using GalneVan.Tools.SysGrid;
-using GalneVan.Helpers.MVP_Helper;
 
 
-using TORTEZA.MVP_Common.MessagingHelper;
-using TORTEZA.CRU;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysMessagingPreviewList;
 
-using MailExaminer.UIHelper;
-using MailExaminer.Widgets;
 using MailExaminer.Classes;
 using MailExaminer.Forms;
 using MailExaminer.UserControls;
-using MailExaminer.OfficeDocumentParser;
 
-using UIGadgets;
 using System.Data.SqlClient;
-using TORTEZA.CRU.Exceptions;
-using Interop.ADOX;
-using SQLite.NET;
-using TORTEZA.EDM_Exchange;
 using log4net.Repository.Hierarchy;
 using log4net.Appender;
-using MailExaminer.FormControls.Classes;
-using GalneVan.Properties;
-using EDM_Exchange;
 
 namespace MailExaminer.Forms
 {

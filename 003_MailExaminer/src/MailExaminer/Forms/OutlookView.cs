@@ -12,21 +12,16 @@ using MailExaminer.Forms;
 using Logger;
 using GalneVan.Tools.SysForm;
 using System.Data;
-using IWriter;
 using System.ComponentModel.Design;
-using MessagingHelper;
 using GalneVan.Widgets.SysMessagingPreviewList.Journals;
 using TORTEZA.SysMessagingItems;
 using System.Collections;
-using PDFViewer;
 
 
 
-using IWriterExport;
 
 using System.Collections.Specialized;
 
-using TORTEZA.CaseSourceFile;
 using SelriVel.Tools.SearchUI;
 using PrinoVex.Gadgets;
 

@@ -22,7 +22,6 @@ using MailExaminer.Forms;
 using MailExaminer.UserControls;
 
 using Microsoft.Win32;
-using UIGadgets;
 
 namespace MailExaminer.Forms
 {
