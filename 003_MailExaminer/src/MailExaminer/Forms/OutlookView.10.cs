@@ -12,6 +12,7 @@ using MailExaminer.Forms;
 using TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework;
 using System.Security.Cryptography;
 using MailExaminer.UserControls;
+using EvidenceList = MailExaminer.UserControls.EvidenceList;
 using PrinoVex.Gadgets;
 using ADOX;
 using SysLicensGeneration;

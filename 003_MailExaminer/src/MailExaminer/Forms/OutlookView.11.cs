@@ -248,12 +248,18 @@ private void LoadReviewFile()
         System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 private void toolStripButton_SaveCase_Click(object sender, EventArgs e)
         {
+            toolStrip_SaveCase_Click(sender, e);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
         System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 private void toolStripButton_StopScanning_Click(object sender, EventArgs e)
         {
+            // Stops the reader of the file being scanned, once the user confirms.
+            if (Util.ShowAlert(MessageClass.str_CompanyName, MessageClass.str_ProductName, MessageClass.constants.UTIL_MSG_STOP_SCANNING, Choice.YesNo, IconType.Question) == DialogResult.Yes)
+            {
+                StopScanning(MessageClass.str_SelectedFilePath);
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -514,7 +520,7 @@ private void trv_Contact_AfterSelect(object sender, TreeViewEventArgs e)
                                                 {
                                                     // Only contact folders produce an id; any other
                                                     // folder type leaves the id empty.
-                                                    if (p_objFolder.m_objFolderID.m_FolderType == (short)Folder.FolderTypes.Contact)
+                                                    if (p_objFolder.m_objFolderID.m_FolderType == (short)FolderType.Contact)
                                                     {
                                                         p_strUniqueFolderId = p_objFolder.m_objFolderID.GetUniqueFolderID();
                                                         m_objContactList.SetContactOfSelectedFolder(p_strUniqueFolderId);

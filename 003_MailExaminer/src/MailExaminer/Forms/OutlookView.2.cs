@@ -294,7 +294,7 @@ namespace MailExaminer.Forms
                 if (f_Id != null)
                 {
                     // Contact folders also get their contact tree entry marked as scanned.
-                    if (f_Id.m_FolderType == TORTEZA.SysMessagingItems.Folder.FolderType.CONTACTS)
+                    if (f_Id.m_FolderType == (int)TORTEZA.SysMessagingItems.FolderType.CONTACT)
                     {
                         this.UpdateContactTreeViewTextColour(UniqueFolderID);
                     }

@@ -640,6 +640,35 @@ namespace MailExaminer.Forms
             }
         }
 
+        /// <summary>
+        /// Adds the current item (p_blAddSelectedItems false) or all selected items of the shown
+        /// panel to the evidence list on a background worker; AddEvidenceWorkerCompleted enables
+        /// the controls again.
+        /// </summary>
+        private void AddToEvidenceList(bool p_blAddSelectedItems, string p_strCurrentContext)
+        {
+            try
+            {
+                MailExaminer.Classes.MessageClass.IsAddToEvidenceisGoingOn = true;
+                DisableAddToEvidence();
+                DisableExportOption();
+                EnableOrDisableToolSrtipButton(toolStripButton_AddFile, false);
+                EnableOrDisableToolStripMenuItem(addFileToolStripMenuItem, false);
+                m_objBusinessLogic_EnableLoadingToolStrip();
+                MailExaminer.Classes.EvidenceListArguments objArguments = new MailExaminer.Classes.EvidenceListArguments();
+                objArguments.AddSelectedItems = p_blAddSelectedItems;
+                objArguments.CurrentContext = p_strCurrentContext;
+                BackgroundWorker objAddEvidenceWorker = new BackgroundWorker();
+                objAddEvidenceWorker.DoWork += new DoWorkEventHandler(f_objAddEvidenceWorker_DoWork);
+                objAddEvidenceWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objAddEvidenceWorker_RunWorkerCompleted);
+                objAddEvidenceWorker.RunWorkerAsync(objArguments);
+            }
+            catch (Exception objEx)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "AddToEvidenceList", objEx);
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void f_objAddEvidenceWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {

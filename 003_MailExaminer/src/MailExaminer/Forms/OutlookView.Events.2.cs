@@ -545,7 +545,7 @@ namespace MailExaminer.Forms
             ExportArguments objExportArguments = null;
 
             string strWriterNameDLLName = null, strWriterNameCategory = null;
-            SysWriterCommon.CreateWriterParams createWriterParams = null;
+            CreateWriterParams createWriterParams = null;
 
             object[] objCreateWritercls = null;
 
@@ -589,7 +589,7 @@ namespace MailExaminer.Forms
                     if (objExportOption.m_strSelectedExportType != "EML")
                     {
                         objCreateWritercls = new object[1];
-                        createWriterParams = new SysWriterCommon.CreateWriterParams();
+                        createWriterParams = new CreateWriterParams();
                         objCreateWritercls[0] = createWriterParams;
                         m_objBusinessLogic.CreateInstance(objExportOption.m_strSelectedExportType, strFullDllPath,
                                                       MessageClass.str_WriterXmlFilePath, strWriterNameCategory, objCreateWritercls);

@@ -209,11 +209,6 @@ namespace MailExaminer.Forms
             try
             {
                 InitializeComponent();
-                // Runs before the checks below and before m_objLogFile is known to be set. An
-                // exception here skips all remaining setup, including the BusinessLogic handlers,
-                // and goes to the catch.
-                TORTEZA.MailExaminerCommon.FileProtection fp = new  TORTEZA.MailExaminerCommon.FileProtection ();
-                fp.EncryptXMLFile(@"C:\Users\examiner\Desktop\IndexAttribute.xml");
 
 
                 // Fills m_objListDictionryExtention through the out parameter; nothing else in

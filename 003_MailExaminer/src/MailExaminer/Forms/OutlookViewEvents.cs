@@ -29,6 +29,16 @@ namespace MailExaminer.Forms
     {
         #region " routines... "
 
+        /// <summary>
+        /// Loads the selected category's attachments on an STA thread, as the folder tree does.
+        /// </summary>
+        private void treeView_Attachments_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            System.Threading.Thread objThread = new System.Threading.Thread(ThreadProc_treeView_Attachments_AfterSelect);
+            objThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            objThread.Start(e.Node);
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void ThreadProc_treeView_Attachments_AfterSelect(object p_obj)
         {
