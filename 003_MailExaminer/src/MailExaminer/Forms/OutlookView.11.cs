@@ -3,19 +3,13 @@ using System.Collections;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using TORTEZA.IWriter;
-using TORTEZA.Legacy;
 using Logger;
-using TORTEZA.MailArchiver;
 using TORTEZA.MailExaminerCommon;
-using TORTEZA.SysGadgets;
 using SYSLocalLibrary;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer.SysWriterCommon;
-using TORTEZA.UIGadgets;
 using CG.Controls.Grid;
 using CG.Controls.NavigationBar;
-using Logger_Demo;
 using MailExaminer.Classes;
 using MailExaminer.UserControls;
 using MailExaminerManager.Classes;
@@ -53,11 +47,8 @@ namespace MailExaminer.Forms
 
         #region Delegates
 
-        private delegate void ChangeTreeNodeImageIndex(TreeNode p_node, int p_index);
-        private delegate void ChangeTreeNodeImageIndexAdvanceScan(bool p_isRunning, string p_folderId, string p_filePath);
         private delegate void UpdateTreeNode(TreeNode p_objTreeNode, string NewText, BusinessLogic.TagValue p_objTagValue);
         private delegate void delegate_checkTreeNode(TreeNode p_treeNode, bool p_checkState);
-        private delegate void delegate_initSearchUserControl(string SearchResultsArchivePath);
         private delegate void UpdateAttachmentCategoryCount(TreeNode p_objTreeNode, string p_NewText);
         private delegate void LoadAttachmentTreeViewDelegate(SysTreeView treeView_Attachments, string SourceFilePath, string SelectedFileType);
         private delegate void UpdateScanPercentage(ProgressBar p_objProgressBar, Label p_objStatusLabel, int p_Percentage);
@@ -74,20 +65,15 @@ namespace MailExaminer.Forms
         private delegate void AddEvidenceComplition(int p_intTotalCount, int p_intCount, string CurrentContext);
         private delegate void UpdateLabelValue(Label lbl, string Text);
         private delegate void SetCursor(Cursor p_cursor);
-        private delegate void UncheckTreeViewNode(string p_strCurrentContext, String p_strUniqueFolderId);
         private delegate void AddNode(TreeNode parentNode, TreeNode ChildNode);
-        private delegate void EnablerOrDisableTreeView(TreeView p_treeView, bool Enabled);
         private delegate void DisableToolStipControls();
         private delegate void EnableToolStripControls();
         private delegate void DisableExport();
         private delegate void EnableExport();
-        private delegate void ShowIndexLoadingControl(bool p_isRunning);
-        private delegate void EnableOrDisableNavigationBarDelegate(ExNavigationBar objNavigationBar, bool Enabled);
         private delegate void EnableOrDisableToolStripButton(ToolStripButton toolStripBtn, bool Enabled);
         private delegate void EnableOrDisableTreeViewDelegate(TreeView treeView, bool Enable);
         private delegate void HideOrShowStatusBarControls(ProgressBar p_objProgressBar, Label p_objStatusLabel, bool p_Enable);
         private delegate void Attach_TreeViewUpdate(TreeNode p_objNode);
-        private delegate void UpdateContactUI(object p_objContact);
         private delegate void UpdateJournalUI(object p_objJournal);
         private delegate void OnTreeViewFolderAfterSelect(object p_objSelectedNode);
         private delegate void SelectNode(TreeView p_treeView, TreeNode p_TreeNode);
@@ -262,12 +248,18 @@ private void LoadReviewFile()
         System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 private void toolStripButton_SaveCase_Click(object sender, EventArgs e)
         {
+            toolStrip_SaveCase_Click(sender, e);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
         System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 private void toolStripButton_StopScanning_Click(object sender, EventArgs e)
         {
+            // Stops the reader of the file being scanned, once the user confirms.
+            if (Util.ShowAlert(MessageClass.str_CompanyName, MessageClass.str_ProductName, MessageClass.constants.UTIL_MSG_STOP_SCANNING, Choice.YesNo, IconType.Question) == DialogResult.Yes)
+            {
+                StopScanning(MessageClass.str_SelectedFilePath);
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(
@@ -528,7 +520,7 @@ private void trv_Contact_AfterSelect(object sender, TreeViewEventArgs e)
                                                 {
                                                     // Only contact folders produce an id; any other
                                                     // folder type leaves the id empty.
-                                                    if (p_objFolder.m_objFolderID.m_FolderType == (short)Folder.FolderTypes.Contact)
+                                                    if (p_objFolder.m_objFolderID.m_FolderType == (short)FolderType.Contact)
                                                     {
                                                         p_strUniqueFolderId = p_objFolder.m_objFolderID.GetUniqueFolderID();
                                                         m_objContactList.SetContactOfSelectedFolder(p_strUniqueFolderId);

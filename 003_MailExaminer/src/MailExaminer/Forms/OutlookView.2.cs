@@ -7,21 +7,17 @@ using GalneVan.Tools.SysForm;
 using SYSLocalLibrary;
 using System.Runtime.CompilerServices;
 using CG.Controls.NavigationBar;
-using SysMessagingPreviewList;
-using SysWriterCommon;
 using MailExaminer.Forms;
 using MRG.Controls.UI;
 using Logger;
 using MailExaminer.Classes;
-using MailExaminer.Classes.ContextMenuClass;
+using static MailExaminer.Classes.ContextMenuClass;
 using GalneVan;
 using GalneVan.Tools.SysTreeView;
 using SelriVel.Tools.SearchUI;
 using PrinoVex.ISearch;
-using MailExaminer.Classes.noise;
 using TORTEZA.SysMessagingItems;
 
-using MailExaminer.ReadmeFileDisplay;
 
 
 namespace MailExaminer.Forms
@@ -298,7 +294,7 @@ namespace MailExaminer.Forms
                 if (f_Id != null)
                 {
                     // Contact folders also get their contact tree entry marked as scanned.
-                    if (f_Id.m_FolderType == TORTEZA.SysMessagingItems.Folder.FolderType.CONTACTS)
+                    if (f_Id.m_FolderType == (int)TORTEZA.SysMessagingItems.FolderType.CONTACT)
                     {
                         this.UpdateContactTreeViewTextColour(UniqueFolderID);
                     }

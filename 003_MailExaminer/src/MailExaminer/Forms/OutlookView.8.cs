@@ -10,17 +10,10 @@ using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using PrinoVex.Gadgets;
-using DevComponents.DotNetBar;
 using GalneVan.Tools.SysForm;
-using PrinoVex.ISearch.Controls;
 using PrinoVexLicenseGenerater;
-using GalneVan.Tools.SysText;
-using PrinoVex.ISearch.DataObject;
-using MailExaminer.Classes.UiGadget;
-using MailExaminer.Classes.Common;
 using System.Runtime.Serialization.Formatters.Binary;
-using TORTEZA.SysMessagingPreviewList;
-using MailExaminer.Classes.BusinessLogic;
+using static MailExaminer.Classes.BusinessLogic;
 using static MailExaminer.Classes.MessageClass;
 using TORTEZA.SysMessagingItems;
 #endregion
@@ -644,6 +637,35 @@ namespace MailExaminer.Forms
             catch (Exception objEx)
             {
                 m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, objEx);
+            }
+        }
+
+        /// <summary>
+        /// Adds the current item (p_blAddSelectedItems false) or all selected items of the shown
+        /// panel to the evidence list on a background worker; AddEvidenceWorkerCompleted enables
+        /// the controls again.
+        /// </summary>
+        private void AddToEvidenceList(bool p_blAddSelectedItems, string p_strCurrentContext)
+        {
+            try
+            {
+                MailExaminer.Classes.MessageClass.IsAddToEvidenceisGoingOn = true;
+                DisableAddToEvidence();
+                DisableExportOption();
+                EnableOrDisableToolSrtipButton(toolStripButton_AddFile, false);
+                EnableOrDisableToolStripMenuItem(addFileToolStripMenuItem, false);
+                m_objBusinessLogic_EnableLoadingToolStrip();
+                MailExaminer.Classes.EvidenceListArguments objArguments = new MailExaminer.Classes.EvidenceListArguments();
+                objArguments.AddSelectedItems = p_blAddSelectedItems;
+                objArguments.CurrentContext = p_strCurrentContext;
+                BackgroundWorker objAddEvidenceWorker = new BackgroundWorker();
+                objAddEvidenceWorker.DoWork += new DoWorkEventHandler(f_objAddEvidenceWorker_DoWork);
+                objAddEvidenceWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objAddEvidenceWorker_RunWorkerCompleted);
+                objAddEvidenceWorker.RunWorkerAsync(objArguments);
+            }
+            catch (Exception objEx)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "AddToEvidenceList", objEx);
             }
         }
 

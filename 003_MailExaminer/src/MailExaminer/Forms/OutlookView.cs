@@ -12,21 +12,16 @@ using MailExaminer.Forms;
 using Logger;
 using GalneVan.Tools.SysForm;
 using System.Data;
-using IWriter;
 using System.ComponentModel.Design;
-using MessagingHelper;
 using GalneVan.Widgets.SysMessagingPreviewList.Journals;
 using TORTEZA.SysMessagingItems;
 using System.Collections;
-using PDFViewer;
 
 
 
-using IWriterExport;
 
 using System.Collections.Specialized;
 
-using TORTEZA.CaseSourceFile;
 using SelriVel.Tools.SearchUI;
 using PrinoVex.Gadgets;
 
@@ -214,11 +209,6 @@ namespace MailExaminer.Forms
             try
             {
                 InitializeComponent();
-                // Runs before the checks below and before m_objLogFile is known to be set. An
-                // exception here skips all remaining setup, including the BusinessLogic handlers,
-                // and goes to the catch.
-                TORTEZA.MailExaminerCommon.FileProtection fp = new  TORTEZA.MailExaminerCommon.FileProtection ();
-                fp.EncryptXMLFile(@"C:\Users\examiner\Desktop\IndexAttribute.xml");
 
 
                 // Fills m_objListDictionryExtention through the out parameter; nothing else in
