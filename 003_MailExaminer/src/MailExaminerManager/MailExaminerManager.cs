@@ -1348,6 +1348,8 @@ namespace MailExaminerManager
                 string FolderIndexingPath = Path.Combine(m_IndexFolderPath, strFolderID);
                 objSearchManager = new SearchManager();
                 objSearchManager.CreateInstance(m_IndexDllPath, FolderIndexingPath);
+                objSearchManager.RegisterEvent();
+                objSearchManager.eventIndexComplete += new SearchManager.IndexComplete(m_objSearchManager_eventIndexComplete);
                 objSearchManager.CreateIndex(FolderIndexingPath, Objth.m_FolderID, Objth.m_FilePath, out objWorkerCount);
                 // For an ordinary folder, "running" is raised right away. For the advance-scan
                 // folder it is delayed until the first item is actually dequeued, and then raised

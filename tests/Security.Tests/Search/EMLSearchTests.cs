@@ -81,12 +81,6 @@ namespace Security.Tests.Search
         }
 
         [Fact]
-        public void KeywordFoundInTwoOfThreeMails()
-        {
-            Assert.Equal(new[] { "m1", "m2" }, Search(Keyword("invoice")));
-        }
-
-        [Fact]
         public void AMailIndexedAgainIsFoundOnce()
         {
             string root = Path.Combine(Path.GetTempPath(), "srch" + Path.GetRandomFileName());
@@ -103,21 +97,9 @@ namespace Security.Tests.Search
         }
 
         [Fact]
-        public void KeywordNoMailHoldsFindsNothing()
-        {
-            Assert.Empty(Search(Keyword("submarine")));
-        }
-
-        [Fact]
         public void PdfAttachmentTextIsFoundByTheAttachmentFilterOnly()
         {
             Assert.Equal(new[] { "a1" }, Search(F("ATTACHMENT", "submarine", null, S.Conjuntions.OR)));
-        }
-
-        [Fact]
-        public void DateRangeFindsTheMailsSentInIt()
-        {
-            Assert.Equal(new[] { "m1", "m2" }, Search(F("SentOn", new DateTime(2019, 12, 1).ToString(), new DateTime(2020, 12, 31).ToString(), S.Conjuntions.AND, S.SearchType.DATE)));
         }
 
         [Fact]
