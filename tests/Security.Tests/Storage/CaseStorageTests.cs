@@ -55,7 +55,7 @@ namespace Security.Tests.Storage
             Filter[] ofCase = { new Filter("CaseID", Operator.EQUALTO, caseID) };
             DataRow row = manager.Get(master, TableType.Case, ofCase).Tables[0].Rows[0];
             Assert.Equal("Case A", row["CaseName"]);
-            Assert.Equal(DateTime.Now.Date, DateTime.Parse((string)row["CaseCreationDate"]).Date);
+            Assert.Equal(DateTime.Now.Date, ((DateTime)row["CaseCreationDate"]).Date);
             DataRow source = manager.getAllSourceFilesForCurrentCase(master, caseID).Tables[0].Rows[0];
             Assert.Equal("/tmp/a.pst", source["SrcFileName"]);
             Assert.Equal(false, source["SrcIsInUse"]);

@@ -85,6 +85,26 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
         #region Private Methods
 
         /// <summary>
+        /// SQLite stores a date as text, and reads back as a date only the ISO 8601 form; Jet took
+        /// the text of the current culture. On SQLite, the values of the date columns are given
+        /// in the ISO form (a copy of data); elsewhere data is returned as it is.
+        /// </summary>
+        private string[] ToSQLiteDates(string tableName, string[] fields, string[] data)
+        {
+            if (m_DatabaseType != StoreType.SQLite)
+                return data;
+            ListDictionary dataTypes = getDataTypes(tableName);
+            string[] values = (string[])data.Clone();
+            DateTime date;
+            for (int counter = 0; counter < fields.Length; counter++)
+            {
+                if (fields[counter] != null && (string)dataTypes[fields[counter]] == "System.DateTime" && DateTime.TryParse(values[counter], out date))
+                    values[counter] = date.ToString("yyyy-MM-dd HH:mm:ss");
+            }
+            return values;
+        }
+
+        /// <summary>
         /// Gets a connection to the user specified database format
         /// </summary>
         /// <returns></returns>
@@ -208,9 +228,9 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
                     }
                 }
 
-                // SQLite form of the Jet column types: an INTEGER key counts itself, and dates stay the text they are given.
+                // SQLite form of the Jet counter key: an INTEGER key that counts itself.
                 if (m_DatabaseType == StoreType.SQLite)
-                    columnData = columnData.Replace(" AUTOINCREMENT PRIMARY KEY", " INTEGER PRIMARY KEY AUTOINCREMENT").Replace(" TimeStamp", " Text");
+                    columnData = columnData.Replace(" AUTOINCREMENT PRIMARY KEY", " INTEGER PRIMARY KEY AUTOINCREMENT");
                 createQuery.Append("CREATE TABLE " + tableName.ToUpper() + "(" + columnData + ")");
             }
             catch (Exception exp)
@@ -232,6 +252,7 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
         /// 
         public StringBuilder PrepareInsertQuery(string tableName, string[] fields, string[] data)
         {
+            data = ToSQLiteDates(tableName, fields, data);
             StringBuilder insertQuery = new StringBuilder(100);
             try
             {
@@ -401,6 +422,7 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
         /// 
         public StringBuilder PrepareUpdateQuery(string tableName, string[] fields, string[] data, string colName, string id)
         {
+            data = ToSQLiteDates(tableName, fields, data);
             StringBuilder updateQuery = new StringBuilder(100);
 
             try
@@ -1088,6 +1110,7 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
         /// 
         public StringBuilder PrepareUpdateQuery(string tableName, string[] fields, string[] data, string p_ConditionExpression)
         {
+            data = ToSQLiteDates(tableName, fields, data);
             StringBuilder updateQuery = new StringBuilder(100);
 
             try
