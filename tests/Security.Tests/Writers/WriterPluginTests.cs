@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Xml;
 using TORTEZA.MessagingHelper;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
@@ -11,8 +10,8 @@ using Xunit;
 namespace Security.Tests.Writers
 {
     /// <summary>
-    /// Loads the writer plug-ins named in the examiner's XML\Writer.xml with GetWriter and exports items
-    /// with IWriter.AddItem(null, CreateParams), as the examiner's export does.
+    /// Loads the writer plug-ins named in the examiner's XML\Writer.xml through MailExaminerManager (which
+    /// hands on to GetWriter) and exports items with IWriter.AddItem(null, CreateParams), as its export does.
     /// </summary>
     public class WriterPluginTests
     {
@@ -22,11 +21,10 @@ namespace Security.Tests.Writers
 
         private IWriter LoadWriter(string p_strExportType)
         {
-            XmlDocument catalogue = new XmlDocument();
-            catalogue.Load(Path.Combine(AppDir, "XML", "Writer.xml"));
-            XmlElement entry = (XmlElement)catalogue.SelectSingleNode("//Writer[@Name='" + p_strExportType + "']");
-            string dllPath = Path.Combine(AppDir, entry.GetAttribute("Dll") + ".dll");
-            IWriter writer = (IWriter)new TORTEZA.WriterManager.WriterManager().GetWriter(dllPath, entry.GetAttribute("ClassName"), new object[] { new CreateWriterParams() });
+            var manager = new MailExaminerManager.MailExaminerManager();
+            string catalogue = Path.Combine(AppDir, "XML", "Writer.xml"), category, className;
+            string dll = manager.GetDllNameAndCategoryAndClassNameFromXmlFile(p_strExportType, catalogue, out category, out className, out bool status);
+            IWriter writer = (IWriter)manager.CreateInstance(p_strExportType, Path.Combine(AppDir, dll + ".dll"), catalogue, className, new object[] { new CreateWriterParams() });
             writer.OnExportSuccess += info => m_objSuccess = info;
             writer.OnExportFailure += info => m_objFailure = info;
             return writer;
