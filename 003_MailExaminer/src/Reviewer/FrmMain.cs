@@ -12,13 +12,11 @@ using System.IO;
 using PrinoVex.Gadgets;
 using System.Collections.Specialized;
 using System.Reflection;
-using MailExaminer.Classes.MessageClass;
+using static MailExaminer.Classes.MessageClass;
 using System.Diagnostics;
 using System.Configuration;
-using GalneVan.Classes.SysUIHelper;
 using GalneVan.Tools;
-using MailExaminer.Classes.MessageClass.constants;
-using GalneVan.Tools.TableLayoutHelpers;
+using static MailExaminer.Classes.MessageClass.constants;
 using GalneVan.Tools.SysForm;
 namespace Reviewer
 {

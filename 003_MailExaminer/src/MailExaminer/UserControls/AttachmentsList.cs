@@ -230,6 +230,15 @@ namespace MailExaminer.UserControls
             this.dataGridView_AttachmentsItems.GridColor = Color.FromArgb(190, 218, 255);
         }
 
+        /// <summary>
+        /// Constructor with the resource manager that the export progress form uses.
+        /// </summary>
+        public AttachmentsList(MailExaminer.Classes.BusinessLogic p_objBusinessLogic, Font f_objFont, ClassResourceManager p_objLocalLibrary)
+            : this(p_objBusinessLogic, f_objFont)
+        {
+            m_objLocalLibrary = p_objLocalLibrary;
+        }
+
         internal void CheckGridColumnForPBoxNChkBox(out bool p_bChkBox)
         {
             p_bChkBox = false;
@@ -826,6 +835,49 @@ namespace MailExaminer.UserControls
         }
 
 
+
+        /// <summary>
+        /// Exports the selected attachment to the destination folder and mails it to the reviewer.
+        /// </summary>
+        private void SendForReviewViaMail()
+        {
+            DataGridViewRow lobjRow = dataGridView_AttachmentsItems.SelectedRows[0];
+            var lobjTag = (MailExaminer.Classes.BusinessLogic.NodeDetails)lobjRow.Cells[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_ID_CLASS_OBJECT].Value;
+            var lobjAttach = new MailExaminerManager.Classes.Message.ExportValue();
+            lobjAttach.Subject = Convert.ToString(lobjRow.Cells[MessageClass.constants.AttachmentsDTCols.MAIL_SUBJECT].Value);
+            m_objBusinessLogic.m_arrLstSingleEvidenceAttachmentList.Clear();
+            m_objBusinessLogic.m_arrLstSingleEvidenceAttachmentList.Add((lobjTag.Tag as AttachmentID).GetUniqueID(), lobjAttach);
+
+            var lobjInfo = new MessageClass.SendForReviewViaMailInfo();
+            lobjInfo.To = MessageClass.str_SendForReviewReviewerEmail;
+            lobjInfo.Subject = MessageClass.str_SendForReviewSubject;
+            lobjInfo.Mail_Message = MessageClass.str_SendForReviewMessage;
+            lobjInfo.FileName = Convert.ToString(lobjRow.Cells[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_NAME].Value);
+
+            var lobjWorker = new BackgroundWorker();
+            lobjWorker.DoWork += new DoWorkEventHandler(f_objBackGrnWrkSndReviewViaMail_DoWork);
+            lobjWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objBackGrnWrkSndReviewViaMail_RunWorkerCompleted);
+            m_objUploadPrg = new MailExaminer.Forms.SendForReviewProgress();
+            lobjWorker.RunWorkerAsync(lobjInfo);
+            m_objUploadPrg.ShowDialog();
+        }
+
+        /// <summary>
+        /// Writes the review file, uploads it to the shared location and mails the reviewer.
+        /// </summary>
+        private void SendForReviewViaSharedLocation()
+        {
+            if (String.IsNullOrEmpty(MessageClass.str_SendForReviewSharedLocation))
+            {
+                MessageClass.str_SendForReviewSharedLocation = m_objBusinessLogic.GetReviewFileSharedLocationPath();
+            }
+            var lobjWorker = new BackgroundWorker();
+            lobjWorker.DoWork += new DoWorkEventHandler(f_objBackGrndWorker_DoWork_SendForReview);
+            lobjWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_objBackGrndWorker_RunWorkerCompleted_SendForReview);
+            m_objUploadPrg = new MailExaminer.Forms.SendForReviewProgress();
+            lobjWorker.RunWorkerAsync();
+            m_objUploadPrg.ShowDialog();
+        }
 
         /// <summary>
         /// Will mark all the rows which is not important in red

@@ -74,6 +74,39 @@ namespace MailExaminer.UserControls
 
             Init();
         }
+
+        /// <summary>
+        /// Constructor of the evidence list's contacts tab: with p_blIsEvidenceList the contacts
+        /// are shown in a ContactListView (filled by the evidence list) instead of the contact control.
+        /// </summary>
+        public ContactList(BusinessLogic p_objBusimessLogic, bool p_blIsEvidenceList)
+        {
+            CLASS_NAME = "ContactList Class";
+            m_objLogFile = new ExceptionLogger(string.Empty);
+            m_strCurrentContactUID = string.Empty;
+
+            InitializeComponent();
+
+            this.m_objBusinessLogic = p_objBusimessLogic;
+            if (p_blIsEvidenceList)
+            {
+                m_objContactListView = new ContactListView();
+                m_objContactListView.Dock = System.Windows.Forms.DockStyle.Fill;
+                ObjectSpliterContainer.Panel1.Controls.Add(m_objContactListView);
+                m_objContactListView.OnFetchingContact += new ContactListView.FetchContactObject(m_SysContactControlObj_OnFetchingListContact);
+            }
+
+            Init();
+        }
+
+        /// <summary>
+        /// Sets the texts of the contact views in the selected language.
+        /// </summary>
+        internal void Init()
+        {
+            ChangeLanguage(MessageClass.str_SelectedLanguage);
+        }
+
         private void m_SysContactControlObj_e_OnMouseRightCLick()
         {
             string METHOD_NAME = "btnAddFile_Click";

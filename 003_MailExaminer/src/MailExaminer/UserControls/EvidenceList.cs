@@ -1021,6 +1021,40 @@ namespace MailExaminer.UserControls
             }
         }
 
+        /// <summary>
+        /// Adds the contact evidences of all readers to the contacts tab, on a worker thread.
+        /// </summary>
+        internal void LoadAllReadersContactEvidences(System.Data.DataTable p_dtContacts)
+        {
+            StartContactEvidenceWorker(new DoWorkEventHandler(WorkerAddAllContactEvidence_DoWork), p_dtContacts);
+        }
+
+        /// <summary>
+        /// Adds the contact evidences of one reader to the contacts tab, on a worker thread.
+        /// </summary>
+        internal void LoadReaderContactEvidences(System.Data.DataTable p_dtContacts, string p_strReaderID)
+        {
+            StartContactEvidenceWorker(new DoWorkEventHandler(WorkerAddSpecificReaderEvidence_DoWork),
+                new MessageClass.ReaderContactEvidenceArgument(p_dtContacts, p_strReaderID));
+        }
+
+        private void StartContactEvidenceWorker(DoWorkEventHandler p_objDoWork, object p_objArgument)
+        {
+            try
+            {
+                disableEvidenceTreeView();
+                AddReviewerColumns();
+                WorkerAddContactEvidence = new BackgroundWorker();
+                WorkerAddContactEvidence.DoWork += p_objDoWork;
+                WorkerAddContactEvidence.RunWorkerCompleted += new RunWorkerCompletedEventHandler(WorkerAddContactEvidence_RunWorkerCompleted);
+                WorkerAddContactEvidence.RunWorkerAsync(p_objArgument);
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "StartContactEvidenceWorker", ex);
+            }
+        }
+
         void WorkerAddAllContactEvidence_DoWork(object sender, DoWorkEventArgs e)
         {
             try

@@ -10,7 +10,6 @@ using TORTEZA;
 using TORTEZA.SysMessagingItems;
 using System.Threading;
 using System.IO;
-using CG.Controls.Grid;
 using Microsoft.Win32;
 
 using Logger;
@@ -1489,6 +1488,43 @@ namespace MailExaminer.UserControls
             {
                 m_objLogFile.LogError(CLASS_NAME, "CallDataGridViewCellClickFor1stRow", ex);
             }
+        }
+
+        /// <summary>
+        /// Cell click: the clicked cell goes to m_objBgWorkerFileListOnSysGrid, which ticks the row
+        /// (select-all column) or loads the mail for the preview; no new click starts before it is done.
+        /// </summary>
+        private void dataGridView_MailItems_CellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            try
+            {
+                if (MessageClass.MailPreviewInProgress)
+                {
+                    return;
+                }
+                MessageClass.MailPreviewInProgress = true;
+                m_objBgWorkerFileListOnSysGrid = new BackgroundWorker();
+                m_objBgWorkerFileListOnSysGrid.DoWork += new DoWorkEventHandler(m_objBgWorkerFileListOnSysGrid_DoWork);
+                m_objBgWorkerFileListOnSysGrid.RunWorkerCompleted += new RunWorkerCompletedEventHandler(m_objBgWorkerFileListOnSysGrid_RunWorkerCompleted);
+                m_objBgWorkerFileListOnSysGrid.RunWorkerAsync(e);
+            }
+            catch (Exception ex)
+            {
+                MessageClass.MailPreviewInProgress = false;
+                m_objLogFile.LogError(CLASS_NAME, "dataGridView_MailItems_CellClick", ex);
+            }
+        }
+
+        /// <summary>
+        /// Hands the preview tab control's requests (item, comments, progress) to this list.
+        /// </summary>
+        private void RegisterEvents_MailPreviewTabControl()
+        {
+            m_sysMailPreviewTabControl.OnRequestItem += new SysPreviewTabControl.RequestItem(MailPreviewTabControl_OnRequestItem);
+            m_sysMailPreviewTabControl.OnSubmitComments += new SysPreviewTabControl.SubmitComments(MailPreviewTabControl_OnSubmitComments);
+            m_sysMailPreviewTabControl.OnGetComments += new SysPreviewTabControl.GetComments(MailPreviewTabControl_OnGetComments);
+            m_sysMailPreviewTabControl.ShowProcessing += new SysPreviewTabControl.ProcessingTask(MailPreviewTabControl_OnShowProcessing);
+            m_sysMailPreviewTabControl.HideProcessing += new SysPreviewTabControl.ProcessingTask(MailPreviewTabControl_OnHideProcessing);
         }
 
         #region BackGround Threads
