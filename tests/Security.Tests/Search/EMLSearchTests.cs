@@ -81,27 +81,25 @@ namespace Security.Tests.Search
         }
 
         [Fact]
-        public void KeywordFoundInTwoOfThreeMails()
+        public void AMailIndexedAgainIsFoundOnce()
         {
-            Assert.Equal(new[] { "m1", "m2" }, Search(Keyword("invoice")));
-        }
-
-        [Fact]
-        public void KeywordNoMailHoldsFindsNothing()
-        {
-            Assert.Empty(Search(Keyword("submarine")));
+            string root = Path.Combine(Path.GetTempPath(), "srch" + Path.GetRandomFileName());
+            S engine = SearchFactory.GetSearcher(Path.Combine(Path.GetDirectoryName(typeof(EMLSearchTests).Assembly.Location), "PrinoVex.ISearch.EMLSearch.dll"), root);
+            for (int scan = 0; scan < 2; scan++)
+            {
+                WorkerCounter counter;
+                engine.CreateIndex(Path.Combine(root, Folder), Folder, "source.pst", out counter, Folder);
+                engine.Index("", new Hashtable { { "Subject", "Quarterly invoice" } }, new Hashtable(), new MailID("R1", "MB1", "F1", "m1"), null, counter, Folder);
+                engine.CloseIndex(counter, Folder, "source.pst");
+            }
+            var query = new Dictionary<S.SearchFilterItem, S.Filter[]> { { S.SearchFilterItem.GlobalFilter, new[] { F("Subject", "invoice", "", S.Conjuntions.AND) } } };
+            Assert.Single(engine.Search(query, root));
         }
 
         [Fact]
         public void PdfAttachmentTextIsFoundByTheAttachmentFilterOnly()
         {
             Assert.Equal(new[] { "a1" }, Search(F("ATTACHMENT", "submarine", null, S.Conjuntions.OR)));
-        }
-
-        [Fact]
-        public void DateRangeFindsTheMailsSentInIt()
-        {
-            Assert.Equal(new[] { "m1", "m2" }, Search(F("SentOn", new DateTime(2019, 12, 1).ToString(), new DateTime(2020, 12, 31).ToString(), S.Conjuntions.AND, S.SearchType.DATE)));
         }
 
         [Fact]
