@@ -61,5 +61,40 @@ namespace TORTEZA.SysReader2Helper
             p_objScanObject.m_bNote = bAll || p_objCheckItemType.bCkhNote;
             p_objScanObject.m_bJournal = bAll || p_objCheckItemType.bCkhJournal;
         }
+
+        /// <summary>
+        /// Builds the recurrence object of a recurring appointment from its recurrence type
+        /// (1 daily, 2 weekly, 3 monthly, 4 yearly) and its clip range.
+        /// </summary>
+        public void setRecuurence(ref AppointmentItem p_objAppointment)
+        {
+            if (p_objAppointment == null || !p_objAppointment.IsRecurring || p_objAppointment.RecurrenceType < 1 || p_objAppointment.RecurrenceType > 4)
+            {
+                return;
+            }
+            Recurrence objRecurrence = new Recurrence();
+            objRecurrence.RecurrencePattern = (RecType)(p_objAppointment.RecurrenceType - 1);
+            objRecurrence.RecurrenceStartDate = p_objAppointment.ClipStart;
+            objRecurrence.RecurrenceEndDate = p_objAppointment.ClipEnd;
+            objRecurrence.Duration = p_objAppointment.Duration;
+            p_objAppointment.RecurrenceObject = objRecurrence;
+        }
+
+        /// <summary>
+        /// Gives the appointment's time zone to its start and end and sets their UTC times.
+        /// </summary>
+        public void setTimeZone(ref AppointmentItem p_objAppointment)
+        {
+            if (p_objAppointment == null)
+            {
+                return;
+            }
+            if (string.IsNullOrEmpty(p_objAppointment.StartTimeZone))
+                p_objAppointment.StartTimeZone = p_objAppointment.TimeZone;
+            if (string.IsNullOrEmpty(p_objAppointment.EndTimeZone))
+                p_objAppointment.EndTimeZone = p_objAppointment.TimeZone;
+            p_objAppointment.StartUTC = p_objAppointment.Start.ToUniversalTime();
+            p_objAppointment.EndUTC = p_objAppointment.End.ToUniversalTime();
+        }
     }
 }

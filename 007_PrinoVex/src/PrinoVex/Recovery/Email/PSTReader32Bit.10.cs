@@ -157,7 +157,7 @@ namespace PrinoVex.Recovery.Email
                         // done under the instance lock.
                         lock (this)
                         {
-                            readIndexLeafNode32Bit(m_uniqueIndexDictList, indexNode, brReader, fstream);
+                            readIndexLeafNode32Bit(m_uniqueIndexDictList, indexNode, brReader);
                         }
                     }
                     catch (System.Exception ex)
@@ -182,9 +182,9 @@ namespace PrinoVex.Recovery.Email
                             lock (this)
                             {
                                 m_iThreadProgressBar = m_iThreadProgressBar + (ifilePercent - iLastPercent);
-                                if (eb != null)
+                                if (ItemFound != null)
                                 {
-                                    eb(m_iThreadProgressBar, 0);
+                                    ItemFound(m_iThreadProgressBar, 0);
                                 }
                                 updateReaderPercentage(m_iThreadProgressBar);
                             }
@@ -363,9 +363,9 @@ namespace PrinoVex.Recovery.Email
                             lock (this)
                             {
                                 m_iThreadProgressBar = m_iThreadProgressBar + (temp - iLastPercent);
-                                if (eb != null)
+                                if (ItemFound != null)
                                 {
-                                    eb(m_iThreadProgressBar, 0);
+                                    ItemFound(m_iThreadProgressBar, 0);
                                 }
                                 updateReaderPercentage(m_iThreadProgressBar);
                             }
@@ -602,7 +602,7 @@ namespace PrinoVex.Recovery.Email
                         // The descriptor worker is handed on from the pool thread to a task.
                         // WaitAll therefore depends on that worker setting doneEvents[1] itself,
                         // because queuing alone does not signal it.
-                        Task.Factory.StartNew(() => validateDescNodeThread(o));
+                        Task.Factory.StartNew(() => validateDescNodeThread(ref o));
 
                     }, tparam);
                 }
@@ -765,9 +765,9 @@ namespace PrinoVex.Recovery.Email
                 {
                     bRetFlag = false;
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(21,0);
+                    ItemFound(21,0);
                     updateReaderPercentage(21);
                 }
                 if (bRetFlag == true)
@@ -778,9 +778,9 @@ namespace PrinoVex.Recovery.Email
                     }
                 }
 
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(22,0);
+                    ItemFound(22,0);
                     updateReaderPercentage(22);
                 }
 
@@ -793,9 +793,9 @@ namespace PrinoVex.Recovery.Email
                         bRetFlag = false;
                     }
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(25,0);
+                    ItemFound(25,0);
                     updateReaderPercentage(25);
                 }
 
@@ -806,9 +806,9 @@ namespace PrinoVex.Recovery.Email
                         bRetFlag = false;
                     }
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(26,0);
+                    ItemFound(26,0);
                     updateReaderPercentage(26);
                 }
 
@@ -819,9 +819,9 @@ namespace PrinoVex.Recovery.Email
                         bRetFlag = false;
                     }
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(28,0);
+                    ItemFound(28,0);
                     updateReaderPercentage(28);
                 }
 
@@ -832,9 +832,9 @@ namespace PrinoVex.Recovery.Email
                         bRetFlag = false;
                     }
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(29,0);
+                    ItemFound(29,0);
                     updateReaderPercentage(29);
                 }
 
@@ -846,9 +846,9 @@ namespace PrinoVex.Recovery.Email
                     }
                 }
 
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(31,0);
+                    ItemFound(31,0);
                     updateReaderPercentage(30);
                 }
 
@@ -859,9 +859,9 @@ namespace PrinoVex.Recovery.Email
                         bRetFlag = false;
                     }
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(32,0);
+                    ItemFound(32,0);
                     updateReaderPercentage(32);
                 }
 
@@ -872,9 +872,9 @@ namespace PrinoVex.Recovery.Email
                         bRetFlag = false;
                     }
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(33,0);
+                    ItemFound(33,0);
                     updateReaderPercentage(33);
                 }
                 if (bRetFlag == true)
@@ -884,16 +884,16 @@ namespace PrinoVex.Recovery.Email
                         bRetFlag = false;
                     }
                 }
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(34,0);
+                    ItemFound(34,0);
                     updateReaderPercentage(34);
                 }
 
 
-                if (eb != null)
+                if (ItemFound != null)
                 {
-                    eb(35,0);
+                    ItemFound(35,0);
                     updateReaderPercentage(35);
                 }
                 if (bRetFlag == true)

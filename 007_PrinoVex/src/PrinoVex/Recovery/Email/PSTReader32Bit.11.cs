@@ -1121,9 +1121,9 @@ namespace PrinoVex.Recovery.Email
                         // This scan reports progress from 0 to 50 percent and only ever moves it
                         // forward.
                         i32ProgressPer = (int)((objFStream.Position * 50) / this.fileSize);
-                        if (eb != null && i32ProgressPer > i32LastReportedPer)
+                        if (ItemFound != null && i32ProgressPer > i32LastReportedPer)
                         {
-                            eb.Invoke(i32ProgressPer, 0);
+                            ItemFound.Invoke(i32ProgressPer, 0);
                             updateReaderPercentage(i32ProgressPer);
                             i32LastReportedPer = i32ProgressPer;
                         }

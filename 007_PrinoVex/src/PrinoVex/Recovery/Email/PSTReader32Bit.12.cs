@@ -792,8 +792,8 @@ namespace PrinoVex.Recovery.Email
 
                         if (iProgress > iPrevProgress)
                         {
-                            if (eb != null)
-                                eb(iProgress, m_iThreadBytesRead);
+                            if (ItemFound != null)
+                                ItemFound(iProgress, (int)m_iThreadBytesRead);
                             this.updateReaderPercentage(iProgress);
                                 
                             iPrevProgress = iProgress;
@@ -914,8 +914,8 @@ namespace PrinoVex.Recovery.Email
                             lock (this)
                             {
                                 m_iThreadProgressBar += iProgress - iPrevProgress;
-                                if (eb != null)
-                                    eb(m_iThreadProgressBar, 0);
+                                if (ItemFound != null)
+                                    ItemFound(m_iThreadProgressBar, 0);
 
                                 this.updateReaderPercentage(m_iThreadProgressBar);
                             }
@@ -1103,8 +1103,8 @@ namespace PrinoVex.Recovery.Email
                     // Percent of rows written. For example, 3 of 4 rows gives 75.
                     m_iProgressCurrentVal = (m_iExportCnt * 100) / p_dataTableObj.Rows.Count;
 
-                    if (ec != null)
-                        ec(m_iProgressCurrentVal, 0);
+                    if (ExportProgress != null)
+                        ExportProgress(m_iProgressCurrentVal, 0);
                 }
 
                 if (wFile != null)
@@ -1112,8 +1112,8 @@ namespace PrinoVex.Recovery.Email
 
                 // Always reports 100 at the end, including when there are no rows.
                 m_iProgressCurrentVal = 100;
-                if (ec != null)
-                    ec(m_iProgressCurrentVal, 0);
+                if (ExportProgress != null)
+                    ExportProgress(m_iProgressCurrentVal, 0);
 
                 return true;
             }

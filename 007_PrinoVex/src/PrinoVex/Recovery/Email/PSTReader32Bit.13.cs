@@ -490,7 +490,7 @@ namespace PrinoVex.Recovery.Email
                 bTreeDescLeafNode.DescID = 0;
                 bTreeDescLeafNode.ListID = 0;
                 bTreeDescLeafNode.Unknown2 = 0;
-                bTreeDescLeafNode.ParentID = (long)tmpParentID;
+                bTreeDescLeafNode.ParentID = (int)tmpParentID;
                 // The made-up descriptor is registered so later parent lookups find this folder.
                 // Dictionary.Add would throw if the ID were already present, but this branch runs
                 // only when the lookup failed.

@@ -188,8 +188,8 @@ namespace PrinoVex.Recovery.Email
 
             // Progress callbacks use fixed milestones after the folder loop: 75 here, then 85, 90
             // and 95.
-            if (eb != null)
-                eb(75, (int)0);
+            if (ItemFound != null)
+                ItemFound(75, (int)0);
             // folder path is to be set before items are extracted only then absolute path wilk be proper for outlook items
             setFolderPath();
 
@@ -216,8 +216,8 @@ namespace PrinoVex.Recovery.Email
                 }
             }
             //folder path for every folder is set over here after reading all folders completely
-            if (m_dTblFolders != null && eb != null)
-                eb(85, (int)0);
+            if (m_dTblFolders != null && ItemFound != null)
+                ItemFound(85, (int)0);
             // This second pass runs only after every Folder object exists, so GetObjectLinks can
             // resolve links to any entry in m_FolderObj, including folders later in the array.
             if (m_dTblFolders != null)
@@ -242,8 +242,8 @@ namespace PrinoVex.Recovery.Email
                 }
             }
 
-            if (eb != null)
-                eb(90, (int)0);
+            if (ItemFound != null)
+                ItemFound(90, (int)0);
 
             if (m_StopFlag)
                 return false;
@@ -284,8 +284,8 @@ namespace PrinoVex.Recovery.Email
                 m_objLogFile.Fatal("Reader : Critical data corruption encountered, recovery may not be 100%.");
             }
 
-            if (eb != null)
-                eb(95, (int)0);
+            if (ItemFound != null)
+                ItemFound(95, (int)0);
 
             //Now raise event for each emails from the folder here....
             if (m_IsReadersInstance)
@@ -417,8 +417,8 @@ namespace PrinoVex.Recovery.Email
                 m_objLogFile.Fatal("Reader : Critical data corruption encountered, recovery may not be 100%.");
             }
 
-            if (eb != null)
-                eb(95, (int)0);
+            if (ItemFound != null)
+                ItemFound(95, (int)0);
             //Now raise event for each emails from the folder here....
             if (m_IsReadersInstance)
             {
@@ -794,8 +794,8 @@ namespace PrinoVex.Recovery.Email
                 ClearVars();
                 if (bRetVal)
                 {
-                    if (eb != null)
-                        eb(100, (int)0);
+                    if (ItemFound != null)
+                        ItemFound(100, (int)0);
                 }
                 if (bRetVal)
                 {
@@ -912,8 +912,8 @@ namespace PrinoVex.Recovery.Email
                 // The progress callback and percentage update run under a lock on this instance.
                 lock (this)
                 {
-                    if (eb != null)
-                        eb(iprogress1, (int)0);
+                    if (ItemFound != null)
+                        ItemFound(iprogress1, (int)0);
                     updateReaderPercentage(iprogress1);
                 };
                 // Each worker has its own read-only stream, and each is closed only after all

@@ -911,9 +911,9 @@ namespace PrinoVex.Recovery.Email
                         m_iPrevPercentage = l_iCurPercentage;
                         updateReaderPercentage(l_iCurPercentage);
                     }
-                    if (eb != null && l_iCurPercentage > 0)
+                    if (ItemFound != null && l_iCurPercentage > 0)
                     {
-                        eb(l_iCurPercentage, 0);
+                        ItemFound(l_iCurPercentage, 0);
                     }
 
                     //end of Updating percentage

@@ -265,7 +265,7 @@ namespace PrinoVex.Recovery.Email
         /// types get a string column. The columns are renamed at the end.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal void ReadDataRowFromMessageItem(ref MessageItem f_contItemObj, ref DataRow f_DataRowObj)
+        internal override void ReadDataRowFromMessageItem(ref MessageItem f_contItemObj, ref DataRow f_DataRowObj)
         {
             string strItemName = string.Empty;
             string strItemValue = string.Empty;
@@ -968,7 +968,7 @@ namespace PrinoVex.Recovery.Email
 
                 if (p_contTblObj.ListDNodesItemsData != null)
                 {
-                    MessageItem.ListDNodeItem tempListDNodeObj = null;
+                    MessageItem.ListDNodeItem tempListDNodeObj = new MessageItem.ListDNodeItem();
                     foreach (KeyValuePair<long, MessageItem.ListDNodeItem> kvpTemp in p_contTblObj.ListDNodesItemsData)
                     {
                         tempListDNodeObj = kvpTemp.Value;
@@ -1021,7 +1021,7 @@ namespace PrinoVex.Recovery.Email
                                             {
                                                 SearchRecord32Bit(iOffset, m_BrefBlockBTreeRootNode);
                                             }
-                                            MessageItem.ListDNodeItem tempListDNodeItemObj = null;
+                                            MessageItem.ListDNodeItem tempListDNodeItemObj = new MessageItem.ListDNodeItem();
                                             if (tempContItemObj.ListDNodesItemsData != null && tempContItemObj.ListDNodesItemsData.TryGetValue(iOffset, out tempListDNodeItemObj) == true)
                                             {
                                                 if (tempListDNodeItemObj.RawData != null)

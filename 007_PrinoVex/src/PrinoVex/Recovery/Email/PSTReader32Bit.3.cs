@@ -832,7 +832,7 @@ namespace PrinoVex.Recovery.Email
 
                                     byte[] bytArrNodesData;
 
-                                    DecryptIndexNodes(iEncryption, arrIndexNodes, out bytArrNodesData, iCalculatedSize, 12);
+                                    DecryptIndexNodes(iEncryption, arrIndexNodes, out bytArrNodesData, iCalculatedSize);
 
                                     MessageItem.ListDNodeItem listdata = new MessageItem.ListDNodeItem();
                                     listdata.RawData = bytArrNodesData;

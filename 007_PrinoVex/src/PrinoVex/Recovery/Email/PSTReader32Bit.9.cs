@@ -243,9 +243,9 @@ namespace PrinoVex.Recovery.Email
                         lock (this)
                         {
                             m_iThreadProgressBar += (perc - lngpos1);
-                            if (eb != null)
+                            if (ItemFound != null)
                             {
-                                eb(m_iThreadProgressBar, 0);
+                                ItemFound(m_iThreadProgressBar, 0);
                             }
                         }
                         lngpos1 = perc;
@@ -312,9 +312,9 @@ namespace PrinoVex.Recovery.Email
                     // The last 2 progress points, which with the 8 from the scan make 10 for this
                     // stage.
                     m_iThreadProgressBar += 2;
-                    if (eb != null)
+                    if (ItemFound != null)
                     {
-                        eb(m_iThreadProgressBar, 0);
+                        ItemFound(m_iThreadProgressBar, 0);
                     }
                 }
                 ldFolder.Clear();
@@ -439,9 +439,9 @@ namespace PrinoVex.Recovery.Email
                         lock (this)
                         {
                             m_iThreadProgressBar += (perc - lngpos1);
-                            if (eb != null)
+                            if (ItemFound != null)
                             {
-                                eb(m_iThreadProgressBar, 0);
+                                ItemFound(m_iThreadProgressBar, 0);
                             }
                             updateReaderPercentage(m_iThreadProgressBar);
                         }
@@ -502,9 +502,9 @@ namespace PrinoVex.Recovery.Email
                 lock (this)
                 {
                     m_iThreadProgressBar += 2;
-                    if (eb != null)
+                    if (ItemFound != null)
                     {
-                        eb(m_iThreadProgressBar, 0);
+                        ItemFound(m_iThreadProgressBar, 0);
                     }
                     updateReaderPercentage(m_iThreadProgressBar);
                 }

@@ -246,7 +246,7 @@ namespace PrinoVex.Recovery.Email
                     ItemFound(35, 0);
                 }
 
-                foreach (var item in m_uniqueDescDictList)
+                foreach (System.Collections.Generic.KeyValuePair<long, BTreeDescLeafNode> item in m_uniqueDescDictList)
                 {
                     descNodeObj = item.Value;
                     try

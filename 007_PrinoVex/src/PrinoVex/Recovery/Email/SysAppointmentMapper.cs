@@ -47,7 +47,7 @@ namespace PrinoVex.Recovery.Email
         /// It will initialize all the properties of Appointment Item.
         /// </summary>
         /// <param name="p_oCalendar"></param>
-        private void initialize(AppointmentItem p_oCalendar)
+        private void initialize(TORTEZA.SysMessagingItems.AppointmentItem p_oCalendar)
         {
             //These should be set to 0
             p_oCalendar._Reserved4 = 0;
@@ -96,8 +96,8 @@ namespace PrinoVex.Recovery.Email
             // Importance 1 is the default. An "Importance Level" value outside 0..2 is ignored
             // later, so this default stays.
             p_oCalendar.Importance = 1;
-            ((GenericMessageItem)p_oCalendar).IPMClass = "IPM.Appointment";
-            ((GenericMessageItem)p_oCalendar).m_objIPMClassType = IPMClassType.Appointment;
+            ((TORTEZA.SysMessagingItems.GenericMessageItem)p_oCalendar).IPMClass = "IPM.Appointment";
+            ((TORTEZA.SysMessagingItems.GenericMessageItem)p_oCalendar).m_objIPMClassType = IPMClassType.Appointment;
             p_oCalendar.InternetCodepage = 0;
             p_oCalendar.IsOnlineMeeting = false;
             p_oCalendar.IsRecurring = false;
@@ -191,7 +191,7 @@ namespace PrinoVex.Recovery.Email
         /// </summary>
         /// <param name="p_oCalendar"></param>
         /// <param name="p_objDataRow"></param>
-        private bool readAppointmentProperties(AppointmentItem p_oCalendar, System.Data.DataRow p_objDataRow)
+        private bool readAppointmentProperties(TORTEZA.SysMessagingItems.AppointmentItem p_oCalendar, System.Data.DataRow p_objDataRow)
         {
             // These two buffers are never read in this method.
             string t_strBuffer = string.Empty;
@@ -205,7 +205,7 @@ namespace PrinoVex.Recovery.Email
             }
 
             //This is to identify the type of the fetched item.
-            ((GenericMessageItem)p_oCalendar).m_objIPMClassType = IPMClassType.Appointment;
+            ((TORTEZA.SysMessagingItems.GenericMessageItem)p_oCalendar).m_objIPMClassType = IPMClassType.Appointment;
 
             // Columns are matched by exact, case-sensitive name. A renamed or misspelt column (for
             // example "Outllok Internal Version") is skipped without any error and its field keeps
@@ -386,7 +386,7 @@ namespace PrinoVex.Recovery.Email
                             break;
 
                         case "IPM Class": //Get IPM Class type and set item class
-                            ((GenericMessageItem)p_oCalendar).IPMClass = p_objDataRow[t_objData].ToString();
+                            ((TORTEZA.SysMessagingItems.GenericMessageItem)p_oCalendar).IPMClass = p_objDataRow[t_objData].ToString();
                             break;
 
                         case "Mileage":

@@ -18,11 +18,11 @@ namespace PrinoVex.Recovery.Email
         /// one.
         /// </summary>
         internal Mail m_objMail;
-        internal ContactItem m_objContact;
-        internal AppointmentItem m_objCalendar;
-        internal TaskItem m_objTask;
-        internal NoteItem m_objNote;
-        internal JournalItem m_objJournal;
+        internal TORTEZA.SysMessagingItems.ContactItem m_objContact;
+        internal TORTEZA.SysMessagingItems.AppointmentItem m_objCalendar;
+        internal TORTEZA.SysMessagingItems.TaskItem m_objTask;
+        internal TORTEZA.SysMessagingItems.NoteItem m_objNote;
+        internal TORTEZA.SysMessagingItems.JournalItem m_objJournal;
         internal DataRow m_objDataRow;
         internal DataTable m_Attachments;
         internal DataTable m_Recipients;

@@ -17,11 +17,11 @@ namespace PrinoVex.Recovery.Email
         /// </summary>
         /// <param name="p_attach"></param>
         /// <returns></returns>
-        internal SysMessagingAttachmentMapper(ref Attachment p_objAttach, DataRow p_attach)
+        internal SysMessagingAttachmentMapper(ref TORTEZA.SysMessagingItems.Attachment p_objAttach, DataRow p_attach)
         {
             // Builds a new Attachment for the caller through the ref argument, which is the
             // mapper's only output.
-            p_objAttach = new Attachment();
+            p_objAttach = new TORTEZA.SysMessagingItems.Attachment();
             initialize(p_objAttach);
 
             // Column names are "tag,type" pairs. A name with no comma throws inside the try and
@@ -229,7 +229,7 @@ namespace PrinoVex.Recovery.Email
         /// <summary>
         /// Initialize 
         /// </summary>
-        private void initialize(Attachment p_objAttach)
+        private void initialize(TORTEZA.SysMessagingItems.Attachment p_objAttach)
         {
             // Resets every field so values left from the type's own construction never leak into
             // the mapped result.

@@ -21,7 +21,7 @@ namespace PrinoVex.Recovery.Email
         /// <param name="p_objGenericMsgItem"></param>
         /// <param name="p_Recipients"></param>
         /// <returns></returns>
-        protected bool readRecipients(GenericMessageItem p_objGenericMsgItem, DataTable p_Recipients)
+        protected bool readRecipients(TORTEZA.SysMessagingItems.GenericMessageItem p_objGenericMsgItem, DataTable p_Recipients)
         {
             // Returns false without touching the item when there is nothing to copy, so any
             // existing recipient list is kept on empty input.
@@ -86,7 +86,7 @@ namespace PrinoVex.Recovery.Email
         /// <param name="p_objGenericMsgItem"></param>
         /// <param name="p_Attachments"></param>
         /// <returns></returns>
-        protected bool readAttachments(GenericMessageItem p_objGenericMsgItem, DataTable p_Attachments)
+        protected bool readAttachments(TORTEZA.SysMessagingItems.GenericMessageItem p_objGenericMsgItem, DataTable p_Attachments)
         {
             // Returns false on a null or empty table. A null item is not checked and fails on the
             // first row.
@@ -95,7 +95,7 @@ namespace PrinoVex.Recovery.Email
                 return false;
             }
 
-            Attachment objAttach;
+            TORTEZA.SysMessagingItems.Attachment objAttach;
             foreach (DataRow rowAttachment in p_Attachments.Rows)
             {
                 //Get the attachment properties from the data row.
@@ -158,7 +158,7 @@ namespace PrinoVex.Recovery.Email
         /// <param name="p_objGeneric"></param>
         /// <param name="p_strToUpdate"></param>
         /// <returns></returns>
-        protected string getEmailAddrFrmRecipientNames(GenericMessageItem p_objGeneric, string p_strToUpdate)
+        protected string getEmailAddrFrmRecipientNames(TORTEZA.SysMessagingItems.GenericMessageItem p_objGeneric, string p_strToUpdate)
         {
             //This function loops through p_strToUpdate and gets the
             //recipient names and email address"
