@@ -8,14 +8,10 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 using TORTEZA.SysMessagingItems;  
-using GalneVan.Tools.SysComctl32.Ex;
 using GalneVan.Tools.SysForm;
 
-using PrinoVex.Lib;
 using PrinoVex.Gadgets;
 using TORTEZA.MailExaminerCommon;
-using SysReader.Lib;
-using TORTEZA.MVPCommon;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
 
@@ -549,7 +545,7 @@ namespace MailExaminer.Forms
             ExportArguments objExportArguments = null;
 
             string strWriterNameDLLName = null, strWriterNameCategory = null;
-            SysWriterCommon.CreateWriterParams createWriterParams = null;
+            CreateWriterParams createWriterParams = null;
 
             object[] objCreateWritercls = null;
 
@@ -593,7 +589,7 @@ namespace MailExaminer.Forms
                     if (objExportOption.m_strSelectedExportType != "EML")
                     {
                         objCreateWritercls = new object[1];
-                        createWriterParams = new SysWriterCommon.CreateWriterParams();
+                        createWriterParams = new CreateWriterParams();
                         objCreateWritercls[0] = createWriterParams;
                         m_objBusinessLogic.CreateInstance(objExportOption.m_strSelectedExportType, strFullDllPath,
                                                       MessageClass.str_WriterXmlFilePath, strWriterNameCategory, objCreateWritercls);

@@ -5,19 +5,15 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
-using MailExaminer.Controls.EvidenceTreePreviewControls;
 using SYSLocalLibrary;
 using Logger;
 using TORTEZA.Writer.SysWriterCommon;
-using MailExaminer.Interface.MailExaminationProcess;
-using MailExaminerManager.Classes.Message;
+using static MailExaminerManager.Classes.Message;
 using MailExaminer.Classes;
 using MailExaminer.Forms;
 using TORTEZA.MailExaminerCommon;
 using PrinoVex.Gadgets;
 using TORTEZA.SysMessagingItems;
-using ManagerInterface;
-using TORTEZA.MEPIManager;
 using GalneVan.Widgets.SysMessagingPreviewList.Contacts;
 using System.Runtime.InteropServices;
 
@@ -1022,6 +1018,40 @@ namespace MailExaminer.UserControls
             if (eDisableEvidenceTreeView != null)
             {
                 eDisableEvidenceTreeView(null, false);
+            }
+        }
+
+        /// <summary>
+        /// Adds the contact evidences of all readers to the contacts tab, on a worker thread.
+        /// </summary>
+        internal void LoadAllReadersContactEvidences(System.Data.DataTable p_dtContacts)
+        {
+            StartContactEvidenceWorker(new DoWorkEventHandler(WorkerAddAllContactEvidence_DoWork), p_dtContacts);
+        }
+
+        /// <summary>
+        /// Adds the contact evidences of one reader to the contacts tab, on a worker thread.
+        /// </summary>
+        internal void LoadReaderContactEvidences(System.Data.DataTable p_dtContacts, string p_strReaderID)
+        {
+            StartContactEvidenceWorker(new DoWorkEventHandler(WorkerAddSpecificReaderEvidence_DoWork),
+                new MessageClass.ReaderContactEvidenceArgument(p_dtContacts, p_strReaderID));
+        }
+
+        private void StartContactEvidenceWorker(DoWorkEventHandler p_objDoWork, object p_objArgument)
+        {
+            try
+            {
+                disableEvidenceTreeView();
+                AddReviewerColumns();
+                WorkerAddContactEvidence = new BackgroundWorker();
+                WorkerAddContactEvidence.DoWork += p_objDoWork;
+                WorkerAddContactEvidence.RunWorkerCompleted += new RunWorkerCompletedEventHandler(WorkerAddContactEvidence_RunWorkerCompleted);
+                WorkerAddContactEvidence.RunWorkerAsync(p_objArgument);
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "StartContactEvidenceWorker", ex);
             }
         }
 
