@@ -832,7 +832,7 @@ namespace PrinoVex.Recovery.Email
 
         /// <summary>
         /// Opens and scans the file; raises the mailbox, every folder and the items the scan
-        /// parameters ask for.
+        /// parameters ask for. False when the file cannot be read or holds no folder.
         /// </summary>
         public bool Scan(ScanParams p_objScanParams)
         {
@@ -846,7 +846,15 @@ namespace PrinoVex.Recovery.Email
             }
             string strFileName = m_StrFileName;
             Close();
-            return Open(strFileName, false, false);
+            if (!Open(strFileName, false, false))
+                return false;
+            // A file in which not even the root folder is found (cut short, overwritten) holds nothing to show.
+            if (m_FolderObj == null || m_FolderObj.Length == 0)
+            {
+                m_objLogFile.Error("Scan : no folder found in " + strFileName);
+                return false;
+            }
+            return true;
         }
 
         public uint GetAllMailBoxes()
