@@ -26,6 +26,7 @@ namespace Security.Tests.Readers
 
         [Theory]
         [InlineData(false)]
+        [InlineData(true)]
         public void ScanReadsMailboxFoldersMailsAttachmentAndContact(bool p_bUnicode)
         {
             string strName;

@@ -518,9 +518,12 @@ namespace PrinoVex.Recovery.Email
         }
 
         /// <summary>
-        /// Fills a row from an item; the readers provide it.
+        /// Fills a row from an item; readers that gather MessageItems (the 32-bit one) provide it,
+        /// the 64-bit reader fills its rows straight from the property contexts.
         /// </summary>
-        internal abstract void ReadDataRowFromMessageItem(ref MessageItem f_contItemObj, ref DataRow f_DataRowObj);
+        internal virtual void ReadDataRowFromMessageItem(ref MessageItem f_contItemObj, ref DataRow f_DataRowObj)
+        {
+        }
 
         internal void reorderEmailTblColumn(DataTable p_dTbl)
         {
