@@ -261,7 +261,7 @@ namespace Security.Tests.Examiner
             Directory.CreateDirectory(MessageClass.str_SourceReviewerFolderPath);
             foreach (string strName in new[] { "MailExaminer.exe", "MailExaminer.exe.config", "MailExaminer.exe.manifest" })
             {
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reviewer.dll"), MessageClass.str_SourceReviewerFolderPath + "\\" + strName, true);
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reviewer.exe"), MessageClass.str_SourceReviewerFolderPath + "\\" + strName, true);
             }
             MessageClass.str_SendForReviewSharedLocation = strShare;
 
