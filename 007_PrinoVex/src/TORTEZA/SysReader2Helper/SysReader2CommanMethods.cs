@@ -61,5 +61,14 @@ namespace TORTEZA.SysReader2Helper
             p_objScanObject.m_bNote = bAll || p_objCheckItemType.bCkhNote;
             p_objScanObject.m_bJournal = bAll || p_objCheckItemType.bCkhJournal;
         }
+
+        /// <summary>
+        /// Writes the appointment as an .ics file into p_strDestFolderPath and keeps its path in ICSPath.
+        /// </summary>
+        public void CreateIcsFile(ref AppointmentItem p_objAppointment, string p_strDestFolderPath)
+        {
+            if (p_objAppointment != null)
+                p_objAppointment.ICSPath = new TORTEZA.ICSWriter.ConvertToICS(p_objAppointment).CreateICSText(p_strDestFolderPath);
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using EdbEngine;
-using TORTEZA.Logger;
 using System.Data;
 using System.Collections;
 using TORTEZA.Reader.Reader2;
@@ -30,6 +29,12 @@ namespace PrinoVex.Recovery.Edb
         private MailFound m_mailFound;
         private AttachmentFound m_attachmentFound;
         private UpdatePercentage m_updatePercentage;
+        private FolderItemsCompletion aa;
+        private CalendarFound ab;
+        private ContactFound ac;
+        private TaskFound ad;
+        private NoteFound ae;
+        private JournalFound af;
         internal int m_totalFoldersInEDB;
         internal int m_currentFolderCountInEDB;
         internal Hashtable m_masterMessageOffsetHash;

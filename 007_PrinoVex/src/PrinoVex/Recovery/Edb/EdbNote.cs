@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using log4net;
-using PrinoVex.Recovery.Edb.EdbEngine;
-using PrinoVex.Recovery.Edb.TORTEZA;
+using EdbEngine;
 using TORTEZA.SysMessagingItems;
 using System.Data;
 using System.Runtime.CompilerServices;
-using PrinoVex.Reader2;
 using System.Data.Odbc;
 
 namespace PrinoVex.Recovery.Edb
@@ -23,7 +21,7 @@ namespace PrinoVex.Recovery.Edb
 
         #region Members
 
-        public PrinoVex.TORTEZA.SysMessagingItems.NoteItem m_oNoteItem;
+        public TORTEZA.SysMessagingItems.NoteItem m_oNoteItem;
         internal EdbMessageOffset m_edbMessageOffset;
         internal string m_messageID;
         internal ArrayList m_attachOffsetList;
@@ -195,15 +193,15 @@ namespace PrinoVex.Recovery.Edb
                                     String tempRec = null;
                                     try
                                     {
-                                        EdbRecipient[] recTo = null;
-                                        EdbRecipient[] recCC = null;
-                                        EdbRecipient[] recBCC = null;
+                                        string recTo = null;
+                                        string recCC = null;
+                                        string recBCC = null;
                                         tempRec = null;
                                         tempRec = alTemp[0].ToString();
                                         // The one column value is split into To, CC and BCC. Each
                                         // of these replaces any previous recipients on the note,
                                         // including with null if an out value is null.
-                                        EdbRecipient.GetRecepients(tempRec, out recTo, out recCC, out recBCC);
+                                        EdbRecipient.GetRecepients(tempRec, ref recTo, ref recCC, ref recBCC);
                                         m_oNoteItem.To = recTo;
                                         m_oNoteItem.CC = recCC;
                                         m_oNoteItem.BCC = recBCC;
@@ -444,12 +442,12 @@ namespace PrinoVex.Recovery.Edb
                                     String tempRec = null;
                                     try
                                     {
-                                        EdbRecipient[] recTo = null;
-                                        EdbRecipient[] recCC = null;
-                                        EdbRecipient[] recBCC = null;
+                                        string recTo = null;
+                                        string recCC = null;
+                                        string recBCC = null;
                                         tempRec = null;
                                         tempRec = alTemp[0].ToString();
-                                        EdbRecipient.GetRecepients(tempRec, out recTo, out recCC, out recBCC);
+                                        EdbRecipient.GetRecepients(tempRec, ref recTo, ref recCC, ref recBCC);
                                         m_oNoteItem.To = recTo;
                                         m_oNoteItem.CC = recCC;
                                         m_oNoteItem.BCC = recBCC;

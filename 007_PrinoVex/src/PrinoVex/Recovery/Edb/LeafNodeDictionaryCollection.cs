@@ -4,9 +4,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Data.OleDb;
+// The Jet temporary store runs on SQLite (Mono.Data.Sqlite), as the case database does.
+using OleDbConnection = Mono.Data.Sqlite.SqliteConnection;
+using OleDbCommand = Mono.Data.Sqlite.SqliteCommand;
+using OleDbDataAdapter = Mono.Data.Sqlite.SqliteDataAdapter;
+using OleDbDataReader = Mono.Data.Sqlite.SqliteDataReader;
 using ADOX;
 using Oyster.Math;
+using TORTEZA.SysReader2Helper;
 using System.Runtime.InteropServices;
 
 namespace PrinoVex.Recovery.Edb
