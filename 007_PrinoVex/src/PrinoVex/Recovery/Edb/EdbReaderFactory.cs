@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader.Reader2;
+
+namespace PrinoVex.Recovery.Edb
+{
+    /// <summary>
+    /// Factory the examiner's reader catalogue names for Exchange databases (.edb): reads the page size
+    /// from the database header and creates the reader of that Exchange version (4 KiB pages: Exchange
+    /// 2000/2003, 8 KiB: Exchange 2007, 16/32 KiB: Exchange 2010), new or restored from its state file.
+    /// </summary>
+    public class EdbReaderFactory : IReaderFactory2
+    {
+        /// <summary>signature of the database header (at offset 4)</summary>
+        private const uint ESE_SIGNATURE = 0x89ABCDEF;
+        /// <summary>offset of the page size in the database header</summary>
+        private const int PAGE_SIZE_OFFSET = 236;
+
+        public override IReader2 CreateInstance(CreateParam p_objCreateParam, string p_strkey)
+        {
+            int intPageSize = GetPageSize(p_objCreateParam.m_strSourcePath);
+            if (!string.IsNullOrEmpty(p_objCreateParam.m_strDeSerialiseFilePath))
+            {
+                DeSerialiseParams objDeSerialiseParams = new DeSerialiseParams();
+                objDeSerialiseParams.m_strDeserialiseFilePath = p_objCreateParam.m_strDeSerialiseFilePath;
+                objDeSerialiseParams.m_strSourcePath = p_objCreateParam.m_strSourcePath;
+                objDeSerialiseParams.m_strDestinationPath = p_objCreateParam.m_strDestinationPath;
+                objDeSerialiseParams.m_strType = p_objCreateParam.m_strFileType;
+                if (intPageSize == (int)EdbEngine.PageSize.PAGE_4K)
+                    return new Edb2003(objDeSerialiseParams, intPageSize, p_strkey);
+                if (intPageSize == (int)EdbEngine.PageSize.PAGE_8K)
+                    return new Edb2007(objDeSerialiseParams, intPageSize, p_strkey);
+                return new Edb2010(objDeSerialiseParams, intPageSize, p_strkey);
+            }
+            if (intPageSize == (int)EdbEngine.PageSize.PAGE_4K)
+                return new Edb2003(p_objCreateParam.m_strSourcePath, p_objCreateParam.m_strDestinationPath, intPageSize, p_strkey);
+            if (intPageSize == (int)EdbEngine.PageSize.PAGE_8K)
+                return new Edb2007(p_objCreateParam.m_strSourcePath, p_objCreateParam.m_strDestinationPath, intPageSize, p_strkey);
+            return new Edb2010(p_objCreateParam.m_strSourcePath, p_objCreateParam.m_strDestinationPath, intPageSize, p_strkey);
+        }
+
+        /// <summary>
+        /// The page size the database header names. Headers of Exchange 2000/2003 leave it 0 (4 KiB
+        /// pages); a file without the header (empty, cut off, no database) is taken as 4 KiB too, so
+        /// that the reader itself reports that it cannot read it.
+        /// </summary>
+        internal static int GetPageSize(string p_strEdbPath)
+        {
+            byte[] btHeader = new byte[PAGE_SIZE_OFFSET + 4];
+            int intRead = 0;
+            using (FileStream objStream = new FileStream(p_strEdbPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                int intCount;
+                while (intRead < btHeader.Length && (intCount = objStream.Read(btHeader, intRead, btHeader.Length - intRead)) > 0)
+                    intRead += intCount;
+            }
+            if (intRead < btHeader.Length || BitConverter.ToUInt32(btHeader, 4) != ESE_SIGNATURE)
+                return (int)EdbEngine.PageSize.PAGE_4K;
+            int intPageSize = BitConverter.ToInt32(btHeader, PAGE_SIZE_OFFSET);
+            return intPageSize == 0 ? (int)EdbEngine.PageSize.PAGE_4K : intPageSize;
+        }
+    }
+}
