@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader;
 using Xunit;
@@ -18,6 +21,154 @@ namespace Security.Tests.Readers
             BitConverter.GetBytes(0x620).CopyTo(btHeader, 8);
             BitConverter.GetBytes(p_intPageSize).CopyTo(btHeader, 236);
             return btHeader;
+        }
+
+        /// <summary>
+        /// A column of a test table: id (128 and up: variable size), JET column type (9 binary, 10 text), name.
+        /// </summary>
+        internal class Column
+        {
+            internal int Id, Type;
+            internal string Name;
+            internal Column(int p_intId, int p_intType, string p_strName) { Id = p_intId; Type = p_intType; Name = p_strName; }
+        }
+
+        /// <summary>
+        /// Builds a small Exchange 2000/2003 private store (4 KiB pages): the header page and its shadow,
+        /// the catalogue MSysObjects at page 4 and one leaf page per table (page 5, 6, ...), each a root
+        /// and leaf at once. Every record is a 4-byte key and a data record of variable-size columns only.
+        /// </summary>
+        internal class EdbBuilder
+        {
+            private const int PageSize = 4096, HeaderSize = 40;
+            private readonly List<KeyValuePair<string, Column[]>> m_lstTables = new List<KeyValuePair<string, Column[]>>();
+            private readonly Dictionary<string, List<object[]>> m_dictRows = new Dictionary<string, List<object[]>>();
+
+            internal void Table(string p_strName, params Column[] p_objColumns)
+            {
+                m_lstTables.Add(new KeyValuePair<string, Column[]>(p_strName, p_objColumns));
+                m_dictRows[p_strName] = new List<object[]>();
+            }
+
+            /// <param name="p_objValues">string (text) or byte[] (binary) per column</param>
+            internal void Row(string p_strTable, params object[] p_objValues)
+            {
+                m_dictRows[p_strTable].Add(p_objValues);
+            }
+
+            internal byte[] Build()
+            {
+                List<byte[]> lstCatalog = new List<byte[]>();
+                List<byte[]> lstPages = new List<byte[]>();
+                for (int t = 0; t < m_lstTables.Count; t++)
+                {
+                    int intObjId = 10 + t, intRootPage = 5 + t;
+                    lstCatalog.Add(CatalogRecord(intObjId, 1, intObjId, intRootPage, 0, m_lstTables[t].Key));
+                    foreach (Column objColumn in m_lstTables[t].Value)
+                        lstCatalog.Add(CatalogRecord(intObjId, 2, objColumn.Id, objColumn.Type, objColumn.Type == 10 ? 255 : 0, objColumn.Name));
+                    List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => DataRecord(r.Select(Bytes).ToArray())).ToList();
+                    lstPages.Add(Page(intObjId, lstRecords));
+                }
+                MemoryStream objFile = new MemoryStream();
+                byte[] btHeader = Header(0);
+                objFile.Write(btHeader, 0, btHeader.Length);
+                objFile.Write(btHeader, 0, btHeader.Length);
+                for (int intPage = 1; intPage <= 3; intPage++)
+                    objFile.Write(new byte[PageSize], 0, PageSize);
+                byte[] btCatalog = Page(2, lstCatalog);
+                objFile.Write(btCatalog, 0, PageSize);
+                foreach (byte[] btPage in lstPages)
+                    objFile.Write(btPage, 0, PageSize);
+                return objFile.ToArray();
+            }
+
+            private static byte[] Bytes(object p_objValue)
+            {
+                return p_objValue as byte[] ?? Encoding.Unicode.GetBytes((string)p_objValue);
+            }
+
+            /// <summary>
+            /// A catalogue record: the fixed columns ObjidTable, Type, Id, ColtypOrPgnoFDP, SpaceUsage, Flags,
+            /// PagesOrLocale, RootFlag, RecordOffset, LCMapFlags, and the name as the one variable-size column.
+            /// </summary>
+            private static byte[] CatalogRecord(int p_intTable, short p_i16Type, int p_intId, int p_intColtypOrPage, int p_intLength, string p_strName)
+            {
+                MemoryStream objFixed = new MemoryStream();
+                BinaryWriter objWriter = new BinaryWriter(objFixed);
+                objWriter.Write(p_intTable); objWriter.Write(p_i16Type); objWriter.Write(p_intId); objWriter.Write(p_intColtypOrPage);
+                objWriter.Write(p_intLength); objWriter.Write(0); objWriter.Write(1200); objWriter.Write((byte)0); objWriter.Write((short)0); objWriter.Write(0);
+                return Record(10, objFixed.ToArray(), new byte[][] { Encoding.ASCII.GetBytes(p_strName) });
+            }
+
+            private static byte[] DataRecord(byte[][] p_btValues)
+            {
+                return Record(0, new byte[0], p_btValues);
+            }
+
+            /// <summary>
+            /// Key size and key, then the data record: last fixed column id, last variable column id, offset of
+            /// the variable part, the fixed data, the end offsets of the variable columns and their data.
+            /// </summary>
+            private static byte[] Record(byte p_btLastFixed, byte[] p_btFixed, byte[][] p_btVariable)
+            {
+                MemoryStream objRecord = new MemoryStream();
+                BinaryWriter objWriter = new BinaryWriter(objRecord);
+                objWriter.Write((short)4); objWriter.Write(0);
+                objWriter.Write(p_btLastFixed); objWriter.Write((byte)(127 + p_btVariable.Length)); objWriter.Write((short)(4 + p_btFixed.Length));
+                objWriter.Write(p_btFixed);
+                int intEnd = 0;
+                foreach (byte[] btValue in p_btVariable)
+                    objWriter.Write((short)(intEnd += btValue.Length));
+                foreach (byte[] btValue in p_btVariable)
+                    objWriter.Write(btValue);
+                return objRecord.ToArray();
+            }
+
+            /// <summary>
+            /// A leaf page that is also the root of its tree: header (FDP object id, tag count, flags) and the
+            /// records, addressed by the tags at the end of the page (tag 0 empty).
+            /// </summary>
+            private static byte[] Page(int p_intObjId, List<byte[]> p_lstRecords)
+            {
+                byte[] btPage = new byte[PageSize];
+                BitConverter.GetBytes(p_intObjId).CopyTo(btPage, 24);
+                BitConverter.GetBytes((short)(p_lstRecords.Count + 1)).CopyTo(btPage, 34);
+                BitConverter.GetBytes(0x0803).CopyTo(btPage, 36);
+                int intOffset = 16;
+                for (int i = 0; i < p_lstRecords.Count; i++)
+                {
+                    Array.Copy(p_lstRecords[i], 0, btPage, HeaderSize + intOffset, p_lstRecords[i].Length);
+                    int intTag = PageSize - 4 * (i + 2);
+                    BitConverter.GetBytes((short)p_lstRecords[i].Length).CopyTo(btPage, intTag);
+                    BitConverter.GetBytes((short)intOffset).CopyTo(btPage, intTag + 2);
+                    intOffset += p_lstRecords[i].Length;
+                }
+                return btPage;
+            }
+        }
+
+        internal static byte[] Id(byte p_btLast)
+        {
+            return new byte[] { 1, 0, 0, 0, 0, 0, 0, p_btLast };
+        }
+
+        [Fact]
+        public void ScanReadsMailboxAndFolders()
+        {
+            EdbBuilder objBuilder = new EdbBuilder();
+            objBuilder.Table("Mailbox", new Column(128, 10, "S3001"), new Column(129, 9, "Q6764"));
+            objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
+            objBuilder.Row("Mailbox", "Alice", Id(0x20));
+            objBuilder.Row("Folders", "Top of Information Store", Id(1), Id(9), Id(0x20), "");
+            objBuilder.Row("Folders", "Inbox", Id(2), Id(1), Id(0x20), "IPF.Note");
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "priv1.edb");
+            File.WriteAllBytes(strSource, objBuilder.Build());
+
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, strDir);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal("Alice", objHarness.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(new[] { "Top of Information Store", "Inbox" }, objHarness.Folders.Select(f => f.m_strFolderName).ToArray());
         }
 
         [Fact]
