@@ -152,8 +152,7 @@ namespace Security.Tests.Readers
             return new byte[] { 1, 0, 0, 0, 0, 0, 0, p_btLast };
         }
 
-        [Fact]
-        public void ScanReadsMailboxAndFolders()
+        private static string BuildStore()
         {
             EdbBuilder objBuilder = new EdbBuilder();
             objBuilder.Table("Mailbox", new Column(128, 10, "S3001"), new Column(129, 9, "Q6764"));
@@ -164,9 +163,25 @@ namespace Security.Tests.Readers
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, "priv1.edb");
             File.WriteAllBytes(strSource, objBuilder.Build());
+            return strSource;
+        }
 
-            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, strDir);
+        [Fact]
+        public void ScanReadsMailboxAndFolders()
+        {
+            string strSource = BuildStore();
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
             Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal("Alice", objHarness.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(new[] { "Top of Information Store", "Inbox" }, objHarness.Folders.Select(f => f.m_strFolderName).ToArray());
+        }
+
+        [Fact]
+        public void AdvanceScanFindsTheTablesByTheirPages()
+        {
+            string strSource = BuildStore();
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
+            Assert.True(objHarness.Scan(ScanType.Advance));
             Assert.Equal("Alice", objHarness.Mailboxes.Single().m_strMailboxName);
             Assert.Equal(new[] { "Top of Information Store", "Inbox" }, objHarness.Folders.Select(f => f.m_strFolderName).ToArray());
         }

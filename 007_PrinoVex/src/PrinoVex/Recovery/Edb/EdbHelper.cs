@@ -498,7 +498,8 @@ namespace PrinoVex.Recovery.Edb
         /// <summary>
         /// Reads every page of the database, whatever the B+-trees say: first the catalogue from the
         /// leaf pages of MSysObjects, then the leaf pages of every table, keyed by the key of their first
-        /// record (m_hshLeafPages: table id to LeafNodeDictionaryCollection of key to page number).
+        /// record (m_hshLeafPages: table id to LeafNodeDictionaryCollection of key to page number), then
+        /// the mailboxes and folders from their tables.
         /// The pages are read by m_totalNumThreads threads, each over its part of the file.
         /// </summary>
         /// <returns>true if the catalogue was found</returns>
@@ -540,6 +541,19 @@ namespace PrinoVex.Recovery.Edb
                         }
                     }
                     m_appVariables.m_hshLeafPages[objEntry.Key] = objLeafNodes;
+                }
+
+                // As the normal scan: the mailboxes (a store without a Mailbox table is the public
+                // folder store), then the folder tables.
+                m_appVariables.isPublicFolderScan = !m_appVariables.m_hshTabNameMap.ContainsKey("Mailbox");
+                if (m_appVariables.isPublicFolderScan)
+                    m_appVariables.hshEDBPublicFolder[0] = new EDBPublicFolder(m_appVariables);
+                else
+                    EdbEngine.ObjectHolder.ReadTableLeafPages("Mailbox", m_appVariables);
+                foreach (string strTableName in new ArrayList(m_appVariables.m_hshTabNameMap.Keys))
+                {
+                    if (strTableName == "Folders" || strTableName.StartsWith("Folders-"))
+                        EdbEngine.ObjectHolder.ReadTableLeafPages(strTableName, m_appVariables);
                 }
                 return true;
             }
