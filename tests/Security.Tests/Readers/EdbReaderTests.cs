@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader;
+using TORTEZA.SysMessagingItems;
 using Xunit;
 
 namespace Security.Tests.Readers
@@ -42,18 +43,19 @@ namespace Security.Tests.Readers
         {
             private const int PageSize = 4096, HeaderSize = 40;
             private readonly List<KeyValuePair<string, Column[]>> m_lstTables = new List<KeyValuePair<string, Column[]>>();
-            private readonly Dictionary<string, List<object[]>> m_dictRows = new Dictionary<string, List<object[]>>();
+            private readonly Dictionary<string, List<KeyValuePair<byte[], object[]>>> m_dictRows = new Dictionary<string, List<KeyValuePair<byte[], object[]>>>();
 
             internal void Table(string p_strName, params Column[] p_objColumns)
             {
                 m_lstTables.Add(new KeyValuePair<string, Column[]>(p_strName, p_objColumns));
-                m_dictRows[p_strName] = new List<object[]>();
+                m_dictRows[p_strName] = new List<KeyValuePair<byte[], object[]>>();
             }
 
+            /// <param name="p_btKey">key of the record</param>
             /// <param name="p_objValues">string (text) or byte[] (binary) per column</param>
-            internal void Row(string p_strTable, params object[] p_objValues)
+            internal void Row(string p_strTable, byte[] p_btKey, params object[] p_objValues)
             {
-                m_dictRows[p_strTable].Add(p_objValues);
+                m_dictRows[p_strTable].Add(new KeyValuePair<byte[], object[]>(p_btKey, p_objValues));
             }
 
             internal byte[] Build()
@@ -66,7 +68,7 @@ namespace Security.Tests.Readers
                     lstCatalog.Add(CatalogRecord(intObjId, 1, intObjId, intRootPage, 0, m_lstTables[t].Key));
                     foreach (Column objColumn in m_lstTables[t].Value)
                         lstCatalog.Add(CatalogRecord(intObjId, 2, objColumn.Id, objColumn.Type, objColumn.Type == 10 ? 255 : 0, objColumn.Name));
-                    List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => DataRecord(r.Select(Bytes).ToArray())).ToList();
+                    List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => Record(r.Key, 0, new byte[0], r.Value.Select(Bytes).ToArray())).ToList();
                     lstPages.Add(Page(intObjId, lstRecords));
                 }
                 MemoryStream objFile = new MemoryStream();
@@ -97,23 +99,18 @@ namespace Security.Tests.Readers
                 BinaryWriter objWriter = new BinaryWriter(objFixed);
                 objWriter.Write(p_intTable); objWriter.Write(p_i16Type); objWriter.Write(p_intId); objWriter.Write(p_intColtypOrPage);
                 objWriter.Write(p_intLength); objWriter.Write(0); objWriter.Write(1200); objWriter.Write((byte)0); objWriter.Write((short)0); objWriter.Write(0);
-                return Record(10, objFixed.ToArray(), new byte[][] { Encoding.ASCII.GetBytes(p_strName) });
-            }
-
-            private static byte[] DataRecord(byte[][] p_btValues)
-            {
-                return Record(0, new byte[0], p_btValues);
+                return Record(BitConverter.GetBytes(p_intId), 10, objFixed.ToArray(), new byte[][] { Encoding.ASCII.GetBytes(p_strName) });
             }
 
             /// <summary>
             /// Key size and key, then the data record: last fixed column id, last variable column id, offset of
             /// the variable part, the fixed data, the end offsets of the variable columns and their data.
             /// </summary>
-            private static byte[] Record(byte p_btLastFixed, byte[] p_btFixed, byte[][] p_btVariable)
+            private static byte[] Record(byte[] p_btKey, byte p_btLastFixed, byte[] p_btFixed, byte[][] p_btVariable)
             {
                 MemoryStream objRecord = new MemoryStream();
                 BinaryWriter objWriter = new BinaryWriter(objRecord);
-                objWriter.Write((short)4); objWriter.Write(0);
+                objWriter.Write((short)p_btKey.Length); objWriter.Write(p_btKey);
                 objWriter.Write(p_btLastFixed); objWriter.Write((byte)(127 + p_btVariable.Length)); objWriter.Write((short)(4 + p_btFixed.Length));
                 objWriter.Write(p_btFixed);
                 int intEnd = 0;
@@ -157,9 +154,13 @@ namespace Security.Tests.Readers
             EdbBuilder objBuilder = new EdbBuilder();
             objBuilder.Table("Mailbox", new Column(128, 10, "S3001"), new Column(129, 9, "Q6764"));
             objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
-            objBuilder.Row("Mailbox", "Alice", Id(0x20));
-            objBuilder.Row("Folders", "Top of Information Store", Id(1), Id(9), Id(0x20), "");
-            objBuilder.Row("Folders", "Inbox", Id(2), Id(1), Id(0x20), "IPF.Note");
+            objBuilder.Table("1-2", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"), new Column(130, 10, "S42"), new Column(131, 10, "Se1d"));
+            objBuilder.Table("Msg", new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"));
+            objBuilder.Row("Mailbox", Id(0x20), "Alice", Id(0x20));
+            objBuilder.Row("Folders", Id(1), "Top of Information Store", Id(1), Id(9), Id(0x20), "");
+            objBuilder.Row("Folders", Id(2), "Inbox", Id(2), Id(1), Id(0x20), "IPF.Note");
+            objBuilder.Row("1-2", Id(0x10), Id(2), Id(0x10), "Alice Example", "First");
+            objBuilder.Row("Msg", new byte[] { 0x7F }.Concat(Id(0x10)).ToArray(), Id(0x10), "Hello Bob");
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, "priv1.edb");
             File.WriteAllBytes(strSource, objBuilder.Build());
@@ -174,6 +175,12 @@ namespace Security.Tests.Readers
             Assert.True(objHarness.Scan(ScanType.Smart));
             Assert.Equal("Alice", objHarness.Mailboxes.Single().m_strMailboxName);
             Assert.Equal(new[] { "Top of Information Store", "Inbox" }, objHarness.Folders.Select(f => f.m_strFolderName).ToArray());
+
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
+            Mail objMail = objHarness.Mails.Single();
+            Assert.Equal("First", objMail.Subject);
+            Assert.Equal("Alice Example", objMail.SenderEmailAddress);
+            Assert.Equal("Hello Bob", objMail.Body);
         }
 
         [Fact]
