@@ -53,6 +53,7 @@ namespace PrinoVex.Recovery.Edb
                     switch (objEntry.Key)
                     {
                         case "Q6748": strFolderId = strValue; break;
+                        case "N67b0": m_messageID = strValue; break;
                         case "S1a": strType = strValue; m_oContact.MessageClass = strValue; break;
                         case "Be1b": boolHasAttachment = strValue == "true"; break;
                         case "S70":
