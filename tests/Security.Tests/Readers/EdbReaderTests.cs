@@ -156,14 +156,16 @@ namespace Security.Tests.Readers
             objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
             objBuilder.Table("1-2", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"), new Column(130, 10, "S42"), new Column(131, 10, "Se1d"));
             objBuilder.Table("1-3", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"));
-            objBuilder.Table("Msg", new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"), new Column(130, 10, "S3001"), new Column(131, 10, "S3003"));
+            objBuilder.Table("Msg", new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"), new Column(130, 10, "S3001"), new Column(131, 10, "S3003"), new Column(132, 9, "N67b3"));
+            objBuilder.Table("1-23", new Column(128, 9, "Q3f88"), new Column(129, 10, "S3707"), new Column(130, 9, "N3701"));
             objBuilder.Row("Mailbox", Id(0x20), "Alice", Id(0x20));
             objBuilder.Row("Folders", Id(1), "Top of Information Store", Id(1), Id(9), Id(0x20), "");
             objBuilder.Row("Folders", Id(2), "Inbox", Id(2), Id(1), Id(0x20), "IPF.Note");
             objBuilder.Row("Folders", Id(3), "Contacts", Id(3), Id(1), Id(0x20), "IPF.Contact");
             objBuilder.Row("1-2", Id(0x10), Id(2), Id(0x10), "Alice Example", "First");
             objBuilder.Row("1-3", Id(0x11), Id(3), Id(0x11));
-            objBuilder.Row("Msg", new byte[] { 0x7F }.Concat(Id(0x10)).ToArray(), Id(0x10), "Hello Bob");
+            objBuilder.Row("Msg", new byte[] { 0x7F }.Concat(Id(0x10)).ToArray(), Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray());
+            objBuilder.Row("1-23", new byte[] { 0x7F }.Concat(Id(0x30)).ToArray(), Id(0x30), "note.txt", Encoding.ASCII.GetBytes("note text"));
             objBuilder.Row("Msg", new byte[] { 0x7F }.Concat(Id(0x11)).ToArray(), Id(0x11), "", "Dan", "dan@example.com");
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, "priv1.edb");
@@ -185,6 +187,9 @@ namespace Security.Tests.Readers
             Assert.Equal("First", objMail.Subject);
             Assert.Equal("Alice Example", objMail.SenderEmailAddress);
             Assert.Equal("Hello Bob", objMail.Body);
+            Attachment objAttachment = ((IReader)objHarness.Reader).GetAttachment(((Attachment)objMail.Attachments.Cast<object>().Single()).Attachment_ID);
+            Assert.Equal("note.txt", objAttachment.FileName);
+            Assert.Equal("note text", Encoding.ASCII.GetString(objAttachment.AsArray));
 
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[2].m_objFolderID));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
