@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using log4net;
-using Oyster.Math;
 using PrinoVex.Recovery.Edb;
 
 namespace EdbEngine
@@ -16,7 +14,7 @@ namespace EdbEngine
         public static ILog m_objLogFile = LogManager.GetLogger("EDB Engine");
 
         /// <summary>
-        /// Reads a table from the leaf pages that the advance scan found for it.
+        /// Reads a table from the leaf pages that the advance scan found for it (kept in its page list).
         /// </summary>
         internal static void ReadTableLeafPages(string p_strTableName, EdbEngine.ApplicationVariables p_appVariables)
         {
@@ -24,18 +22,9 @@ namespace EdbEngine
                 return;
             int intTableId = (int)p_appVariables.m_hshTabNameMap[p_strTableName];
             EdbTable objTable = (EdbTable)p_appVariables.m_hshEDBTable[intTableId];
-            LeafNodeDictionaryCollection<IntX, int> objLeafNodes = (LeafNodeDictionaryCollection<IntX, int>)p_appVariables.m_hshLeafPages[intTableId];
-            if (objTable == null || objLeafNodes == null)
+            if (objTable == null || objTable.m_arlPages == null)
                 return;
-            ArrayList arlPages = new ArrayList();
-            objLeafNodes.GetEnumerator().Reset();
-            foreach (object objEntry in objLeafNodes)
-            {
-                int intPageNo = ((KeyValuePair<IntX, int>)objEntry).Value;
-                if (!arlPages.Contains(intPageNo))
-                    arlPages.Add(intPageNo);
-            }
-            arlPages.Sort();
+            ArrayList arlPages = new ArrayList(objTable.m_arlPages);
             objTable.ReadLeafPagesForTable(ref arlPages);
         }
     }

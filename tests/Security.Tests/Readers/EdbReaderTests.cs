@@ -149,6 +149,14 @@ namespace Security.Tests.Readers
             return new byte[] { 1, 0, 0, 0, 0, 0, 0, p_btLast };
         }
 
+        /// <summary>
+        /// Key of a Msg or attachment record: 0x7F, the id and the length byte of the 8-byte segment.
+        /// </summary>
+        internal static byte[] Key(byte p_btLast)
+        {
+            return new byte[] { 0x7F }.Concat(Id(p_btLast)).Concat(new byte[] { 8 }).ToArray();
+        }
+
         private static string BuildStore()
         {
             EdbBuilder objBuilder = new EdbBuilder();
@@ -164,9 +172,9 @@ namespace Security.Tests.Readers
             objBuilder.Row("Folders", Id(3), "Contacts", Id(3), Id(1), Id(0x20), "IPF.Contact");
             objBuilder.Row("1-2", Id(0x10), Id(2), Id(0x10), "Alice Example", "First");
             objBuilder.Row("1-3", Id(0x11), Id(3), Id(0x11));
-            objBuilder.Row("Msg", new byte[] { 0x7F }.Concat(Id(0x10)).ToArray(), Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray());
-            objBuilder.Row("1-23", new byte[] { 0x7F }.Concat(Id(0x30)).ToArray(), Id(0x30), "note.txt", Encoding.ASCII.GetBytes("note text"));
-            objBuilder.Row("Msg", new byte[] { 0x7F }.Concat(Id(0x11)).ToArray(), Id(0x11), "", "Dan", "dan@example.com");
+            objBuilder.Row("Msg", Key(0x10), Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray());
+            objBuilder.Row("1-23", Key(0x30), Id(0x30), "note.txt", Encoding.ASCII.GetBytes("note text"));
+            objBuilder.Row("Msg", Key(0x11), Id(0x11), "", "Dan", "dan@example.com");
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, "priv1.edb");
             File.WriteAllBytes(strSource, objBuilder.Build());
@@ -203,6 +211,8 @@ namespace Security.Tests.Readers
             Assert.True(objHarness.Scan(ScanType.Advance));
             Assert.Equal("Alice", objHarness.Mailboxes.Single().m_strMailboxName);
             Assert.Equal(new[] { "Top of Information Store", "Inbox", "Contacts" }, objHarness.Folders.Select(f => f.m_strFolderName).ToArray());
+            Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
+            Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
         }
 
         [Fact]

@@ -497,7 +497,7 @@ namespace PrinoVex.Recovery.Edb
         #region Advance scan
         /// <summary>
         /// Reads every page of the database, whatever the B+-trees say: first the catalogue from the
-        /// leaf pages of MSysObjects, then the leaf pages of every table, keyed by the key of their first
+        /// leaf pages of MSysObjects, then the leaf pages of every table, keyed by the key of their last
         /// record (m_hshLeafPages: table id to LeafNodeDictionaryCollection of key to page number), then
         /// the mailboxes and folders from their tables.
         /// The pages are read by m_totalNumThreads threads, each over its part of the file.
@@ -529,10 +529,11 @@ namespace PrinoVex.Recovery.Edb
                     if (objEntry.Key == CATALOG_OBJECT_ID || !m_appVariables.m_hshEDBTable.ContainsKey(objEntry.Key))
                         continue;
                     EdbTable objTable = (EdbTable)m_appVariables.m_hshEDBTable[objEntry.Key];
+                    objTable.Init(objEntry.Value);
                     LeafNodeDictionaryCollection<IntX, int> objLeafNodes = new LeafNodeDictionaryCollection<IntX, int>(m_appVariables);
                     foreach (int intPageNo in objEntry.Value)
                     {
-                        string strKey = GetFirstRecordKey(objTable, intPageNo);
+                        string strKey = GetLastRecordKey(objTable, intPageNo);
                         if (!string.IsNullOrEmpty(strKey))
                         {
                             IntX objKey = IntX.Parse(strKey, 16);
@@ -540,6 +541,7 @@ namespace PrinoVex.Recovery.Edb
                                 objLeafNodes.Add(objEntry.Key, objKey, intPageNo);
                         }
                     }
+                    objLeafNodes.SortAllArrayLists();
                     m_appVariables.m_hshLeafPages[objEntry.Key] = objLeafNodes;
                 }
 
@@ -636,9 +638,10 @@ namespace PrinoVex.Recovery.Edb
         }
 
         /// <summary>
-        /// The key of the first record of a leaf page (common prefix of tag 0 and the record's own part), in hex.
+        /// The key of the last record of a leaf page (common prefix of tag 0 and the record's own part), in
+        /// hex: a record belongs to the first page whose last key is not smaller than its key.
         /// </summary>
-        private string GetFirstRecordKey(EdbTable p_objTable, int p_intPageNo)
+        private string GetLastRecordKey(EdbTable p_objTable, int p_intPageNo)
         {
             EdbPage objPage = GetEdbPageInstance(p_intPageNo, m_appVariables);
             short i16RecOff, i16ValFlg, i16Size;
@@ -647,7 +650,7 @@ namespace PrinoVex.Recovery.Edb
             string strCommonKey = "";
             if (EdbTable.ScanPageTag(ref btTag, out i16RecOff, out i16ValFlg, out i16Size, m_appVariables.m_intPageSize) && i16Size > 0)
                 strCommonKey = BitConverter.ToString(objPage.pageBody, i16RecOff, i16Size).Replace("-", "");
-            Array.Copy(objPage.pageBody, m_appVariables.m_intPgBodySize - 8, btTag, 0, 4);
+            Array.Copy(objPage.pageBody, m_appVariables.m_intPgBodySize - 4 * objPage.m_pgHead.TagMicFree, btTag, 0, 4);
             if (!EdbTable.ScanPageTag(ref btTag, out i16RecOff, out i16ValFlg, out i16Size, m_appVariables.m_intPageSize))
                 return null;
             return p_objTable.GetLocalPageKey(ref objPage, ref i16RecOff, ref i16ValFlg, ref i16Size, ref strCommonKey);
