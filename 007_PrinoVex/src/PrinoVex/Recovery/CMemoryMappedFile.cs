@@ -25,26 +25,24 @@ namespace PrinoVex.Recovery
         }
 
         /// <summary>
-        /// Reads up to p_iCount bytes at p_lOffset; at the end of the file the bytes that are left.
+        /// Reads up to p_lLength bytes at p_lOffset (at the end of the file the bytes that are left).
         /// </summary>
-        public bool ReadData(out byte[] p_bytData, long p_lOffset, int p_iCount, out long p_lRead)
+        /// <param name="p_lNextOffset">offset after the bytes read</param>
+        /// <returns>number of bytes read</returns>
+        public int ReadData(out byte[] p_bytData, long p_lOffset, long p_lLength, out long p_lNextOffset)
         {
             lock (m_objLock)
             {
-                p_bytData = null;
-                p_lRead = 0;
-                if (m_objFileStream == null || p_lOffset < 0 || p_lOffset >= m_objFileStream.Length)
-                    return false;
-                int iSize = (int)Math.Min((long)p_iCount, m_objFileStream.Length - p_lOffset);
-                p_bytData = new byte[iSize];
+                long lCount = Math.Max(0, Math.Min(p_lLength, m_objFileStream.Length - p_lOffset));
+                p_bytData = new byte[lCount];
                 m_objFileStream.Seek(p_lOffset, SeekOrigin.Begin);
                 int iRead = 0, iCount;
-                while (iRead < iSize && (iCount = m_objFileStream.Read(p_bytData, iRead, iSize - iRead)) > 0)
+                while (iRead < lCount && (iCount = m_objFileStream.Read(p_bytData, iRead, (int)lCount - iRead)) > 0)
                     iRead += iCount;
-                if (iRead < iSize)
+                if (iRead < lCount)
                     Array.Resize(ref p_bytData, iRead);
-                p_lRead = iRead;
-                return iRead > 0;
+                p_lNextOffset = p_lOffset + iRead;
+                return iRead;
             }
         }
 

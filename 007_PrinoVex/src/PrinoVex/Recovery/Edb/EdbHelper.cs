@@ -606,8 +606,8 @@ namespace PrinoVex.Recovery.Edb
                 for (long lngPage = p_objParam.StartOffset; lngPage <= p_objParam.EndOffset && !m_appVariables.isStopEventRaised; lngPage++)
                 {
                     byte[] btPage;
-                    long lngRead;
-                    if (!p_objParam.m_fileStream.ReadData(out btPage, (lngPage + 1) * m_appVariables.m_intPageSize, m_appVariables.m_intPageSize, out lngRead) || lngRead < m_appVariables.m_intPageSize)
+                    long lngNext;
+                    if (p_objParam.m_fileStream.ReadData(out btPage, (lngPage + 1) * m_appVariables.m_intPageSize, m_appVariables.m_intPageSize, out lngNext) < m_appVariables.m_intPageSize)
                         break;
                     EdbPage objPage = ParsePage(btPage, (int)lngPage, m_appVariables);
                     int intFlags = objPage.m_pgHead.Flags;
