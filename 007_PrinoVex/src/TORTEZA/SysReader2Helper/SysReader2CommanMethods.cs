@@ -96,5 +96,14 @@ namespace TORTEZA.SysReader2Helper
             p_objAppointment.StartUTC = p_objAppointment.Start.ToUniversalTime();
             p_objAppointment.EndUTC = p_objAppointment.End.ToUniversalTime();
         }
+
+        /// <summary>
+        /// Writes the appointment as an .ics file into p_strDestFolderPath and keeps its path in ICSPath.
+        /// </summary>
+        public void CreateIcsFile(ref AppointmentItem p_objAppointment, string p_strDestFolderPath)
+        {
+            if (p_objAppointment != null)
+                p_objAppointment.ICSPath = new TORTEZA.ICSWriter.ConvertToICS(p_objAppointment).CreateICSText(p_strDestFolderPath);
+        }
     }
 }
