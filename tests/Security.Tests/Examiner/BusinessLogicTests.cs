@@ -131,6 +131,39 @@ namespace Security.Tests.Examiner
             return p_objCase.Mails.Rows.Cast<DataRow>().First(r => (string)r[MessageClass.constants.MailsDTCols.SUBJECT] == p_strSubject);
         }
 
+        [Fact]
+        public void FurtherFilesScanOnTheSameWorkerThread()
+        {
+            ScannedCase objCase = NewScannedCase();
+            string strCategory, strClassName;
+            bool blStatus;
+            string strDll = objCase.BL.GetDllNameAndCategoryAndClassNameForReaderFromXmlFile(out strCategory, out strClassName, out blStatus);
+            string[] arrFiles = { Path.Combine(objCase.Dir, "Sent.mbox"), Path.Combine(objCase.Dir, "Old.mbox") };
+            foreach (string strFile in arrFiles)
+            {
+                File.WriteAllText(strFile, Readers.MboxReaderTests.Mbox, Encoding.ASCII);
+                CreateParam objCreateParam = new CreateParam();
+                objCreateParam.m_strSourcePath = strFile;
+                objCreateParam.m_strDestinationPath = objCase.Dir;
+                Assert.NotNull(objCase.BL.CreateInstance(strFile, MessageClass.str_DynamicDllsPath + "\\" + strDll, MessageClass.str_ReaderXmlFilePath,
+                    strClassName, new object[] { objCreateParam, "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}" }));
+            }
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhMail = true;
+            // the scan worker of the form runs on pool threads, so one thread scans several files
+            bool[] arrScanned = new bool[2];
+            Thread objScan = new Thread(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    arrScanned[i] = objCase.BL.Scan("MBOX", arrFiles[i], new ScanParams(TORTEZA.MailExaminerCommon.ScanType.Smart, 1, Mode.Tree, objCheck, null));
+                }
+            });
+            objScan.Start();
+            Assert.True(objScan.Join(30000));
+            Assert.True(arrScanned[0] && arrScanned[1]);
+        }
+
         /// <summary>The grid rows of a table, as the mails and attachments lists hand them on.</summary>
         private static ArrayList GridRows(DataTable p_dt, Func<DataRow, bool> p_objWhich)
         {

@@ -512,10 +512,10 @@ namespace MailExaminer.Classes
 
                 Thread thisThread = Thread.CurrentThread;
                 // The calling thread is renamed "AdvanceScan" and registered under that name so
-                // other code can find the running enqueue thread. In .NET Framework a thread's
-                // Name can be set only once. A second Scan on the same thread therefore throws
-                // here, is logged, and returns false.
-                thisThread.Name = strThreadName;
+                // other code can find the running enqueue thread. A thread's Name can be set only
+                // once, so a thread that already scanned keeps its name.
+                if (thisThread.Name == null)
+                    thisThread.Name = strThreadName;
                 m_hshEnqueueThreadsRunning[strThreadName] = thisThread;
 
                 // A dequeue thread is started only for SearchedOnly scans. Other scan types, or a
