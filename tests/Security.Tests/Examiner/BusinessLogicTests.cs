@@ -104,12 +104,28 @@ namespace Security.Tests.Examiner
             objCase.FolderNode.FilePath = objCase.Source;
             MessageClass.str_SelectedTreeNodeFolderID = objCase.Folder.m_objFolderID.m_strFolderID;
             MessageClass.str_SelectedTreeNodeUniqueFolderID = objCase.Folder.m_objFolderID.GetUniqueFolderID();
+            ManualResetEvent objFolderDone = new ManualResetEvent(false);
+            objCase.BL.FolderScanningCompletedEvent += f => objFolderDone.Set();
             objCase.BL.GetAllMailsOfSelectedFolder(objCase.FolderNode, null);
+            Assert.True(objFolderDone.WaitOne(30000));
+            // the rows of the folder cache, once no more come in (the mails the scan reported are
+            // dequeued together with the folder's own)
+            int intLastCount = -1;
             objCase.Mails = WaitFor(() =>
             {
-                bool blFound;
-                DataTable dt = objCase.BL.GetAllMailsOfSelectedFolderFromCache(objCase.FolderNode, out blFound);
-                return dt != null && dt.Select("Subject='First'").Length > 0 && dt.Select("Subject='Second'").Length > 0 ? dt : null;
+                try
+                {
+                    bool blFound;
+                    DataTable dt = objCase.BL.GetAllMailsOfSelectedFolderFromCache(objCase.FolderNode, out blFound);
+                    int intCount = dt == null ? -1 : dt.Rows.Count;
+                    bool blStable = intCount == intLastCount;
+                    intLastCount = intCount;
+                    return blStable && dt.Select("Subject='First'").Length > 0 && dt.Select("Subject='Second'").Length > 0 ? dt : null;
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
             });
             return objCase;
         }
@@ -120,7 +136,7 @@ namespace Security.Tests.Examiner
             T objResult;
             while ((objResult = p_objProbe()) == null && DateTime.Now < dtEnd)
             {
-                Thread.Sleep(100);
+                Thread.Sleep(250);
             }
             Assert.NotNull(objResult);
             return objResult;
@@ -179,7 +195,11 @@ namespace Security.Tests.Examiner
         {
             string strSecond = (string)MailRow(p_objCase, "Second")[MessageClass.constants.MailsDTCols.COMPLETE_MAIL_ID];
             Assert.Equal(0, p_objCase.BL.AddDataToEvidenceList(GridRows(p_objCase.Mails, r => (string)r[MessageClass.constants.MailsDTCols.COMPLETE_MAIL_ID] == strSecond).GetRange(0, 1), MessageClass.EvidenceType.Mails));
-            DataTable dtAttachments = WaitFor(() => p_objCase.BL.GetAllAttachmentsFromFile(p_objCase.Source));
+            DataTable dtAttachments = WaitFor(() =>
+            {
+                DataTable dt = p_objCase.BL.GetAllAttachmentsFromFile(p_objCase.Source);
+                return dt != null && dt.Rows.Count > 0 ? dt : null;
+            });
             Assert.Equal(0, p_objCase.BL.AddDataToEvidenceList(GridRows(dtAttachments, r => true).GetRange(0, 1), MessageClass.EvidenceType.Attachment));
         }
 
