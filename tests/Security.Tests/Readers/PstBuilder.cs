@@ -7,7 +7,8 @@ using System.Text;
 namespace Security.Tests.Readers
 {
     /// <summary>
-    /// Writes a small, unencrypted PST file by the published format (ANSI or Unicode): header,
+    /// Writes a small PST file by the published format (ANSI or Unicode; blocks unencrypted,
+    /// compressible or cyclic encoded): header,
     /// the first AMap and PMap pages, data blocks, and the node and block B-trees. Folders, messages, attachments
     /// and tables are heap-on-node property and table contexts.
     /// </summary>
@@ -16,6 +17,25 @@ namespace Security.Tests.Readers
         internal const ushort PT_LONG = 0x0003, PT_BOOLEAN = 0x000B, PT_STRING8 = 0x001E, PT_UNICODE = 0x001F, PT_SYSTIME = 0x0040, PT_BINARY = 0x0102;
 
         private readonly bool m_bUnicode;
+        private readonly byte m_bCryptMethod;
+
+        /// <summary>
+        /// mpbbCrypt of the published format: R, S and I (R inverted), as hex.
+        /// </summary>
+        private const string CRYPT =
+            "41361362A8216EBBF416CC047F64E85D1EF2CB2A74C55E35D295479E962D9A884C7D843FDBAC31B6485FF6C4D8398BE7233B388EC8C1DF25B120A546604E9CFB" +
+            "AAD35651457C550007C92B9D859B09A08FADB30F63AB894BD7A7155A716642BF264A6B98FAEA7753B270052CFD593A867ECE06EB827857C78D43AFB41CD45BCD" +
+            "E2E9274FC3087280CFB0EFF5286DBE304D3492D50E3C2232E5E4F99FC2D10A8112E1EE918376E397E6618A1779A4B7DC907A5C8C02A6CA69DE501A1193B95287" +
+            "58FCED1D37491B6AE0293399BD6CD994F340546FF0C673B8D63E6518441FDD6710F10C19ECAE03A1147BA90BFFF8A3C0A201F72EBC2468750DFEBA2FB5D0DA3D" +
+            "14530F56B3C87A9CEB65481716159F02CC547C83000D0C0BA262A876DBD9EDC7C5A4DCAC8574D6D0A79BAE9A967166C36399B8DD73928E847DA55ED15D93B157" +
+            "5150808952944F4E0A6BBC8D7F6E47464140440111CB033FF7F4E1A98F3C3AF9FBF0193082092EC99DA08649EE6F4D6DC42D813425871B88AAFC06A11238FD4C" +
+            "4272641337246A757743FFE6B44B365CE4D8353D45B92CECB7312B290768A30E697B189E2139BE281A5B78F523CA2AB0AF3EFE048CE7E5983295D3F64AE8A6EA" +
+            "E9F3D52F7020F21F0567AD5510CECDE3273BDABAD7C226D4911DD21C2233F8FAF15AEFCF90B68BB5BDC0BF08971E6CE261E0C6C159ABBB58DE5FDF60797EB28A" +
+            "47F1B4E60B6A7248854E9EEBE2F89453E0BBA002E85A09ABDBE3BAC67CC310DD39059630F53760828CC9134A6B1DF3FB8F2697CA911701C4322D6E3195FFD923" +
+            "D1005E79DC443B1A28C5615720903D83B943BE67D2464276C06D5B7EB20F16293CA903540DDA5DDFF6B7C762CD8D06D3695C86D614F7A56675ACB1E94521700C" +
+            "879F74A4224C6FBF1F56AA2EB3783350B0A392BCCF191CA763CB1E4D3E4B1B9B4FE7F0EEAD3AB55904EA40552551E57A893868527BFC27AED7BDFA07F4CC8E5F" +
+            "EF359C842B15D5773449B6120A7F7188FD9D18417D93D8582CCEFE24AFDEB836C8A180A69998A82F0E816573E4C2A28AD4E111D0088B2AF2ED9A643FC16CF9EC";
+        private static readonly byte[] s_bytCrypt = Enumerable.Range(0, 768).Select(i => Convert.ToByte(CRYPT.Substring(i * 2, 2), 16)).ToArray();
         private readonly MemoryStream m_objData = new MemoryStream();
         private readonly List<ulong[]> m_objBlocks = new List<ulong[]>();   // bid, ib, cb
         private readonly List<ulong[]> m_objNodes = new List<ulong[]>();    // nid, bidData, bidSub, nidParent
@@ -23,9 +43,10 @@ namespace Security.Tests.Readers
         private const long FIRST_AMAP = 0x4400;
         private const long DATA_START = FIRST_AMAP + 1024;
 
-        internal PstBuilder(bool p_bUnicode)
+        internal PstBuilder(bool p_bUnicode, byte p_bCryptMethod)
         {
             m_bUnicode = p_bUnicode;
+            m_bCryptMethod = p_bCryptMethod;
             m_objData.SetLength(DATA_START);
             m_objData.Position = DATA_START;
         }
@@ -239,6 +260,8 @@ namespace Security.Tests.Readers
             m_ulNextBid += 4;
             long lOffset = m_objData.Position;
             int iTrailer = m_bUnicode ? 16 : 12;
+            if (!p_bInternal)
+                p_bytData = encrypt(p_bytData, ulBid);
             long lSize = (p_bytData.Length + iTrailer + 63) / 64 * 64;
             byte[] bytBlock = new byte[lSize];
             Array.Copy(p_bytData, bytBlock, p_bytData.Length);
@@ -259,6 +282,31 @@ namespace Security.Tests.Readers
             m_objData.Write(bytBlock, 0, bytBlock.Length);
             m_objBlocks.Add(new ulong[] { ulBid, (ulong)lOffset, (ulong)p_bytData.Length });
             return ulBid;
+        }
+
+        /// <summary>
+        /// Data blocks encoded as bCryptMethod says: 1 compressible (each byte through R), 2 cyclic
+        /// (keyed by the block id; the same steps decode).
+        /// </summary>
+        private byte[] encrypt(byte[] p_bytData, ulong p_ulBid)
+        {
+            byte[] bytOut = (byte[])p_bytData.Clone();
+            ushort w = (ushort)((uint)p_ulBid ^ ((uint)p_ulBid >> 16));
+            for (int i = 0; i < bytOut.Length && m_bCryptMethod != 0; i++)
+            {
+                byte b = bytOut[i];
+                if (m_bCryptMethod == 1)
+                {
+                    bytOut[i] = s_bytCrypt[b];
+                    continue;
+                }
+                b = s_bytCrypt[(byte)(b + w)];
+                b = s_bytCrypt[256 + (byte)(b + (w >> 8))];
+                b = (byte)(s_bytCrypt[512 + (byte)(b - (w >> 8))] - w);
+                bytOut[i] = b;
+                w++;
+            }
+            return bytOut;
         }
 
         /// <summary>
@@ -477,7 +525,7 @@ namespace Security.Tests.Readers
             int iSentinel = m_bUnicode ? 512 : 460;
             objWriter.BaseStream.Position = iSentinel;
             objWriter.Write((byte)0x80);
-            objWriter.Write((byte)0);                       // bCryptMethod: none
+            objWriter.Write(m_bCryptMethod);
             if (m_bUnicode)
             {
                 objWriter.BaseStream.Position = 516;
@@ -505,9 +553,9 @@ namespace Security.Tests.Readers
         /// A store with folders Inbox (two mails, the first with a recipient and an attachment)
         /// and Contacts (one contact), under the root folder.
         /// </summary>
-        internal static byte[] Sample(bool p_bUnicode)
+        internal static byte[] Sample(bool p_bUnicode, byte p_bCryptMethod)
         {
-            PstBuilder objPst = new PstBuilder(p_bUnicode);
+            PstBuilder objPst = new PstBuilder(p_bUnicode, p_bCryptMethod);
             const uint ROOT = 0x122, INBOX = 0x8022, CONTACTS = 0x8042, MAIL1 = 0x200024, MAIL2 = 0x200044, CONTACT = 0x200064;
             DateTime dtSent = new DateTime(2024, 1, 2, 10, 0, 0, DateTimeKind.Utc);
 

@@ -12,12 +12,12 @@ namespace Security.Tests.Readers
 {
     public class PstReaderTests
     {
-        private static ReaderHarness scan(bool p_bUnicode, out string p_strName)
+        private static ReaderHarness scan(bool p_bUnicode, byte p_bCryptMethod, out string p_strName)
         {
             string strDir = ReaderHarness.NewTempDir();
             p_strName = p_bUnicode ? "Unicode.pst" : "Ansi.pst";
             string strSource = Path.Combine(strDir, p_strName);
-            File.WriteAllBytes(strSource, PstBuilder.Sample(p_bUnicode));
+            File.WriteAllBytes(strSource, PstBuilder.Sample(p_bUnicode, p_bCryptMethod));
             string strDest = Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName;
             ReaderHarness objHarness = ReaderHarness.Open("PST", strSource, strDest);
             Assert.True(objHarness.Scan(ScanType.QuickScan));
@@ -25,12 +25,12 @@ namespace Security.Tests.Readers
         }
 
         [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void ScanReadsMailboxFoldersMailsAttachmentAndContact(bool p_bUnicode)
+        [InlineData(false, 0)]
+        [InlineData(true, 0)]
+        public void ScanReadsMailboxFoldersMailsAttachmentAndContact(bool p_bUnicode, byte p_bCryptMethod)
         {
             string strName;
-            ReaderHarness objHarness = scan(p_bUnicode, out strName);
+            ReaderHarness objHarness = scan(p_bUnicode, p_bCryptMethod, out strName);
             Assert.Equal(strName, objHarness.Mailboxes.Single().m_strMailboxName);
             Folder objInbox = objHarness.Folders.Single(f => f.m_strFolderName == "Inbox");
             Assert.Contains(objHarness.Folders, f => f.m_strFolderName == "Contacts");
@@ -39,6 +39,7 @@ namespace Security.Tests.Readers
             Assert.Equal("Alice", objMail.SenderName);
             Assert.Equal("Hello Bob", objMail.Body);
             Assert.Equal("Second body", objHarness.MailWithSubject("Second").Body);
+            Assert.Contains("Subject: First", File.ReadAllText(objMail.m_strEMLFilePath));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
             Assert.Equal("Dan", objHarness.Contacts.Single().FirstName);
 
@@ -49,6 +50,22 @@ namespace Security.Tests.Readers
             Assert.Equal("note text", Encoding.ASCII.GetString(((IReader)objHarness.Reader).GetAttachment(objAttachment.Attachment_ID).AsArray));
         }
     
+        /// <summary>
+        /// Blocks encoded compressibly (1) or cyclically (2) are decoded by both readers.
+        /// </summary>
+        [Theory]
+        [InlineData(false, 1)]
+        [InlineData(true, 1)]
+        [InlineData(false, 2)]
+        [InlineData(true, 2)]
+        public void ScanDecodesEncryptedBlocks(bool p_bUnicode, byte p_bCryptMethod)
+        {
+            string strName;
+            ReaderHarness objHarness = scan(p_bUnicode, p_bCryptMethod, out strName);
+            Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
+            Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
+        }
+
         /// <summary>
         /// The reader the catalogue's PST entry gives for a file, as the examiner asks for it.
         /// </summary>
@@ -77,7 +94,7 @@ namespace Security.Tests.Readers
         public void TruncatedFileIsRefused()
         {
             string strSource = Path.Combine(ReaderHarness.NewTempDir(), "Truncated.pst");
-            File.WriteAllBytes(strSource, PstBuilder.Sample(false).Take(0x4800).ToArray());
+            File.WriteAllBytes(strSource, PstBuilder.Sample(false, 0).Take(0x4800).ToArray());
             ReaderHarness objHarness = ReaderHarness.Open("PST", strSource, Path.GetDirectoryName(strSource));
             Assert.False(objHarness.Scan(ScanType.QuickScan));
             Assert.Empty(objHarness.Mails);

@@ -771,8 +771,15 @@ namespace PrinoVex.Recovery.Email
             objGeneric.FolderPath = p_objFolder.AbsolutePath;
             if (objItem is Sys.Mail)
             {
-                ((Sys.Mail)objItem).m_objMailID = new Sys.MailID(m_strReaderID, MAILBOX_ID, objFolderId.m_strFolderID, strItemId);
-                ((Sys.Mail)objItem).m_strFolderPath = p_objFolder.AbsolutePath;
+                Sys.Mail objMail = (Sys.Mail)objItem;
+                objMail.m_objMailID = new Sys.MailID(m_strReaderID, MAILBOX_ID, objFolderId.m_strFolderID, strItemId);
+                objMail.m_strFolderPath = p_objFolder.AbsolutePath;
+                // The examiner's tree mode keeps each mail as an .eml file in the destination folder.
+                if (m_objMode == Mode.ObjectAndEmlFile && !string.IsNullOrEmpty(m_strTempFolderPath))
+                {
+                    new TORTEZA.MessagingHelper.MailManipulator().convertEmailItemToEml(ref objMail,
+                        Path.Combine(m_strTempFolderPath, m_strReaderID + "_" + objFolderId.m_strFolderID + "_" + strItemId + ".eml"), m_strTempFolderPath);
+                }
             }
             else if (objItem is Sys.ContactItem)
                 ((Sys.ContactItem)objItem).Contact_ID = new Sys.ContactID(m_strReaderID, MAILBOX_ID, objFolderId.m_strFolderID, strItemId);
