@@ -66,6 +66,21 @@ namespace Security.Tests.Readers
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
         }
 
+        [Fact]
+        public void DeSerialisedReaderGivesTheFolderItemsAgain()
+        {
+            string strName;
+            ReaderHarness objScanned = scan(true, 0, out strName);
+            string strState = Path.Combine(ReaderHarness.NewTempDir(), "pst.state");
+            Assert.True(((IReader)objScanned.Reader).Serialize(strState));
+            CreateParam objParam = new CreateParam();
+            objParam.m_strDeSerialiseFilePath = strState;
+            objParam.m_strFileType = "UNICODE";
+            ReaderHarness objRestored = ReaderHarness.Open("PST", objParam);
+            Assert.Equal(2u, ((IReader)objRestored.Reader).GetFolderItems(objScanned.Folders.Single(f => f.m_strFolderName == "Inbox").m_objFolderID));
+            Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body);
+        }
+
         /// <summary>
         /// The reader the catalogue's PST entry gives for a file, as the examiner asks for it.
         /// </summary>

@@ -877,7 +877,7 @@ namespace PrinoVex.Recovery.Email
         {
             if (m_FolderObj == null)
                 return 0;
-            raiseAllFolderEvents(false, false);
+            raiseAllFolderEvents(m_iScanType != 1, false);
             return (uint)m_FolderObj.Length;
         }
 
