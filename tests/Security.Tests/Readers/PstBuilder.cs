@@ -138,6 +138,38 @@ namespace Security.Tests.Readers
             return objStream.ToArray();
         }
 
+        private const int MAX_HEAP_ITEM = 3580, MAX_BLOCK = 8176;
+        private readonly List<ulong[]> m_objPendingSubnodes = new List<ulong[]>();
+
+        /// <summary>
+        /// The subnodes (nid, data, 0) that hold the values too big for the last property contexts' heaps.
+        /// </summary>
+        internal List<ulong[]> TakeSubnodes()
+        {
+            List<ulong[]> objSubnodes = new List<ulong[]>(m_objPendingSubnodes);
+            m_objPendingSubnodes.Clear();
+            return objSubnodes;
+        }
+
+        /// <summary>
+        /// Data of any size: one block, or data blocks of 8176 bytes listed by an XBLOCK.
+        /// </summary>
+        internal ulong DataTree(byte[] p_bytData)
+        {
+            if (p_bytData.Length <= MAX_BLOCK)
+                return Block(p_bytData, false);
+            MemoryStream objStream = new MemoryStream();
+            BinaryWriter objWriter = new BinaryWriter(objStream);
+            int iCount = (p_bytData.Length + MAX_BLOCK - 1) / MAX_BLOCK;
+            objWriter.Write((byte)0x01);
+            objWriter.Write((byte)1);
+            objWriter.Write((ushort)iCount);
+            objWriter.Write(p_bytData.Length);
+            for (int i = 0; i < iCount; i++)
+                writeId(objWriter, Block(p_bytData.Skip(i * MAX_BLOCK).Take(MAX_BLOCK).ToArray(), false));
+            return Block(objStream.ToArray(), true);
+        }
+
         /// <summary>
         /// A property context: BTH header, its records (key 2, type 2, value or HNID 4) and the values.
         /// </summary>
@@ -154,6 +186,12 @@ namespace Security.Tests.Readers
                 if (isInline(objProp))
                 {
                     objWriter.Write(encode(objProp));
+                }
+                else if (encode(objProp).Length > MAX_HEAP_ITEM)
+                {
+                    uint uiNid = (uint)(m_objPendingSubnodes.Count + 1) << 5 | 0x1F;
+                    m_objPendingSubnodes.Add(new ulong[] { uiNid, DataTree(encode(objProp)), 0 });
+                    objWriter.Write(uiNid);
                 }
                 else
                 {
@@ -548,10 +586,14 @@ namespace Security.Tests.Readers
         #region Sample store
 
         internal const string Attachment = "note.txt";
+        /// <summary>
+        /// A body too big for a heap: kept in a subnode over several data blocks.
+        /// </summary>
+        internal static readonly string LongBody = "Second body " + new string('x', 20000);
 
         /// <summary>
-        /// A store with folders Inbox (two mails, the first with a recipient and an attachment)
-        /// and Contacts (one contact), under the root folder.
+        /// A store with folders Inbox (two mails, the first with a recipient and an attachment, the
+        /// second with a long body) and Contacts (one contact), under the root folder.
         /// </summary>
         internal static byte[] Sample(bool p_bUnicode, byte p_bCryptMethod)
         {
@@ -581,7 +623,8 @@ namespace Security.Tests.Readers
                 new List<Dictionary<ushort, object>> { new Dictionary<ushort, object> { { 0x67F2, 0 }, { 0x0C15, 1 }, { 0x3001, "Bob" }, { 0x3002, "SMTP" }, { 0x3003, "bob@example.com" }, { 0x5FFD, 1 } } }), false);
             ulong ulSub = objPst.SubnodeBlock(new List<ulong[]> { new ulong[] { 0x692, ulRecipients, 0 }, new ulong[] { 0x671, ulAttachTable, 0 }, new ulong[] { 0x8025, ulAttach, 0 } });
             objPst.Node(MAIL1, objPst.Block(objPst.PropertyContext(objMail), false), ulSub, INBOX);
-            objPst.Node(MAIL2, objPst.Block(objPst.PropertyContext(objPst.mail("IPM.Note", "Second", "Carol", "carol@example.com", "Second body", dtSent.AddHours(1))), false), 0, INBOX);
+            ulong ulMail2 = objPst.Block(objPst.PropertyContext(objPst.mail("IPM.Note", "Second", "Carol", "carol@example.com", LongBody, dtSent.AddHours(1))), false);
+            objPst.Node(MAIL2, ulMail2, objPst.SubnodeBlock(objPst.TakeSubnodes()), INBOX);
 
             List<Prop> objContact = objPst.mail("IPM.Contact", "Dan Brown", null, null, null, dtSent);
             objContact.AddRange(new[] { objPst.Str(0x3001, "Dan Brown"), objPst.Str(0x3A06, "Dan"), objPst.Str(0x3A11, "Brown"), new Prop(0x8000, objPst.StringType, "dan@example.com") });

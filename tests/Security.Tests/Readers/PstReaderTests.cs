@@ -38,7 +38,7 @@ namespace Security.Tests.Readers
             Assert.Equal("alice@example.com", objMail.SenderEmailAddress);
             Assert.Equal("Alice", objMail.SenderName);
             Assert.Equal("Hello Bob", objMail.Body);
-            Assert.Equal("Second body", objHarness.MailWithSubject("Second").Body);
+            Assert.Equal(PstBuilder.LongBody, objHarness.MailWithSubject("Second").Body);
             Assert.Contains("Subject: First", File.ReadAllText(objMail.m_strEMLFilePath));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
             Assert.Equal("Dan", objHarness.Contacts.Single().FirstName);
@@ -63,6 +63,7 @@ namespace Security.Tests.Readers
             string strName;
             ReaderHarness objHarness = scan(p_bUnicode, p_bCryptMethod, out strName);
             Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
+            Assert.Equal(PstBuilder.LongBody, objHarness.MailWithSubject("Second").Body);
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
         }
 

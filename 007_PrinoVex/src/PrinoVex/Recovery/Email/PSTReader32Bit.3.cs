@@ -419,9 +419,9 @@ namespace PrinoVex.Recovery.Email
 
                             alloc = calAllocatedBlockSize(nextNode, headerSize);
 
-                            // iRead grows to cover both blocks of each adjacent pair, measured
-                            // from the first block's offset.
-                            iRead += (int)((diff + alloc) - node.Offset);
+                            // iRead covers the run from its first block's offset to the end of
+                            // the pair's second block.
+                            iRead = (int)((diff + alloc) - ((BTreeIndexLeafNode)tempNodes[0]).Offset);
                         }
                         else
                         {
@@ -492,13 +492,13 @@ namespace PrinoVex.Recovery.Email
                                                 case 1://CompressibleEncryption
                                                 case 9:
                                                     {
-                                                        CompressibleBlkDecryption(decNodeData, 0, p_bytArrNodesData, iPos, decNodeData.Length);
+                                                        CompressibleBlkDecryption(p_bytArrNodesData, iPos, p_bytArrNodesData, iPos, (int)chldNode.Size);
                                                         break;
                                                     }
                                                 case 2://StrongEncryption
                                                 case 10:
                                                     {
-                                                        StrongBlkDecryption(chldNode.Id, decNodeData, 0, p_bytArrNodesData, iPos, decNodeData.Length);
+                                                        StrongBlkDecryption(chldNode.Id, p_bytArrNodesData, iPos, p_bytArrNodesData, iPos, (int)chldNode.Size);
                                                         break;
                                                     }
                                             }
