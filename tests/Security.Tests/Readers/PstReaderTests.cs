@@ -76,7 +76,7 @@ namespace Security.Tests.Readers
             Assert.True(((IReader)objScanned.Reader).Serialize(strState));
             CreateParam objParam = new CreateParam();
             objParam.m_strDeSerialiseFilePath = strState;
-            objParam.m_strFileType = "UNICODE";
+            objParam.m_strFileType = objScanned.Reader.GetReaderSubType();
             ReaderHarness objRestored = ReaderHarness.Open("PST", objParam);
             Assert.Equal(2u, ((IReader)objRestored.Reader).GetFolderItems(objScanned.Folders.Single(f => f.m_strFolderName == "Inbox").m_objFolderID));
             Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body);

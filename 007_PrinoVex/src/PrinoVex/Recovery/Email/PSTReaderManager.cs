@@ -1044,9 +1044,12 @@ namespace PrinoVex.Recovery.Email
             return m_objInstanceGuid;
         }
 
+        /// <summary>
+        /// The file type the factory takes back when the examiner restores the reader: ANSI or UNICODE.
+        /// </summary>
         public string GetReaderSubType()
         {
-            return m_StrFileFormat;
+            return m_StrFileFormat == FileFormat._64BitFormat.ToString() ? OSTReaderFactory.STR_FILE_TYPE_UNICODE : OSTReaderFactory.STR_FILE_TYPE_ANSI;
         }
 
         #endregion
