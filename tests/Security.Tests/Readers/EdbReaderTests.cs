@@ -204,6 +204,23 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void SerializedReaderIsRestoredByItsFactory()
+        {
+            string strSource = BuildStore();
+            string strDir = Path.GetDirectoryName(strSource);
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, strDir);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            string strState = Path.Combine(strDir, "reader.bin");
+            Assert.True(((IReader)objHarness.Reader).Serialize(strState));
+
+            ReaderHarness objRestored = ReaderHarness.Open("Exchange EDB", new CreateParam(strSource, strDir, null, strState));
+            Assert.Equal(1u, ((IReader)objRestored.Reader).GetAllMailBoxes());
+            Assert.Equal("Alice", objRestored.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(1u, ((IReader)objRestored.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
+            Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body);
+        }
+
+        [Fact]
         public void AdvanceScanFindsTheTablesByTheirPages()
         {
             string strSource = BuildStore();

@@ -13,6 +13,7 @@ namespace TORTEZA.SysReader2Helper
     /// <summary>
     /// Which item kinds a scan collects.
     /// </summary>
+    [System.Serializable]
     public class scanObject
     {
         public bool m_bMail;
