@@ -35,15 +35,21 @@ namespace Security.Tests.Readers
         }
 
         /// <summary>
-        /// Builds a small Exchange 2000/2003 private store (4 KiB pages): the header page and its shadow,
+        /// Builds a small Exchange 2000/2003 (4 KiB pages) or 2007 (8 KiB pages) private store: the header page and its shadow,
         /// the catalogue MSysObjects at page 4 and one leaf page per table (page 5, 6, ...), each a root
         /// and leaf at once. Every record is a 4-byte key and a data record of variable-size columns only.
         /// </summary>
         internal class EdbBuilder
         {
-            private const int PageSize = 4096, HeaderSize = 40;
+            private const int HeaderSize = 40;
+            private readonly int PageSize;
             private readonly List<KeyValuePair<string, Column[]>> m_lstTables = new List<KeyValuePair<string, Column[]>>();
             private readonly Dictionary<string, List<KeyValuePair<byte[], object[]>>> m_dictRows = new Dictionary<string, List<KeyValuePair<byte[], object[]>>>();
+
+            internal EdbBuilder(int p_intPageSize)
+            {
+                PageSize = p_intPageSize;
+            }
 
             internal void Table(string p_strName, params Column[] p_objColumns)
             {
@@ -72,7 +78,7 @@ namespace Security.Tests.Readers
                     lstPages.Add(Page(intObjId, lstRecords));
                 }
                 MemoryStream objFile = new MemoryStream();
-                byte[] btHeader = Header(0);
+                byte[] btHeader = Header(PageSize == 4096 ? 0 : PageSize);
                 objFile.Write(btHeader, 0, btHeader.Length);
                 objFile.Write(btHeader, 0, btHeader.Length);
                 for (int intPage = 1; intPage <= 3; intPage++)
@@ -125,7 +131,7 @@ namespace Security.Tests.Readers
             /// A leaf page that is also the root of its tree: header (FDP object id, tag count, flags) and the
             /// records, addressed by the tags at the end of the page (tag 0 empty).
             /// </summary>
-            private static byte[] Page(int p_intObjId, List<byte[]> p_lstRecords)
+            private byte[] Page(int p_intObjId, List<byte[]> p_lstRecords)
             {
                 byte[] btPage = new byte[PageSize];
                 BitConverter.GetBytes(p_intObjId).CopyTo(btPage, 24);
@@ -157,9 +163,9 @@ namespace Security.Tests.Readers
             return new byte[] { 0x7F }.Concat(Id(p_btLast)).Concat(new byte[] { 8 }).ToArray();
         }
 
-        private static string BuildStore()
+        private static string BuildStore(int p_intPageSize = 4096)
         {
-            EdbBuilder objBuilder = new EdbBuilder();
+            EdbBuilder objBuilder = new EdbBuilder(p_intPageSize);
             objBuilder.Table("Mailbox", new Column(128, 10, "S3001"), new Column(129, 9, "Q6764"));
             objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
             objBuilder.Table("1-2", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"), new Column(130, 10, "S42"), new Column(131, 10, "Se1d"));
@@ -201,6 +207,18 @@ namespace Security.Tests.Readers
 
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[2].m_objFolderID));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
+        }
+
+        [Fact]
+        public void Exchange2007ReaderReadsTheMail()
+        {
+            string strSource = BuildStore(8192);
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
+            Assert.Equal("Edb2007", objHarness.Reader.GetType().Name);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal("Alice", objHarness.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders.Single(f => f.m_strFolderName == "Inbox").m_objFolderID));
+            Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
         }
 
         [Fact]
