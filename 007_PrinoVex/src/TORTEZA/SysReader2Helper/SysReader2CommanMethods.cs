@@ -63,6 +63,41 @@ namespace TORTEZA.SysReader2Helper
         }
 
         /// <summary>
+        /// Builds the recurrence object of a recurring appointment from its recurrence type
+        /// (1 daily, 2 weekly, 3 monthly, 4 yearly) and its clip range.
+        /// </summary>
+        public void setRecuurence(ref AppointmentItem p_objAppointment)
+        {
+            if (p_objAppointment == null || !p_objAppointment.IsRecurring || p_objAppointment.RecurrenceType < 1 || p_objAppointment.RecurrenceType > 4)
+            {
+                return;
+            }
+            Recurrence objRecurrence = new Recurrence();
+            objRecurrence.RecurrencePattern = (RecType)(p_objAppointment.RecurrenceType - 1);
+            objRecurrence.RecurrenceStartDate = p_objAppointment.ClipStart;
+            objRecurrence.RecurrenceEndDate = p_objAppointment.ClipEnd;
+            objRecurrence.Duration = p_objAppointment.Duration;
+            p_objAppointment.RecurrenceObject = objRecurrence;
+        }
+
+        /// <summary>
+        /// Gives the appointment's time zone to its start and end and sets their UTC times.
+        /// </summary>
+        public void setTimeZone(ref AppointmentItem p_objAppointment)
+        {
+            if (p_objAppointment == null)
+            {
+                return;
+            }
+            if (string.IsNullOrEmpty(p_objAppointment.StartTimeZone))
+                p_objAppointment.StartTimeZone = p_objAppointment.TimeZone;
+            if (string.IsNullOrEmpty(p_objAppointment.EndTimeZone))
+                p_objAppointment.EndTimeZone = p_objAppointment.TimeZone;
+            p_objAppointment.StartUTC = p_objAppointment.Start.ToUniversalTime();
+            p_objAppointment.EndUTC = p_objAppointment.End.ToUniversalTime();
+        }
+
+        /// <summary>
         /// Writes the appointment as an .ics file into p_strDestFolderPath and keeps its path in ICSPath.
         /// </summary>
         public void CreateIcsFile(ref AppointmentItem p_objAppointment, string p_strDestFolderPath)
