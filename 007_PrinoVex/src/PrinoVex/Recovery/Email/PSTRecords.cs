@@ -183,49 +183,5 @@ namespace PrinoVex.Recovery.Email
         public string strTempDirPath;
     }
 
-    /// <summary>
-    /// Reads windows of a file; the name keeps the memory-mapped view the readers were written for.
-    /// </summary>
-    internal class CMemoryMappedFile : IDisposable
-    {
-        private FileStream m_objStream;
-
-        internal CMemoryMappedFile(string p_strPath, string p_strMapName)
-        {
-            m_objStream = new FileStream(p_strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-        }
-
-        internal long Length
-        {
-            get { return m_objStream.Length; }
-        }
-
-        /// <summary>
-        /// Reads up to p_iLength bytes at p_lOffset; returns the count read and gives the offset after them.
-        /// </summary>
-        internal int ReadData(out byte[] p_bytBuffer, long p_lOffset, long p_iLength, out long p_lNextOffset)
-        {
-            long lCount = Math.Max(0, Math.Min(p_iLength, m_objStream.Length - p_lOffset));
-            p_bytBuffer = new byte[lCount];
-            m_objStream.Position = p_lOffset;
-            int iRead = 0;
-            while (iRead < lCount)
-            {
-                int iNow = m_objStream.Read(p_bytBuffer, iRead, (int)lCount - iRead);
-                if (iNow <= 0)
-                    break;
-                iRead += iNow;
-            }
-            p_lNextOffset = p_lOffset + iRead;
-            return iRead;
-        }
-
-        public void Dispose()
-        {
-            if (m_objStream != null)
-                m_objStream.Close();
-            m_objStream = null;
-        }
-    }
     #endregion
 }
