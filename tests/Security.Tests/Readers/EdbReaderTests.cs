@@ -25,7 +25,8 @@ namespace Security.Tests.Readers
         }
 
         /// <summary>
-        /// A column of a test table: id (128 and up: variable size), JET column type (9 binary, 10 text), name.
+        /// A column of a test table: id (1-127: fixed, declared first; 128 and up: variable size), JET column
+        /// type (4 long, 9 binary, 10 text), name.
         /// </summary>
         internal class Column
         {
@@ -37,7 +38,7 @@ namespace Security.Tests.Readers
         /// <summary>
         /// Builds a small Exchange 2000/2003 (4 KiB pages) or 2007 (8 KiB pages) private store: the header page and its shadow,
         /// the catalogue MSysObjects at page 4 and one leaf page per table (page 5, 6, ...), each a root
-        /// and leaf at once. Every record is a 4-byte key and a data record of variable-size columns only.
+        /// and leaf at once. Every record is its key and a data record of fixed (long) and variable-size columns.
         /// </summary>
         internal class EdbBuilder
         {
@@ -74,7 +75,9 @@ namespace Security.Tests.Readers
                     lstCatalog.Add(CatalogRecord(intObjId, 1, intObjId, intRootPage, 0, m_lstTables[t].Key));
                     foreach (Column objColumn in m_lstTables[t].Value)
                         lstCatalog.Add(CatalogRecord(intObjId, 2, objColumn.Id, objColumn.Type, objColumn.Type == 10 ? 255 : 0, objColumn.Name));
-                    List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => Record(r.Key, 0, new byte[0], r.Value.Select(Bytes).ToArray())).ToList();
+                    int intFixed = m_lstTables[t].Value.Count(c => c.Id < 128);
+                    List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => Record(r.Key, (byte)intFixed,
+                        r.Value.Take(intFixed).SelectMany(v => BitConverter.GetBytes((int)v)).ToArray(), r.Value.Skip(intFixed).Select(Bytes).ToArray())).ToList();
                     lstPages.Add(Page(intObjId, lstRecords));
                 }
                 MemoryStream objFile = new MemoryStream();
@@ -170,7 +173,7 @@ namespace Security.Tests.Readers
             objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
             objBuilder.Table("1-2", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"), new Column(130, 10, "S42"), new Column(131, 10, "Se1d"));
             objBuilder.Table("1-3", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"));
-            objBuilder.Table("Msg", new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"), new Column(130, 10, "S3001"), new Column(131, 10, "S3003"), new Column(132, 9, "N67b3"));
+            objBuilder.Table("Msg", new Column(1, 4, "L3fde"), new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"), new Column(130, 10, "S3001"), new Column(131, 10, "S3003"), new Column(132, 9, "N67b3"), new Column(133, 9, "N67b6"));
             objBuilder.Table("1-23", new Column(128, 9, "Q3f88"), new Column(129, 10, "S3707"), new Column(130, 9, "N3701"));
             objBuilder.Row("Mailbox", Id(0x20), "Alice", Id(0x20));
             objBuilder.Row("Folders", Id(1), "Top of Information Store", Id(1), Id(9), Id(0x20), "");
@@ -178,9 +181,10 @@ namespace Security.Tests.Readers
             objBuilder.Row("Folders", Id(3), "Contacts", Id(3), Id(1), Id(0x20), "IPF.Contact");
             objBuilder.Row("1-2", Id(0x10), Id(2), Id(0x10), "Alice Example", "First");
             objBuilder.Row("1-3", Id(0x11), Id(3), Id(0x11));
-            objBuilder.Row("Msg", Key(0x10), Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray());
+            byte[] btSender = new byte[] { 0, 0, 0, 0, 13 }.Concat(Encoding.ASCII.GetBytes("Alice Example")).Concat(new byte[] { 17 }).Concat(Encoding.ASCII.GetBytes("alice@example.com")).ToArray();
+            objBuilder.Row("Msg", Key(0x10), 1252, Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray(), btSender);
             objBuilder.Row("1-23", Key(0x30), Id(0x30), "note.txt", Encoding.ASCII.GetBytes("note text"));
-            objBuilder.Row("Msg", Key(0x11), Id(0x11), "", "Dan", "dan@example.com");
+            objBuilder.Row("Msg", Key(0x11), 1252, Id(0x11), "", "Dan", "dan@example.com");
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, "priv1.edb");
             File.WriteAllBytes(strSource, objBuilder.Build());
@@ -199,7 +203,7 @@ namespace Security.Tests.Readers
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
             Mail objMail = objHarness.Mails.Single();
             Assert.Equal("First", objMail.Subject);
-            Assert.Equal("Alice Example", objMail.SenderEmailAddress);
+            Assert.Equal("alice@example.com", objMail.SenderEmailAddress);
             Assert.Equal("Hello Bob", objMail.Body);
             Attachment objAttachment = ((IReader)objHarness.Reader).GetAttachment(((Attachment)objMail.Attachments.Cast<object>().Single()).Attachment_ID);
             Assert.Equal("note.txt", objAttachment.FileName);
@@ -207,6 +211,24 @@ namespace Security.Tests.Readers
 
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[2].m_objFolderID));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
+        }
+
+        [Fact]
+        public void ScanInEmlModeWritesTheMailAsEml()
+        {
+            string strSource = BuildStore();
+            string strDest = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(strSource), "dest")).FullName;
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, strDest);
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhMail = true;
+            Assert.True(((IReader)objHarness.Reader).Scan(new ScanParams(ScanType.Smart, 1, Mode.ObjectAndEmlFile, objCheck, null)));
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
+
+            MimeKit.MimeMessage objEml = MimeKit.MimeMessage.Load(objHarness.Mails.Single().m_strEMLFilePath);
+            Assert.Equal("First", objEml.Subject);
+            Assert.Equal("alice@example.com", objEml.From.Mailboxes.Single().Address);
+            Assert.Equal("Hello Bob", objEml.TextBody.Trim());
+            Assert.Equal("note.txt", objEml.Attachments.Single().ContentDisposition.FileName);
         }
 
         [Fact]
