@@ -25,7 +25,8 @@ namespace Security.Tests.Readers
         }
 
         /// <summary>
-        /// A column of a test table: id (128 and up: variable size), JET column type (9 binary, 10 text), name.
+        /// A column of a test table: id (1-127: fixed, declared first; 128 and up: variable size), JET column
+        /// type (4 long, 9 binary, 10 text), name.
         /// </summary>
         internal class Column
         {
@@ -35,15 +36,21 @@ namespace Security.Tests.Readers
         }
 
         /// <summary>
-        /// Builds a small Exchange 2000/2003 private store (4 KiB pages): the header page and its shadow,
+        /// Builds a small Exchange 2000/2003 (4 KiB pages) or 2007 (8 KiB pages) private store: the header page and its shadow,
         /// the catalogue MSysObjects at page 4 and one leaf page per table (page 5, 6, ...), each a root
-        /// and leaf at once. Every record is a 4-byte key and a data record of variable-size columns only.
+        /// and leaf at once. Every record is its key and a data record of fixed (long) and variable-size columns.
         /// </summary>
         internal class EdbBuilder
         {
-            private const int PageSize = 4096, HeaderSize = 40;
+            private const int HeaderSize = 40;
+            private readonly int PageSize;
             private readonly List<KeyValuePair<string, Column[]>> m_lstTables = new List<KeyValuePair<string, Column[]>>();
             private readonly Dictionary<string, List<KeyValuePair<byte[], object[]>>> m_dictRows = new Dictionary<string, List<KeyValuePair<byte[], object[]>>>();
+
+            internal EdbBuilder(int p_intPageSize)
+            {
+                PageSize = p_intPageSize;
+            }
 
             internal void Table(string p_strName, params Column[] p_objColumns)
             {
@@ -68,11 +75,13 @@ namespace Security.Tests.Readers
                     lstCatalog.Add(CatalogRecord(intObjId, 1, intObjId, intRootPage, 0, m_lstTables[t].Key));
                     foreach (Column objColumn in m_lstTables[t].Value)
                         lstCatalog.Add(CatalogRecord(intObjId, 2, objColumn.Id, objColumn.Type, objColumn.Type == 10 ? 255 : 0, objColumn.Name));
-                    List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => Record(r.Key, 0, new byte[0], r.Value.Select(Bytes).ToArray())).ToList();
+                    int intFixed = m_lstTables[t].Value.Count(c => c.Id < 128);
+                    List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => Record(r.Key, (byte)intFixed,
+                        r.Value.Take(intFixed).SelectMany(v => BitConverter.GetBytes((int)v)).ToArray(), r.Value.Skip(intFixed).Select(Bytes).ToArray())).ToList();
                     lstPages.Add(Page(intObjId, lstRecords));
                 }
                 MemoryStream objFile = new MemoryStream();
-                byte[] btHeader = Header(0);
+                byte[] btHeader = Header(PageSize == 4096 ? 0 : PageSize);
                 objFile.Write(btHeader, 0, btHeader.Length);
                 objFile.Write(btHeader, 0, btHeader.Length);
                 for (int intPage = 1; intPage <= 3; intPage++)
@@ -125,7 +134,7 @@ namespace Security.Tests.Readers
             /// A leaf page that is also the root of its tree: header (FDP object id, tag count, flags) and the
             /// records, addressed by the tags at the end of the page (tag 0 empty).
             /// </summary>
-            private static byte[] Page(int p_intObjId, List<byte[]> p_lstRecords)
+            private byte[] Page(int p_intObjId, List<byte[]> p_lstRecords)
             {
                 byte[] btPage = new byte[PageSize];
                 BitConverter.GetBytes(p_intObjId).CopyTo(btPage, 24);
@@ -157,14 +166,14 @@ namespace Security.Tests.Readers
             return new byte[] { 0x7F }.Concat(Id(p_btLast)).Concat(new byte[] { 8 }).ToArray();
         }
 
-        private static string BuildStore()
+        private static string BuildStore(int p_intPageSize = 4096)
         {
-            EdbBuilder objBuilder = new EdbBuilder();
+            EdbBuilder objBuilder = new EdbBuilder(p_intPageSize);
             objBuilder.Table("Mailbox", new Column(128, 10, "S3001"), new Column(129, 9, "Q6764"));
             objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
             objBuilder.Table("1-2", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"), new Column(130, 10, "S42"), new Column(131, 10, "Se1d"));
             objBuilder.Table("1-3", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"));
-            objBuilder.Table("Msg", new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"), new Column(130, 10, "S3001"), new Column(131, 10, "S3003"), new Column(132, 9, "N67b3"));
+            objBuilder.Table("Msg", new Column(1, 4, "L3fde"), new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"), new Column(130, 10, "S3001"), new Column(131, 10, "S3003"), new Column(132, 9, "N67b3"), new Column(133, 9, "N67b6"));
             objBuilder.Table("1-23", new Column(128, 9, "Q3f88"), new Column(129, 10, "S3707"), new Column(130, 9, "N3701"));
             objBuilder.Row("Mailbox", Id(0x20), "Alice", Id(0x20));
             objBuilder.Row("Folders", Id(1), "Top of Information Store", Id(1), Id(9), Id(0x20), "");
@@ -172,9 +181,10 @@ namespace Security.Tests.Readers
             objBuilder.Row("Folders", Id(3), "Contacts", Id(3), Id(1), Id(0x20), "IPF.Contact");
             objBuilder.Row("1-2", Id(0x10), Id(2), Id(0x10), "Alice Example", "First");
             objBuilder.Row("1-3", Id(0x11), Id(3), Id(0x11));
-            objBuilder.Row("Msg", Key(0x10), Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray());
+            byte[] btSender = new byte[] { 0, 0, 0, 0, 13 }.Concat(Encoding.ASCII.GetBytes("Alice Example")).Concat(new byte[] { 17 }).Concat(Encoding.ASCII.GetBytes("alice@example.com")).ToArray();
+            objBuilder.Row("Msg", Key(0x10), 1252, Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray(), btSender);
             objBuilder.Row("1-23", Key(0x30), Id(0x30), "note.txt", Encoding.ASCII.GetBytes("note text"));
-            objBuilder.Row("Msg", Key(0x11), Id(0x11), "", "Dan", "dan@example.com");
+            objBuilder.Row("Msg", Key(0x11), 1252, Id(0x11), "", "Dan", "dan@example.com");
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, "priv1.edb");
             File.WriteAllBytes(strSource, objBuilder.Build());
@@ -193,7 +203,7 @@ namespace Security.Tests.Readers
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
             Mail objMail = objHarness.Mails.Single();
             Assert.Equal("First", objMail.Subject);
-            Assert.Equal("Alice Example", objMail.SenderEmailAddress);
+            Assert.Equal("alice@example.com", objMail.SenderEmailAddress);
             Assert.Equal("Hello Bob", objMail.Body);
             Attachment objAttachment = ((IReader)objHarness.Reader).GetAttachment(((Attachment)objMail.Attachments.Cast<object>().Single()).Attachment_ID);
             Assert.Equal("note.txt", objAttachment.FileName);
@@ -201,6 +211,53 @@ namespace Security.Tests.Readers
 
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[2].m_objFolderID));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
+        }
+
+        [Fact]
+        public void ScanInEmlModeWritesTheMailAsEml()
+        {
+            string strSource = BuildStore();
+            string strDest = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(strSource), "dest")).FullName;
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, strDest);
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhMail = true;
+            Assert.True(((IReader)objHarness.Reader).Scan(new ScanParams(ScanType.Smart, 1, Mode.ObjectAndEmlFile, objCheck, null)));
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
+
+            MimeKit.MimeMessage objEml = MimeKit.MimeMessage.Load(objHarness.Mails.Single().m_strEMLFilePath);
+            Assert.Equal("First", objEml.Subject);
+            Assert.Equal("alice@example.com", objEml.From.Mailboxes.Single().Address);
+            Assert.Equal("Hello Bob", objEml.TextBody.Trim());
+            Assert.Equal("note.txt", objEml.Attachments.Single().ContentDisposition.FileName);
+        }
+
+        [Fact]
+        public void Exchange2007ReaderReadsTheMail()
+        {
+            string strSource = BuildStore(8192);
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
+            Assert.Equal("Edb2007", objHarness.Reader.GetType().Name);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal("Alice", objHarness.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders.Single(f => f.m_strFolderName == "Inbox").m_objFolderID));
+            Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
+        }
+
+        [Fact]
+        public void SerializedReaderIsRestoredByItsFactory()
+        {
+            string strSource = BuildStore();
+            string strDir = Path.GetDirectoryName(strSource);
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, strDir);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            string strState = Path.Combine(strDir, "reader.bin");
+            Assert.True(((IReader)objHarness.Reader).Serialize(strState));
+
+            ReaderHarness objRestored = ReaderHarness.Open("Exchange EDB", new CreateParam(strSource, strDir, null, strState));
+            Assert.Equal(1u, ((IReader)objRestored.Reader).GetAllMailBoxes());
+            Assert.Equal("Alice", objRestored.Mailboxes.Single().m_strMailboxName);
+            Assert.Equal(1u, ((IReader)objRestored.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
+            Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body);
         }
 
         [Fact]
