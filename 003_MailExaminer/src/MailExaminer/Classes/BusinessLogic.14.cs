@@ -499,6 +499,8 @@ namespace MailExaminer.Classes
         private void ExportingItems(ExportArguments p_objExpArgs)
         {
             ArrayList arrMailsInFolder = null;
+            // the demo limits of the export follow the licence status read at start
+            p_objExpArgs.IsDemoVersion = MessageClass.IsDemoVersion;
 
             string ERROR_SOURCE = "ExportingItems";
             try
@@ -702,6 +704,7 @@ namespace MailExaminer.Classes
         /// </summary>
         internal void ExportSingleEvidenceItem(ExportArguments p_objExpArgs)
         {
+            p_objExpArgs.IsDemoVersion = MessageClass.IsDemoVersion;
             try
             {
                 m_intExpCompleteEventCnt = 0;
