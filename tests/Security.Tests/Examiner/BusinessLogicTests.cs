@@ -21,7 +21,7 @@ namespace Security.Tests.Examiner
     public class BusinessLogicTests
     {
         /// <summary>A case with one scanned mbox (two mails, the second with note.txt).</summary>
-        private class ScannedCase
+        internal class ScannedCase
         {
             internal BusinessLogic BL;
             internal string Dir, Source;
@@ -30,7 +30,7 @@ namespace Security.Tests.Examiner
             internal DataTable Mails;
         }
 
-        private static ScannedCase NewScannedCase()
+        internal static ScannedCase NewScannedCase()
         {
             ScannedCase objCase = new ScannedCase();
             objCase.Dir = Path.Combine(Path.GetTempPath(), "ex" + Path.GetRandomFileName());
@@ -114,7 +114,7 @@ namespace Security.Tests.Examiner
             return objCase;
         }
 
-        private static T WaitFor<T>(Func<T> p_objProbe, int p_intSeconds = 30) where T : class
+        internal static T WaitFor<T>(Func<T> p_objProbe, int p_intSeconds = 30) where T : class
         {
             DateTime dtEnd = DateTime.Now.AddSeconds(p_intSeconds);
             T objResult;
@@ -175,7 +175,7 @@ namespace Security.Tests.Examiner
         }
 
         /// <summary>Adds mail "Second" and its attachment note.txt to the evidence list.</summary>
-        private static void AddEvidence(ScannedCase p_objCase)
+        internal static void AddEvidence(ScannedCase p_objCase)
         {
             string strSecond = (string)MailRow(p_objCase, "Second")[MessageClass.constants.MailsDTCols.COMPLETE_MAIL_ID];
             Assert.Equal(0, p_objCase.BL.AddDataToEvidenceList(GridRows(p_objCase.Mails, r => (string)r[MessageClass.constants.MailsDTCols.COMPLETE_MAIL_ID] == strSecond).GetRange(0, 1), MessageClass.EvidenceType.Mails));
@@ -273,7 +273,7 @@ namespace Security.Tests.Examiner
         }
 
         /// <summary>Mail settings pointing at a listener on this machine.</summary>
-        private static void SetMailSettings(SmtpSink p_objSink)
+        internal static void SetMailSettings(SmtpSink p_objSink)
         {
             MessageClass.MailSetting.SMTPServer = "127.0.0.1";
             MessageClass.MailSetting.Port = p_objSink.Port.ToString();

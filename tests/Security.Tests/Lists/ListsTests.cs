@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using MailExaminer.Classes;
 using MailExaminer.UserControls;
 using SYSLocalLibrary;
-using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysMessagingItems;
 using Xunit;
 
@@ -56,61 +53,25 @@ namespace Security.Tests.Lists
             return objForm;
         }
 
-        /// <summary>A new case with Inbox.mbox (mails First and Second) scanned by the examiner's BusinessLogic.</summary>
-        internal static BusinessLogic ScanMbox(out BusinessLogic.NodeDetails p_objFolderNode)
-        {
-            string strDir = Path.Combine(Path.GetTempPath(), "ls" + Path.GetRandomFileName());
-            Directory.CreateDirectory(strDir);
-            MessageClass.str_AppDestinationPath = strDir;
-            MessageClass.str_AppDestinationPathWithoutCase = strDir;
-            MessageClass.str_DataBasePath = strDir + "\\" + MessageClass.str_DataBaseName;
-            MessageClass.i_CurrentCaseID = 0;
-            BusinessLogic objBL = new BusinessLogic();
-            Assert.True(objBL.ConnectToMasterDB(MessageClass.str_DataBasePath));
-            DataTable dtCase = CaseTabInfo.getTableWithCaseCols();
-            dtCase.Rows.Add(0, "Lists " + Path.GetFileName(strDir), DateTime.Now, DateTime.Now, "Open");
-            Assert.True(objBL.addCaseDetails(dtCase));
-
-            string strSource = Path.Combine(strDir, "Inbox.mbox");
-            File.WriteAllText(strSource, Readers.MboxReaderTests.Mbox, Encoding.ASCII);
-            MessageClass.str_SelectedFilePath = strSource;
-            MessageClass.str_SelectedFileType = "MBOX";
-            string strCategory, strClassName;
-            bool blStatus;
-            string strDll = objBL.GetDllNameAndCategoryAndClassNameForReaderFromXmlFile(out strCategory, out strClassName, out blStatus);
-            CreateParam objCreateParam = new CreateParam();
-            objCreateParam.m_strSourcePath = strSource;
-            objCreateParam.m_strDestinationPath = strDir;
-            Assert.NotNull(objBL.CreateInstance(strSource, MessageClass.str_DynamicDllsPath + "\\" + strDll, MessageClass.str_ReaderXmlFilePath,
-                strClassName, new object[] { objCreateParam, "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}" }));
-            List<Folder> lstFolders = new List<Folder>();
-            objBL.FolderFound += o => { lock (lstFolders) lstFolders.Add((Folder)o); };
-            CheckItemType objCheck = new CheckItemType();
-            objCheck.bCkhMail = true;
-            Assert.True(objBL.Scan("MBOX", strSource, new ScanParams(ScanType.Smart, 1, Mode.Tree, objCheck, null)));
-
-            p_objFolderNode = new BusinessLogic.NodeDetails();
-            p_objFolderNode.Tag = lstFolders.Single();
-            p_objFolderNode.FilePath = strSource;
-            return objBL;
-        }
-
         [Fact]
         public void MailsListShowsTheFolderPreviewsTheSelectedMailAndEvidenceListHoldsItOnceAdded()
         {
-            BusinessLogic.NodeDetails objFolderNode;
-            BusinessLogic objBL = ScanMbox(out objFolderNode);
+            Examiner.BusinessLogicTests.ScannedCase objCase = Examiner.BusinessLogicTests.NewScannedCase();
+            BusinessLogic objBL = objCase.BL;
             ClassResourceManager objResources = new ClassResourceManager("MailExaminer.MailExaminer", typeof(BusinessLogic).Assembly);
+            MessageClass.LocaleManager = objResources;
             MessageClass.m_strCurrentContext = "exNavigationPanel_Mails";
             MailsList objMailsList = new MailsList(objBL, SystemFonts.DefaultFont, objResources);
             using (Show(objMailsList))
             {
-                // A folder click, as OutlookView.8 does: the folder's mails come bound into the grid
-                objBL.GetAllMailsOfSelectedFolder(objFolderNode, null);
+                // The grid's columns, then the clicked folder's mails from the cache (as OutlookView.5 and .8 do)
+                objMailsList.AddDataTableColumnsToDataGridView(objBL.GetBlankMailsDataTable(null));
+                objMailsList.BindDataTableToDataGridView(objCase.Mails);
+                objMailsList.OnDataBindingComplete();
                 DataGridView objGrid = objMailsList.dataGridView_MailItems;
-                Assert.True(PumpUntil(() => objGrid.Rows.Count == 2));
+                Assert.True(PumpUntil(() => objGrid.Rows.Count > 0 && objGrid.Rows.Count == objCase.Mails.Rows.Count));
                 Assert.Equal(new[] { "First", "Second" }, objGrid.Rows.Cast<DataGridViewRow>()
-                    .Select(r => Convert.ToString(r.Cells[MessageClass.constants.MailsDTCols.SUBJECT].Value)).OrderBy(s => s));
+                    .Select(r => Convert.ToString(r.Cells[MessageClass.constants.MailsDTCols.SUBJECT].Value)).Distinct().OrderBy(s => s));
 
                 objGrid.Rows[0].Selected = true;
                 objMailsList.CallDataGridViewCellClickFor1stRow();

@@ -60,9 +60,12 @@ namespace MailExaminer.Classes
             int intDupCount = 0;
             try
             {
-                foreach (object objRow in p_arrRows)
+                foreach (DataGridViewRow objRow in p_arrRows)
                 {
-                    if (!AddRowToEvidenceList(((DataRowView)((DataGridViewRow)objRow).DataBoundItem).Row, p_objEvidenceType))
+                    // The lists' grids run in virtual mode: their rows are the cached table's rows by index.
+                    DataRow drRow = objRow.DataBoundItem != null ? ((DataRowView)objRow.DataBoundItem).Row
+                        : ((GalneVan.Tools.SysDataGridView.SysDataGridView)objRow.DataGridView).m_dtCacheSource.Rows[objRow.Index];
+                    if (!AddRowToEvidenceList(drRow, p_objEvidenceType))
                     {
                         intDupCount++;
                     }

@@ -146,7 +146,13 @@ namespace GalneVan.Tools.SysDataGridView
                 // Grid columns must follow the table's column order. An out-of-range index is
                 // swallowed and the cell stays empty.
                 object o = m_dtCacheSource.Rows[e.RowIndex][e.ColumnIndex];
-                e.Value = o;
+                // Mono's image cells format neither DBNull nor byte[]: an empty cell is handed on as
+                // null, a picture's bytes as the image.
+                if (o is byte[] && Columns[e.ColumnIndex] is DataGridViewImageColumn)
+                {
+                    o = Image.FromStream(new System.IO.MemoryStream((byte[])o));
+                }
+                e.Value = o == DBNull.Value ? null : o;
             }
             catch (Exception ex)
             {}
