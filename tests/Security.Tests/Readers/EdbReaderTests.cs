@@ -36,6 +36,16 @@ namespace Security.Tests.Readers
         }
 
         /// <summary>
+        /// A tagged column value of a row: column id and data, stored behind a flag byte (0x02: compressed).
+        /// </summary>
+        internal class Tagged
+        {
+            internal int Id;
+            internal byte[] Data;
+            internal Tagged(int p_intId, byte[] p_btCompressed) { Id = p_intId; Data = new byte[] { 2 }.Concat(p_btCompressed).ToArray(); }
+        }
+
+        /// <summary>
         /// Builds a small Exchange 2000/2003 (4 KiB pages) or 2007 (8 KiB pages) private store: the header page and its shadow,
         /// the catalogue MSysObjects at page 4 and one leaf page per table (page 5, 6, ...), each a root
         /// and leaf at once. Every record is its key and a data record of fixed (long) and variable-size columns.
@@ -77,7 +87,8 @@ namespace Security.Tests.Readers
                         lstCatalog.Add(CatalogRecord(intObjId, 2, objColumn.Id, objColumn.Type, objColumn.Type == 10 ? 255 : 0, objColumn.Name));
                     int intFixed = m_lstTables[t].Value.Count(c => c.Id < 128);
                     List<byte[]> lstRecords = m_dictRows[m_lstTables[t].Key].Select(r => Record(r.Key, (byte)intFixed,
-                        r.Value.Take(intFixed).SelectMany(v => BitConverter.GetBytes((int)v)).ToArray(), r.Value.Skip(intFixed).Select(Bytes).ToArray())).ToList();
+                        r.Value.Take(intFixed).SelectMany(v => BitConverter.GetBytes((int)v)).ToArray(),
+                        r.Value.Skip(intFixed).Where(v => !(v is Tagged)).Select(Bytes).ToArray(), r.Value.OfType<Tagged>().ToArray())).ToList();
                     lstPages.Add(Page(intObjId, lstRecords));
                 }
                 MemoryStream objFile = new MemoryStream();
@@ -108,14 +119,15 @@ namespace Security.Tests.Readers
                 BinaryWriter objWriter = new BinaryWriter(objFixed);
                 objWriter.Write(p_intTable); objWriter.Write(p_i16Type); objWriter.Write(p_intId); objWriter.Write(p_intColtypOrPage);
                 objWriter.Write(p_intLength); objWriter.Write(0); objWriter.Write(1200); objWriter.Write((byte)0); objWriter.Write((short)0); objWriter.Write(0);
-                return Record(BitConverter.GetBytes(p_intId), 10, objFixed.ToArray(), new byte[][] { Encoding.ASCII.GetBytes(p_strName) });
+                return Record(BitConverter.GetBytes(p_intId), 10, objFixed.ToArray(), new byte[][] { Encoding.ASCII.GetBytes(p_strName) }, new Tagged[0]);
             }
 
             /// <summary>
             /// Key size and key, then the data record: last fixed column id, last variable column id, offset of
-            /// the variable part, the fixed data, the end offsets of the variable columns and their data.
+            /// the variable part, the fixed data, the end offsets of the variable columns and their data, then
+            /// the tagged columns: (column id, offset with 0x4000 = flag byte present) each, and their data.
             /// </summary>
-            private static byte[] Record(byte[] p_btKey, byte p_btLastFixed, byte[] p_btFixed, byte[][] p_btVariable)
+            private static byte[] Record(byte[] p_btKey, byte p_btLastFixed, byte[] p_btFixed, byte[][] p_btVariable, Tagged[] p_objTagged)
             {
                 MemoryStream objRecord = new MemoryStream();
                 BinaryWriter objWriter = new BinaryWriter(objRecord);
@@ -127,6 +139,14 @@ namespace Security.Tests.Readers
                     objWriter.Write((short)(intEnd += btValue.Length));
                 foreach (byte[] btValue in p_btVariable)
                     objWriter.Write(btValue);
+                int intOffset = 4 * p_objTagged.Length;
+                foreach (Tagged objTagged in p_objTagged)
+                {
+                    objWriter.Write((short)objTagged.Id); objWriter.Write((short)(intOffset | 0x4000));
+                    intOffset += objTagged.Data.Length;
+                }
+                foreach (Tagged objTagged in p_objTagged)
+                    objWriter.Write(objTagged.Data);
                 return objRecord.ToArray();
             }
 
@@ -159,6 +179,19 @@ namespace Security.Tests.Readers
         }
 
         /// <summary>
+        /// ESE 7-bit compression of ASCII text: 0x08 with the used bits of the last byte - 1, then 7 bits a character.
+        /// </summary>
+        internal static byte[] SevenBit(string p_strText)
+        {
+            int intBits = p_strText.Length * 7;
+            byte[] btData = new byte[1 + (intBits + 7) / 8];
+            for (int i = 0; i < intBits; i++)
+                btData[1 + i / 8] |= (byte)(((p_strText[i / 7] >> (i % 7)) & 1) << (i % 8));
+            btData[0] = (byte)(0x08 | ((intBits % 8 == 0 ? 8 : intBits % 8) - 1));
+            return btData;
+        }
+
+        /// <summary>
         /// Key of a Msg or attachment record: 0x7F, the id and the length byte of the 8-byte segment.
         /// </summary>
         internal static byte[] Key(byte p_btLast)
@@ -173,7 +206,8 @@ namespace Security.Tests.Readers
             objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
             objBuilder.Table("1-2", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"), new Column(130, 10, "S42"), new Column(131, 10, "Se1d"));
             objBuilder.Table("1-3", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"));
-            objBuilder.Table("Msg", new Column(1, 4, "L3fde"), new Column(128, 9, "N67b0"), new Column(129, 10, "S1000"), new Column(130, 10, "S3001"), new Column(131, 10, "S3003"), new Column(132, 9, "N67b3"), new Column(133, 9, "N67b6"));
+            objBuilder.Table("Msg", new Column(1, 4, "L3fde"), new Column(128, 9, "N67b0"), new Column(129, 10, "S3003"), new Column(130, 9, "N67b3"), new Column(131, 9, "N67b6"),
+                new Column(256, 12, "S1000"), new Column(257, 12, "S3001"));
             objBuilder.Table("1-23", new Column(128, 9, "Q3f88"), new Column(129, 10, "S3707"), new Column(130, 9, "N3701"));
             objBuilder.Row("Mailbox", Id(0x20), "Alice", Id(0x20));
             objBuilder.Row("Folders", Id(1), "Top of Information Store", Id(1), Id(9), Id(0x20), "");
@@ -182,9 +216,11 @@ namespace Security.Tests.Readers
             objBuilder.Row("1-2", Id(0x10), Id(2), Id(0x10), "Alice Example", "First");
             objBuilder.Row("1-3", Id(0x11), Id(3), Id(0x11));
             byte[] btSender = new byte[] { 0, 0, 0, 0, 13 }.Concat(Encoding.ASCII.GetBytes("Alice Example")).Concat(new byte[] { 17 }).Concat(Encoding.ASCII.GetBytes("alice@example.com")).ToArray();
-            objBuilder.Row("Msg", Key(0x10), 1252, Id(0x10), "Hello Bob", "", "", Id(0x30).Concat(new byte[4]).ToArray(), btSender);
+            objBuilder.Row("Msg", Key(0x10), 1252, Id(0x10), "", Id(0x30).Concat(new byte[4]).ToArray(), btSender, new Tagged(256, SevenBit("Hello Bob")));
             objBuilder.Row("1-23", Key(0x30), Id(0x30), "note.txt", Encoding.ASCII.GetBytes("note text"));
-            objBuilder.Row("Msg", Key(0x11), 1252, Id(0x11), "", "Dan", "dan@example.com");
+            // XPRESS: 0x18, size 14, flags (8 literals, then a match), "Dan " in UTF-16, match of 6 bytes 8 back.
+            byte[] btXpress = { 0x18, 14, 0, 0, 0, 0x80, 0, 0x44, 0, 0x61, 0, 0x6E, 0, 0x20, 0, 0x3B, 0 };
+            objBuilder.Row("Msg", Key(0x11), 1252, Id(0x11), "dan@example.com", new Tagged(257, btXpress));
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, "priv1.edb");
             File.WriteAllBytes(strSource, objBuilder.Build());
@@ -211,6 +247,7 @@ namespace Security.Tests.Readers
 
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[2].m_objFolderID));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
+            Assert.Equal("Dan Dan", objHarness.Contacts.Single().FullName);
         }
 
         [Fact]
