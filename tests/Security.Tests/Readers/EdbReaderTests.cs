@@ -269,6 +269,23 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void StoreWithoutMailboxTableIsReadAsPublicFolders()
+        {
+            EdbBuilder objBuilder = new EdbBuilder(4096);
+            objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 10, "S3613"));
+            objBuilder.Row("Folders", Id(6), "IPM_SUBTREE", Id(6), Id(1), "");
+            objBuilder.Row("Folders", Id(9), "NON_IPM_SUBTREE", Id(9), Id(1), "");
+            objBuilder.Row("Folders", Id(0x40), "Announcements", Id(0x40), Id(6), "IPF.Note");
+            string strSource = Path.Combine(ReaderHarness.NewTempDir(), "pub1.edb");
+            File.WriteAllBytes(strSource, objBuilder.Build());
+
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.True(objHarness.Mailboxes.Single().m_isPublicStore);
+            Assert.Equal(new[] { "IPM_SUBTREE", "Announcements", "NON_IPM_SUBTREE" }, objHarness.Folders.Select(f => f.m_strFolderName).ToArray());
+        }
+
+        [Fact]
         public void Exchange2007ReaderReadsTheMail()
         {
             string strSource = BuildStore(8192);

@@ -36,7 +36,8 @@ namespace PrinoVex.Recovery.Edb
     }
 
     /// <summary>
-    /// The public folder store of a database that has no Mailbox table: its folders by folder id.
+    /// The public folder store of a database that has no Mailbox table: its folders by folder id (under the
+    /// mailbox id that EdbFolder gives the folders of a public store).
     /// </summary>
     [Serializable]
     public class EDBPublicFolder
@@ -44,7 +45,7 @@ namespace PrinoVex.Recovery.Edb
         public EdbEngine.ApplicationVariables m_appVariables;
         public ArrayList alistSubFolderIds = new ArrayList();
         public Hashtable PublicFolders = new Hashtable();
-        public string strPublicFolderId = "PublicFolder";
+        public string strPublicFolderId = "0000000000000000";
         public string Name = "Public Folders";
 
         public EDBPublicFolder(EdbEngine.ApplicationVariables p_appVariables)
