@@ -500,7 +500,7 @@ namespace PrinoVex.Recovery.Edb
         /// leaf pages of MSysObjects, then the leaf pages of every table, keyed by the key of their last
         /// record (m_hshLeafPages: table id to LeafNodeDictionaryCollection of key to page number), then
         /// the mailboxes and folders from their tables.
-        /// The pages are read by m_totalNumThreads threads, each over its part of the file.
+        /// The pages are read by m_totalNumThreads threads, each over its byte range of the file.
         /// </summary>
         /// <returns>true if the catalogue was found</returns>
         internal bool ProcessAdvanceScan()
@@ -588,7 +588,8 @@ namespace PrinoVex.Recovery.Edb
                 long lngEnd = Math.Min(m_lngTotalPages, lngStart + lngPart - 1);
                 if (lngStart > lngEnd)
                     break;
-                AdvScanThreadParam objParam = new AdvScanThreadParam(lngStart, lngEnd, p_objFile, new ManualResetEvent(false));
+                int intPageSize = m_appVariables.m_intPageSize;
+                AdvScanThreadParam objParam = new AdvScanThreadParam((lngStart + 1) * intPageSize, (lngEnd + 2) * intPageSize, p_objFile, new ManualResetEvent(false));
                 lstDone.Add(objParam.DoneEvent);
                 ThreadPool.QueueUserWorkItem(delegate(object p_objParam) { ScanPages((AdvScanThreadParam)p_objParam, dictLeafPages); }, objParam);
             }
@@ -603,11 +604,12 @@ namespace PrinoVex.Recovery.Edb
         {
             try
             {
-                for (long lngPage = p_objParam.StartOffset; lngPage <= p_objParam.EndOffset && !m_appVariables.isStopEventRaised; lngPage++)
+                long lngPage = p_objParam.StartOffset / m_appVariables.m_intPageSize - 1;
+                for (long lngOffset = p_objParam.StartOffset; lngOffset < p_objParam.EndOffset && !m_appVariables.isStopEventRaised; lngOffset += m_appVariables.m_intPageSize, lngPage++)
                 {
                     byte[] btPage;
                     long lngNext;
-                    if (p_objParam.m_fileStream.ReadData(out btPage, (lngPage + 1) * m_appVariables.m_intPageSize, m_appVariables.m_intPageSize, out lngNext) < m_appVariables.m_intPageSize)
+                    if (p_objParam.m_fileStream.ReadData(out btPage, lngOffset, m_appVariables.m_intPageSize, out lngNext) < m_appVariables.m_intPageSize)
                         break;
                     EdbPage objPage = ParsePage(btPage, (int)lngPage, m_appVariables);
                     int intFlags = objPage.m_pgHead.Flags;
@@ -623,7 +625,7 @@ namespace PrinoVex.Recovery.Edb
                     }
                     int intDone = Interlocked.Increment(ref m_intPagesDone);
                     if (updateScanStatus != null && m_lngTotalPages > 0 && intDone % 1000 == 0)
-                        updateScanStatus((int)(intDone * 40 / m_lngTotalPages));
+                        updateScanStatus((int)((long)intDone * 40 / m_lngTotalPages));
                 }
             }
             catch (Exception ex)
