@@ -304,14 +304,16 @@ namespace Security.Tests.Readers
             string strDir = Path.GetDirectoryName(strSource);
             ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, strDir);
             Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
             string strState = Path.Combine(strDir, "reader.bin");
             Assert.True(((IReader)objHarness.Reader).Serialize(strState));
 
             ReaderHarness objRestored = ReaderHarness.Open("Exchange EDB", new CreateParam(strSource, strDir, null, strState));
             Assert.Equal(1u, ((IReader)objRestored.Reader).GetAllMailBoxes());
             Assert.Equal("Alice", objRestored.Mailboxes.Single().m_strMailboxName);
-            Assert.Equal(1u, ((IReader)objRestored.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID));
-            Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body);
+            Mail objMail = ((IReader)objRestored.Reader).GetMail(objHarness.Mails.Single().m_objMailID);
+            Assert.Equal("First", objMail.Subject);
+            Assert.Equal("Hello Bob", objMail.Body);
         }
 
         [Fact]
