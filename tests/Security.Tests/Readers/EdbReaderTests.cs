@@ -173,6 +173,9 @@ namespace Security.Tests.Readers
             }
         }
 
+        /// <summary>
+        /// An 8-byte Exchange id (mailbox, folder, message, attachment).
+        /// </summary>
         internal static byte[] Id(byte p_btLast)
         {
             return new byte[] { 1, 0, 0, 0, 0, 0, 0, p_btLast };
@@ -199,6 +202,11 @@ namespace Security.Tests.Readers
             return new byte[] { 0x7F }.Concat(Id(p_btLast)).Concat(new byte[] { 8 }).ToArray();
         }
 
+        /// <summary>
+        /// A private store with the tables the reader names: mailbox Alice, folders Top of Information Store,
+        /// Inbox (view table 1-2) and Contacts (1-3); in Msg a mail (sender, 7-bit compressed body, an
+        /// attachment in 1-23) and a contact (XPRESS compressed name).
+        /// </summary>
         private static string BuildStore(int p_intPageSize = 4096)
         {
             EdbBuilder objBuilder = new EdbBuilder(p_intPageSize);
@@ -228,7 +236,7 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
-        public void ScanReadsMailboxAndFolders()
+        public void ScanReadsMailboxFoldersMailAttachmentAndContact()
         {
             string strSource = BuildStore();
             ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
