@@ -353,6 +353,37 @@ namespace Security.Tests.Examiner
         }
 
         [Fact]
+        public void ReviewSentByMailReachesTheReviewerWithTheMailAsPdf()
+        {
+            ScannedCase objCase = NewScannedCase();
+            using (SmtpSink objSink = new SmtpSink())
+            {
+                SetMailSettings(objSink);
+                // the work of SendForReviewViaMail on the selected mail (as OutlookView passes it), its
+                // worker, and of the worker's completed handler up to its alert
+                MessageClass.SendForReviewViaMailInfo objInfo = objCase.BL.GetSendForReviewViaMailInfo(MailRow(objCase, "First"));
+                typeof(BusinessLogic).GetMethod("f_BGWrkSndReviewViaMail_DoWork", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(objCase.BL, new object[] { null, new System.ComponentModel.DoWorkEventArgs(objInfo) });
+                Assert.True(objCase.BL.SendMailReviewViaMail(MessageClass.str_AppDestinationPathWithoutCase + "\\" + objInfo.FileName + ".pdf",
+                    objInfo.To, objInfo.Subject, objInfo.Mail_Message));
+
+                string strMail = objSink.Message();
+                Assert.Contains("To: reviewer@example.com", strMail);
+                Assert.Contains("Subject: Please review", strMail);
+                MimeKit.MimePart objPdf = (MimeKit.MimePart)MimeKit.MimeMessage.Load(new MemoryStream(Encoding.ASCII.GetBytes(strMail))).Attachments.Single();
+                Assert.Equal("First.pdf", objPdf.FileName);
+                MemoryStream objBytes = new MemoryStream();
+                objPdf.Content.DecodeTo(objBytes);
+                using (UglyToad.PdfPig.PdfDocument objDoc = UglyToad.PdfPig.PdfDocument.Open(objBytes.ToArray()))
+                {
+                    string strText = string.Join(" ", objDoc.GetPage(1).GetWords().Select(w => w.Text));
+                    Assert.Contains("alice@example.com", strText);
+                    Assert.Contains("Hello Bob", strText);
+                }
+            }
+        }
+
+        [Fact]
         public void ReviewerClosingTheReviewMailsTheExaminer()
         {
             ScannedCase objCase = NewScannedCase();

@@ -279,47 +279,62 @@ namespace MailExaminer.Classes
         {
             try
             {
-                MessageClass.SendForReviewViaMailInfo objInfo = new MessageClass.SendForReviewViaMailInfo();
-                objInfo.To = MessageClass.str_SendForReviewReviewerEmail;
-                objInfo.Subject = MessageClass.str_SendForReviewSubject;
-                objInfo.Mail_Message = MessageClass.str_SendForReviewMessage;
-
-                MailExaminerManager.Classes.Message.ExportValue objExportValue = new MailExaminerManager.Classes.Message.ExportValue();
-                objExportValue.MailIdList = new ArrayList();
-                if (p_drSelected.Table.Columns.Contains("ContactID"))
-                {
-                    ContactID objContactID = (ContactID)p_drSelected["ContactID"];
-                    objInfo.ExportItemType = exportType.ContactItems;
-                    objInfo.FileName = Convert.ToString(p_drSelected["FullName"]);
-                    objExportValue.FolderID = objContactID.m_objFolderID;
-                    objExportValue.ExportType = exportType.Contact;
-                    objExportValue.MailIdList.Add(objContactID);
-                }
-                else
-                {
-                    NodeDetails objDetails = (NodeDetails)p_drSelected[MessageClass.constants.MailsDTCols.ID];
-                    MailID objMailID = (MailID)objDetails.Tag;
-                    objInfo.ExportItemType = exportType.MaiItems;
-                    objInfo.FileName = Convert.ToString(p_drSelected[MessageClass.constants.MailsDTCols.SUBJECT]);
-                    objExportValue.FolderID = objMailID.m_objFolderID;
-                    objExportValue.FilePath = objDetails.FilePath;
-                    objExportValue.ExportType = exportType.EmailInGrid;
-                    objExportValue.MailIdList.Add(objMailID);
-                }
-                m_dicExpSingleMail.Clear();
-                m_dicExpSingleMail.Add(objExportValue.FolderID.m_strFolderID, objExportValue);
-
                 BackgroundWorker f_BGWrkSndReviewViaMail = new BackgroundWorker();
                 f_BGWrkSndReviewViaMail.DoWork += new DoWorkEventHandler(f_BGWrkSndReviewViaMail_DoWork);
                 f_BGWrkSndReviewViaMail.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_BGWrkSndReviewViaMail_RunWorkerCompleted);
                 m_objUploadPrg = new Forms.SendForReviewProgress();
-                f_BGWrkSndReviewViaMail.RunWorkerAsync(objInfo);
+                f_BGWrkSndReviewViaMail.RunWorkerAsync(GetSendForReviewViaMailInfo(p_drSelected));
                 m_objUploadPrg.ShowDialog();
             }
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "SendForReviewViaMail", ex);
             }
+        }
+
+        /// <summary>
+        /// The reviewer mail of the selected item; puts the item in the single-item export list and
+        /// creates the pdf writer the worker exports with.
+        /// </summary>
+        internal MessageClass.SendForReviewViaMailInfo GetSendForReviewViaMailInfo(DataRow p_drSelected)
+        {
+            MessageClass.SendForReviewViaMailInfo objInfo = new MessageClass.SendForReviewViaMailInfo();
+            objInfo.To = MessageClass.str_SendForReviewReviewerEmail;
+            objInfo.Subject = MessageClass.str_SendForReviewSubject;
+            objInfo.Mail_Message = MessageClass.str_SendForReviewMessage;
+
+            MailExaminerManager.Classes.Message.ExportValue objExportValue = new MailExaminerManager.Classes.Message.ExportValue();
+            objExportValue.MailIdList = new ArrayList();
+            if (p_drSelected.Table.Columns.Contains("ContactID"))
+            {
+                ContactID objContactID = (ContactID)p_drSelected["ContactID"];
+                objInfo.ExportItemType = exportType.ContactItems;
+                objInfo.FileName = Convert.ToString(p_drSelected["FullName"]);
+                objExportValue.FolderID = objContactID.m_objFolderID;
+                objExportValue.ExportType = exportType.Contact;
+                objExportValue.MailIdList.Add(objContactID);
+            }
+            else
+            {
+                NodeDetails objDetails = (NodeDetails)p_drSelected[MessageClass.constants.MailsDTCols.ID];
+                MailID objMailID = (MailID)objDetails.Tag;
+                objInfo.ExportItemType = exportType.MaiItems;
+                objInfo.FileName = Convert.ToString(p_drSelected[MessageClass.constants.MailsDTCols.SUBJECT]);
+                objExportValue.FolderID = objMailID.m_objFolderID;
+                objExportValue.FilePath = objDetails.FilePath;
+                objExportValue.ExportType = exportType.EmailInGrid;
+                objExportValue.MailIdList.Add(objMailID);
+            }
+            m_dicExpSingleMail.Clear();
+            m_dicExpSingleMail.Add(objExportValue.FolderID.m_strFolderID, objExportValue);
+
+            // the worker exports as "PDF": the pdf writer of Writer.xml, as the export forms create theirs
+            string strCategory, strClassName;
+            bool blIsNative;
+            string strDll = GetDllNameAndCategoryForWriterFromXmlFile("PDF", out strCategory, out strClassName, out blIsNative);
+            CreateInstance("PDF", MessageClass.str_DynamicDllsPath + "\\" + strDll + ".dll", MessageClass.str_WriterXmlFilePath, strClassName,
+                new object[] { new TORTEZA.Writer.SysWriterCommon.CreateWriterParams() });
+            return objInfo;
         }
 
         /// <summary>
