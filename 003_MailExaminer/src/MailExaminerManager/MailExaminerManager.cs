@@ -558,17 +558,15 @@ namespace MailExaminerManager
                     m_bComplete = true;
                     m_objReaderManager.m_objMailManualResetEvt.Set();
                     //Calling this call back method because in case of PGP decryption of EPS and OST mails, we are not 
-                    //getting any mails and ExportComplete is not getting triggered
-                    if (blIsNoItemInFolder)
-                    {
-                        objWriterExpInfo = new WriterExportInfo();
-                        objWriterExpInfo.FailedExpCnt = m_uintFailedExpCnt;
-                        objWriterExpInfo.SuccessExpCnt = m_uintSuccessExpCnt;
-                        objWriterExpInfo.TotalExportCnt = m_uintExpItemCnt;
-                        eExportComplete(objWriterExpInfo);
-                        objWriterExpInfo = null;
-                    }
-                    else { ExportCompleted.WaitOne(); }
+                    //getting any mails and ExportComplete is not getting triggered; otherwise it follows the last saved item
+                    if (!blIsNoItemInFolder) { ExportCompleted.WaitOne(); }
+                    m_bExportCallOnce = true;
+                    objWriterExpInfo = new WriterExportInfo();
+                    objWriterExpInfo.FailedExpCnt = m_uintFailedExpCnt;
+                    objWriterExpInfo.SuccessExpCnt = m_uintSuccessExpCnt;
+                    objWriterExpInfo.TotalExportCnt = m_uintExpItemCnt;
+                    eExportComplete(objWriterExpInfo);
+                    objWriterExpInfo = null;
                 }
             }
             catch (Exception ex)

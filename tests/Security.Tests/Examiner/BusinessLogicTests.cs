@@ -260,10 +260,15 @@ namespace Security.Tests.Examiner
             objArgs.NamingConvention = "Subject";
             objArgs.ExportItem = "mails";
             objArgs.TempStoragePath = MessageClass.str_AppDestinationPath;
+            // the progress dialog closes on the export-complete event, which follows the written file
+            WriterExportInfo objDone = null;
+            ManualResetEvent objComplete = new ManualResetEvent(false);
+            objCase.BL.eExportComplete += i => { objDone = i; objComplete.Set(); };
             objCase.BL.Export(objArgs);
 
-            string strFile = WaitFor(() => Directory.GetFiles(strDest, p_strPattern, SearchOption.AllDirectories).FirstOrDefault(f => new FileInfo(f).Length > 0));
-            Thread.Sleep(500);
+            Assert.True(objComplete.WaitOne(30000));
+            Assert.Equal(1u, objDone.SuccessExpCnt);
+            string strFile = Directory.GetFiles(strDest, p_strPattern, SearchOption.AllDirectories).Single();
             Assert.Contains(p_strType == "EML" ? "Hello Bob" : "First", File.ReadAllText(strFile));
         }
     

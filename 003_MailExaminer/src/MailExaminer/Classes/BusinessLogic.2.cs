@@ -942,17 +942,17 @@ namespace MailExaminer.Classes
                     // Counts completion events across calls. It is never reset here, so the order
                     // of calls across exports decides which one reaches 3.
                     m_intExpCompleteEventCnt++;
-                    // In the evidence-list and search contexts eUpdateStatus is raised only when
+                    // In the evidence-list and search contexts eExportComplete is raised only when
                     // the counter reaches exactly 3. Calls 4 and above are ignored until the
                     // counter is reset somewhere else.
                     if (m_intExpCompleteEventCnt == 3)
                     {
-                        eUpdateStatus(p_objWriterExpPrgInfo);
+                        eExportComplete(p_objWriterExpPrgInfo);
                     }
                 }
                 else
                 {
-                    eUpdateStatus(p_objWriterExpPrgInfo);
+                    eExportComplete(p_objWriterExpPrgInfo);
                 }
             }
             catch (Exception objException)
