@@ -108,8 +108,8 @@ namespace Security.Tests.Examiner
             objCase.BL.FolderScanningCompletedEvent += f => objFolderDone.Set();
             objCase.BL.GetAllMailsOfSelectedFolder(objCase.FolderNode, null);
             Assert.True(objFolderDone.WaitOne(30000));
-            // the rows of the folder cache, once no more come in (the mails the scan reported are
-            // dequeued together with the folder's own)
+            // the rows of the folder cache, once no more come in: the mails the scan reported are
+            // dequeued together with the folder's own, and each is listed once
             int intLastCount = -1;
             objCase.Mails = WaitFor(() =>
             {
@@ -211,6 +211,7 @@ namespace Security.Tests.Examiner
             DataSet dsSources = objCase.BL.getAllSourceFilesForCurrentCase(MessageClass.str_DataBasePath, MessageClass.i_CurrentCaseID);
             Assert.Equal(objCase.Source, dsSources.Tables[0].Rows.Cast<DataRow>().Single()["SrcFileName"]);
             Assert.Equal("Inbox.mbox", objCase.Folder.m_strFolderName);
+            Assert.Equal(2, objCase.Mails.Rows.Count);
             Assert.Equal("alice@example.com", MailRow(objCase, "First")[MessageClass.constants.MailsDTCols.FROM]);
             Assert.Equal("Second", MailRow(objCase, "Second")[MessageClass.constants.MailsDTCols.SUBJECT]);
         }

@@ -426,6 +426,12 @@ namespace MailExaminer.Classes
         }
 
         /// <summary>
+        /// The unique IDs of the mails already cached. A mail that a scan handed on comes again
+        /// with its folder's own items on the first click of the folder; it is cached once.
+        /// </summary>
+        private Hashtable m_hshCachedMailIDs = new Hashtable();
+
+        /// <summary>
         /// Method to Dequeue enqueued Mail items
         /// </summary>
         /// <param name="p_obj"></param>
@@ -440,6 +446,12 @@ namespace MailExaminer.Classes
                     MessageClass.AreAnyChangesMadeSinceLastSave = true;
                     Mail objMail = (Mail)(objParam.objItem);
                     string uniqueID = objMail.m_objMailID.GetUniqueID();
+                    lock (m_hshCachedMailIDs)
+                    {
+                        if (m_hshCachedMailIDs.ContainsKey(uniqueID))
+                            return;
+                        m_hshCachedMailIDs[uniqueID] = null;
+                    }
                     string uniqueFolderID = objMail.m_objMailID.m_objFolderID.GetUniqueFolderID();
                     // Get Id to Reader 
                     String readerID = objMail.m_objMail_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
