@@ -42,6 +42,15 @@ namespace Security.Tests.Model
                 Assert.Equal(new byte[] { 49, 44, 50 }, data.ToArray());
             }
             Assert.Equal("Forwarded", read.Attachments.OfType<MessagePart>().Single().Message.Subject);
+
+            // sender and a recipient known by their display names only (EDB mails without a stored sender column)
+            Mail named = new Mail { Subject = "Names only", SenderEmailAddress = "John Smith", To = "Bob Jones; carol@example.org", Body = "x" };
+            string namedEml = Path.Combine(dir, "named.eml");
+            Assert.True(new MailManipulator().convertEmailItemToEml(ref named, namedEml, dir));
+            MimeMessage readNamed = MimeMessage.Load(namedEml);
+            Assert.Contains("John Smith", readNamed.Headers[HeaderId.From]);
+            Assert.Contains("Bob Jones", readNamed.Headers[HeaderId.To]);
+            Assert.Contains("carol@example.org", readNamed.Headers[HeaderId.To]);
         }
     }
 }

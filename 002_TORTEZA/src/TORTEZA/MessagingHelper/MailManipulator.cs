@@ -41,9 +41,15 @@ namespace TORTEZA.MessagingHelper
         private static MimeMessage CreateMimeMessage(Mail p_objMail)
         {
             MimeMessage objMessage = new MimeMessage();
-            if (!string.IsNullOrEmpty(p_objMail.SenderEmailAddress) || !string.IsNullOrEmpty(p_objMail.SenderName))
+            MailboxAddress objSender;
+            if (MailboxAddress.TryParse(p_objMail.SenderEmailAddress ?? string.Empty, out objSender))
             {
-                objMessage.From.Add(new MailboxAddress(p_objMail.SenderName ?? string.Empty, p_objMail.SenderEmailAddress ?? string.Empty));
+                objMessage.From.Add(new MailboxAddress(p_objMail.SenderName ?? string.Empty, objSender.Address));
+            }
+            else if (!string.IsNullOrEmpty(p_objMail.SenderEmailAddress) || !string.IsNullOrEmpty(p_objMail.SenderName))
+            {
+                // a sender known by its display name only (EDB mails without a stored sender column): the name, no address
+                objMessage.From.Add(new MailboxAddress(string.IsNullOrEmpty(p_objMail.SenderName) ? p_objMail.SenderEmailAddress : p_objMail.SenderName, string.Empty));
             }
             AddAddresses(objMessage.To, p_objMail.To);
             AddAddresses(objMessage.Cc, p_objMail.CC);
@@ -92,17 +98,24 @@ namespace TORTEZA.MessagingHelper
             return objMessage;
         }
 
-        /// <summary>Adds the addresses of a "a@b; Name &lt;c@d&gt;" list.</summary>
+        /// <summary>Adds the addresses of a "a@b; Name &lt;c@d&gt;" list; an entry that is a display name only is added with no address.</summary>
         private static void AddAddresses(InternetAddressList p_objList, string p_strAddresses)
         {
             if (string.IsNullOrEmpty(p_strAddresses))
             {
                 return;
             }
-            InternetAddressList objParsed;
-            if (InternetAddressList.TryParse(p_strAddresses.Replace(';', ','), out objParsed))
+            foreach (string strEntry in p_strAddresses.Split(';'))
             {
-                p_objList.AddRange(objParsed);
+                InternetAddressList objParsed;
+                if (InternetAddressList.TryParse(strEntry, out objParsed))
+                {
+                    p_objList.AddRange(objParsed);
+                }
+                else if (strEntry.Trim().Length > 0)
+                {
+                    p_objList.Add(new MailboxAddress(strEntry.Trim(), string.Empty));
+                }
             }
         }
         #endregion
