@@ -108,6 +108,8 @@ namespace MailExaminer.Classes
         {
             try
             {
+                // the rows are written under the lock that the dequeuing workers add them under
+                lock (BusinessLogic.lockDictionaryContainingDataTable)
                 if (DataSource != null)
                 {
                     // FileMode.Create overwrites any earlier cache file for this folder.
