@@ -173,10 +173,14 @@ namespace Reviewer
             // sits after the catch.
             try
             {
+                // The grids' column texts come from the examiner's string table, as in its main window
+                MailExaminer.Classes.MessageClass.LocaleManager = new SYSLocalLibrary.ClassResourceManager("MailExaminer.MailExaminer", typeof(MailExaminer.Classes.MessageClass).Assembly);
                 //Adding supported extensions in dictionary
                 MailExaminer.Classes.MessageClass.AddSupportedExtension(out m_objListDictionryExtention);                  
                 //Initialise mailslist userctrl class
                 m_objMailsList = new MailsList(m_objBusinessLogic, null);
+                // The review's rows are added one by one, so the grid leaves virtual mode (as in the examiner's evidence list)
+                m_objMailsList.dataGridView_MailItems.VirtualMode = false;
                 // docking the user ctrl object
                 m_objMailsList.Dock = DockStyle.Fill;
                 // With zero margin, the docked list fills the tab page edge to edge. This matches
@@ -187,6 +191,7 @@ namespace Reviewer
 
                 //Initialise attachmentlist userctrl class
                 m_objAttachmentList = new AttachmentsList(m_objBusinessLogic, null);
+                m_objAttachmentList.dataGridView_AttachmentsItems.VirtualMode = false;
                 // docking the user ctrl object
                 m_objAttachmentList.Dock = DockStyle.Fill;
                 // The attachment list is placed the same way as the mail list so that both tabs
@@ -526,6 +531,7 @@ namespace Reviewer
                     // AttachmentsGridColDispNames.
                     m_objAttachmentList.AddColumnsToDataGridView(AttachmentsDTCols.MAIL_SUBJECT, AttachmentsDTCols.MAIL_SUBJECT, AttachmentsList.ColumnType.TextBox, true);
                     m_objAttachmentList.AddColumnsToDataGridView(AttachmentsDTCols.SOURCE_FILE_NAME, AttachmentsGridColDispNames.SOURCE_FILE_NAME, AttachmentsList.ColumnType.TextBox, true);
+                    m_objAttachmentList.AddColumnsToDataGridView(AttachmentsDTCols.ATTACHMENT_SIZE, AttachmentsGridColDispNames.ATTACHMENT_SIZE, AttachmentsList.ColumnType.TextBox, true);
                     // EXTENSION, like SUBJECT on this grid, uses its data column name as the
                     // header.
                     m_objAttachmentList.AddColumnsToDataGridView(AttachmentsDTCols.EXTENSION, AttachmentsDTCols.EXTENSION, AttachmentsList.ColumnType.TextBox, false);
@@ -554,6 +560,8 @@ namespace Reviewer
                     // Comments are the reviewer's own notes and are written back when the review
                     // is saved.
                     m_objAttachmentList.AddColumnsToDataGridView(AttachmentsDTCols.COMMENTS, AttachmentsGridColDispNames.COMMENTS, AttachmentsList.ColumnType.TextBox, false);                      
+                    // AddRecordFromDataRowToGrid fills the size and embedded columns as well
+                    m_objAttachmentList.AddColumnsToDataGridView(AttachmentsDTCols.EMBEDED_ATTACHMENT, AttachmentsDTCols.EMBEDED_ATTACHMENT, AttachmentsList.ColumnType.TextBox, false);
                     //Visinle columns END
 
                     //Binding complete

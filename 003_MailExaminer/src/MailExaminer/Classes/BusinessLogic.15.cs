@@ -156,7 +156,7 @@ namespace MailExaminer.Classes
             string strTabName = blMail ? MessageClass.constants.EvidenceListConstants.MailTabName : MessageClass.constants.EvidenceListConstants.AttachmentTabName;
 
             drEvidence[MessageClass.constants.EvidenceListDTCols.TYPE] = strType;
-            drEvidence[blMail ? MessageClass.constants.MailsDTCols.SELECT_ALL : MessageClass.constants.AttachmentsDTCols.SELECT_ALL] = false;
+            drEvidence[blMail ? MessageClass.constants.MailsDTCols.SELECT_ALL : MessageClass.constants.AttachmentsDTCols.SELECT] = false;
             drEvidence[MessageClass.constants.MailsDTCols.READER_ID] = strReaderID;
             m_dtEvidenceList.Rows.Add(drEvidence);
             MessageClass.AreAnyChangesMadeSinceLastSave = true;

@@ -203,7 +203,7 @@ namespace MailExaminer.UserControls
                 dataGridView_MailItems.GridColor = Color.FromArgb(190, 218, 255);
                 dataGridView_MailItems.CellMouseClick += new DataGridViewCellMouseEventHandler(dataGridView_MailItems_MouseClick);
 
-
+                RegisterEvents_MailPreviewTabControl();
             }
             catch (Exception ex)
             {

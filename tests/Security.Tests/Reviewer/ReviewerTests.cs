@@ -1,0 +1,139 @@
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using MailExaminer.Classes;
+using MailExaminer.UserControls;
+using Security.Tests.Examiner;
+using Security.Tests.Lists;
+using Xunit;
+
+namespace Security.Tests.Reviewer
+{
+    /// <summary>
+    /// Reviewer's window on a review file the examiner wrote (send for review), lying beside the
+    /// program, used through its toolbar.
+    /// </summary>
+    public class ReviewerTests
+    {
+        private static T Field<T>(object p_objOwner, string p_strName)
+        {
+            return (T)p_objOwner.GetType().GetField(p_strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p_objOwner);
+        }
+
+        /// <summary>
+        /// The examiner's case with mail "Second" and note.txt in evidence, sent for review by
+        /// examiner@example.com; its review file is put beside Reviewer's program.
+        /// </summary>
+        private static string SendForReview(out BusinessLogicTests.ScannedCase p_objCase)
+        {
+            p_objCase = BusinessLogicTests.NewScannedCase();
+            BusinessLogicTests.AddEvidence(p_objCase);
+            using (SmtpSink objSink = new SmtpSink())
+            {
+                BusinessLogicTests.SetMailSettings(objSink);
+            }
+            MessageClass.str_SendForReviewSharedLocation = p_objCase.Dir;
+            p_objCase.BL.m_blSendForReview = true;
+            p_objCase.BL.SerializeEvidenceDataTable();
+            string strReviewFile = Path.Combine(Path.GetDirectoryName(typeof(global::Reviewer.FrmMain).Assembly.Location), "Case_Review.rew");
+            File.Copy(MessageClass.str_SourceReviewFilePath, strReviewFile, true);
+            return strReviewFile;
+        }
+
+        private static global::Reviewer.FrmMain OpenReviewer()
+        {
+            global::Reviewer.FrmMain objReviewer = new global::Reviewer.FrmMain();
+            objReviewer.Show();
+            Application.DoEvents();
+            return objReviewer;
+        }
+
+        [Fact]
+        public void SavedCommentOfTheReviewerReachesTheExaminer()
+        {
+            BusinessLogicTests.ScannedCase objCase;
+            string strReviewFile = SendForReview(out objCase);
+            try
+            {
+                using (MessageBoxes objBoxes = new MessageBoxes(DialogResult.Yes))
+                using (global::Reviewer.FrmMain objReviewer = OpenReviewer())
+                {
+                    Assert.Equal("Mail count # 1", Field<Label>(objReviewer, "label_MailCnt").Text);
+                    Assert.Equal("Attachment count # 1", Field<Label>(objReviewer, "label_AttachmentCnt").Text);
+
+                    // The reviewer comments the mail in its preview and saves
+                    MailsList objMails = Field<MailsList>(objReviewer, "m_objMailsList");
+                    Assert.True(ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress));
+                    objMails.AddCommentsTab();
+                    Control[] arrControls = ListsTests.AllControls(objMails).ToArray();
+                    arrControls.OfType<GalneVan.Widgets.SysMessagingPreviewList.TabControls.SysPreviewTabControl>().Single().SelectCommentsView();
+                    Application.DoEvents();
+                    arrControls.Single(c => c.Name == "txtComments").Text = "not relevant";
+                    ((Button)arrControls.Single(c => c is Button && c.Text == "Submit")).PerformClick();
+                    Field<ToolStripButton>(objReviewer, "toolStripButton_Save").PerformClick();
+                    Assert.True(ListsTests.PumpUntil(() => objBoxes.Texts.Contains("Changes saved successfully.")));
+                }
+
+                // The examiner imports the review file, as OutlookView.ImportReview does
+                string strMessage;
+                Assert.True(objCase.BL.DeserializeReviewFile(strReviewFile, out strMessage));
+                Assert.True(objCase.BL.UpdateEvidenceDTWithReviewedDT());
+                DataRow drMail = objCase.BL.GetEvidenceListDataTable().Select(MessageClass.constants.EvidenceListDTCols.TYPE + "='mails'").Single();
+                Assert.Equal("not relevant", drMail[MessageClass.constants.MailsDTCols.COMMENTS]);
+            }
+            finally
+            {
+                File.Delete(strReviewFile);
+            }
+        }
+
+        [Fact]
+        public void ClosingTheReviewMailsTheExaminerThroughSmtp()
+        {
+            BusinessLogicTests.ScannedCase objCase;
+            string strReviewFile = SendForReview(out objCase);
+            try
+            {
+                using (MessageBoxes objBoxes = new MessageBoxes(DialogResult.Yes))
+                using (global::Reviewer.FrmMain objReviewer = OpenReviewer())
+                using (SmtpSink objSink = new SmtpSink())
+                {
+                    BusinessLogicTests.SetMailSettings(objSink);
+                    Field<ToolStripButton>(objReviewer, "toolStripButton_CloseReview").PerformClick();
+                    string strMail = objSink.Message();
+                    Assert.Contains("To: examiner@example.com", strMail);
+                    Assert.Contains("Review closed", strMail);
+                    Assert.False(Field<ToolStripButton>(objReviewer, "toolStripButton_Save").Enabled);
+                }
+            }
+            finally
+            {
+                File.Delete(strReviewFile);
+            }
+        }
+
+        [Fact]
+        public void ClosingTheReviewWithoutMailSettingsIsRefused()
+        {
+            BusinessLogicTests.ScannedCase objCase;
+            string strReviewFile = SendForReview(out objCase);
+            try
+            {
+                using (MessageBoxes objBoxes = new MessageBoxes(DialogResult.Yes))
+                using (global::Reviewer.FrmMain objReviewer = OpenReviewer())
+                {
+                    MessageClass.MailSetting.SMTPServer = null;
+                    Field<ToolStripButton>(objReviewer, "toolStripButton_CloseReview").PerformClick();
+                    Assert.True(ListsTests.PumpUntil(() => objBoxes.Texts.Contains("Please enter mail settings before proceeding to close the review.")));
+                    Assert.True(Field<ToolStripButton>(objReviewer, "toolStripButton_CloseReview").Enabled);
+                }
+            }
+            finally
+            {
+                File.Delete(strReviewFile);
+            }
+        }
+    }
+}
