@@ -158,6 +158,8 @@ namespace MailExaminer.Classes
             drEvidence[MessageClass.constants.EvidenceListDTCols.TYPE] = strType;
             drEvidence[blMail ? MessageClass.constants.MailsDTCols.SELECT_ALL : MessageClass.constants.AttachmentsDTCols.SELECT] = false;
             drEvidence[MessageClass.constants.MailsDTCols.READER_ID] = strReaderID;
+            // An item in evidence counts as important until a reviewer marks it otherwise.
+            drEvidence[blMail ? MessageClass.constants.MailsDTCols.IMPORTANCE : MessageClass.constants.AttachmentsDTCols.IMPORTANCE] = true;
             m_dtEvidenceList.Rows.Add(drEvidence);
             MessageClass.AreAnyChangesMadeSinceLastSave = true;
 
