@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -12,7 +13,7 @@ namespace Security.Tests.Readers
     {
         internal const string Mbox =
             "From alice@example.com Mon Jan  1 10:00:00 2024\n" +
-            "From: Alice <alice@example.com>\nTo: bob@example.com\nSubject: First\n" +
+            "From: Alice <alice@example.com>\nTo: bob@example.com\nSubject: First\nDate: Mon, 1 Jan 2024 09:58:00 +0000\n" +
             "Message-ID: <1@example.com>\nMIME-Version: 1.0\nContent-Type: text/plain\n\nHello Bob\n\n" +
             "From carol@example.com Mon Jan  1 11:00:00 2024\n" +
             "From: Carol <carol@example.com>\nTo: bob@example.com\nSubject: Second\n" +
@@ -37,6 +38,10 @@ namespace Security.Tests.Readers
             Mail objFirst = objHarness.MailWithSubject("First");
             Assert.Equal("alice@example.com", objFirst.SenderEmailAddress);
             Assert.Equal("Hello Bob", objFirst.Body.Trim());
+            // the sent and received dates the mail list shows
+            DateTime dtDate = new DateTimeOffset(2024, 1, 1, 9, 58, 0, TimeSpan.Zero).LocalDateTime;
+            Assert.Equal(dtDate, objFirst.SentOn);
+            Assert.Equal(dtDate, objFirst.ReceivedDateTime);
 
             objHarness.Mails.Clear();
             Assert.Equal(2u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[0].m_objFolderID));

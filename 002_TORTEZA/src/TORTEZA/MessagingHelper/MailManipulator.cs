@@ -148,6 +148,7 @@ namespace TORTEZA.MessagingHelper
             objMail.BCC = p_objMessage.Bcc.ToString();
             objMail.Subject = p_objMessage.Subject;
             objMail.SentOn = p_objMessage.Date.LocalDateTime;
+            objMail.ReceivedDateTime = objMail.SentOn;
             objMail.InternetMessageID = p_objMessage.MessageId;
             objMail.Body = p_objMessage.TextBody;
             objMail.HTMLBody = p_objMessage.HtmlBody;
