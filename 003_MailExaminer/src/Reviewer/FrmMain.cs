@@ -155,6 +155,8 @@ namespace Reviewer
             CreateRequiredFolders();
             //initalising the BL object
             m_objBusinessLogic = new BusinessLogic();
+            // the preview controls take the preview folder and the no-preview image, as in the examiner
+            m_objBusinessLogic.Preview_SetProperties();
             
         }
         #endregion

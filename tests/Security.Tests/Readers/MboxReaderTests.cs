@@ -16,7 +16,7 @@ namespace Security.Tests.Readers
             "From: Alice <alice@example.com>\nTo: bob@example.com\nSubject: First\nDate: Mon, 1 Jan 2024 09:58:00 +0000\n" +
             "Message-ID: <1@example.com>\nMIME-Version: 1.0\nContent-Type: text/plain\n\nHello Bob\n\n" +
             "From carol@example.com Mon Jan  1 11:00:00 2024\n" +
-            "From: Carol <carol@example.com>\nTo: bob@example.com\nSubject: Second\n" +
+            "From: Carol <carol@example.com>\nTo: bob@example.com\nSubject: Second\nDate: Mon, 1 Jan 2024 10:58:00 +0000\n" +
             "Message-ID: <2@example.com>\nMIME-Version: 1.0\nContent-Type: multipart/mixed; boundary=\"b1\"\n\n" +
             "--b1\nContent-Type: text/plain\n\nSee the note\n--b1\nContent-Type: text/plain; name=\"note.txt\"\n" +
             "Content-Disposition: attachment; filename=\"note.txt\"\n\nnote text\n--b1--\n";

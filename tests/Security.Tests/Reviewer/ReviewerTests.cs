@@ -39,6 +39,11 @@ namespace Security.Tests.Reviewer
             p_objCase.BL.SerializeEvidenceDataTable();
             string strReviewFile = Path.Combine(Path.GetDirectoryName(typeof(global::Reviewer.FrmMain).Assembly.Location), "Case_Review.rew");
             File.Copy(MessageClass.str_SourceReviewFilePath, strReviewFile, true);
+            // the evidence's mails and attachments, uploaded beside it as UploadFilesForReview does
+            foreach (string strMap in new[] { MessageClass.str_MailMapFileName, MessageClass.str_AttachmentMapFileName })
+            {
+                File.Copy(Path.Combine(p_objCase.Dir, strMap), Path.Combine(Path.GetDirectoryName(strReviewFile), strMap), true);
+            }
             return strReviewFile;
         }
 
@@ -63,9 +68,15 @@ namespace Security.Tests.Reviewer
                     Assert.Equal("Mail count # 1", Field<Label>(objReviewer, "label_MailCnt").Text);
                     Assert.Equal("Attachment count # 1", Field<Label>(objReviewer, "label_AttachmentCnt").Text);
 
-                    // The reviewer comments the mail in its preview and saves
+                    // The reviewer sees the mail in its preview, comments it and saves
                     MailsList objMails = Field<MailsList>(objReviewer, "m_objMailsList");
                     Assert.True(ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress));
+                    Assert.Contains("Second", ListsTests.AllControls(objMails).Single(c => c.Name == "txtMessageHeader").Text);
+                    Assert.Contains("See the note", ListsTests.AllControls(objMails).Single(c => c.Name == "txtMessage").Text);
+                    AttachmentsList objAttachments = Field<AttachmentsList>(objReviewer, "m_objAttachmentList");
+                    objAttachments.dataGridView_AttachmentsItems.Rows[0].Selected = true;
+                    objAttachments.CallDataGridViewCellClickFor1stRow();
+                    Assert.True(ListsTests.PumpUntil(() => ListsTests.AllControls(objAttachments).Single(c => c.Name == "txtHex").Text.Contains("note text")));
                     objMails.AddCommentsTab();
                     Control[] arrControls = ListsTests.AllControls(objMails).ToArray();
                     arrControls.OfType<GalneVan.Widgets.SysMessagingPreviewList.TabControls.SysPreviewTabControl>().Single().SelectCommentsView();

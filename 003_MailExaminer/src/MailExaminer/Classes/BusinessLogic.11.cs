@@ -746,8 +746,11 @@ namespace MailExaminer.Classes
                 // A null ID is logged and gives a null result.
                 if (p_objAttachmentID == null)
                     throw new Exception("AttachmentID object is null.");
+                // In the Reviewer the attachment comes from the review's map file
+                if (m_htblReviewItems != null)
+                    objAttachment = m_htblReviewItems[p_objAttachmentID.GetUniqueID()];
                 // With no manager, null is returned.
-                if (m_objManager != null)
+                else if (m_objManager != null)
                     objAttachment = m_objManager.GetAttachment(SourceFilePath, p_objAttachmentID);
             }
             catch (Exception ex)

@@ -46,6 +46,12 @@ namespace MailExaminer.Classes
         /// </summary>
         internal bool m_blReviewClose = false;
 
+        /// <summary>
+        /// In the Reviewer: the evidence's mails and attachments by their unique IDs, read from the
+        /// map files that the examiner uploads beside the review file.
+        /// </summary>
+        private Hashtable m_htblReviewItems = null;
+
         #region Evidence List
 
         /// <summary>
@@ -390,6 +396,24 @@ namespace MailExaminer.Classes
                     objFS.Close();
                 }
                 m_blReviewClose = MessageClass.DeserializedReviewFileValues.ReviewStatus == MessageClass.ReviewStatus.ReviewClose;
+                // the items of the evidence, as SerializeEvidenceDataTable wrote them (a count, then the items)
+                m_htblReviewItems = new Hashtable();
+                foreach (string strMapFile in new string[] { MessageClass.str_MailMapFileName, MessageClass.str_AttachmentMapFileName })
+                {
+                    using (FileStream objMapFS = new FileStream(Path.Combine(Path.GetDirectoryName(p_strReviewFilePath), strMapFile), FileMode.Open, FileAccess.Read))
+                    {
+                        BinaryFormatter objBinForm = new BinaryFormatter();
+                        objBinForm.Deserialize(objMapFS);
+                        while (objMapFS.Position < objMapFS.Length)
+                        {
+                            object objItem = objBinForm.Deserialize(objMapFS);
+                            if (objItem is Mail)
+                                m_htblReviewItems[((Mail)objItem).m_objMailID.GetUniqueID()] = objItem;
+                            else if (objItem is Attachment)
+                                m_htblReviewItems[((Attachment)objItem).Attachment_ID.GetUniqueID()] = objItem;
+                        }
+                    }
+                }
             }
             catch (Exception ex)
             {

@@ -346,7 +346,8 @@ namespace MailExaminer.Classes
                 {
                     throw new Exception("MailID object is null.");
                 }
-                returnValue = m_objManager.GetMail(p_SelectedFilePath, p_objMailID);
+                // In the Reviewer no reader is loaded: the mail comes from the review's map file
+                returnValue = m_htblReviewItems != null ? m_htblReviewItems[p_objMailID.GetUniqueID()] : m_objManager.GetMail(p_SelectedFilePath, p_objMailID);
             }
             catch (Exception ex)
             {
