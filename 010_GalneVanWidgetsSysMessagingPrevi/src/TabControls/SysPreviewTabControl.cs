@@ -371,7 +371,7 @@ namespace GalneVan.Widgets.SysMessagingPreviewList.TabControls
             {
                 if (m_picNoPreview.Image == null && File.Exists(SysPreviewTabControl.Image_NoPreviewAvailableFilePath))
                 {
-                    m_picNoPreview.Image = Image.FromFile(SysPreviewTabControl.Image_NoPreviewAvailableFilePath);
+                    m_picNoPreview.Image = Image.FromStream(new MemoryStream(File.ReadAllBytes(SysPreviewTabControl.Image_NoPreviewAvailableFilePath)));
                 }
                 m_picNoPreview.Visible = true;
             }
