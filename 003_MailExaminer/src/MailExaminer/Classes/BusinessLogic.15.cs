@@ -156,8 +156,10 @@ namespace MailExaminer.Classes
             string strTabName = blMail ? MessageClass.constants.EvidenceListConstants.MailTabName : MessageClass.constants.EvidenceListConstants.AttachmentTabName;
 
             drEvidence[MessageClass.constants.EvidenceListDTCols.TYPE] = strType;
-            drEvidence[blMail ? MessageClass.constants.MailsDTCols.SELECT_ALL : MessageClass.constants.AttachmentsDTCols.SELECT_ALL] = false;
+            drEvidence[blMail ? MessageClass.constants.MailsDTCols.SELECT_ALL : MessageClass.constants.AttachmentsDTCols.SELECT] = false;
             drEvidence[MessageClass.constants.MailsDTCols.READER_ID] = strReaderID;
+            // An item in evidence counts as important until a reviewer marks it otherwise.
+            drEvidence[blMail ? MessageClass.constants.MailsDTCols.IMPORTANCE : MessageClass.constants.AttachmentsDTCols.IMPORTANCE] = true;
             m_dtEvidenceList.Rows.Add(drEvidence);
             MessageClass.AreAnyChangesMadeSinceLastSave = true;
 
