@@ -265,10 +265,13 @@ namespace Security.Tests.Examiner
             WriterExportInfo objDone = null;
             ManualResetEvent objComplete = new ManualResetEvent(false);
             objCase.BL.eExportComplete += i => { objDone = i; objComplete.Set(); };
+            objCase.BL.eExportStatus += i => { };
             objCase.BL.Export(objArgs);
 
             Assert.True(objComplete.WaitOne(30000));
             Assert.Equal(1u, objDone.SuccessExpCnt);
+            // the export report lists the mail
+            Assert.Equal("First", objCase.BL.m_objExportReportDt.Rows.Cast<DataRow>().Single()["Subject"]);
             string strFile = Directory.GetFiles(strDest, p_strPattern, SearchOption.AllDirectories).Single();
             Assert.Contains(p_strType == "EML" ? "Hello Bob" : "First", File.ReadAllText(strFile));
         }

@@ -865,10 +865,10 @@ namespace MailExaminer.Classes
             string strExportStatus = string.Empty;
             try
             {
-                // eUpdateAttachExportStatus is raised both before and after the report row is
+                // eExportStatus is raised both before and after the report row is
                 // added. With no subscriber the first call throws NullReferenceException, so no
                 // row is added.
-                eUpdateAttachExportStatus(p_objWriterExpPrgInfo);
+                eExportStatus(p_objWriterExpPrgInfo);
                 string strMessage = p_objWriterExpPrgInfo.Status;
                 if (p_objWriterExpPrgInfo.ExportStatus)
                 {
@@ -889,7 +889,7 @@ namespace MailExaminer.Classes
                 // AddColumnsToExportReportDataTable: source file, subject, exported file (here the
                 // status message), export status.
                 m_objExportReportDt.Rows.Add(new object[] { strSourceFilePath, p_objWriterExpPrgInfo.Subject, strMessage, strExportStatus });
-                eUpdateAttachExportStatus(p_objWriterExpPrgInfo);
+                eExportStatus(p_objWriterExpPrgInfo);
             }
             catch (Exception objException)
             {
@@ -965,9 +965,9 @@ namespace MailExaminer.Classes
         {
             try
             {
-                // With no subscriber to eGetExportPercent this throws, and the exception is only
+                // With no subscriber to UpdateExpPercent this throws, and the exception is only
                 // logged.
-                eGetExportPercent(p_iPercentage);
+                UpdateExpPercent(p_iPercentage);
             }
             catch (Exception objException)
             {
