@@ -660,6 +660,7 @@ namespace MailExaminer.Classes
                 // Caches and export selections are replaced with new instances rather than
                 // cleared, so any caller still holding an old reference keeps the old contents.
                 m_dictFilePathAndFolderDetails = new Dictionary<string, Dictionary<string, FolderItemsDataSource>>();
+                m_hshCachedMailIDs = new Hashtable();
                 m_AttachmentQueue = new Queue();
 
                 m_dictFolderIDAndFolderPath = new Dictionary<string, Folder>();

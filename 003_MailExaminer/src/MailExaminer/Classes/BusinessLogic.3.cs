@@ -428,6 +428,7 @@ namespace MailExaminer.Classes
         /// <summary>
         /// The unique IDs of the mails already cached. A mail that a scan handed on comes again
         /// with its folder's own items on the first click of the folder; it is cached once.
+        /// ResetVariables replaces it together with the cache.
         /// </summary>
         private Hashtable m_hshCachedMailIDs = new Hashtable();
 
