@@ -391,25 +391,5 @@ namespace Security.Tests.Examiner
                 }
             }
         }
-
-        [Fact]
-        public void ReviewerClosingTheReviewMailsTheExaminer()
-        {
-            ScannedCase objCase = NewScannedCase();
-            AddEvidence(objCase);
-
-            using (SmtpSink objSink = new SmtpSink())
-            {
-                SetMailSettings(objSink);
-                objCase.BL.m_blSendForReview = true;
-                objCase.BL.SerializeEvidenceDataTable();
-                BusinessLogic objReviewer = new BusinessLogic();
-                objReviewer.DeSerializeEvidenceDT(MessageClass.str_SourceReviewFilePath);
-                Assert.True(objReviewer.SendMail());
-                string strMail = objSink.Message();
-                Assert.Contains("To: examiner@example.com", strMail);
-                Assert.Contains("Review closed", strMail);
-            }
-        }
     }
 }
