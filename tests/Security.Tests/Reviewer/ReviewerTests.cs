@@ -49,6 +49,8 @@ namespace Security.Tests.Reviewer
 
         private static global::Reviewer.FrmMain OpenReviewer()
         {
+            // a new Reviewer process starts with no mail preview in progress (the flag is static)
+            MessageClass.MailPreviewInProgress = false;
             global::Reviewer.FrmMain objReviewer = new global::Reviewer.FrmMain();
             objReviewer.Show();
             Application.DoEvents();
