@@ -45,6 +45,8 @@ namespace Security.Tests.Lists
 
         internal static Form Show(Control p_objControl)
         {
+            // the controls' workers report back on this thread, as under Application.Run
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Form objForm = new Form { Width = 900, Height = 700 };
             p_objControl.Dock = DockStyle.Fill;
             objForm.Controls.Add(p_objControl);

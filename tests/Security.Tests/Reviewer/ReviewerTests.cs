@@ -49,8 +49,10 @@ namespace Security.Tests.Reviewer
 
         private static global::Reviewer.FrmMain OpenReviewer()
         {
-            // a new Reviewer process starts with no mail preview in progress (the flag is static)
+            // a new Reviewer process starts with no mail preview in progress (the flag is static), and its
+            // workers report back on the window's thread, as under Application.Run
             MessageClass.MailPreviewInProgress = false;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             global::Reviewer.FrmMain objReviewer = new global::Reviewer.FrmMain();
             objReviewer.Show();
             Application.DoEvents();
