@@ -2138,14 +2138,17 @@ namespace MailExaminer.Classes
         }
 
 
+        /// <summary>
+        /// Smart and Standard are the older names of the Quick scan that AddFile sets.
+        /// </summary>
         internal enum ScanType
         {
             Quick,
             Advance,
             FullScan,
             Basic,
-            Smart,
-            Standard
+            Smart = Quick,
+            Standard = Quick
         }
         /// <summary>
         /// Quick is the scan type until another is selected.

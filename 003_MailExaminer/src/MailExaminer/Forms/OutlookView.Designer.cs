@@ -312,6 +312,7 @@ namespace MailExaminer.Forms
             // 
             this.splitContainer1.Dock = DockStyle.Fill;
             this.splitContainer1.Name = "splitContainer1";
+            this.splitContainer1.Size = new Size(1024, 600);
             this.splitContainer1.Panel1.Controls.Add(this.exNavigationBar);
             this.splitContainer1.SplitterDistance = 260;
             this.splitContainer1.SplitterMoving += new SplitterCancelEventHandler(this.splitContainer1_SplitterMoving);

@@ -146,7 +146,8 @@ namespace GalneVan.Tools.SysDataGridView
                 // Grid columns must follow the table's column order. An out-of-range index is
                 // swallowed and the cell stays empty.
                 object o = m_dtCacheSource.Rows[e.RowIndex][e.ColumnIndex];
-                e.Value = o;
+                // An empty image cell gets null: Mono cannot format DBNull as an image.
+                e.Value = (o == DBNull.Value && Columns[e.ColumnIndex] is DataGridViewImageColumn) ? null : o;
             }
             catch (Exception ex)
             {}

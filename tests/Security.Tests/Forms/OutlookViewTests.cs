@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using MailExaminer.Classes;
+using MailExaminer.Forms;
+using Xunit;
+
+namespace Security.Tests.Forms
+{
+    /// <summary>
+    /// The examiner's main window, created behind the licence check (its Load, which holds the
+    /// check, is not run) and driven through its own handlers.
+    /// </summary>
+    [Collection("Examiner")]
+    public class OutlookViewTests
+    {
+        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+        private static T Field<T>(object p_obj, string p_strName)
+        {
+            return (T)typeof(OutlookView).GetField(p_strName, Members).GetValue(p_obj);
+        }
+
+        private static object Call(object p_obj, string p_strName, params object[] p_objArgs)
+        {
+            return p_obj.GetType().GetMethod(p_strName, Members).Invoke(p_obj, p_objArgs);
+        }
+
+        private static void Click(OutlookView p_objView, string p_strHandler)
+        {
+            Call(p_objView, p_strHandler, p_objView, EventArgs.Empty);
+        }
+
+        private static bool PumpUntil(Func<bool> p_objProbe, int p_intSeconds = 30)
+        {
+            DateTime dtEnd = DateTime.Now.AddSeconds(p_intSeconds);
+            while (!p_objProbe() && DateTime.Now < dtEnd)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return p_objProbe();
+        }
+
+        /// <summary>
+        /// Answers the dialogs the window opens: a message box with p_objAnswer, a dialog of a
+        /// type in p_dicActions with its action (run once the dialog is shown).
+        /// </summary>
+        private sealed class Dialogs : IDisposable
+        {
+            internal readonly List<string> Texts = new List<string>();
+            internal readonly Dictionary<Type, Action<Form>> Actions = new Dictionary<Type, Action<Form>>();
+            internal DialogResult Answer = DialogResult.Yes;
+            private readonly System.Windows.Forms.Timer m_objTimer = new System.Windows.Forms.Timer { Interval = 200 };
+            private readonly HashSet<Form> m_setDone = new HashSet<Form>();
+
+            internal Dialogs()
+            {
+                m_objTimer.Tick += delegate
+                {
+                    foreach (Form objForm in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !m_setDone.Contains(f)).ToList())
+                    {
+                        if (objForm.GetType().Name == "MessageBoxForm")
+                        {
+                            m_setDone.Add(objForm);
+                            Texts.Add((string)objForm.GetType().GetField("msgbox_text", Members).GetValue(objForm));
+                            objForm.DialogResult = Answer;
+                        }
+                        else if (Actions.ContainsKey(objForm.GetType()))
+                        {
+                            m_setDone.Add(objForm);
+                            Form objDialog = objForm;
+                            objDialog.BeginInvoke(new Action(() => Actions[objDialog.GetType()](objDialog)));
+                        }
+                    }
+                };
+                m_objTimer.Start();
+            }
+
+            public void Dispose()
+            {
+                m_objTimer.Dispose();
+            }
+        }
+
+        private static void Set(object p_objForm, string p_strControl, string p_strText)
+        {
+            ((Control)p_objForm.GetType().GetField(p_strControl, Members).GetValue(p_objForm)).Text = p_strText;
+        }
+
+        private static void Press(object p_objForm, string p_strButton)
+        {
+            ((Button)p_objForm.GetType().GetField(p_strButton, Members).GetValue(p_objForm)).PerformClick();
+        }
+
+        /// <summary>
+        /// The window as its Load leaves it after the licence check: the mail list in place and
+        /// the category, reader and writer catalogues loaded.
+        /// </summary>
+        private static OutlookView OpenBehindLicenceCheck()
+        {
+            OutlookView objView = new OutlookView();
+            // Load holds the licence check and FormClosing ends every process of the examiner's
+            // name; neither runs here.
+            typeof(Form).GetEvent("Load").RemoveEventHandler(objView, Delegate.CreateDelegate(typeof(EventHandler), objView, "OutlookView_Load"));
+            typeof(Form).GetEvent("FormClosing").RemoveEventHandler(objView, Delegate.CreateDelegate(typeof(FormClosingEventHandler), objView, "OutlookView_FormClosing_1"));
+            objView.Show();
+            MessageClass.m_strCurrentContext = null;
+            Click(objView, "exNavigationBar_Click");
+            BusinessLogic objBL = Field<BusinessLogic>(objView, "m_objBusinessLogic");
+            typeof(OutlookView).GetField("dt_Mails", Members).SetValue(objView, objBL.GetBlankMailsDataTable(null));
+            Call(objView, "AddColumnsToMailListDataGridView");
+            Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").BindDataTableToDataGridView(Field<System.Data.DataTable>(objView, "dt_Mails"));
+            objBL.LoadFileExtensionsAndTheirCategory();
+            string strXml = Path.GetDirectoryName(typeof(OutlookView).Assembly.Location) + "\\XML\\";
+            objBL.LoadAttachmentCategoryAndIcon(strXml + "AttachmentCategoryIconMapping.xml");
+            objBL.LoadSupportedSourceTypesAndIcon(strXml + "ReadersAndTheirIcons.xml");
+            objBL.LoadSupportedDestinationTypesAndIcon(strXml + "WritersAndTheirIcons.xml");
+            Application.DoEvents();
+            return objView;
+        }
+
+        [Fact]
+        public void NewCaseAndAddFileFillTheTreesAndTheMailList()
+        {
+            string strDir = Path.Combine(Path.GetTempPath(), "ov" + Path.GetRandomFileName());
+            Directory.CreateDirectory(strDir);
+            string strSource = Path.Combine(strDir, "Inbox.mbox");
+            File.WriteAllText(strSource, Readers.MboxReaderTests.Mbox, Encoding.ASCII);
+            string strCase = "Case " + DateTime.Now.Ticks;
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", strCase); Press(f, "btnAddCase"); };
+                Click(objView, "toolStrip_NewCase_Click");
+                Assert.Equal(strCase, MessageClass.str_CurrentCaseName);
+
+                objDialogs.Actions[typeof(AddFile)] = f =>
+                {
+                    ListView objTypes = (ListView)typeof(AddFile).GetField("listView_SupportedTypes", Members).GetValue(f);
+                    foreach (ListViewItem objItem in objTypes.Items)
+                    {
+                        objItem.Selected = objItem.Text.StartsWith("MBOX");
+                    }
+                    Set(f, "txtSelectedFilePath", strSource);
+                    ((RadioButton)typeof(AddFile).GetField("radioButton_Quick", Members).GetValue(f)).Checked = true;
+                    Press(f, "btnAddFile");
+                };
+                Click(objView, "toolStripButton_AddFile_Click");
+                TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
+                Assert.True(PumpUntil(() => !MessageClass.IsScanningGoingOn && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1
+                    && trvFolder.Nodes[0].Nodes[0].Nodes.Count == 1 && trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Count == 1, 60), string.Join("|", objDialogs.Texts));
+                Assert.StartsWith("Inbox.mbox", trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0].Text);
+                Assert.Equal(strCase, Field<TreeView>(objView, "trv_Contact").Nodes[0].Text);
+                Assert.Equal("Inbox.mbox", Field<TreeView>(objView, "trv_Search").Nodes[0].Nodes[0].Text);
+                Assert.Equal("Attachments", Field<TreeView>(objView, "treeView_Attachments").Nodes[0].Text);
+
+                // A click on the folder brings its mails into the mail list.
+                trvFolder.SelectedNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                var objGrid = Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").dataGridView_MailItems;
+                Func<string> objSubjects = () => objGrid.m_dtCacheSource == null ? "" : string.Join(",", objGrid.m_dtCacheSource.Rows.Cast<System.Data.DataRow>()
+                    .Select(r => Convert.ToString(r[MessageClass.constants.MailsDTCols.SUBJECT])).Distinct().OrderBy(t => t));
+                Assert.True(PumpUntil(() => objSubjects() == "First,Second"), objSubjects());
+            }
+        }
+    }
+}
