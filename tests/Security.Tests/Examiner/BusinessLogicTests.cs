@@ -21,7 +21,7 @@ namespace Security.Tests.Examiner
     public class BusinessLogicTests
     {
         /// <summary>A case with one scanned mbox (two mails, the second with note.txt).</summary>
-        private class ScannedCase
+        internal class ScannedCase
         {
             internal BusinessLogic BL;
             internal string Dir, Source;
@@ -30,7 +30,7 @@ namespace Security.Tests.Examiner
             internal DataTable Mails;
         }
 
-        private static ScannedCase NewScannedCase()
+        internal static ScannedCase NewScannedCase()
         {
             ScannedCase objCase = new ScannedCase();
             objCase.Dir = Path.Combine(Path.GetTempPath(), "ex" + Path.GetRandomFileName());
@@ -104,23 +104,39 @@ namespace Security.Tests.Examiner
             objCase.FolderNode.FilePath = objCase.Source;
             MessageClass.str_SelectedTreeNodeFolderID = objCase.Folder.m_objFolderID.m_strFolderID;
             MessageClass.str_SelectedTreeNodeUniqueFolderID = objCase.Folder.m_objFolderID.GetUniqueFolderID();
+            ManualResetEvent objFolderDone = new ManualResetEvent(false);
+            objCase.BL.FolderScanningCompletedEvent += f => objFolderDone.Set();
             objCase.BL.GetAllMailsOfSelectedFolder(objCase.FolderNode, null);
+            Assert.True(objFolderDone.WaitOne(30000));
+            // the rows of the folder cache, once no more come in (the mails the scan reported are
+            // dequeued together with the folder's own)
+            int intLastCount = -1;
             objCase.Mails = WaitFor(() =>
             {
-                bool blFound;
-                DataTable dt = objCase.BL.GetAllMailsOfSelectedFolderFromCache(objCase.FolderNode, out blFound);
-                return dt != null && dt.Select("Subject='First'").Length > 0 && dt.Select("Subject='Second'").Length > 0 ? dt : null;
+                try
+                {
+                    bool blFound;
+                    DataTable dt = objCase.BL.GetAllMailsOfSelectedFolderFromCache(objCase.FolderNode, out blFound);
+                    int intCount = dt == null ? -1 : dt.Rows.Count;
+                    bool blStable = intCount == intLastCount;
+                    intLastCount = intCount;
+                    return blStable && dt.Select("Subject='First'").Length > 0 && dt.Select("Subject='Second'").Length > 0 ? dt : null;
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
             });
             return objCase;
         }
 
-        private static T WaitFor<T>(Func<T> p_objProbe, int p_intSeconds = 30) where T : class
+        internal static T WaitFor<T>(Func<T> p_objProbe, int p_intSeconds = 30) where T : class
         {
             DateTime dtEnd = DateTime.Now.AddSeconds(p_intSeconds);
             T objResult;
             while ((objResult = p_objProbe()) == null && DateTime.Now < dtEnd)
             {
-                Thread.Sleep(100);
+                Thread.Sleep(250);
             }
             Assert.NotNull(objResult);
             return objResult;
@@ -129,6 +145,39 @@ namespace Security.Tests.Examiner
         private static DataRow MailRow(ScannedCase p_objCase, string p_strSubject)
         {
             return p_objCase.Mails.Rows.Cast<DataRow>().First(r => (string)r[MessageClass.constants.MailsDTCols.SUBJECT] == p_strSubject);
+        }
+
+        [Fact]
+        public void FurtherFilesScanOnTheSameWorkerThread()
+        {
+            ScannedCase objCase = NewScannedCase();
+            string strCategory, strClassName;
+            bool blStatus;
+            string strDll = objCase.BL.GetDllNameAndCategoryAndClassNameForReaderFromXmlFile(out strCategory, out strClassName, out blStatus);
+            string[] arrFiles = { Path.Combine(objCase.Dir, "Sent.mbox"), Path.Combine(objCase.Dir, "Old.mbox") };
+            foreach (string strFile in arrFiles)
+            {
+                File.WriteAllText(strFile, Readers.MboxReaderTests.Mbox, Encoding.ASCII);
+                CreateParam objCreateParam = new CreateParam();
+                objCreateParam.m_strSourcePath = strFile;
+                objCreateParam.m_strDestinationPath = objCase.Dir;
+                Assert.NotNull(objCase.BL.CreateInstance(strFile, MessageClass.str_DynamicDllsPath + "\\" + strDll, MessageClass.str_ReaderXmlFilePath,
+                    strClassName, new object[] { objCreateParam, "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}" }));
+            }
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhMail = true;
+            // the scan worker of the form runs on pool threads, so one thread scans several files
+            bool[] arrScanned = new bool[2];
+            Thread objScan = new Thread(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    arrScanned[i] = objCase.BL.Scan("MBOX", arrFiles[i], new ScanParams(TORTEZA.MailExaminerCommon.ScanType.Smart, 1, Mode.Tree, objCheck, null));
+                }
+            });
+            objScan.Start();
+            Assert.True(objScan.Join(30000));
+            Assert.True(arrScanned[0] && arrScanned[1]);
         }
 
         /// <summary>The grid rows of a table, as the mails and attachments lists hand them on.</summary>
@@ -142,11 +191,15 @@ namespace Security.Tests.Examiner
         }
 
         /// <summary>Adds mail "Second" and its attachment note.txt to the evidence list.</summary>
-        private static void AddEvidence(ScannedCase p_objCase)
+        internal static void AddEvidence(ScannedCase p_objCase)
         {
             string strSecond = (string)MailRow(p_objCase, "Second")[MessageClass.constants.MailsDTCols.COMPLETE_MAIL_ID];
             Assert.Equal(0, p_objCase.BL.AddDataToEvidenceList(GridRows(p_objCase.Mails, r => (string)r[MessageClass.constants.MailsDTCols.COMPLETE_MAIL_ID] == strSecond).GetRange(0, 1), MessageClass.EvidenceType.Mails));
-            DataTable dtAttachments = WaitFor(() => p_objCase.BL.GetAllAttachmentsFromFile(p_objCase.Source));
+            DataTable dtAttachments = WaitFor(() =>
+            {
+                DataTable dt = p_objCase.BL.GetAllAttachmentsFromFile(p_objCase.Source);
+                return dt != null && dt.Rows.Count > 0 ? dt : null;
+            });
             Assert.Equal(0, p_objCase.BL.AddDataToEvidenceList(GridRows(dtAttachments, r => true).GetRange(0, 1), MessageClass.EvidenceType.Attachment));
         }
 
@@ -240,7 +293,7 @@ namespace Security.Tests.Examiner
         }
 
         /// <summary>Mail settings pointing at a listener on this machine.</summary>
-        private static void SetMailSettings(SmtpSink p_objSink)
+        internal static void SetMailSettings(SmtpSink p_objSink)
         {
             MessageClass.MailSetting.SMTPServer = "127.0.0.1";
             MessageClass.MailSetting.Port = p_objSink.Port.ToString();
@@ -261,7 +314,7 @@ namespace Security.Tests.Examiner
             Directory.CreateDirectory(MessageClass.str_SourceReviewerFolderPath);
             foreach (string strName in new[] { "MailExaminer.exe", "MailExaminer.exe.config", "MailExaminer.exe.manifest" })
             {
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reviewer.dll"), MessageClass.str_SourceReviewerFolderPath + "\\" + strName, true);
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reviewer.exe"), MessageClass.str_SourceReviewerFolderPath + "\\" + strName, true);
             }
             MessageClass.str_SendForReviewSharedLocation = strShare;
 
@@ -304,12 +357,12 @@ namespace Security.Tests.Examiner
         {
             ScannedCase objCase = NewScannedCase();
             AddEvidence(objCase);
-            objCase.BL.m_blSendForReview = true;
-            objCase.BL.SerializeEvidenceDataTable();
 
             using (SmtpSink objSink = new SmtpSink())
             {
                 SetMailSettings(objSink);
+                objCase.BL.m_blSendForReview = true;
+                objCase.BL.SerializeEvidenceDataTable();
                 BusinessLogic objReviewer = new BusinessLogic();
                 objReviewer.DeSerializeEvidenceDT(MessageClass.str_SourceReviewFilePath);
                 Assert.True(objReviewer.SendMail());
