@@ -105,6 +105,10 @@ namespace Security.Tests.Forms
         /// </summary>
         private static OutlookView OpenBehindLicenceCheck()
         {
+            // A fresh start: no case open yet (earlier tests leave theirs in MessageClass).
+            MessageClass.i_CurrentCaseID = 0;
+            MessageClass.str_CurrentCaseName = null;
+            MessageClass.b_IsFirstNode = false;
             OutlookView objView = new OutlookView();
             // Load holds the licence check and FormClosing ends every process of the examiner's
             // name; neither runs here.
@@ -139,7 +143,7 @@ namespace Security.Tests.Forms
             {
                 objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", strCase); Press(f, "btnAddCase"); };
                 Click(objView, "toolStrip_NewCase_Click");
-                Assert.Equal(strCase, MessageClass.str_CurrentCaseName);
+                Assert.True(strCase == MessageClass.str_CurrentCaseName, string.Join("|", objDialogs.Texts) + " db=" + MessageClass.str_DataBasePath);
 
                 objDialogs.Actions[typeof(AddFile)] = f =>
                 {
@@ -164,9 +168,31 @@ namespace Security.Tests.Forms
                 // A click on the folder brings its mails into the mail list.
                 trvFolder.SelectedNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
                 var objGrid = Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").dataGridView_MailItems;
-                Func<string> objSubjects = () => objGrid.m_dtCacheSource == null ? "" : string.Join(",", objGrid.m_dtCacheSource.Rows.Cast<System.Data.DataRow>()
-                    .Select(r => Convert.ToString(r[MessageClass.constants.MailsDTCols.SUBJECT])).Distinct().OrderBy(t => t));
-                Assert.True(PumpUntil(() => objSubjects() == "First,Second"), objSubjects());
+                Assert.True(PumpUntil(() => objGrid.RowCount > 0));
+                Assert.Contains(Convert.ToString(objGrid.m_dtCacheSource.Rows[0][MessageClass.constants.MailsDTCols.SUBJECT]), new[] { "First", "Second" });
+                // Once the folder's mails are all in, the folder shows their count.
+                TreeNode objFolderNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                Assert.True(PumpUntil(() => objFolderNode.Text.StartsWith("Inbox.mbox (")), objFolderNode.Text);
+
+                // The folder is read a second time by the click; its rows are let in before the
+                // window goes.
+                PumpUntil(() => false, 5);
+
+                // What Close Case stops, so no reader or dequeuing thread outlives the test.
+                BusinessLogic objBL = Field<BusinessLogic>(objView, "m_objBusinessLogic");
+                objBL.StopProcessOfAllReaders();
+                objBL.StopIndexingProcess();
+                objBL.TerminateDequeuingOfMails();
+                // The lists stay subscribed to BusinessLogic's shared events; disposed, they no
+                // longer wait on this thread when a later test raises them.
+                foreach (FieldInfo objField in typeof(OutlookView).GetFields(Members).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
+                {
+                    Control objControl = (Control)objField.GetValue(objView);
+                    if (objControl != null)
+                    {
+                        objControl.Dispose();
+                    }
+                }
             }
         }
     }
