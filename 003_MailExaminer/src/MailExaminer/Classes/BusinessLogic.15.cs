@@ -46,6 +46,12 @@ namespace MailExaminer.Classes
         /// </summary>
         internal bool m_blReviewClose = false;
 
+        /// <summary>
+        /// In the Reviewer: the evidence's mails and attachments by their unique IDs, read from the
+        /// map files that the examiner uploads beside the review file.
+        /// </summary>
+        private Hashtable m_htblReviewItems = null;
+
         #region Evidence List
 
         /// <summary>
@@ -156,8 +162,10 @@ namespace MailExaminer.Classes
             string strTabName = blMail ? MessageClass.constants.EvidenceListConstants.MailTabName : MessageClass.constants.EvidenceListConstants.AttachmentTabName;
 
             drEvidence[MessageClass.constants.EvidenceListDTCols.TYPE] = strType;
-            drEvidence[blMail ? MessageClass.constants.MailsDTCols.SELECT_ALL : MessageClass.constants.AttachmentsDTCols.SELECT_ALL] = false;
+            drEvidence[blMail ? MessageClass.constants.MailsDTCols.SELECT_ALL : MessageClass.constants.AttachmentsDTCols.SELECT] = false;
             drEvidence[MessageClass.constants.MailsDTCols.READER_ID] = strReaderID;
+            // An item in evidence counts as important until a reviewer marks it otherwise.
+            drEvidence[blMail ? MessageClass.constants.MailsDTCols.IMPORTANCE : MessageClass.constants.AttachmentsDTCols.IMPORTANCE] = true;
             m_dtEvidenceList.Rows.Add(drEvidence);
             MessageClass.AreAnyChangesMadeSinceLastSave = true;
 
@@ -279,47 +287,62 @@ namespace MailExaminer.Classes
         {
             try
             {
-                MessageClass.SendForReviewViaMailInfo objInfo = new MessageClass.SendForReviewViaMailInfo();
-                objInfo.To = MessageClass.str_SendForReviewReviewerEmail;
-                objInfo.Subject = MessageClass.str_SendForReviewSubject;
-                objInfo.Mail_Message = MessageClass.str_SendForReviewMessage;
-
-                MailExaminerManager.Classes.Message.ExportValue objExportValue = new MailExaminerManager.Classes.Message.ExportValue();
-                objExportValue.MailIdList = new ArrayList();
-                if (p_drSelected.Table.Columns.Contains("ContactID"))
-                {
-                    ContactID objContactID = (ContactID)p_drSelected["ContactID"];
-                    objInfo.ExportItemType = exportType.ContactItems;
-                    objInfo.FileName = Convert.ToString(p_drSelected["FullName"]);
-                    objExportValue.FolderID = objContactID.m_objFolderID;
-                    objExportValue.ExportType = exportType.Contact;
-                    objExportValue.MailIdList.Add(objContactID);
-                }
-                else
-                {
-                    NodeDetails objDetails = (NodeDetails)p_drSelected[MessageClass.constants.MailsDTCols.ID];
-                    MailID objMailID = (MailID)objDetails.Tag;
-                    objInfo.ExportItemType = exportType.MaiItems;
-                    objInfo.FileName = Convert.ToString(p_drSelected[MessageClass.constants.MailsDTCols.SUBJECT]);
-                    objExportValue.FolderID = objMailID.m_objFolderID;
-                    objExportValue.FilePath = objDetails.FilePath;
-                    objExportValue.ExportType = exportType.EmailInGrid;
-                    objExportValue.MailIdList.Add(objMailID);
-                }
-                m_dicExpSingleMail.Clear();
-                m_dicExpSingleMail.Add(objExportValue.FolderID.m_strFolderID, objExportValue);
-
                 BackgroundWorker f_BGWrkSndReviewViaMail = new BackgroundWorker();
                 f_BGWrkSndReviewViaMail.DoWork += new DoWorkEventHandler(f_BGWrkSndReviewViaMail_DoWork);
                 f_BGWrkSndReviewViaMail.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_BGWrkSndReviewViaMail_RunWorkerCompleted);
                 m_objUploadPrg = new Forms.SendForReviewProgress();
-                f_BGWrkSndReviewViaMail.RunWorkerAsync(objInfo);
+                f_BGWrkSndReviewViaMail.RunWorkerAsync(GetSendForReviewViaMailInfo(p_drSelected));
                 m_objUploadPrg.ShowDialog();
             }
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "SendForReviewViaMail", ex);
             }
+        }
+
+        /// <summary>
+        /// The reviewer mail of the selected item; puts the item in the single-item export list and
+        /// creates the pdf writer the worker exports with.
+        /// </summary>
+        internal MessageClass.SendForReviewViaMailInfo GetSendForReviewViaMailInfo(DataRow p_drSelected)
+        {
+            MessageClass.SendForReviewViaMailInfo objInfo = new MessageClass.SendForReviewViaMailInfo();
+            objInfo.To = MessageClass.str_SendForReviewReviewerEmail;
+            objInfo.Subject = MessageClass.str_SendForReviewSubject;
+            objInfo.Mail_Message = MessageClass.str_SendForReviewMessage;
+
+            MailExaminerManager.Classes.Message.ExportValue objExportValue = new MailExaminerManager.Classes.Message.ExportValue();
+            objExportValue.MailIdList = new ArrayList();
+            if (p_drSelected.Table.Columns.Contains("ContactID"))
+            {
+                ContactID objContactID = (ContactID)p_drSelected["ContactID"];
+                objInfo.ExportItemType = exportType.ContactItems;
+                objInfo.FileName = Convert.ToString(p_drSelected["FullName"]);
+                objExportValue.FolderID = objContactID.m_objFolderID;
+                objExportValue.ExportType = exportType.Contact;
+                objExportValue.MailIdList.Add(objContactID);
+            }
+            else
+            {
+                NodeDetails objDetails = (NodeDetails)p_drSelected[MessageClass.constants.MailsDTCols.ID];
+                MailID objMailID = (MailID)objDetails.Tag;
+                objInfo.ExportItemType = exportType.MaiItems;
+                objInfo.FileName = Convert.ToString(p_drSelected[MessageClass.constants.MailsDTCols.SUBJECT]);
+                objExportValue.FolderID = objMailID.m_objFolderID;
+                objExportValue.FilePath = objDetails.FilePath;
+                objExportValue.ExportType = exportType.EmailInGrid;
+                objExportValue.MailIdList.Add(objMailID);
+            }
+            m_dicExpSingleMail.Clear();
+            m_dicExpSingleMail.Add(objExportValue.FolderID.m_strFolderID, objExportValue);
+
+            // the worker exports as "PDF": the pdf writer of Writer.xml, as the export forms create theirs
+            string strCategory, strClassName;
+            bool blIsNative;
+            string strDll = GetDllNameAndCategoryForWriterFromXmlFile("PDF", out strCategory, out strClassName, out blIsNative);
+            CreateInstance("PDF", MessageClass.str_DynamicDllsPath + "\\" + strDll + ".dll", MessageClass.str_WriterXmlFilePath, strClassName,
+                new object[] { new TORTEZA.Writer.SysWriterCommon.CreateWriterParams() });
+            return objInfo;
         }
 
         /// <summary>
@@ -388,6 +411,24 @@ namespace MailExaminer.Classes
                     objFS.Close();
                 }
                 m_blReviewClose = MessageClass.DeserializedReviewFileValues.ReviewStatus == MessageClass.ReviewStatus.ReviewClose;
+                // the items of the evidence, as SerializeEvidenceDataTable wrote them (a count, then the items)
+                m_htblReviewItems = new Hashtable();
+                foreach (string strMapFile in new string[] { MessageClass.str_MailMapFileName, MessageClass.str_AttachmentMapFileName })
+                {
+                    using (FileStream objMapFS = new FileStream(Path.Combine(Path.GetDirectoryName(p_strReviewFilePath), strMapFile), FileMode.Open, FileAccess.Read))
+                    {
+                        BinaryFormatter objBinForm = new BinaryFormatter();
+                        objBinForm.Deserialize(objMapFS);
+                        while (objMapFS.Position < objMapFS.Length)
+                        {
+                            object objItem = objBinForm.Deserialize(objMapFS);
+                            if (objItem is Mail)
+                                m_htblReviewItems[((Mail)objItem).m_objMailID.GetUniqueID()] = objItem;
+                            else if (objItem is Attachment)
+                                m_htblReviewItems[((Attachment)objItem).Attachment_ID.GetUniqueID()] = objItem;
+                        }
+                    }
+                }
             }
             catch (Exception ex)
             {

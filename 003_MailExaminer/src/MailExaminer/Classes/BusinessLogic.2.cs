@@ -660,6 +660,7 @@ namespace MailExaminer.Classes
                 // Caches and export selections are replaced with new instances rather than
                 // cleared, so any caller still holding an old reference keeps the old contents.
                 m_dictFilePathAndFolderDetails = new Dictionary<string, Dictionary<string, FolderItemsDataSource>>();
+                m_hshCachedMailIDs = new Hashtable();
                 m_AttachmentQueue = new Queue();
 
                 m_dictFolderIDAndFolderPath = new Dictionary<string, Folder>();
@@ -865,10 +866,10 @@ namespace MailExaminer.Classes
             string strExportStatus = string.Empty;
             try
             {
-                // eUpdateAttachExportStatus is raised both before and after the report row is
+                // eExportStatus is raised both before and after the report row is
                 // added. With no subscriber the first call throws NullReferenceException, so no
                 // row is added.
-                eUpdateAttachExportStatus(p_objWriterExpPrgInfo);
+                eExportStatus(p_objWriterExpPrgInfo);
                 string strMessage = p_objWriterExpPrgInfo.Status;
                 if (p_objWriterExpPrgInfo.ExportStatus)
                 {
@@ -889,7 +890,7 @@ namespace MailExaminer.Classes
                 // AddColumnsToExportReportDataTable: source file, subject, exported file (here the
                 // status message), export status.
                 m_objExportReportDt.Rows.Add(new object[] { strSourceFilePath, p_objWriterExpPrgInfo.Subject, strMessage, strExportStatus });
-                eUpdateAttachExportStatus(p_objWriterExpPrgInfo);
+                eExportStatus(p_objWriterExpPrgInfo);
             }
             catch (Exception objException)
             {
@@ -942,17 +943,17 @@ namespace MailExaminer.Classes
                     // Counts completion events across calls. It is never reset here, so the order
                     // of calls across exports decides which one reaches 3.
                     m_intExpCompleteEventCnt++;
-                    // In the evidence-list and search contexts eUpdateStatus is raised only when
+                    // In the evidence-list and search contexts eExportComplete is raised only when
                     // the counter reaches exactly 3. Calls 4 and above are ignored until the
                     // counter is reset somewhere else.
                     if (m_intExpCompleteEventCnt == 3)
                     {
-                        eUpdateStatus(p_objWriterExpPrgInfo);
+                        eExportComplete(p_objWriterExpPrgInfo);
                     }
                 }
                 else
                 {
-                    eUpdateStatus(p_objWriterExpPrgInfo);
+                    eExportComplete(p_objWriterExpPrgInfo);
                 }
             }
             catch (Exception objException)
@@ -965,9 +966,9 @@ namespace MailExaminer.Classes
         {
             try
             {
-                // With no subscriber to eGetExportPercent this throws, and the exception is only
+                // With no subscriber to UpdateExpPercent this throws, and the exception is only
                 // logged.
-                eGetExportPercent(p_iPercentage);
+                UpdateExpPercent(p_iPercentage);
             }
             catch (Exception objException)
             {
