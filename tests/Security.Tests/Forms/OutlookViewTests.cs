@@ -195,5 +195,48 @@ namespace Security.Tests.Forms
                 }
             }
         }
+        [Fact]
+        public void NavigationBarShowsTheSearchPanel()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                SplitContainer objSplit = Field<SplitContainer>(objView, "splitContainer1");
+                ExNavigationBarSelect(objView, "exNavigationPanel_Search");
+                Assert.IsType<SelriVel.Tools.SearchUI.SearchUserControl>(objSplit.Panel2.Controls.Cast<Control>().Single());
+                Assert.Equal("exNavigationPanel_Search", MessageClass.m_strCurrentContext);
+            }
+        }
+
+        [Fact]
+        public void JapaneseRelabelsTheMenus()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                try
+                {
+                    Click(objView, "jaToolStripMenuItem_Click");
+                    Assert.Equal("ファイル", Field<ToolStripMenuItem>(objView, "fileToolStripMenuItem1").Text);
+                    Assert.Equal("新規ケース", Field<ToolStripButton>(objView, "toolStripButton_NewCase").Text);
+                }
+                finally
+                {
+                    Click(objView, "enUSToolStripMenuItem_Click");
+                }
+                Assert.Equal("File", Field<ToolStripMenuItem>(objView, "fileToolStripMenuItem1").Text);
+            }
+        }
+
+        /// <summary>
+        /// A click on a panel's caption in the navigation bar.
+        /// </summary>
+        private static void ExNavigationBarSelect(OutlookView p_objView, string p_strPanel)
+        {
+            CG.Controls.NavigationBar.ExNavigationBar objBar = Field<CG.Controls.NavigationBar.ExNavigationBar>(p_objView, "exNavigationBar");
+            objBar.SelectedPanel = objBar.Controls.OfType<CG.Controls.NavigationBar.ExNavigationPanel>().Single(p => p.Name == p_strPanel);
+            Click(p_objView, "exNavigationBar_Click");
+            Application.DoEvents();
+        }
     }
 }
