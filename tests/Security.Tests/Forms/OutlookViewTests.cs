@@ -228,6 +228,65 @@ namespace Security.Tests.Forms
             }
         }
 
+        [Fact]
+        public void SavedCaseClosesAndOpensAgainFromRecentCases()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                string strCase = AddMbox(objView, objDialogs);
+                TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
+
+                Click(objView, "toolStripButton_SaveCase_Click");
+                Assert.Contains(MessageClass.constants.UTIL_MSG_CASE_SAVED_SUCCESSFULLY, objDialogs.Texts);
+                Click(objView, "toolStripButton_CloseCase_Click");
+                Assert.True(PumpUntil(() => trvFolder.Nodes.Count == 0));
+
+                objDialogs.Actions[typeof(RecentCases)] = f =>
+                {
+                    DataGridView objCases = f.Controls.OfType<DataGridView>().Single();
+                    objCases.CurrentCell = objCases.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[0].Value) == strCase).Cells[0];
+                    ((RecentCases)f).OpenSelectedCase();
+                };
+                Click(objView, "toolStripLabel_OpenCase_Click");
+                Assert.True(PumpUntil(() => !MessageClass.IsDeserializationInProgress && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1),
+                    string.Join("|", objDialogs.Texts));
+                Assert.Equal(strCase, trvFolder.Nodes[0].Text);
+                PumpUntil(() => false, 3);
+                Field<BusinessLogic>(objView, "m_objBusinessLogic").TerminateDequeuingOfMails();
+            }
+        }
+
+        /// <summary>
+        /// New Case and Add File of a two-mail mbox, through the window's dialogs; returns the case name.
+        /// </summary>
+        private static string AddMbox(OutlookView p_objView, Dialogs p_objDialogs)
+        {
+            string strDir = Path.Combine(Path.GetTempPath(), "ov" + Path.GetRandomFileName());
+            Directory.CreateDirectory(strDir);
+            string strSource = Path.Combine(strDir, "Inbox.mbox");
+            File.WriteAllText(strSource, Readers.MboxReaderTests.Mbox, Encoding.ASCII);
+            string strCase = "Case " + DateTime.Now.Ticks;
+            p_objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", strCase); Press(f, "btnAddCase"); };
+            Click(p_objView, "toolStrip_NewCase_Click");
+            p_objDialogs.Actions[typeof(AddFile)] = f =>
+            {
+                ListView objTypes = (ListView)typeof(AddFile).GetField("listView_SupportedTypes", Members).GetValue(f);
+                foreach (ListViewItem objItem in objTypes.Items)
+                {
+                    objItem.Selected = objItem.Text.StartsWith("MBOX");
+                }
+                Set(f, "txtSelectedFilePath", strSource);
+                ((RadioButton)typeof(AddFile).GetField("radioButton_Quick", Members).GetValue(f)).Checked = true;
+                Press(f, "btnAddFile");
+            };
+            Click(p_objView, "toolStripButton_AddFile_Click");
+            TreeView trvFolder = Field<TreeView>(p_objView, "trvFolder");
+            Assert.True(PumpUntil(() => !MessageClass.IsScanningGoingOn && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1
+                && trvFolder.Nodes[0].Nodes[0].Nodes.Count == 1 && trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Count == 1, 60));
+            return strCase;
+        }
+
         /// <summary>
         /// A click on a panel's caption in the navigation bar.
         /// </summary>
