@@ -39,13 +39,7 @@ namespace Security.Tests.Forms
 
         private static bool PumpUntil(Func<bool> p_objProbe, int p_intSeconds = 30)
         {
-            DateTime dtEnd = DateTime.Now.AddSeconds(p_intSeconds);
-            while (!p_objProbe() && DateTime.Now < dtEnd)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return p_objProbe();
+            return UiPump.Until(p_objProbe, p_intSeconds);
         }
 
         /// <summary>
@@ -109,6 +103,7 @@ namespace Security.Tests.Forms
             MessageClass.i_CurrentCaseID = 0;
             MessageClass.str_CurrentCaseName = null;
             MessageClass.b_IsFirstNode = false;
+            UiPump.Install();
             OutlookView objView = new OutlookView();
             // Load holds the licence check and FormClosing ends every process of the examiner's
             // name; neither runs here.

@@ -34,19 +34,12 @@ namespace Security.Tests.Lists
         /// <summary>Pumps the window messages until the probe holds (or the time is up).</summary>
         internal static bool PumpUntil(Func<bool> p_objProbe, int p_intSeconds = 30)
         {
-            DateTime dtEnd = DateTime.Now.AddSeconds(p_intSeconds);
-            while (!p_objProbe() && DateTime.Now < dtEnd)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            return p_objProbe();
+            return UiPump.Until(p_objProbe, p_intSeconds);
         }
 
         internal static Form Show(Control p_objControl)
         {
-            // the controls' workers report back on this thread, as under Application.Run
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            UiPump.Install();
             Form objForm = new Form { Width = 900, Height = 700 };
             p_objControl.Dock = DockStyle.Fill;
             objForm.Controls.Add(p_objControl);

@@ -49,10 +49,9 @@ namespace Security.Tests.Reviewer
 
         private static global::Reviewer.FrmMain OpenReviewer()
         {
-            // a new Reviewer process starts with no mail preview in progress (the flag is static), and its
-            // workers report back on the window's thread, as under Application.Run
+            // a new Reviewer process starts with no mail preview in progress (the flag is static)
             MessageClass.MailPreviewInProgress = false;
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            UiPump.Install();
             global::Reviewer.FrmMain objReviewer = new global::Reviewer.FrmMain();
             objReviewer.Show();
             Application.DoEvents();
