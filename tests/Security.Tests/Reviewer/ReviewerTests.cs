@@ -74,6 +74,8 @@ namespace Security.Tests.Reviewer
                     // The reviewer sees the mail in its preview, comments it and saves
                     MailsList objMails = Field<MailsList>(objReviewer, "m_objMailsList");
                     Assert.True(ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress));
+                    objMails.CallDataGridViewCellClickFor1stRow();
+                    Assert.True(ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress));
                     Assert.Contains("Second", ListsTests.AllControls(objMails).Single(c => c.Name == "txtMessageHeader").Text);
                     Assert.Contains("See the note", ListsTests.AllControls(objMails).Single(c => c.Name == "txtMessage").Text);
                     AttachmentsList objAttachments = Field<AttachmentsList>(objReviewer, "m_objAttachmentList");

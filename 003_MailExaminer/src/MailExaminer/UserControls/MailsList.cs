@@ -1821,6 +1821,9 @@ namespace MailExaminer.UserControls
 
                 m_objBusinessLogic.HideToolStripProgressOnStatucStrip();
 
+                // a preview that failed is done too: the next click may start another
+                MessageClass.MailPreviewInProgress = false;
+
                 m_objLogFile.LogError(CLASS_NAME, "m_objBgWorkerFileListOnSysGrid_RunWorkerCompleted", ex);
             }
         }
