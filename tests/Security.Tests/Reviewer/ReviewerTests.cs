@@ -73,12 +73,9 @@ namespace Security.Tests.Reviewer
 
                     // The reviewer sees the mail in its preview, comments it and saves
                     MailsList objMails = Field<MailsList>(objReviewer, "m_objMailsList");
-                    // The reviewer clicks the first mail. In this test process an examiner window of an earlier
-                    // test may still hold the (static) preview flag, which a Reviewer process of its own never shares.
-                    ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress, 5);
-                    MessageClass.MailPreviewInProgress = false;
+                    Assert.True(ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress));
                     objMails.CallDataGridViewCellClickFor1stRow();
-                    Assert.True(ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress && ListsTests.AllControls(objMails).Single(c => c.Name == "txtMessageHeader").Text.Contains("Second")));
+                    Assert.True(ListsTests.PumpUntil(() => !MessageClass.MailPreviewInProgress));
                     Assert.Contains("Second", ListsTests.AllControls(objMails).Single(c => c.Name == "txtMessageHeader").Text);
                     Assert.Contains("See the note", ListsTests.AllControls(objMails).Single(c => c.Name == "txtMessage").Text);
                     AttachmentsList objAttachments = Field<AttachmentsList>(objReviewer, "m_objAttachmentList");
