@@ -252,6 +252,32 @@ namespace Security.Tests.Forms
             }
         }
 
+        [Fact]
+        public void ChangedFontIsApplied()
+        {
+            Type typDialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                objDialogs.Actions[typDialogForm] = f =>
+                {
+                    FontDialog objDialog = (FontDialog)typDialogForm.GetFields(Members).Single(i => i.FieldType == typeof(CommonDialog)).GetValue(f);
+                    objDialog.Font = new Font(FontFamily.GenericSerif, 12);
+                    ((Button)typeof(FontDialog).GetField("okButton", Members).GetValue(objDialog)).PerformClick();
+                };
+                try
+                {
+                    Click(objView, "changeFontToolStripMenuItem_Click");
+                    Assert.Contains(MessageClass.constants.UTIL_MSG_FONT_APPLIED_SUCCESSFULLY, objDialogs.Texts);
+                    Assert.Equal(12, Field<TreeView>(objView, "trvFolder").Font.Size);
+                }
+                finally
+                {
+                    Click(objView, "applyDefaultToolStripMenuItem_Click");
+                }
+            }
+        }
+
         /// <summary>
         /// New Case and Add File of a two-mail mbox, through the window's dialogs; returns the case name.
         /// </summary>
