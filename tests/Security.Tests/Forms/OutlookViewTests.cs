@@ -253,6 +253,42 @@ namespace Security.Tests.Forms
         }
 
         [Fact]
+        public void CheckedFolderExportsToHtmlWithTheReport()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                AddMbox(objView, objDialogs);
+                // A folder is checked once its mails are counted, i.e. after a click has read it.
+                TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
+                TreeNode objFolderNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                trvFolder.SelectedNode = objFolderNode;
+                PumpUntil(() => objFolderNode.Text.StartsWith("Inbox.mbox (") && !objFolderNode.Text.Contains("Processing"));
+                Assert.Equal("Inbox.mbox (2)", objFolderNode.Text);
+                objFolderNode.Checked = true;
+                string strDest = Path.Combine(Path.GetTempPath(), "ex" + Path.GetRandomFileName());
+                Directory.CreateDirectory(strDest);
+                objDialogs.Actions[typeof(ExportOptions)] = f =>
+                {
+                    foreach (ListViewItem objItem in ((ListView)typeof(ExportOptions).GetField("listView_ExportOptions", Members).GetValue(f)).Items)
+                    {
+                        objItem.Selected = objItem.Text.Trim() == "HTML";
+                    }
+                    Set(f, "textBox_Dest", strDest);
+                    ((ExportOptions)f).m_strDestPath = strDest;
+                    Press(f, "button_OK");
+                };
+                string strCounts = null;
+                objDialogs.Actions[typeof(ExportReport)] = f => { strCounts = ((ExportReport)f).label_Counts.Text; f.Close(); };
+                Click(objView, "toolStripBtn_Export_Click");
+                Assert.True(PumpUntil(() => strCounts != null, 60), string.Join("|", objDialogs.Texts));
+                Assert.Contains("Exported : 2", strCounts);
+                Assert.Equal(2, Directory.GetFiles(strDest, "*.htm*", SearchOption.AllDirectories).Length);
+                Field<BusinessLogic>(objView, "m_objBusinessLogic").TerminateDequeuingOfMails();
+            }
+        }
+
+        [Fact]
         public void ChangedFontIsApplied()
         {
             Type typDialogForm = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);

@@ -567,8 +567,10 @@ namespace MailExaminer.Classes
             {
                 m_objLogFile.LogDebug("-------------***** Bfor of m_objManager_eventDequeCompleteNotify***** --------------- " + m_intDequeCompletedThreadCount);
                 // AdvanceScan waits until every worker started here has finished. Other folders
-                // wait until the folder's dequeue count catches up with its enqueue count. If that
-                // folder has no counter entry, the wait is skipped.
+                // wait until the folder's dequeue count catches up with its enqueue count, and
+                // for the workers started here: the reader's queue also hands on the mails a scan
+                // queued uncounted, so the count alone can be reached before the folder's rows are
+                // all cached.
                 if (folderID == "AdvanceScan")
                 {
                     while (objWorkerCounter.ActiveWorkerCount != 0)
@@ -578,7 +580,7 @@ namespace MailExaminer.Classes
                 }
                 else
                 {
-                    while (objQueueParam != null && objQueueParam.intEnqeueCounter > objQueueParam.intDeqeueCounter)
+                    while ((objQueueParam != null && objQueueParam.intEnqeueCounter > objQueueParam.intDeqeueCounter) || objWorkerCounter.ActiveWorkerCount > 0)
                     {
                         objWorkerCounter.AllWorkerCompletedEvent.WaitOne(1000, false);
                     };
