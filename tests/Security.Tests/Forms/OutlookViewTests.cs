@@ -191,7 +191,7 @@ namespace Security.Tests.Forms
             }
         }
         [Fact]
-        public void NavigationBarShowsTheSearchPanel()
+        public void NavigationBarShowsTheSearchAndContactsPanels()
         {
             using (Dialogs objDialogs = new Dialogs())
             using (OutlookView objView = OpenBehindLicenceCheck())
@@ -200,6 +200,10 @@ namespace Security.Tests.Forms
                 ExNavigationBarSelect(objView, "exNavigationPanel_Search");
                 Assert.IsType<SelriVel.Tools.SearchUI.SearchUserControl>(objSplit.Panel2.Controls.Cast<Control>().Single());
                 Assert.Equal("exNavigationPanel_Search", MessageClass.m_strCurrentContext);
+                ExNavigationBarSelect(objView, "exNavigationPanel_Contacts");
+                Assert.IsType<MailExaminer.UserControls.ContactList>(objSplit.Panel2.Controls.Cast<Control>().Single());
+                // The search panel, no longer on the window, is not disposed with it.
+                Field<Control>(objView, "m_objSearchControl").Dispose();
             }
         }
 
@@ -285,6 +289,51 @@ namespace Security.Tests.Forms
                 Assert.Contains("Exported : 2", strCounts);
                 Assert.Equal(2, Directory.GetFiles(strDest, "*.htm*", SearchOption.AllDirectories).Length);
                 Field<BusinessLogic>(objView, "m_objBusinessLogic").TerminateDequeuingOfMails();
+            }
+        }
+
+        [Fact]
+        public void MailSettingsAreSavedAndReadBack()
+        {
+            // The handler keeps the settings in the configuration file of the running program
+            // (Application.ExecutablePath), in a test the runner's: the examiner's own file stands
+            // in for it while the test runs.
+            string strConfig = Application.ExecutablePath + ".config";
+            string strKept = File.ReadAllText(strConfig);
+            File.Copy(typeof(OutlookView).Assembly.Location + ".config", strConfig, true);
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            try
+            {
+                string strServer = "smtp" + DateTime.Now.Ticks + ".test";
+                objDialogs.Actions[typeof(MailSettings)] = f =>
+                {
+                    Set(f, "textBox_SmtpServer", strServer);
+                    Set(f, "textBox_SenderEmailAddress", "examiner@example.com");
+                    Set(f, "textBox_Password", "secret");
+                    Set(f, "textBox_Port", "2525");
+                    Press(f, "button_Save");
+                };
+                Click(objView, "mailSettingsToolStripMenuItem_Click");
+                Assert.Contains(MessageClass.constants.UTIL_MSG_MAIL_SETTING_SUCCSSFULLY, objDialogs.Texts);
+
+                // The next opening of the dialog shows what the configuration file holds.
+                MessageClass.MailSetting.SMTPServer = null;
+                MessageClass.MailSetting.Port = null;
+                string strShown = null;
+                objDialogs.Actions[typeof(MailSettings)] = f =>
+                {
+                    strShown = ((Control)typeof(MailSettings).GetField("textBox_SmtpServer", Members).GetValue(f)).Text + ":"
+                        + ((Control)typeof(MailSettings).GetField("textBox_Port", Members).GetValue(f)).Text;
+                    Press(f, "button_Cancel");
+                };
+                Click(objView, "mailSettingsToolStripMenuItem_Click");
+                Assert.Equal(strServer + ":2525", strShown);
+                Assert.DoesNotContain(strServer, File.ReadAllText(strConfig));
+            }
+            finally
+            {
+                File.WriteAllText(strConfig, strKept);
             }
         }
 
