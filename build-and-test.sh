@@ -5,7 +5,10 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build Security.sln -nologo -v:q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-runner="$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
+# A copy of the runner: the program keeps its settings in the running exe's configuration file.
+runner_dir=$(mktemp -d)
+cp -r "$packages/xunit.runner.console/2.9.3/tools/net472/." "$runner_dir"
+runner="$runner_dir/xunit.console.exe"
 tests=tests/Security.Tests/bin/Security.Tests/Debug/Security.Tests.dll
 log=$(mktemp)
 status=0
