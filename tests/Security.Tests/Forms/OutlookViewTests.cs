@@ -296,11 +296,9 @@ namespace Security.Tests.Forms
         public void MailSettingsAreSavedAndReadBack()
         {
             // The handler keeps the settings in the configuration file of the running program
-            // (Application.ExecutablePath), in a test the runner's: the examiner's own file stands
-            // in for it while the test runs.
+            // (Application.ExecutablePath), in a test the runner's: it is put back afterwards.
             string strConfig = Application.ExecutablePath + ".config";
             string strKept = File.ReadAllText(strConfig);
-            File.Copy(typeof(OutlookView).Assembly.Location + ".config", strConfig, true);
             using (Dialogs objDialogs = new Dialogs())
             using (OutlookView objView = OpenBehindLicenceCheck())
             try
