@@ -142,7 +142,7 @@ namespace Security.Tests.Examiner
             return objResult;
         }
 
-        private static DataRow MailRow(ScannedCase p_objCase, string p_strSubject)
+        internal static DataRow MailRow(ScannedCase p_objCase, string p_strSubject)
         {
             return p_objCase.Mails.Rows.Cast<DataRow>().First(r => (string)r[MessageClass.constants.MailsDTCols.SUBJECT] == p_strSubject);
         }
@@ -308,9 +308,6 @@ namespace Security.Tests.Examiner
             MessageClass.MailSetting.Port = p_objSink.Port.ToString();
             MessageClass.MailSetting.SenderEmailAddress = "examiner@example.com";
             MessageClass.MailSetting.Password = "secret";
-            MessageClass.str_SendForReviewReviewerEmail = "reviewer@example.com";
-            MessageClass.str_SendForReviewSubject = "Please review";
-            MessageClass.str_SendForReviewMessage = "Case evidence";
         }
 
         [Fact]
@@ -319,23 +316,24 @@ namespace Security.Tests.Examiner
             ScannedCase objCase = NewScannedCase();
             AddEvidence(objCase);
             string strShare = Directory.CreateDirectory(Path.Combine(objCase.Dir, "share")).FullName;
-            // the Reviewer program that is uploaded with the review file, where the examiner looks for it
-            Directory.CreateDirectory(MessageClass.str_SourceReviewerFolderPath);
-            foreach (string strName in new[] { "MailExaminer.exe", "MailExaminer.exe.config", "MailExaminer.exe.manifest" })
-            {
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reviewer.exe"), MessageClass.str_SourceReviewerFolderPath + "\\" + strName, true);
-            }
-            MessageClass.str_SendForReviewSharedLocation = strShare;
 
             using (SmtpSink objSink = new SmtpSink())
+            using (SendReviewAnswers objAnswers = new SendReviewAnswers { Location = strShare })
             {
                 SetMailSettings(objSink);
-                // the work of SendForReviewViaSharedLocation's worker
-                objCase.BL.m_blSendForReview = true;
-                objCase.BL.SerializeEvidenceDataTable();
-                Assert.True(objCase.BL.UploadFilesForReview());
-                Assert.True(objCase.BL.SendMailReviewViaSharedLocation());
-                Assert.Contains("reviewer@example.com", objSink.Message());
+                // Send for review > Via shared location, as the evidence list's menu calls it
+                objCase.BL.SendForReview("Via shared location", null);
+                Assert.True(objAnswers.LocationShown);
+                Assert.Equal(new[] { MessageClass.constants.UTIL_MSG_MAIL_SENT_SUCCESSFULLY }, objAnswers.Texts);
+                string strMail = objSink.Message();
+                Assert.Contains("To: reviewer@example.com", strMail);
+                Assert.Contains("Subject: Please review", strMail);
+            }
+            // the review file, its mapping files and the Reviewer, uploaded together
+            string strUploaded = Directory.GetDirectories(strShare).Single();
+            foreach (string strName in new[] { MessageClass.str_MailMapFileName, MessageClass.str_AttachmentMapFileName, "MailExaminer.exe", "MailExaminer.exe.config", "MailExaminer.exe.manifest" })
+            {
+                Assert.True(File.Exists(Path.Combine(strUploaded, strName)), strName);
             }
             string strReviewFile = Directory.GetFiles(strShare, "*.rew", SearchOption.AllDirectories).Single();
 
@@ -366,15 +364,13 @@ namespace Security.Tests.Examiner
         {
             ScannedCase objCase = NewScannedCase();
             using (SmtpSink objSink = new SmtpSink())
+            using (SendReviewAnswers objAnswers = new SendReviewAnswers())
             {
                 SetMailSettings(objSink);
-                // the work of SendForReviewViaMail on the selected mail (as OutlookView passes it), its
-                // worker, and of the worker's completed handler up to its alert
-                MessageClass.SendForReviewViaMailInfo objInfo = objCase.BL.GetSendForReviewViaMailInfo(MailRow(objCase, "First"));
-                typeof(BusinessLogic).GetMethod("f_BGWrkSndReviewViaMail_DoWork", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(objCase.BL, new object[] { null, new System.ComponentModel.DoWorkEventArgs(objInfo) });
-                Assert.True(objCase.BL.SendMailReviewViaMail(MessageClass.str_AppDestinationPathWithoutCase + "\\" + objInfo.FileName + ".pdf",
-                    objInfo.To, objInfo.Subject, objInfo.Mail_Message));
+                // Send for review > Via mail on the selected mail, as the mails list's menu calls it
+                objCase.BL.SendForReview("Via mail", MailRow(objCase, "First"));
+                Assert.False(objAnswers.LocationShown);
+                Assert.Equal(new[] { MessageClass.constants.UTIL_MSG_MAIL_SENT_SUCCESSFULLY }, objAnswers.Texts);
 
                 string strMail = objSink.Message();
                 Assert.Contains("To: reviewer@example.com", strMail);

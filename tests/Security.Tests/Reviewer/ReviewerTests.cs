@@ -24,25 +24,26 @@ namespace Security.Tests.Reviewer
 
         /// <summary>
         /// The examiner's case with mail "Second" and note.txt in evidence, sent for review by
-        /// examiner@example.com; its review file is put beside Reviewer's program.
+        /// examiner@example.com to a shared folder; its review file is put beside Reviewer's program.
         /// </summary>
         private static string SendForReview(out BusinessLogicTests.ScannedCase p_objCase)
         {
             p_objCase = BusinessLogicTests.NewScannedCase();
             BusinessLogicTests.AddEvidence(p_objCase);
+            string strShare = Directory.CreateDirectory(Path.Combine(p_objCase.Dir, "share")).FullName;
             using (SmtpSink objSink = new SmtpSink())
+            using (SendReviewAnswers objAnswers = new SendReviewAnswers { Location = strShare })
             {
                 BusinessLogicTests.SetMailSettings(objSink);
+                p_objCase.BL.SendForReview("Via shared location", null);
             }
-            MessageClass.str_SendForReviewSharedLocation = p_objCase.Dir;
-            p_objCase.BL.m_blSendForReview = true;
-            p_objCase.BL.SerializeEvidenceDataTable();
+            // the review file and the evidence's mails and attachments, uploaded beside it
+            string strUploaded = Directory.GetDirectories(strShare).Single();
             string strReviewFile = Path.Combine(Path.GetDirectoryName(typeof(global::Reviewer.FrmMain).Assembly.Location), "Case_Review.rew");
-            File.Copy(MessageClass.str_SourceReviewFilePath, strReviewFile, true);
-            // the evidence's mails and attachments, uploaded beside it as UploadFilesForReview does
+            File.Copy(Directory.GetFiles(strUploaded, "*.rew").Single(), strReviewFile, true);
             foreach (string strMap in new[] { MessageClass.str_MailMapFileName, MessageClass.str_AttachmentMapFileName })
             {
-                File.Copy(Path.Combine(p_objCase.Dir, strMap), Path.Combine(Path.GetDirectoryName(strReviewFile), strMap), true);
+                File.Copy(Path.Combine(strUploaded, strMap), Path.Combine(Path.GetDirectoryName(strReviewFile), strMap), true);
             }
             return strReviewFile;
         }

@@ -287,6 +287,10 @@ namespace MailExaminer.Classes
         {
             try
             {
+                if (!ShowSendReview(false))
+                {
+                    return;
+                }
                 BackgroundWorker f_BGWrkSndReviewViaMail = new BackgroundWorker();
                 f_BGWrkSndReviewViaMail.DoWork += new DoWorkEventHandler(f_BGWrkSndReviewViaMail_DoWork);
                 f_BGWrkSndReviewViaMail.RunWorkerCompleted += new RunWorkerCompletedEventHandler(f_BGWrkSndReviewViaMail_RunWorkerCompleted);
@@ -346,6 +350,22 @@ namespace MailExaminer.Classes
         }
 
         /// <summary>
+        /// Shows the send-review form for the reviewer's address, subject and message (and the
+        /// shared location); false when it is cancelled, and then nothing is sent.
+        /// </summary>
+        internal bool ShowSendReview(bool p_blSharedLocation)
+        {
+            Forms.SendReview objSendReview = new Forms.SendReview(p_blSharedLocation, m_objSYSLocal, this, m_font);
+            objSendReview.ShowDialog();
+            if (objSendReview.m_blCancel)
+            {
+                MessageClass.m_bIsExportViaSendForReview = false;
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Writes the review file, uploads it with the Reviewer to the shared location and mails
         /// the reviewer the link.
         /// </summary>
@@ -353,6 +373,10 @@ namespace MailExaminer.Classes
         {
             try
             {
+                if (!ShowSendReview(true))
+                {
+                    return;
+                }
                 if (string.IsNullOrEmpty(MessageClass.str_SendForReviewSharedLocation))
                 {
                     MessageClass.str_SendForReviewSharedLocation = GetReviewFileSharedLocationPath();

@@ -841,6 +841,10 @@ namespace MailExaminer.UserControls
         /// </summary>
         private void SendForReviewViaMail()
         {
+            if (!m_objBusinessLogic.ShowSendReview(false))
+            {
+                return;
+            }
             DataGridViewRow lobjRow = dataGridView_AttachmentsItems.SelectedRows[0];
             var lobjTag = (MailExaminer.Classes.BusinessLogic.NodeDetails)lobjRow.Cells[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_ID_CLASS_OBJECT].Value;
             var lobjAttach = new MailExaminerManager.Classes.Message.ExportValue();
@@ -867,6 +871,10 @@ namespace MailExaminer.UserControls
         /// </summary>
         private void SendForReviewViaSharedLocation()
         {
+            if (!m_objBusinessLogic.ShowSendReview(true))
+            {
+                return;
+            }
             if (String.IsNullOrEmpty(MessageClass.str_SendForReviewSharedLocation))
             {
                 MessageClass.str_SendForReviewSharedLocation = m_objBusinessLogic.GetReviewFileSharedLocationPath();
