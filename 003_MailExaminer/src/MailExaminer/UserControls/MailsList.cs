@@ -277,8 +277,6 @@ namespace MailExaminer.UserControls
                 InitializeComponent();
                 
 
-                dataGridView_MailItems.CellMouseClick += new DataGridViewCellMouseEventHandler(dataGridView_MailItems_MouseClick);
-
                 ckBox = new CheckBox();
                 ckBox.CheckedChanged += new EventHandler(ckBox_CheckedChanged);
                 m_objBusinessLogic = p_objBusibessLogic;
@@ -445,11 +443,11 @@ namespace MailExaminer.UserControls
                     MessageClass.m_bIsExportViaSendForReview = false;
                     // A right-click on a different row first runs a synthetic cell click on column
                     // 2, row e.RowIndex. That loads the row's preview the same way a left-click
-                    // would, before the menu appears.
+                    // would, while the menu appears.
                     if (e.RowIndex != MessageClass.LastMailListDGVRowIndexSelected)
                     {
                         DataGridViewCellEventArgs dataGridViewCellEventArgs = new DataGridViewCellEventArgs(2, e.RowIndex);
-                        dataGridView_MailItems_CellClick(sender, dataGridViewCellEventArgs);
+                        dataGridView_MailItems_CellClick("rightClick", dataGridViewCellEventArgs);
                     }
                     DataGridViewRow objDataGridViewRow = null;
                     objDataGridViewRow = dataGridView_MailItems.Rows[e.RowIndex];
@@ -462,12 +460,6 @@ namespace MailExaminer.UserControls
                     }
                     
                     dataGridView_MailItems.Rows[e.RowIndex].Selected = true;
-                    // The synthetic cell click above may have started a preview, so the flag is
-                    // checked again before a menu is built.
-                    if (MessageClass.MailPreviewInProgress)
-                    {
-                        return;
-                    }
                     // This records the row whose preview is shown; the next right-click compares
                     // against it to decide whether to reload.
                     MessageClass.LastMailListDGVRowIndexSelected = e.RowIndex;
@@ -1498,6 +1490,12 @@ namespace MailExaminer.UserControls
         {
             try
             {
+                // The grid raises CellClick for a right click too; that click is the menu's
+                // (dataGridView_MailItems_MouseClick), which loads a newly clicked row itself.
+                if (sender == dataGridView_MailItems && Control.MouseButtons == MouseButtons.Right)
+                {
+                    return;
+                }
                 if (MessageClass.MailPreviewInProgress)
                 {
                     return;
