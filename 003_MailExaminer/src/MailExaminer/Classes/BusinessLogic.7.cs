@@ -447,7 +447,7 @@ namespace MailExaminer.Classes
                     {
                         string Category = Convert.ToString(row["Category"]);
                         string IconPath = Convert.ToString(row["IconPath"]);
-                        Image objImage = Image.FromFile(IconPath);
+                        Image objImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(IconPath)));
                         p_objImageList.Images.Add(Category.ToLower(), objImage);
                         // The counter moves only after the image is added, so a row whose icon
                         // fails to load gets no index and later rows stay aligned with the list.
@@ -579,7 +579,7 @@ namespace MailExaminer.Classes
                                     {
                                         objReaderSupportedScanModes.AdvanceScan = true;
                                     }
-                                    else if (MessageClass.ScanType.Quick.ToString().ToLower() == SupportedScanModes[i].ToLower())
+                                    else if (nameof(MessageClass.ScanType.Quick).ToLower() == SupportedScanModes[i].ToLower())
                                     {
                                         objReaderSupportedScanModes.QuickScan = true;
                                     }
