@@ -606,6 +606,8 @@ namespace MailExaminer.Classes
                         ar();
                     if (ax != null)
                         ax(SourceFilePath);
+                    if (eventRaiseScanComplete != null)
+                        eventRaiseScanComplete();
                     m_objManager_eventDequeCompleteNotify();
                     if (bp != null)
                         bp(folderID);

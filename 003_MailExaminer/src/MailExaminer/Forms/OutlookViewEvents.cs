@@ -463,7 +463,7 @@ namespace MailExaminer.Forms
                         // the result.
                         if (!MailExaminer.Classes.MessageClass.IsProcessStopped)
                         {
-                            if (MailExaminer.Classes.MessageClass.objSelectedScanType == MailExaminer.Classes.MessageClass.ScanType.FullScan)
+                            if (MailExaminer.Classes.MessageClass.objSelectedScanType == MailExaminer.Classes.MessageClass.ScanType.Quick)
                             {
                                 PrinoVex.Gadgets.Util.ShowAlert(
                                     MessageClass.str_CompanyName,
@@ -487,7 +487,7 @@ namespace MailExaminer.Forms
                         RemoveSourceFileFromTreeViewAndReaderMappingDT();
 
                         // The folder tree is re-enabled here because the completed handler does so
-                        // only for full scans.
+                        // only for quick scans.
                         EnableOrDisableTreeViewControl(trvFolder, true);
                     }
                     else
@@ -615,7 +615,7 @@ namespace MailExaminer.Forms
                     // attempted.
                     if (p_TreeView != null && p_TreeView.Nodes.Count > 0 && p_TreeNodeToRemove != null)
                     {
-                        p_TreeView.Nodes.Remove(p_TreeNodeToRemove);
+                        p_TreeNodeToRemove.Remove();
                     }
                 }
             }
@@ -724,9 +724,9 @@ namespace MailExaminer.Forms
         {
             try
             {
-                // This handler only does cleanup after a full scan; other scan types get no
-                // cleanup here.
-                if (MailExaminer.Classes.MessageClass.objSelectedScanType == MailExaminer.Classes.MessageClass.ScanType.FullScan)
+                // This handler only does cleanup after a quick scan; an advance scan ends in
+                // m_objBusinessLogic_eventRaiseScanComplete.
+                if (MailExaminer.Classes.MessageClass.objSelectedScanType == MailExaminer.Classes.MessageClass.ScanType.Quick)
                 {
                     MailExaminer.Classes.MessageClass.IsScanningGoingOn = false;
 
@@ -774,7 +774,7 @@ namespace MailExaminer.Forms
 
                     trvFolder.Update();
                     trvFolder.Refresh();
-                    // The folder tree is re-enabled after a full scan whether it succeeded or not.
+                    // The folder tree is re-enabled after a quick scan whether it succeeded or not.
                     trvFolder.Enabled = true;
                 }
 
