@@ -411,6 +411,7 @@ namespace MailExaminer.Classes
                 if (p_mailboxId.Equals(p_parentFolderId))
                 {
                     trvFolder.Invoke((AddChildNode)AddChildNodee, new object[] { Node, p_newNode });
+                    return;
                 }
                 if (m_dictFolderIDAndFolderPath.ContainsKey(p_parentFolderId))
                 {
@@ -508,13 +509,14 @@ namespace MailExaminer.Classes
                                                     NodeDetails objNodeDetail = (NodeDetails)tagvalue.Tag;
                                                     TORTEZA.SysMessagingItems.Mailbox objMailBox = (TORTEZA.SysMessagingItems.Mailbox)objNodeDetail.Tag;
                                                     // p_parentFolderId is reassigned here, so the
-                                                    // addFolderNode calls that follow in this branch use
-                                                    // the mailbox ID and not the ID passed in.
+                                                    // addFolderNode call below uses the mailbox ID and
+                                                    // not the ID passed in; the node is placed once.
                                                     p_parentFolderId = (((TORTEZA.SysMessagingItems.Mailbox)objNodeDetail.Tag)).m_objMailboxID.GetUniqueID();
                                                     if (p_parentFolderId == Node.Name)
                                                     {
                                                         addFolderNode(trvFolder, Node, p_folderId, p_parentFolderId, p_newNode,true);
                                                     }
+                                                    break;
                                                 }
                                                 if (folder.m_FolderType == TORTEZA.SysMessagingItems.FolderType.Contacts)
                                                 {
