@@ -341,9 +341,6 @@ namespace MailExaminer.Forms
                 // unknown name throws, and the exception is logged.
                 CaseDetails = TORTEZA.MailExaminerCommon.CaseTabInfo.getTableWithCaseCols();
                 DataRow drNewCase = CaseDetails.NewRow();
-                // The row carries the global current case ID. For an edit, that ID identifies
-                // which case UpdateExistingCase changes.
-                drNewCase["CaseID"] = MessageClass.i_CurrentCaseID;
                 drNewCase["CaseName"] = txtCaseName.Text.Trim();
                 drNewCase["CaseDescription"] = txtCaseDescription.Text.Trim();
                 drNewCase["CaseInvestigator"] = txtInvestigator.Text.Trim();

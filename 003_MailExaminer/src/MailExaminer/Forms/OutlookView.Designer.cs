@@ -234,7 +234,6 @@ namespace MailExaminer.Forms
             this.toolStripButton_NewCase.Click += new System.EventHandler(this.toolStrip_NewCase_Click);
             this.toolStripButton_OpenCase.Name = "toolStripButton_OpenCase";
             this.toolStripButton_OpenCase.Text = "Open Case";
-            this.toolStripButton_OpenCase.Enabled = false;
             this.toolStripButton_OpenCase.Image = Res.open_exiting_case_16x16;
             this.toolStripButton_OpenCase.Click += new System.EventHandler(this.toolStripLabel_OpenCase_Click);
             this.toolStripButton_SaveCase.Name = "toolStripButton_SaveCase";
