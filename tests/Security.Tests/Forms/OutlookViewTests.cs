@@ -20,24 +20,24 @@ namespace Security.Tests.Forms
     [Collection("Examiner")]
     public class OutlookViewTests
     {
-        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+        internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
-        private static T Field<T>(object p_obj, string p_strName)
+        internal static T Field<T>(object p_obj, string p_strName)
         {
             return (T)typeof(OutlookView).GetField(p_strName, Members).GetValue(p_obj);
         }
 
-        private static object Call(object p_obj, string p_strName, params object[] p_objArgs)
+        internal static object Call(object p_obj, string p_strName, params object[] p_objArgs)
         {
             return p_obj.GetType().GetMethod(p_strName, Members).Invoke(p_obj, p_objArgs);
         }
 
-        private static void Click(OutlookView p_objView, string p_strHandler)
+        internal static void Click(OutlookView p_objView, string p_strHandler)
         {
             Call(p_objView, p_strHandler, p_objView, EventArgs.Empty);
         }
 
-        private static bool PumpUntil(Func<bool> p_objProbe, int p_intSeconds = 30)
+        internal static bool PumpUntil(Func<bool> p_objProbe, int p_intSeconds = 30)
         {
             return UiPump.Until(p_objProbe, p_intSeconds);
         }
@@ -46,7 +46,7 @@ namespace Security.Tests.Forms
         /// Answers the dialogs the window opens: a message box with p_objAnswer, a dialog of a
         /// type in p_dicActions with its action (run once the dialog is shown).
         /// </summary>
-        private sealed class Dialogs : IDisposable
+        internal sealed class Dialogs : IDisposable
         {
             internal readonly List<string> Texts = new List<string>();
             internal readonly Dictionary<Type, Action<Form>> Actions = new Dictionary<Type, Action<Form>>();
@@ -83,12 +83,12 @@ namespace Security.Tests.Forms
             }
         }
 
-        private static void Set(object p_objForm, string p_strControl, string p_strText)
+        internal static void Set(object p_objForm, string p_strControl, string p_strText)
         {
             ((Control)p_objForm.GetType().GetField(p_strControl, Members).GetValue(p_objForm)).Text = p_strText;
         }
 
-        private static void Press(object p_objForm, string p_strButton)
+        internal static void Press(object p_objForm, string p_strButton)
         {
             ((Button)p_objForm.GetType().GetField(p_strButton, Members).GetValue(p_objForm)).PerformClick();
         }
@@ -97,7 +97,7 @@ namespace Security.Tests.Forms
         /// The window as its Load leaves it after the licence check: the mail list in place and
         /// the category, reader and writer catalogues loaded.
         /// </summary>
-        private static OutlookView OpenBehindLicenceCheck()
+        internal static OutlookView OpenBehindLicenceCheck()
         {
             // A fresh start: no case open yet (earlier tests leave theirs in MessageClass).
             MessageClass.i_CurrentCaseID = 0;

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using MailExaminer.Classes;
+using MailExaminer.Forms;
+using Xunit;
+using V = Security.Tests.Forms.OutlookViewTests;
+
+namespace Security.Tests.Forms
+{
+    /// <summary>
+    /// Add File in the examiner's window, behind the licence check: the scan ends through the
+    /// window's own handlers and gives the window back.
+    /// </summary>
+    [Collection("Examiner")]
+    public class ScanTests
+    {
+        /// <summary>
+        /// Add File of p_strSource as the catalogue's type p_strType, with the scan mode the dialog
+        /// offers for it; returns whether that mode is Quick.
+        /// </summary>
+        private static bool AddFile(OutlookView p_objView, V.Dialogs p_objDialogs, string p_strType, string p_strSource)
+        {
+            bool blQuick = false;
+            p_objDialogs.Actions[typeof(AddFile)] = f =>
+            {
+                foreach (ListViewItem objItem in ((ListView)typeof(AddFile).GetField("listView_SupportedTypes", V.Members).GetValue(f)).Items)
+                {
+                    objItem.Selected = objItem.Text.StartsWith(p_strType);
+                }
+                RadioButton objQuick = (RadioButton)typeof(AddFile).GetField("radioButton_Quick", V.Members).GetValue(f);
+                blQuick = objQuick.Enabled && objQuick.Checked;
+                V.Set(f, "txtSelectedFilePath", p_strSource);
+                V.Press(f, "btnAddFile");
+            };
+            V.Click(p_objView, "toolStripButton_AddFile_Click");
+            return blQuick;
+        }
+
+        /// <summary>
+        /// Waits until the window tells the scan of p_strFile ended and gives back its menus.
+        /// </summary>
+        private static bool ScanEnded(OutlookView p_objView, V.Dialogs p_objDialogs, string p_strFile)
+        {
+            return V.PumpUntil(() => p_objDialogs.Texts.Contains(MessageClass.constants.UTIL_MSG_FILE + " \"" + p_strFile + "\" " + MessageClass.constants.UTIL_MSG_SCAN_COMPLETE)
+                && V.Field<MenuStrip>(p_objView, "menuStrip1").Enabled && V.Field<ToolStripButton>(p_objView, "toolStripButton_AddFile").Enabled
+                && V.Field<ToolStripButton>(p_objView, "toolStripBtn_Export").Enabled, 60);
+        }
+
+        private static void NewCase(OutlookView p_objView, V.Dialogs p_objDialogs)
+        {
+            string strCase = "Case " + DateTime.Now.Ticks;
+            p_objDialogs.Actions[typeof(NewCase)] = f => { V.Set(f, "txtCaseName", strCase); V.Press(f, "btnAddCase"); };
+            V.Click(p_objView, "toolStrip_NewCase_Click");
+            Assert.Equal(strCase, MessageClass.str_CurrentCaseName);
+        }
+
+        /// <summary>
+        /// What Close Case stops, and the window's controls disposed (they stay subscribed to
+        /// BusinessLogic's shared events).
+        /// </summary>
+        private static void Stop(OutlookView p_objView)
+        {
+            V.PumpUntil(() => false, 3);
+            BusinessLogic objBL = V.Field<BusinessLogic>(p_objView, "m_objBusinessLogic");
+            objBL.StopProcessOfAllReaders();
+            objBL.StopIndexingProcess();
+            objBL.TerminateDequeuingOfMails();
+            foreach (FieldInfo objField in typeof(OutlookView).GetFields(V.Members).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
+            {
+                Control objControl = (Control)objField.GetValue(p_objView);
+                if (objControl != null)
+                {
+                    objControl.Dispose();
+                }
+            }
+        }
+
+        [Fact]
+        public void QuickScanEndsAndASecondFileIsAdded()
+        {
+            string strDir = Path.Combine(Path.GetTempPath(), "sc" + Path.GetRandomFileName());
+            Directory.CreateDirectory(strDir);
+            File.WriteAllText(Path.Combine(strDir, "Inbox.mbox"), Readers.MboxReaderTests.Mbox, Encoding.ASCII);
+            File.WriteAllText(Path.Combine(strDir, "Second.mbox"), Readers.MboxReaderTests.Mbox, Encoding.ASCII);
+            using (V.Dialogs objDialogs = new V.Dialogs())
+            using (OutlookView objView = V.OpenBehindLicenceCheck())
+            {
+                NewCase(objView, objDialogs);
+                Assert.True(AddFile(objView, objDialogs, "MBOX", Path.Combine(strDir, "Inbox.mbox")));
+                Assert.True(ScanEnded(objView, objDialogs, "Inbox.mbox"), string.Join("|", objDialogs.Texts));
+
+                Assert.True(AddFile(objView, objDialogs, "MBOX", Path.Combine(strDir, "Second.mbox")));
+                Assert.True(ScanEnded(objView, objDialogs, "Second.mbox"), string.Join("|", objDialogs.Texts));
+                TreeView trvFolder = V.Field<TreeView>(objView, "trvFolder");
+                Assert.Equal(new[] { "Inbox.mbox", "Second.mbox" }, trvFolder.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+                Stop(objView);
+            }
+        }
+
+        [Fact]
+        public void OlmWithContactsShowsItsFoldersMailsAndContactsFolderOnce()
+        {
+            Func<string, KeyValuePair<string, byte[]>> objMail = s => new KeyValuePair<string, byte[]>("Local/com.microsoft.__Messages/" + s + "/__message_attachment__" + s.Length + ".xml",
+                Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?><emails><email><OPFMessageCopySubject>In " + s + "</OPFMessageCopySubject>" +
+                "<OPFMessageCopyBody>Hello</OPFMessageCopyBody><OPFMessageCopySentTime>2024-01-01T10:00:00</OPFMessageCopySentTime>" +
+                "<OPFMessageCopyFromAddresses><emailAddress OPFContactEmailAddressAddress=\"alice@example.com\"/></OPFMessageCopyFromAddresses></email></emails>"));
+            Func<string, string> objContact = s => "<contact><OPFContactCopyFirstName>" + s + "</OPFContactCopyFirstName><OPFContactCopyDefaultEmailAddress>" +
+                "<contactEmailAddress OPFContactEmailAddressAddress=\"" + s.ToLower() + "@example.com\"/></OPFContactCopyDefaultEmailAddress></contact>";
+            string strSource = Path.Combine(Path.GetTempPath(), "sc" + Path.GetRandomFileName() + ".olm");
+            File.WriteAllBytes(strSource, Readers.OlmReaderTests.StoredZip(objMail("Inbox"), objMail("Sent Items"),
+                new KeyValuePair<string, byte[]>("Local/Address Book/Contacts.xml", Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?><contacts>" + objContact("Dan") + objContact("Eve") + "</contacts>")),
+                new KeyValuePair<string, byte[]>("Local/", new byte[0])));
+            using (V.Dialogs objDialogs = new V.Dialogs())
+            using (OutlookView objView = V.OpenBehindLicenceCheck())
+            {
+                NewCase(objView, objDialogs);
+                Assert.True(AddFile(objView, objDialogs, "OLM", strSource));
+                Assert.True(ScanEnded(objView, objDialogs, Path.GetFileName(strSource)), string.Join("|", objDialogs.Texts));
+
+                TreeNode objMailbox = V.Field<TreeView>(objView, "trvFolder").Nodes[0].Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "Inbox", "Sent Items", "address book" }, objMailbox.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+                Assert.Equal(new[] { "address book" }, V.Field<TreeView>(objView, "trv_Contact").Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+
+                V.Field<TreeView>(objView, "trvFolder").SelectedNode = objMailbox.Nodes[0];
+                var objGrid = V.Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").dataGridView_MailItems;
+                Assert.True(V.PumpUntil(() => objGrid.RowCount == 1));
+                Assert.Equal("In Inbox", Convert.ToString(objGrid.m_dtCacheSource.Rows[0][MessageClass.constants.MailsDTCols.SUBJECT]));
+                Stop(objView);
+            }
+        }
+    }
+}
