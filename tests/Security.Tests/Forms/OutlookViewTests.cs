@@ -22,7 +22,7 @@ namespace Security.Tests.Forms
     {
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
 
-        private static T Field<T>(object p_obj, string p_strName)
+        internal static T Field<T>(object p_obj, string p_strName)
         {
             return (T)typeof(OutlookView).GetField(p_strName, Members).GetValue(p_obj);
         }
@@ -32,7 +32,7 @@ namespace Security.Tests.Forms
             return p_obj.GetType().GetMethod(p_strName, Members).Invoke(p_obj, p_objArgs);
         }
 
-        private static void Click(OutlookView p_objView, string p_strHandler)
+        internal static void Click(OutlookView p_objView, string p_strHandler)
         {
             Call(p_objView, p_strHandler, p_objView, EventArgs.Empty);
         }
@@ -46,7 +46,7 @@ namespace Security.Tests.Forms
         /// Answers the dialogs the window opens: a message box with p_objAnswer, a dialog of a
         /// type in p_dicActions with its action (run once the dialog is shown).
         /// </summary>
-        private sealed class Dialogs : IDisposable
+        internal sealed class Dialogs : IDisposable
         {
             internal readonly List<string> Texts = new List<string>();
             internal readonly Dictionary<Type, Action<Form>> Actions = new Dictionary<Type, Action<Form>>();
@@ -97,7 +97,7 @@ namespace Security.Tests.Forms
         /// The window as its Load leaves it after the licence check: the mail list in place and
         /// the category, reader and writer catalogues loaded.
         /// </summary>
-        private static OutlookView OpenBehindLicenceCheck()
+        internal static OutlookView OpenBehindLicenceCheck()
         {
             // A fresh start: no case open yet (earlier tests leave theirs in MessageClass).
             MessageClass.i_CurrentCaseID = 0;
@@ -364,7 +364,7 @@ namespace Security.Tests.Forms
         /// <summary>
         /// New Case and Add File of a two-mail mbox, through the window's dialogs; returns the case name.
         /// </summary>
-        private static string AddMbox(OutlookView p_objView, Dialogs p_objDialogs)
+        internal static string AddMbox(OutlookView p_objView, Dialogs p_objDialogs)
         {
             string strDir = Path.Combine(Path.GetTempPath(), "ov" + Path.GetRandomFileName());
             Directory.CreateDirectory(strDir);
@@ -394,7 +394,7 @@ namespace Security.Tests.Forms
         /// <summary>
         /// A click on a panel's caption in the navigation bar.
         /// </summary>
-        private static void ExNavigationBarSelect(OutlookView p_objView, string p_strPanel)
+        internal static void ExNavigationBarSelect(OutlookView p_objView, string p_strPanel)
         {
             CG.Controls.NavigationBar.ExNavigationBar objBar = Field<CG.Controls.NavigationBar.ExNavigationBar>(p_objView, "exNavigationBar");
             objBar.SelectedPanel = objBar.Controls.OfType<CG.Controls.NavigationBar.ExNavigationPanel>().Single(p => p.Name == p_strPanel);

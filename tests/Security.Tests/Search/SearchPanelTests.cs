@@ -64,7 +64,13 @@ namespace Security.Tests.Search
         {
             MessageClass.m_FiltersXMLFileName = Path.Combine(XmlFolder, "IndexAttribute.xml");
             MessageClass.m_SavedResultsFileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            QueryBuilderClass query = new FiltersUserControl(null).StartQueryBuilding();
+            // A "Sent on" row added through Add Criteria, its dates set
+            var filters = new FiltersUserControl(null);
+            ((ToolStripMenuItem)filters.BtnAddCriteria.DropDownItems["MAIL"]).DropDownItems["SentOn"].PerformClick();
+            DateTime from = new DateTime(2020, 1, 2, 8, 30, 0), to = new DateTime(2020, 6, 30, 18, 45, 15);
+            ((DateTimePicker)filters.Controls.Find("StartDate", true).Single()).Value = from;
+            ((DateTimePicker)filters.Controls.Find("EndDate", true).Single()).Value = to;
+            QueryBuilderClass query = filters.StartQueryBuilding();
             query.m_globalFilter = "invoice";
             query.AddFolderFiltersToFiltersList(new List<string> { EMLSearchTests.Folder });
 
@@ -82,15 +88,19 @@ namespace Security.Tests.Search
 
             var reopened = new BusinessLogic(MessageClass.m_SavedResultsFileName);
             var requested = new List<string>();
-            string keyword = null;
+            QueryBuilderClass reopenedQuery = null;
             reopened.OnGetResultObject += id => { lock (requested) requested.Add(((MailID)id).m_strMailID); return ItemOf(id); };
-            reopened.OnLoadFilters += (name, savedQuery) => keyword = savedQuery.m_globalFilter;
+            reopened.OnLoadFilters += (name, savedQuery) => reopenedQuery = savedQuery;
             reopened.OnUpdateFoundResultItemCount += count => found = count;
             found = -1;
             Assert.Contains("invoices", reopened.getSavedResultsNameList());
             Assert.True(reopened.OpenSearchResult("invoices"));
             Assert.Equal(2, found);
-            Assert.Equal("invoice", keyword);
+            Assert.Equal("invoice", reopenedQuery.m_globalFilter);
+            // the criteria panel shows the row again, with its dates
+            var restored = new FiltersUserControl(reopenedQuery);
+            Assert.Equal(from, ((DateTimePicker)restored.Controls.Find("StartDate", true).Single()).Value);
+            Assert.Equal(to, ((DateTimePicker)restored.Controls.Find("EndDate", true).Single()).Value);
             WaitFor(() => { lock (requested) return requested.Count >= 2; });
             lock (requested) Assert.Equal(new[] { "m1", "m2" }, requested.Distinct().OrderBy(x => x));
         }

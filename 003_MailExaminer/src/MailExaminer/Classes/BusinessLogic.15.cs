@@ -24,7 +24,6 @@ namespace MailExaminer.Classes
 
         internal event CheckTreeViewNode eHandleCheckingofTreeNode;
         internal event UncheckTreeViewNode eHandleUncheckingofTreeNode;
-        public event IndexingThreadRunning eIsIndexingThreadRunning;
         public event MailExaminerManager.MailExaminerManager.DequeCompleteNotify eDequeCompleteNotify;
         public event UpdateUIDequePercentage eUpdateDequeForIndexPercent;
         internal event dEnableLoadingToolStrip eShowToolStripProgressOnStatucStrip;

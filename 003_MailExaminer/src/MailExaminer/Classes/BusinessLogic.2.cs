@@ -322,9 +322,9 @@ namespace MailExaminer.Classes
         {
             try
             {
-                if (eIsIndexingThreadRunning != null)
+                if (eIndexingThreadRunning != null)
                 {
-                    eIsIndexingThreadRunning(p_isRunning, p_folderId, p_filePath);
+                    eIndexingThreadRunning(p_isRunning, p_folderId, p_filePath);
                 }
             }
             catch (Exception ex)

@@ -868,8 +868,9 @@ namespace SelriVel.Tools.SearchUI
                     if (p_iSearchFilter != null)
                     {
                         // For a date filter, Operand2 holds the start date and Operand3 holds the
-                        // end date, as the query builder received them.
-                        addDateFilterControls(ref l_dynamicPanel, p_iSearchFilter.Operand2, p_iSearchFilter.Operand3);
+                        // end date, as the query builder received them (Convert.ToString of the
+                        // pickers' values); they go back in the pickers' custom format.
+                        addDateFilterControls(ref l_dynamicPanel, Convert.ToDateTime(p_iSearchFilter.Operand2).ToString(MessageClass.DateTimeFormat), Convert.ToDateTime(p_iSearchFilter.Operand3).ToString(MessageClass.DateTimeFormat));
                     }
                     else
                     {

@@ -99,7 +99,13 @@ namespace PrinoVex.ISearch.EMLSearch
                 if (!string.IsNullOrEmpty(p_strFilePath) && File.Exists(p_strFilePath))
                 {
                     byte[] arrEml = File.ReadAllBytes(p_strFilePath);
-                    objDoc.Add(new StringField(FIELD_HASH, GetHash(arrEml), Field.Store.YES));
+                    // the duplicate key leaves out trailing line ends (an MBOX gives its last mail one more)
+                    int intKeyLength = arrEml.Length;
+                    while (intKeyLength > 0 && (arrEml[intKeyLength - 1] == '\r' || arrEml[intKeyLength - 1] == '\n'))
+                    {
+                        intKeyLength--;
+                    }
+                    objDoc.Add(new StringField(FIELD_HASH, GetHash(arrEml, intKeyLength), Field.Store.YES));
                     AddText(objDoc, FIELD_BODY, GetEmlText(arrEml));
                 }
                 objWriter.UpdateDocument(new Term(FIELD_ID_KEY, strIDKey), objDoc);
@@ -262,11 +268,11 @@ namespace PrinoVex.ISearch.EMLSearch
             }
         }
 
-        private static string GetHash(byte[] p_arrData)
+        private static string GetHash(byte[] p_arrData, int p_intLength = -1)
         {
             using (MD5 objMd5 = MD5.Create())
             {
-                return BitConverter.ToString(objMd5.ComputeHash(p_arrData)).Replace("-", "");
+                return BitConverter.ToString(objMd5.ComputeHash(p_arrData, 0, p_intLength < 0 ? p_arrData.Length : p_intLength)).Replace("-", "");
             }
         }
 

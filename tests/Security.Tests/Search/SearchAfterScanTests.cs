@@ -1,0 +1,54 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using MailExaminer.Classes;
+using MailExaminer.Forms;
+using SearchUserControl = SelriVel.Tools.SearchUI.SearchUserControl;
+using Xunit;
+using V = Security.Tests.Forms.OutlookViewTests;
+
+namespace Security.Tests.Search
+{
+    /// <summary>
+    /// The Search panel of the examiner's window, right after Add File (the case not reopened).
+    /// </summary>
+    [Collection("Examiner")]
+    public class SearchAfterScanTests
+    {
+        [Fact]
+        public void SearchRightAfterAddFileFindsTheNewMails()
+        {
+            using (V.Dialogs objDialogs = new V.Dialogs())
+            using (OutlookView objView = V.OpenBehindLicenceCheck())
+            {
+                V.AddMbox(objView, objDialogs);
+                // A quick scan indexes a folder's mails when a click on the folder reads them.
+                TreeView trvFolder = V.Field<TreeView>(objView, "trvFolder");
+                trvFolder.SelectedNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                V.ExNavigationBarSelect(objView, "exNavigationPanel_Search");
+                // The folder's node in the search tree stays grey (not checkable) until the
+                // window hears that its mails are indexed.
+                TreeView trvSearch = V.Field<TreeView>(objView, "trv_Search");
+                TreeNode objFolderNode = trvSearch.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                Assert.True(UiPump.Until(() => objFolderNode.ForeColor != SystemColors.GrayText, 60), objFolderNode.Text);
+                trvSearch.Nodes[0].Checked = true;
+
+                SearchUserControl objPanel = V.Field<SearchUserControl>(objView, "m_objSearchControl");
+                ToolStrip objToolStrip = (ToolStrip)objPanel.Controls.Find("toolStripSearch", true)[0];
+                objToolStrip.Items["txtSearchWord"].Text = "Hello";
+                objToolStrip.Items["btnSearch"].PerformClick();
+                TabControl objTabs = (TabControl)objPanel.Controls.Find("tabResults", true)[0];
+                Func<DataGridView> objGrid = () => objTabs.TabPages.ContainsKey("tabPageMail") ? objTabs.TabPages["tabPageMail"].Controls.Find("Mail", true).OfType<DataGridView>().SingleOrDefault() : null;
+                Assert.True(UiPump.Until(() => objGrid() != null && objGrid().Rows.Count == 1, 30));
+                Assert.Equal("First", Convert.ToString(objGrid().Rows[0].Cells["Subject"].Value));
+
+                BusinessLogic objBL = V.Field<BusinessLogic>(objView, "m_objBusinessLogic");
+                objBL.StopProcessOfAllReaders();
+                objBL.StopIndexingProcess();
+                objBL.TerminateDequeuingOfMails();
+                objPanel.Dispose();
+            }
+        }
+    }
+}
