@@ -97,6 +97,27 @@ namespace Security.Tests.Search
         }
 
         [Fact]
+        public void ACopyWithOneMoreTrailingLineEndHasTheSameDuplicateKey()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "srch" + Path.GetRandomFileName());
+            S engine = SearchFactory.GetSearcher(Path.Combine(Path.GetDirectoryName(typeof(EMLSearchTests).Assembly.Location), "PrinoVex.ISearch.EMLSearch.dll"), root);
+            WorkerCounter counter;
+            engine.CreateIndex(Path.Combine(root, Folder), Folder, "source.mbox", out counter, Folder);
+            // the MBOX reader gives the last mail of a file one more newline
+            foreach (string id in new[] { "m1", "m2" })
+            {
+                string eml = Path.Combine(root, id + ".eml");
+                File.WriteAllText(eml, "From: ann@example.com\nSubject: Quarterly invoice\n\nPlease pay.\n" + (id == "m2" ? "\n" : ""));
+                engine.Index(eml, new Hashtable { { "Subject", "Quarterly invoice" } }, new Hashtable(), new MailID("R1", "MB1", "F1", id), null, counter, Folder);
+            }
+            engine.CloseIndex(counter, Folder, "source.mbox");
+            var query = new Dictionary<S.SearchFilterItem, S.Filter[]> { { S.SearchFilterItem.GlobalFilter, new[] { F("Subject", "invoice", "", S.Conjuntions.AND) } } };
+            S.Result[] results = engine.Search(query, root);
+            Assert.Equal(2, results.Length);
+            Assert.Single(results.Select(r => r.EMLHashCode).Distinct());
+        }
+
+        [Fact]
         public void PdfAttachmentTextIsFoundByTheAttachmentFilterOnly()
         {
             Assert.Equal(new[] { "a1" }, Search(F("ATTACHMENT", "submarine", null, S.Conjuntions.OR)));
