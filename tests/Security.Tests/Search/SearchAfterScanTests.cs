@@ -25,7 +25,11 @@ namespace Security.Tests.Search
                 V.AddMbox(objView, objDialogs);
                 // A quick scan indexes a folder's mails when a click on the folder reads them.
                 TreeView trvFolder = V.Field<TreeView>(objView, "trvFolder");
-                trvFolder.SelectedNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                TreeNode objMailFolder = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                trvFolder.SelectedNode = objMailFolder;
+                // The click's reading ends by counting the folder and its parent; the window
+                // goes only after that (the count waits on the window's thread).
+                Assert.True(UiPump.Until(() => objMailFolder.Text.StartsWith("Inbox.mbox (") && objMailFolder.Parent.Text.StartsWith("Inbox.mbox ("), 60), objMailFolder.Text);
                 V.ExNavigationBarSelect(objView, "exNavigationPanel_Search");
                 // The folder's node in the search tree stays grey (not checkable) until the
                 // window hears that its mails are indexed.
