@@ -32,7 +32,7 @@ namespace Security.Tests.Forms
             return p_obj.GetType().GetMethod(p_strName, Members).Invoke(p_obj, p_objArgs);
         }
 
-        internal static void Click(OutlookView p_objView, string p_strHandler)
+        private static void Click(OutlookView p_objView, string p_strHandler)
         {
             Call(p_objView, p_strHandler, p_objView, EventArgs.Empty);
         }
