@@ -364,7 +364,7 @@ namespace Security.Tests.Forms
         /// <summary>
         /// New Case and Add File of a two-mail mbox, through the window's dialogs; returns the case name.
         /// </summary>
-        private static string AddMbox(OutlookView p_objView, Dialogs p_objDialogs)
+        internal static string AddMbox(OutlookView p_objView, Dialogs p_objDialogs)
         {
             string strDir = Path.Combine(Path.GetTempPath(), "ov" + Path.GetRandomFileName());
             Directory.CreateDirectory(strDir);
@@ -394,7 +394,7 @@ namespace Security.Tests.Forms
         /// <summary>
         /// A click on a panel's caption in the navigation bar.
         /// </summary>
-        private static void ExNavigationBarSelect(OutlookView p_objView, string p_strPanel)
+        internal static void ExNavigationBarSelect(OutlookView p_objView, string p_strPanel)
         {
             CG.Controls.NavigationBar.ExNavigationBar objBar = Field<CG.Controls.NavigationBar.ExNavigationBar>(p_objView, "exNavigationBar");
             objBar.SelectedPanel = objBar.Controls.OfType<CG.Controls.NavigationBar.ExNavigationPanel>().Single(p => p.Name == p_strPanel);
