@@ -103,7 +103,7 @@ namespace Security.Tests.Forms
         }
 
         [Fact]
-        public void OlmWithContactsShowsItsFoldersMailsAndContactsFolderOnce()
+        public void OlmWithContactsShowsItsFoldersMailsAndContactsOnce()
         {
             Func<string, KeyValuePair<string, byte[]>> objMail = s => new KeyValuePair<string, byte[]>("Local/com.microsoft.__Messages/" + s + "/__message_attachment__" + s.Length + ".xml",
                 Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?><emails><email><OPFMessageCopySubject>In " + s + "</OPFMessageCopySubject>" +
@@ -126,10 +126,28 @@ namespace Security.Tests.Forms
                 Assert.Equal(new[] { "Inbox", "Sent Items", "address book" }, objMailbox.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
                 Assert.Equal(new[] { "address book" }, V.Field<TreeView>(objView, "trv_Contact").Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
 
+                // The contacts folder clicked first in the mail tree reads its contacts again while
+                // those the scan handed on are still queued.
+                V.Field<TreeView>(objView, "trvFolder").SelectedNode = objMailbox.Nodes[2];
+                V.PumpUntil(() => false, 3);
                 V.Field<TreeView>(objView, "trvFolder").SelectedNode = objMailbox.Nodes[0];
                 var objGrid = V.Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").dataGridView_MailItems;
                 Assert.True(V.PumpUntil(() => objGrid.RowCount == 1));
                 Assert.Equal("In Inbox", Convert.ToString(objGrid.m_dtCacheSource.Rows[0][MessageClass.constants.MailsDTCols.SUBJECT]));
+
+                // The contacts folder clicked in the Contacts panel's tree lists the two contacts
+                // once each.
+                CG.Controls.NavigationBar.ExNavigationBar objBar = V.Field<CG.Controls.NavigationBar.ExNavigationBar>(objView, "exNavigationBar");
+                objBar.SelectedPanel = objBar.Controls.OfType<CG.Controls.NavigationBar.ExNavigationPanel>().Single(p => p.Name == "exNavigationPanel_Contacts");
+                V.Click(objView, "exNavigationBar_Click");
+                TreeNode objContacts = V.Field<TreeView>(objView, "trv_Contact").Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                Assert.True(V.PumpUntil(() => objContacts.ForeColor != System.Drawing.SystemColors.GrayText, 10));
+                V.Call(objView, "trv_Contact_AfterSelect", objView, new TreeViewEventArgs(objContacts, TreeViewAction.ByMouse));
+                object objContactControl = typeof(MailExaminer.UserControls.ContactList).GetField("m_SysContactControlObj", V.Members).GetValue(V.Field<Control>(objView, "m_objContactList"));
+                object objListView = objContactControl.GetType().GetField("m_objListView", V.Members).GetValue(objContactControl);
+                DataGridView objContactGrid = (DataGridView)objListView.GetType().GetField("m_dgvContacts", V.Members).GetValue(objListView);
+                V.PumpUntil(() => objContactGrid.RowCount > 2, 3);
+                Assert.Equal(new[] { "dan@example.com", "eve@example.com" }, objContactGrid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells["Email"].Value)).OrderBy(s => s).ToArray());
                 Stop(objView);
             }
         }

@@ -96,6 +96,14 @@ namespace MailExaminer.Classes
                 // and is only logged.
                 objParam = (BLDequeParam)p_obj;
                 objItem = (ContactItem)objParam.objItem;
+                // A contact the scan handed on is listed once, as DequeueMail caches a mail once:
+                // the contacts folder's click reads the same contact IDs again.
+                lock (m_hshCachedMailIDs)
+                {
+                    if (m_hshCachedMailIDs.ContainsKey(objItem.Contact_ID.GetUniqueID()))
+                        return;
+                    m_hshCachedMailIDs[objItem.Contact_ID.GetUniqueID()] = null;
+                }
                 // Attachments are processed before the contact is handed to ca, so the handler
                 // runs after its attachments are handled.
                 if (objItem != null && objItem.Attachments != null && objItem.Attachments.Count > 0)

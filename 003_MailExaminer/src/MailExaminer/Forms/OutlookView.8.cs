@@ -125,10 +125,12 @@ namespace MailExaminer.Forms
                     str_SelectedTreeNodeReaderID = objSelectedFolder.m_objFolderID.m_objMailboxId.m_strReaderID;
                     if (objSelectedFolder.m_FolderType == TORTEZA.SysMessagingItems.FolderType.CONTACT)
                     {
-                        // A contact folder that has already been scanned returns early. The
+                        // A contact folder whose contacts are already listed (an OLM scan hands
+                        // them on) is marked scanned in the contact tree and returns early. The
                         // finally block still runs and restores the cursor.
                         if (m_objContactList.IsFolderScanned(objSelectedFolder.m_objFolderID.GetUniqueFolderID()))
                         {
+                            UpdateContactTreeViewTextColour(objSelectedFolder.m_objFolderID.GetUniqueFolderID());
                             return;
                         }
                     }

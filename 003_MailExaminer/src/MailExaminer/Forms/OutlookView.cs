@@ -422,6 +422,9 @@ namespace MailExaminer.Forms
                 this.m_objContactList = new ContactList(m_objBusinessLogic);
 
                 this.m_objContactList.Dock = DockStyle.Fill;
+                // Its handle is made on the window's thread, so the contacts the dequeue workers
+                // hand on are added through its Invoke before the Contacts panel is first shown.
+                this.m_objContactList.CreateControl();
             }
             catch (Exception ex)
             {
