@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using MimeKit;
 
 namespace Chilkat
@@ -112,9 +113,12 @@ namespace Chilkat
             get { return GetMimeBinary().Length; }
         }
 
+        /// <summary>
+        /// The header block of the MIME text, as SaveEml writes it.
+        /// </summary>
         public string Header
         {
-            get { return m_objHeaders.Headers.ToString(); }
+            get { return Regex.Split(Encoding.UTF8.GetString(GetMimeBinary()), "\r?\n\r?\n")[0]; }
         }
         #endregion
 
@@ -220,6 +224,8 @@ namespace Chilkat
                 string strAddress = value ?? string.Empty;
                 if (MailboxAddress.TryParse(strAddress, out objParsed))
                     strAddress = objParsed.Address;
+                else
+                    strAddress = string.Empty;  // not an address (e.g. a display name): taken, the sender keeps no address
                 if (Sender == null)
                     m_objHeaders.From.Add(new MailboxAddress(string.Empty, strAddress));
                 else

@@ -401,5 +401,65 @@ namespace Security.Tests.Forms
             Click(p_objView, "exNavigationBar_Click");
             Application.DoEvents();
         }
+
+        [Fact]
+        public void PstJournalEntriesReachTheJournalPanel()
+        {
+            string strSource = Path.Combine(Path.GetTempPath(), "ov" + Path.GetRandomFileName() + ".pst");
+            File.WriteAllBytes(strSource, Readers.PstBuilder.Sample(true, 0, true));
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", "Case " + DateTime.Now.Ticks); Press(f, "btnAddCase"); };
+                Click(objView, "toolStrip_NewCase_Click");
+                objDialogs.Actions[typeof(AddFile)] = f =>
+                {
+                    foreach (ListViewItem objItem in ((ListView)typeof(AddFile).GetField("listView_SupportedTypes", Members).GetValue(f)).Items)
+                    {
+                        objItem.Selected = objItem.Text.StartsWith("PST");
+                    }
+                    Set(f, "txtSelectedFilePath", strSource);
+                    ((RadioButton)typeof(AddFile).GetField("radioButton_Quick", Members).GetValue(f)).Checked = true;
+                    Press(f, "btnAddFile");
+                };
+                Click(objView, "toolStripButton_AddFile_Click");
+                // A click on Inbox lists its mails (and hands on what the scan queued), a click on Journal reads its entries.
+                TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
+                Func<TreeNodeCollection, IEnumerable<TreeNode>> objAll = null;
+                objAll = c => c.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(objAll(n.Nodes)));
+                TreeNode objJournal = null;
+                Assert.True(PumpUntil(() => (objJournal = objAll(trvFolder.Nodes).FirstOrDefault(n => n.Text.StartsWith("Journal"))) != null, 60), string.Join("|", objDialogs.Texts));
+                TreeNode objInbox = objAll(trvFolder.Nodes).Single(n => n.Text.StartsWith("Inbox"));
+                trvFolder.SelectedNode = objInbox;
+                Assert.True(PumpUntil(() => objInbox.Text.StartsWith("Inbox (") && !objInbox.Text.Contains("Processing")), objInbox.Text);
+                trvFolder.SelectedNode = objJournal;
+                ExNavigationBarSelect(objView, "exNavigationPanel_Journal");
+                Control objPanel = Field<SplitContainer>(objView, "splitContainer1").Panel2.Controls.Cast<Control>().Single();
+                DataGridView objGrid = (DataGridView)objPanel.Controls.Find("sysDataGridViewJournals", true).Single();
+                Assert.True(PumpUntil(() => objGrid.RowCount == 2, 60), string.Join("|", objDialogs.Texts));
+                Assert.Equal(new[] { "Call", "Visit" }, objGrid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Subject"].Value).OrderBy(t => t));
+                // Each entry's dates stand under their own headers: End is one (Call) or two (Visit) hours after Start.
+                foreach (DataGridViewRow objRow in objGrid.Rows)
+                {
+                    TimeSpan tsLength = (DateTime)objRow.Cells["End"].Value - (DateTime)objRow.Cells["Start"].Value;
+                    Assert.Equal((string)objRow.Cells["Subject"].Value == "Call" ? 1 : 2, tsLength.TotalHours);
+                }
+                // The Journal folder's own reading is let in before the window goes.
+                PumpUntil(() => false, 3);
+                BusinessLogic objBL = Field<BusinessLogic>(objView, "m_objBusinessLogic");
+                objBL.StopProcessOfAllReaders();
+                objBL.TerminateDequeuingOfMails();
+                // The mail list, off the window while the Journal panel shows, stays subscribed to
+                // BusinessLogic's shared events: disposed, it no longer waits on this thread.
+                foreach (FieldInfo objField in typeof(OutlookView).GetFields(Members).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
+                {
+                    Control objControl = (Control)objField.GetValue(objView);
+                    if (objControl != null)
+                    {
+                        objControl.Dispose();
+                    }
+                }
+            }
+        }
     }
 }

@@ -64,9 +64,9 @@ namespace Security.Tests.Readers
         }
 
         /// <summary>
-        /// An .olm file: an attachment, a mail of folder Inbox that lists it, an address book and a folder entry.
+        /// An .olm file: an attachment, a mail of folder Inbox that lists it (sent by p_strSender), an address book and a folder entry.
         /// </summary>
-        internal static byte[] Olm()
+        internal static byte[] Olm(string p_strSender = "Alice")
         {
             const string strAttachment = "Local/com.microsoft.__Attachments/note.txt";
             return StoredZip(
@@ -75,7 +75,7 @@ namespace Security.Tests.Readers
                     "<?xml version=\"1.0\" encoding=\"UTF-8\"?><emails><email>" +
                     "<OPFMessageCopySubject>First</OPFMessageCopySubject><OPFMessageCopyBody>Hello Bob</OPFMessageCopyBody>" +
                     "<OPFMessageCopySentTime>2024-01-01T10:00:00</OPFMessageCopySentTime>" +
-                    "<OPFMessageCopyFromAddresses><emailAddress OPFContactEmailAddressAddress=\"alice@example.com\" OPFContactEmailAddressName=\"Alice\"/></OPFMessageCopyFromAddresses>" +
+                    "<OPFMessageCopyFromAddresses><emailAddress OPFContactEmailAddressAddress=\"alice@example.com\" OPFContactEmailAddressName=\"" + p_strSender + "\"/></OPFMessageCopyFromAddresses>" +
                     "<OPFMessageCopyToAddresses><emailAddress OPFContactEmailAddressAddress=\"bob@example.com\"/></OPFMessageCopyToAddresses>" +
                     "<OPFMessageCopyAttachmentList><messageAttachment OPFAttachmentURL=\"" + strAttachment + "\" OPFAttachmentName=\"note.txt\" OPFAttachmentContentExtension=\"txt\"/></OPFMessageCopyAttachmentList>" +
                     "</email></emails>"),
@@ -108,6 +108,26 @@ namespace Security.Tests.Readers
             Attachment objAttachment = (Attachment)objHarness.MailWithSubject("First").Attachments.Cast<object>().Single();
             Assert.Equal("note.txt", objAttachment.FileName);
             Assert.Equal("note text", Encoding.UTF8.GetString(((IReader)objHarness.Reader).GetAttachment(objAttachment.Attachment_ID).AsArray));
+        }
+
+        /// <summary>
+        /// A sender with a display name keeps the rest of the mail, and the header names the sender.
+        /// </summary>
+        [Fact]
+        public void SenderWithDisplayNameKeepsTheMail()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Outlook.olm");
+            File.WriteAllBytes(strSource, Olm("Alice Smith"));
+
+            ReaderHarness objHarness = ReaderHarness.Open("OLM", strSource, Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Mail objMail = objHarness.MailWithSubject("First");
+            Assert.Equal("Alice Smith", objMail.SenderName);
+            Assert.Equal("alice@example.com", objMail.SenderEmailAddress);
+            Assert.Equal("bob@example.com", objMail.To);
+            Assert.Equal("Hello Bob", objMail.Body);
+            Assert.Contains("From: Alice Smith <alice@example.com>", objMail.TransportMessageHeader);
         }
 
         [Fact]

@@ -590,15 +590,18 @@ namespace Security.Tests.Readers
         /// A body too big for a heap: kept in a subnode over several data blocks.
         /// </summary>
         internal static readonly string LongBody = "Second body " + new string('x', 20000);
+        internal static readonly DateTime JournalStart = new DateTime(2024, 1, 3, 9, 0, 0, DateTimeKind.Utc);
 
         /// <summary>
         /// A store with folders Inbox (two mails, the first with a recipient and an attachment, the
-        /// second with a long body) and Contacts (one contact), under the root folder.
+        /// second with a long body) and Contacts (one contact), under the root folder; with p_bJournal
+        /// also Journal (two entries, "Call" and "Visit", of one and two hours from JournalStart).
         /// </summary>
-        internal static byte[] Sample(bool p_bUnicode, byte p_bCryptMethod)
+        internal static byte[] Sample(bool p_bUnicode, byte p_bCryptMethod, bool p_bJournal = false)
         {
             PstBuilder objPst = new PstBuilder(p_bUnicode, p_bCryptMethod);
             const uint ROOT = 0x122, INBOX = 0x8022, CONTACTS = 0x8042, MAIL1 = 0x200024, MAIL2 = 0x200044, CONTACT = 0x200064;
+            const uint JOURNAL = 0x8062, ENTRY1 = 0x200084, ENTRY2 = 0x2000A4;
             DateTime dtSent = new DateTime(2024, 1, 2, 10, 0, 0, DateTimeKind.Utc);
 
             objPst.Node(0x21, objPst.Block(objPst.PropertyContext(new[] { objPst.Str(0x3001, "Personal Folders"), Bin(0x0FF9, new byte[16]) }), false), 0, 0);
@@ -608,7 +611,10 @@ namespace Security.Tests.Readers
             BitConverter.GetBytes((ushort)(3 << 1)).CopyTo(bytEntry, 4);
             objPst.Node(0x61, objPst.Block(objPst.PropertyContext(new[] { Int(0x0001, 251), Bin(0x0002, bytGuid), Bin(0x0003, bytEntry), Bin(0x0004, new byte[4]) }), false), 0, 0);
 
-            objPst.folder(ROOT, ROOT, "", "IPF.Note", new[] { new object[] { INBOX, "Inbox", 2, "IPF.Note" }, new object[] { CONTACTS, "Contacts", 1, "IPF.Contact" } }, new object[0][]);
+            List<object[]> objChildren = new List<object[]> { new object[] { INBOX, "Inbox", 2, "IPF.Note" }, new object[] { CONTACTS, "Contacts", 1, "IPF.Contact" } };
+            if (p_bJournal)
+                objChildren.Add(new object[] { JOURNAL, "Journal", 2, "IPF.Journal" });
+            objPst.folder(ROOT, ROOT, "", "IPF.Note", objChildren.ToArray(), new object[0][]);
             objPst.folder(INBOX, ROOT, "Inbox", "IPF.Note", new object[0][], new[] { new object[] { MAIL1, "First" }, new object[] { MAIL2, "Second" } });
             objPst.folder(CONTACTS, ROOT, "Contacts", "IPF.Contact", new object[0][], new[] { new object[] { CONTACT, "Dan Brown" } });
 
@@ -629,6 +635,16 @@ namespace Security.Tests.Readers
             List<Prop> objContact = objPst.mail("IPM.Contact", "Dan Brown", null, null, null, dtSent);
             objContact.AddRange(new[] { objPst.Str(0x3001, "Dan Brown"), objPst.Str(0x3A06, "Dan"), objPst.Str(0x3A11, "Brown"), new Prop(0x8000, objPst.StringType, "dan@example.com") });
             objPst.Node(CONTACT, objPst.Block(objPst.PropertyContext(objContact), false), 0, CONTACTS);
+            if (p_bJournal)
+            {
+                objPst.folder(JOURNAL, ROOT, "Journal", "IPF.Journal", new object[0][], new[] { new object[] { ENTRY1, "Call" }, new object[] { ENTRY2, "Visit" } });
+                for (int i = 1; i <= 2; i++)
+                {
+                    List<Prop> objEntry = objPst.mail("IPM.Activity", i == 1 ? "Call" : "Visit", null, null, null, JournalStart);
+                    objEntry.AddRange(new[] { Time(0x8706, JournalStart), Time(0x8708, JournalStart.AddHours(i)) });
+                    objPst.Node(i == 1 ? ENTRY1 : ENTRY2, objPst.Block(objPst.PropertyContext(objEntry), false), 0, JOURNAL);
+                }
+            }
             return objPst.ToArray();
         }
 

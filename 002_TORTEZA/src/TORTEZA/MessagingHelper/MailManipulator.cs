@@ -133,6 +133,7 @@ namespace TORTEZA.MessagingHelper
                 File.Copy(p_strEmlPath, strCopy);
                 m_objMail = CreateMail(MimeMessage.Load(strCopy));
                 m_objMail.m_strEMLFilePath = strCopy;
+                m_objMail.Size = (int)new FileInfo(strCopy).Length;
                 m_objMail.m_strFolderPath = p_strFolderPath;
                 return true;
             }

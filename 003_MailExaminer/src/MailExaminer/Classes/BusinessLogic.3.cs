@@ -719,7 +719,7 @@ namespace MailExaminer.Classes
                     dr[MessageClass.constants.MailsDTCols.TO] = objMail.To;
                     dr[MessageClass.constants.MailsDTCols.SENT] = Convert.ToString(objMail.SentOn);
                     dr[MessageClass.constants.MailsDTCols.RECEIVED] = Convert.ToString(objMail.ReceivedDateTime);
-                    dr[MessageClass.constants.MailsDTCols.SIZE] = Convert.ToString(objMail.Size);
+                    dr[MessageClass.constants.MailsDTCols.SIZE] = Convert.ToString((objMail.Size + 1023) / 1024);
                     dr[MessageClass.constants.MailsDTCols.COMPLETE_MAIL_ID] = CompleteMailID;
                     dr[MessageClass.constants.MailsDTCols.REVIEW_STATUS] = null;
                     dr[MessageClass.constants.MailsDTCols.IMPORTANCE] = false;

@@ -644,8 +644,8 @@ namespace MailExaminer.Classes
                 switch (((GenericMessageItem)(p_objBL.objItem)).m_objIPMClassType)
                 {
                     case IPMClassType.IPM_MESSAGE:
-                        // Only mail and contacts set folderID. Appointments and journal items
-                        // leave it empty, so they never advance a folder's dequeue counter.
+                        // Mail, contacts and journal items set folderID. Appointments leave it
+                        // empty, so they never advance a folder's dequeue counter.
                         folderID = ((Mail)(p_objBL.objItem)).m_objMailID.m_objFolderID.GetUniqueFolderID();
                         DequeueMail(p_objBL);
                         break;
@@ -659,6 +659,7 @@ namespace MailExaminer.Classes
                         DequeueContact(p_objBL);
                         break;
                     case IPMClassType.JOURNAL:
+                        folderID = ((JournalItem)(p_objBL.objItem)).Journal_ID.m_objFolderID.GetUniqueFolderID();
                         DequeueJournal(p_objBL);
                         break;
                 }

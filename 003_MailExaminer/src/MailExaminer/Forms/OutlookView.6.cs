@@ -329,10 +329,11 @@ namespace MailExaminer.Forms
                     assignEvidenceTreeNodeTag(objContactsNode, str_ReaderGuid, MessageClass.constants.EvidenceListConstants.ContactsTabName);
                     AddNodeToTreeView(m_objEvidenceRootNode, objContactsNode);
 
-                    // Both mail and contact items are requested for the scan.
+                    // Mail, contact and journal items are requested for the scan.
                     CheckItemType objCheckItemType = new CheckItemType();
                     objCheckItemType.bCkhMail = true;
                     objCheckItemType.bCkhContact = true;
+                    objCheckItemType.bCkhJournal = true;
                     ScanParams objScanParams = null;
                     // A Smart scan disables the folder tree while the scan runs. An Advance scan
                     // leaves it enabled.

@@ -590,7 +590,7 @@ namespace TORTEZA.OLMReader
                 }
                 if (strBccAdd != null || strBccAdd != "")
                 {
-                    objChilkat.FromName = strBccAdd;
+                    objChilkat.FromAddress = strBccAdd;
                     p_objEmailItem.SenderEmailAddress = strBccAdd;
                 }
                 if (strBccAdd != null || strBccAdd != "")
@@ -599,7 +599,7 @@ namespace TORTEZA.OLMReader
                 }
                 if (strBccAdd != null || strBccAdd != "")
                 {
-                    objChilkat.FromAddress = strBccTORTEZAAdd;
+                    objChilkat.FromName = strBccTORTEZAAdd;
                     p_objEmailItem.SenderName = strBccTORTEZAAdd;
                 }
                 #endregion

@@ -783,6 +783,8 @@ namespace PrinoVex.Recovery.Email
             }
             else if (objItem is Sys.ContactItem)
                 ((Sys.ContactItem)objItem).Contact_ID = new Sys.ContactID(m_strReaderID, MAILBOX_ID, objFolderId.m_strFolderID, strItemId);
+            else if (objItem is Sys.JournalItem)
+                ((Sys.JournalItem)objItem).Journal_ID = new Sys.JournalID(m_strReaderID, MAILBOX_ID, objFolderId.m_strFolderID, strItemId);
             int iAttachment = 0;
             if (objGeneric.Attachments != null)
             {
