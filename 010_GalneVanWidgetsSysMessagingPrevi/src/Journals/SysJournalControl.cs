@@ -54,16 +54,8 @@ namespace GalneVan.Widgets.SysMessagingPreviewList.Journals
 
         #region Public Methods
 
-        /// <summary>
-        /// Lists the entry once: the scan hands it on, and a click on its folder hands it on again.
-        /// </summary>
         public void AddJournal(JournalItem p_objJournal)
         {
-            foreach (DataRow drJournal in m_dtJournals.Rows)
-            {
-                if (((JournalID)drJournal["Tag"]).GetUniqueID() == p_objJournal.Journal_ID.GetUniqueID())
-                    return;
-            }
             m_dtJournals.Rows.Add(false, null, p_objJournal.Subject, p_objJournal.Start, p_objJournal.End, p_objJournal.Journal_ID);
             m_objListView.UpdateJournalsViewUserCtrl();
         }

@@ -98,12 +98,8 @@ namespace MailExaminer.Classes
                 objItem = (ContactItem)objParam.objItem;
                 // A contact the scan handed on is listed once, as DequeueMail caches a mail once:
                 // the contacts folder's click reads the same contact IDs again.
-                lock (m_hshCachedMailIDs)
-                {
-                    if (m_hshCachedMailIDs.ContainsKey(objItem.Contact_ID.GetUniqueID()))
-                        return;
-                    m_hshCachedMailIDs[objItem.Contact_ID.GetUniqueID()] = null;
-                }
+                if (IsHandedOnAlready(objItem.Contact_ID.GetUniqueID()))
+                    return;
                 // Attachments are processed before the contact is handed to ca, so the handler
                 // runs after its attachments are handled.
                 if (objItem != null && objItem.Attachments != null && objItem.Attachments.Count > 0)
@@ -140,6 +136,9 @@ namespace MailExaminer.Classes
             {
                 objParam = (BLDequeParam)p_obj;
                 objItem = (JournalItem)objParam.objItem;
+                // An entry the scan handed on is listed once: its folder's click hands it on again.
+                if (IsHandedOnAlready(objItem.Journal_ID.GetUniqueID()))
+                    return;
                 if (cc != null)
                 {
                     cc(objItem);

@@ -426,11 +426,27 @@ namespace MailExaminer.Classes
         }
 
         /// <summary>
-        /// The unique IDs of the mails already cached. A mail that a scan handed on comes again
-        /// with its folder's own items on the first click of the folder; it is cached once.
+        /// The unique IDs of the mails, contacts and journal entries already handed on. An item
+        /// that a scan handed on comes again with its folder's own items on the first click of
+        /// the folder; it is handed on once.
         /// ResetVariables replaces it together with the cache.
         /// </summary>
         private Hashtable m_hshCachedMailIDs = new Hashtable();
+
+        /// <summary>
+        /// True when the item of this unique ID was handed on before (mails, contacts and
+        /// journal entries alike); else it is noted as handed on now.
+        /// </summary>
+        private bool IsHandedOnAlready(string p_strUniqueID)
+        {
+            lock (m_hshCachedMailIDs)
+            {
+                if (m_hshCachedMailIDs.ContainsKey(p_strUniqueID))
+                    return true;
+                m_hshCachedMailIDs[p_strUniqueID] = null;
+                return false;
+            }
+        }
 
         /// <summary>
         /// Method to Dequeue enqueued Mail items
@@ -447,12 +463,8 @@ namespace MailExaminer.Classes
                     MessageClass.AreAnyChangesMadeSinceLastSave = true;
                     Mail objMail = (Mail)(objParam.objItem);
                     string uniqueID = objMail.m_objMailID.GetUniqueID();
-                    lock (m_hshCachedMailIDs)
-                    {
-                        if (m_hshCachedMailIDs.ContainsKey(uniqueID))
-                            return;
-                        m_hshCachedMailIDs[uniqueID] = null;
-                    }
+                    if (IsHandedOnAlready(uniqueID))
+                        return;
                     string uniqueFolderID = objMail.m_objMailID.m_objFolderID.GetUniqueFolderID();
                     // Get Id to Reader 
                     String readerID = objMail.m_objMail_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
