@@ -173,20 +173,27 @@ namespace Security.Tests.Forms
                 // window goes.
                 PumpUntil(() => false, 5);
 
-                // What Close Case stops, so no reader or dequeuing thread outlives the test.
-                BusinessLogic objBL = Field<BusinessLogic>(objView, "m_objBusinessLogic");
-                objBL.StopProcessOfAllReaders();
-                objBL.StopIndexingProcess();
-                objBL.TerminateDequeuingOfMails();
-                // The lists stay subscribed to BusinessLogic's shared events; disposed, they no
-                // longer wait on this thread when a later test raises them.
-                foreach (FieldInfo objField in typeof(OutlookView).GetFields(Members).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
+                StopReadersAndDispose(objView);
+            }
+        }
+
+        /// <summary>
+        /// What Close Case stops, so no reader or dequeuing thread outlives the test, and the
+        /// window's controls disposed: the lists stay subscribed to BusinessLogic's shared events
+        /// and, disposed, no longer wait on this thread when a later test raises them.
+        /// </summary>
+        internal static void StopReadersAndDispose(OutlookView p_objView)
+        {
+            BusinessLogic objBL = Field<BusinessLogic>(p_objView, "m_objBusinessLogic");
+            objBL.StopProcessOfAllReaders();
+            objBL.StopIndexingProcess();
+            objBL.TerminateDequeuingOfMails();
+            foreach (FieldInfo objField in typeof(OutlookView).GetFields(Members).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
+            {
+                Control objControl = (Control)objField.GetValue(p_objView);
+                if (objControl != null)
                 {
-                    Control objControl = (Control)objField.GetValue(objView);
-                    if (objControl != null)
-                    {
-                        objControl.Dispose();
-                    }
+                    objControl.Dispose();
                 }
             }
         }
@@ -446,19 +453,8 @@ namespace Security.Tests.Forms
                 }
                 // The Journal folder's own reading is let in before the window goes.
                 PumpUntil(() => false, 3);
-                BusinessLogic objBL = Field<BusinessLogic>(objView, "m_objBusinessLogic");
-                objBL.StopProcessOfAllReaders();
-                objBL.TerminateDequeuingOfMails();
-                // The mail list, off the window while the Journal panel shows, stays subscribed to
-                // BusinessLogic's shared events: disposed, it no longer waits on this thread.
-                foreach (FieldInfo objField in typeof(OutlookView).GetFields(Members).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
-                {
-                    Control objControl = (Control)objField.GetValue(objView);
-                    if (objControl != null)
-                    {
-                        objControl.Dispose();
-                    }
-                }
+                // The mail list, off the window while the Journal panel shows, is disposed too.
+                StopReadersAndDispose(objView);
             }
         }
     }

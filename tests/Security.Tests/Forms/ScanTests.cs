@@ -59,25 +59,10 @@ namespace Security.Tests.Forms
             Assert.Equal(strCase, MessageClass.str_CurrentCaseName);
         }
 
-        /// <summary>
-        /// What Close Case stops, and the window's controls disposed (they stay subscribed to
-        /// BusinessLogic's shared events).
-        /// </summary>
         private static void Stop(OutlookView p_objView)
         {
             V.PumpUntil(() => false, 3);
-            BusinessLogic objBL = V.Field<BusinessLogic>(p_objView, "m_objBusinessLogic");
-            objBL.StopProcessOfAllReaders();
-            objBL.StopIndexingProcess();
-            objBL.TerminateDequeuingOfMails();
-            foreach (FieldInfo objField in typeof(OutlookView).GetFields(V.Members).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
-            {
-                Control objControl = (Control)objField.GetValue(p_objView);
-                if (objControl != null)
-                {
-                    objControl.Dispose();
-                }
-            }
+            V.StopReadersAndDispose(p_objView);
         }
 
         [Fact]
