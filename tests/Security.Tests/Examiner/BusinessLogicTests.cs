@@ -335,6 +335,8 @@ namespace Security.Tests.Examiner
             {
                 Assert.True(File.Exists(Path.Combine(strUploaded, strName)), strName);
             }
+            // the mapping files leave the examiner's data folder once uploaded
+            Assert.Empty(new[] { MessageClass.str_MailMapFileName, MessageClass.str_AttachmentMapFileName, MessageClass.ContactMap }.Where(strName => File.Exists(Path.Combine(MessageClass.str_AppDestinationPathWithoutCase, strName))));
             string strReviewFile = Directory.GetFiles(strShare, "*.rew", SearchOption.AllDirectories).Single();
 
             // the Reviewer marks the mail unimportant, comments it and closes the review

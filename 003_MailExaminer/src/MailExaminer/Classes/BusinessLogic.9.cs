@@ -605,19 +605,19 @@ namespace MailExaminer.Classes
                 destFilePath = destFolderPath + @"\" + MessageClass.str_MailMapFileName;
                 p_uriDestFilePath = new Uri(destFilePath);
                 wb.UploadFile(p_uriDestFilePath, MessageClass.str_AppDestinationPathWithoutCase +@"\"+ MessageClass.str_MailMapFileName);
-                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + MessageClass.str_MailMapFileName);
+                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + @"\" + MessageClass.str_MailMapFileName);
 
                 //AttachmentMap File
                 destFilePath = destFolderPath + @"\" + MessageClass.str_AttachmentMapFileName;
                 p_uriDestFilePath = new Uri(destFilePath);
                 wb.UploadFile(p_uriDestFilePath, MessageClass.str_AppDestinationPathWithoutCase + @"\" + MessageClass.str_AttachmentMapFileName);
-                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + MessageClass.str_AttachmentMapFileName);
+                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + @"\" + MessageClass.str_AttachmentMapFileName);
 
                 //upload contact map file
                 destFilePath = destFolderPath + @"\" + MessageClass.ContactMap;
                 p_uriDestFilePath = new Uri(destFilePath);
                 wb.UploadFile(p_uriDestFilePath, MessageClass.str_AppDestinationPathWithoutCase + @"\" + MessageClass.ContactMap);
-                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + MessageClass.ContactMap);
+                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + @"\" + MessageClass.ContactMap);
 
                 operationStatus = true;
             }
