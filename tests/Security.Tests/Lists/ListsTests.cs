@@ -89,6 +89,60 @@ namespace Security.Tests.Lists
         }
 
         [Fact]
+        public void OneClickTicksAMailAndItsBoxAlike()
+        {
+            Examiner.BusinessLogicTests.ScannedCase objCase = Examiner.BusinessLogicTests.NewScannedCase();
+            ClassResourceManager objResources = new ClassResourceManager("MailExaminer.MailExaminer", typeof(BusinessLogic).Assembly);
+            MessageClass.LocaleManager = objResources;
+            MessageClass.m_strCurrentContext = "exNavigationPanel_Mails";
+            MailsList objMailsList = new MailsList(objCase.BL, SystemFonts.DefaultFont, objResources);
+            using (Show(objMailsList))
+            {
+                objMailsList.AddDataTableColumnsToDataGridView(objCase.BL.GetBlankMailsDataTable(null));
+                objMailsList.BindDataTableToDataGridView(objCase.Mails);
+                objMailsList.OnDataBindingComplete();
+                DataGridView objGrid = objMailsList.dataGridView_MailItems;
+                Assert.True(PumpUntil(() => objGrid.Rows.Count == objCase.Mails.Rows.Count && !MessageClass.MailPreviewInProgress));
+                // a click in the row's tick box, as the mouse gives it to the grid
+                DataGridViewCell objCell = objGrid[MessageClass.constants.MailsDTCols.SELECT_ALL, 0];
+                Rectangle rctCell = objGrid.GetCellDisplayRectangle(objCell.ColumnIndex, 0, false);
+                MouseEventArgs objClick = new MouseEventArgs(MouseButtons.Left, 1, rctCell.X + rctCell.Width / 2, rctCell.Y + rctCell.Height / 2, 0);
+                foreach (string strHandler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                {
+                    typeof(Control).GetMethod(strHandler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(objGrid, new object[] { objClick });
+                }
+                Assert.True(PumpUntil(() => !MessageClass.MailPreviewInProgress && Convert.ToBoolean(objCell.Value)));
+                // the box shows what the program holds
+                Assert.Equal(true, objCell.EditedFormattedValue);
+            }
+        }
+
+        [Fact]
+        public void EvidenceListPaintsItsAttachmentWithTheIcon()
+        {
+            Examiner.BusinessLogicTests.ScannedCase objCase = Examiner.BusinessLogicTests.NewScannedCase();
+            Examiner.BusinessLogicTests.AddEvidence(objCase);
+            ClassResourceManager objResources = new ClassResourceManager("MailExaminer.MailExaminer", typeof(BusinessLogic).Assembly);
+            MessageClass.LocaleManager = objResources;
+            MessageClass.m_strCurrentContext = "exNavigationPanel_EvidenceList";
+            // the attachment's icon, as the Attachments panel's rows carry it onto the evidence list (FillAttachmentDTWithCategoryIcon)
+            DataTable dtEvidence = objCase.BL.GetEvidenceListDataTable();
+            System.IO.MemoryStream objIcon = new System.IO.MemoryStream();
+            new Bitmap(16, 16).Save(objIcon, System.Drawing.Imaging.ImageFormat.Png);
+            dtEvidence.Select(MessageClass.constants.EvidenceListDTCols.TYPE + "='attachment'").Single()[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_ICON] = objIcon.ToArray();
+            EvidenceList objEvidenceList = new EvidenceList(objCase.BL, SystemFonts.DefaultFont, objResources);
+            using (Show(objEvidenceList))
+            {
+                objEvidenceList.LoadTabsWithEvidenceList(dtEvidence, MessageClass.constants.EvidenceListConstants.AllNodeTagFilePath,
+                    0, true, EvidenceList.evidenceTab.Attachment);
+                DataGridView objGrid = objEvidenceList.m_objAttachmentList.dataGridView_AttachmentsItems;
+                Assert.Equal("note.txt", Convert.ToString(objGrid.Rows[0].Cells[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_NAME].Value));
+                Assert.NotNull(objGrid.Rows[0].Cells[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_ICON].Value);
+                objGrid.DrawToBitmap(new Bitmap(objGrid.Width, objGrid.Height), new Rectangle(Point.Empty, objGrid.Size));
+            }
+        }
+
+        [Fact]
         public void ContactListListsTheContactsTheScanHandsOn()
         {
             BusinessLogic objBL = new BusinessLogic();

@@ -2626,13 +2626,13 @@ namespace MailExaminer.UserControls
                 // The SELECT cell is cast straight to bool. A DBNull in it throws, the row is not
                 // added and the method returns false.
                 bool lbSelect = (bool)row[MessageClass.constants.AttachmentsDTCols.SELECT];
-                byte[] attachment_icon = null;
+                Image attachment_icon = null;
                 object lobjAttach_Icon = null;
                 lobjAttach_Icon = row[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_ICON];
                 // A DBNull icon is left as null, so the row gets an empty image cell.
                 if (lobjAttach_Icon != null && lobjAttach_Icon != System.DBNull.Value)
                 {
-                    attachment_icon = (byte[])lobjAttach_Icon;
+                    attachment_icon = Image.FromStream(new MemoryStream((byte[])lobjAttach_Icon));
                 }
                 string lname = Convert.ToString(row[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_NAME]);
                 string lsubject = Convert.ToString(row[MessageClass.constants.AttachmentsDTCols.MAIL_SUBJECT]);

@@ -1555,8 +1555,9 @@ namespace MailExaminer.UserControls
                     DataGridViewRow objDataGridViewRow = dataGridView_MailItems.Rows[e.RowIndex];
                     DataGridViewCheckBoxCell objDataGridViewCheckbox = null;
                     string strColumnName = dataGridView_MailItems.Columns[e.ColumnIndex].Name;
-                    // A click in the select-all column toggles that row's selection. A click in
-                    // any other column loads the mail for preview.
+                    // A click in the select-all column toggles that row's selection (the column is
+                    // read-only, so this is the only toggle). A click in any other column loads the
+                    // mail for preview.
                     if (strColumnName.ToLower() == MessageClass.constants.MailsDTCols.SELECT_ALL.ToLower() && e.RowIndex != -1)
                     {
                         objDataGridViewCheckbox = (DataGridViewCheckBoxCell)dataGridView_MailItems[e.ColumnIndex, e.RowIndex];
@@ -1911,6 +1912,7 @@ namespace MailExaminer.UserControls
                                 objDGVChkBoxCol.Name = objDataCol.ColumnName;
                                 objDGVChkBoxCol.HeaderText = objDataCol.ColumnName;
                                 objDGVChkBoxCol.Width = 10;
+                                objDGVChkBoxCol.ReadOnly = objDataCol.ColumnName.ToLower() == MessageClass.constants.MailsDTCols.SELECT_ALL.ToLower();
                                 this.dataGridView_MailItems.Columns.Add(objDGVChkBoxCol);
                             }
                             else
@@ -2475,6 +2477,7 @@ namespace MailExaminer.UserControls
                     objDGVChkBoxCol.HeaderText = HeaderText;
                     objDGVChkBoxCol.Visible = Visible;
                     objDGVChkBoxCol.Width = 10;
+                    objDGVChkBoxCol.ReadOnly = ColumnName.ToLower() == MessageClass.constants.MailsDTCols.SELECT_ALL.ToLower();
                     dataGridView_MailItems.Columns.Add( objDGVChkBoxCol );
                     dataGridView_MailItems.Update();
                 }
@@ -2525,6 +2528,7 @@ namespace MailExaminer.UserControls
                     objDGVChkBoxCol.HeaderText = HeaderText;
                     objDGVChkBoxCol.Visible = Visible;
                     objDGVChkBoxCol.Width = 10;
+                    objDGVChkBoxCol.ReadOnly = ColumnName.ToLower() == MessageClass.constants.MailsDTCols.SELECT_ALL.ToLower();
                     p_dataGridView.Columns.Add( objDGVChkBoxCol );
                     p_dataGridView.Update();
                 }

@@ -164,6 +164,8 @@ namespace SelriVel.Tools.SearchUI
         private void InitializeComponent()
         {
             txtSearchWord = new ToolStripTextBox { Name = "txtSearchWord", AutoSize = false, Width = 200 };
+            // Mono lays the box out at its text box's preferred width (0 while empty): that width is held at 200.
+            txtSearchWord.TextBox.MinimumSize = txtSearchWord.TextBox.MaximumSize = new System.Drawing.Size(200, 0);
             txtSearchWord.KeyPress += new KeyPressEventHandler(txtSearchWord_KeyPress);
             btnSearch = new ToolStripButton { Name = "btnSearch", Image = MessageClass.m_searchImage };
             btnSearch.Click += new EventHandler(btnSearch_Click);
