@@ -139,6 +139,7 @@ namespace Security.Tests.Forms
                 objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", strCase); Press(f, "btnAddCase"); };
                 Click(objView, "toolStrip_NewCase_Click");
                 Assert.True(strCase == MessageClass.str_CurrentCaseName, string.Join("|", objDialogs.Texts) + " db=" + MessageClass.str_DataBasePath);
+                Assert.Equal(strCase, MessageClass.str_CaseName);
 
                 objDialogs.Actions[typeof(AddFile)] = f =>
                 {
@@ -242,6 +243,18 @@ namespace Security.Tests.Forms
             {
                 string strCase = AddMbox(objView, objDialogs);
                 TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
+                // An OLM and Exchange 2003 and 2007 stores are saved into the case too.
+                Func<List<string>> objFolders = () => Nodes(trvFolder.Nodes).Select(n => n.Text.Split(new[] { " (" }, StringSplitOptions.None)[0]).ToList();
+                string strOlm = Path.Combine(Path.GetTempPath(), "ov" + Path.GetRandomFileName() + ".olm");
+                File.WriteAllBytes(strOlm, Readers.OlmReaderTests.Olm());
+                foreach (string strFile in new[] { strOlm, Readers.EdbReaderTests.BuildStore(), Readers.EdbReaderTests.BuildStore(8192, "priv2.edb") })
+                {
+                    AddFile(objView, objDialogs, strFile.EndsWith(".olm") ? "OLM" : "Exchange EDB", strFile);
+                    // The file's folders are in once its last one, address book or Contacts, is.
+                    Assert.True(PumpUntil(() => !MessageClass.IsScanningGoingOn && Nodes(trvFolder.Nodes).Any(n => n.Text == Path.GetFileName(strFile)
+                        && Nodes(n.Nodes).Any(c => c.Text == (strFile.EndsWith(".olm") ? "address book" : "Contacts"))), 60));
+                }
+                List<string> lstFolders = objFolders();
 
                 Click(objView, "toolStripButton_SaveCase_Click");
                 Assert.Contains(MessageClass.constants.UTIL_MSG_CASE_SAVED_SUCCESSFULLY, objDialogs.Texts);
@@ -255,9 +268,17 @@ namespace Security.Tests.Forms
                     ((RecentCases)f).OpenSelectedCase();
                 };
                 Click(objView, "toolStripLabel_OpenCase_Click");
-                Assert.True(PumpUntil(() => !MessageClass.IsDeserializationInProgress && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1),
-                    string.Join("|", objDialogs.Texts));
+                PumpUntil(() => !MessageClass.IsDeserializationInProgress && objFolders().SequenceEqual(lstFolders), 60);
+                Assert.Equal(lstFolders, objFolders());
                 Assert.Equal(strCase, trvFolder.Nodes[0].Text);
+                // Each Inbox of the OLM and the stores, read by its restored reader, lists its mail.
+                var objGrid = Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").dataGridView_MailItems;
+                foreach (TreeNode objInbox in Nodes(trvFolder.Nodes).Where(n => n.Text.StartsWith("Inbox") && !n.Text.StartsWith("Inbox.mbox")).ToList())
+                {
+                    trvFolder.SelectedNode = objInbox;
+                    Assert.True(PumpUntil(() => objInbox.Text == "Inbox (1)" && objGrid.RowCount == 1
+                        && Convert.ToString(objGrid.m_dtCacheSource.Rows[0][MessageClass.constants.MailsDTCols.SUBJECT]) == "First"), objInbox.FullPath + " " + objInbox.Text);
+                }
                 PumpUntil(() => false, 3);
                 Field<BusinessLogic>(objView, "m_objBusinessLogic").TerminateDequeuingOfMails();
             }
@@ -380,22 +401,38 @@ namespace Security.Tests.Forms
             string strCase = "Case " + DateTime.Now.Ticks;
             p_objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", strCase); Press(f, "btnAddCase"); };
             Click(p_objView, "toolStrip_NewCase_Click");
+            AddFile(p_objView, p_objDialogs, "MBOX", strSource);
+            TreeView trvFolder = Field<TreeView>(p_objView, "trvFolder");
+            Assert.True(PumpUntil(() => !MessageClass.IsScanningGoingOn && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1
+                && trvFolder.Nodes[0].Nodes[0].Nodes.Count == 1 && trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Count == 1, 60));
+            return strCase;
+        }
+
+        /// <summary>
+        /// Add File of p_strSource as a file of type p_strType, Quick scan, through the window's dialog.
+        /// </summary>
+        internal static void AddFile(OutlookView p_objView, Dialogs p_objDialogs, string p_strType, string p_strSource)
+        {
             p_objDialogs.Actions[typeof(AddFile)] = f =>
             {
                 ListView objTypes = (ListView)typeof(AddFile).GetField("listView_SupportedTypes", Members).GetValue(f);
                 foreach (ListViewItem objItem in objTypes.Items)
                 {
-                    objItem.Selected = objItem.Text.StartsWith("MBOX");
+                    objItem.Selected = objItem.Text.StartsWith(p_strType);
                 }
-                Set(f, "txtSelectedFilePath", strSource);
+                Set(f, "txtSelectedFilePath", p_strSource);
                 ((RadioButton)typeof(AddFile).GetField("radioButton_Quick", Members).GetValue(f)).Checked = true;
                 Press(f, "btnAddFile");
             };
             Click(p_objView, "toolStripButton_AddFile_Click");
-            TreeView trvFolder = Field<TreeView>(p_objView, "trvFolder");
-            Assert.True(PumpUntil(() => !MessageClass.IsScanningGoingOn && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1
-                && trvFolder.Nodes[0].Nodes[0].Nodes.Count == 1 && trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Count == 1, 60));
-            return strCase;
+        }
+
+        /// <summary>
+        /// A tree's nodes, depth first.
+        /// </summary>
+        internal static IEnumerable<TreeNode> Nodes(TreeNodeCollection p_objNodes)
+        {
+            return p_objNodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
         }
 
         /// <summary>

@@ -207,7 +207,7 @@ namespace Security.Tests.Readers
         /// Inbox (view table 1-2) and Contacts (1-3); in Msg a mail (sender, 7-bit compressed body, an
         /// attachment in 1-23) and a contact (XPRESS compressed name).
         /// </summary>
-        private static string BuildStore(int p_intPageSize = 4096)
+        internal static string BuildStore(int p_intPageSize = 4096, string p_strName = "priv1.edb")
         {
             EdbBuilder objBuilder = new EdbBuilder(p_intPageSize);
             objBuilder.Table("Mailbox", new Column(128, 10, "S3001"), new Column(129, 9, "Q6764"));
@@ -230,7 +230,7 @@ namespace Security.Tests.Readers
             byte[] btXpress = { 0x18, 14, 0, 0, 0, 0x80, 0, 0x44, 0, 0x61, 0, 0x6E, 0, 0x20, 0, 0x3B, 0 };
             objBuilder.Row("Msg", Key(0x11), 1252, Id(0x11), "dan@example.com", new Tagged(257, btXpress));
             string strDir = ReaderHarness.NewTempDir();
-            string strSource = Path.Combine(strDir, "priv1.edb");
+            string strSource = Path.Combine(strDir, p_strName);
             File.WriteAllBytes(strSource, objBuilder.Build());
             return strSource;
         }

@@ -304,6 +304,7 @@ namespace MailExaminer.Forms
                 {
                     this.caseAdded = true;
                     TORTEZA.MailExaminerCommon.LogInfo.getTableWithLogCols();
+                    MessageClass.str_CaseName = txtCaseName.Text.Trim();
                     m_objBusinessLogic.AddLog(MessageClass.i_CurrentCaseID, "Case '" + MessageClass.str_CaseName + "' created successfully.", null, System.DateTime.Now.ToString());
                     // The current case name is updated only after a successful save, so a failed
                     // add leaves the previous name in place.
@@ -722,6 +723,7 @@ namespace MailExaminer.Forms
                     // success.
                     this.CaseSaved = true;
                     MessageClass.str_CurrentCaseName = txtCaseName.Text.Trim();
+                    MessageClass.str_CaseName = txtCaseName.Text.Trim();
                     m_objBusinessLogic.AddLog(MessageClass.i_CurrentCaseID, "Case '" + MessageClass.str_CaseName + "' created successfully.", null, System.DateTime.Now.ToString());
                 }
                 this.Close();

@@ -8,6 +8,7 @@ namespace TORTEZA.OLMReader
     /// <summary>
     /// Where one entry (an OPF XML file or an attachment) lies in the .olm file.
     /// </summary>
+    [Serializable]
     public class ZipEntryOffset
     {
         public string FileName;
@@ -85,6 +86,7 @@ namespace TORTEZA.OLMReader
     /// <summary>
     /// An attachment of a mail: where its data lies in the .olm file and the mail it belongs to.
     /// </summary>
+    [Serializable]
     public class AttachmentEntry
     {
         public ZipEntryOffset m_objOffsetEntry;

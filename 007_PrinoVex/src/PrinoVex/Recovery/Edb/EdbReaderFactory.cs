@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader.Reader2;
 
@@ -7,8 +8,9 @@ namespace PrinoVex.Recovery.Edb
 {
     /// <summary>
     /// Factory the examiner's reader catalogue names for Exchange databases (.edb): reads the page size
-    /// from the database header and creates the reader of that Exchange version (4 KiB pages: Exchange
-    /// 2000/2003, 8 KiB: Exchange 2007, 16/32 KiB: Exchange 2010), new or restored from its state file.
+    /// from the database header (of a restored reader, from its state file) and creates the reader of that
+    /// Exchange version (4 KiB pages: Exchange 2000/2003, 8 KiB: Exchange 2007, 16/32 KiB: Exchange 2010),
+    /// new or restored from its state file.
     /// </summary>
     public class EdbReaderFactory : IReaderFactory2
     {
@@ -19,7 +21,7 @@ namespace PrinoVex.Recovery.Edb
 
         public override IReader2 CreateInstance(CreateParam p_objCreateParam, string p_strkey)
         {
-            int intPageSize = GetPageSize(p_objCreateParam.m_strSourcePath);
+            int intPageSize = string.IsNullOrEmpty(p_objCreateParam.m_strDeSerialiseFilePath) ? GetPageSize(p_objCreateParam.m_strSourcePath) : GetStatePageSize(p_objCreateParam.m_strDeSerialiseFilePath);
             if (!string.IsNullOrEmpty(p_objCreateParam.m_strDeSerialiseFilePath))
             {
                 DeSerialiseParams objDeSerialiseParams = new DeSerialiseParams();
@@ -38,6 +40,21 @@ namespace PrinoVex.Recovery.Edb
             if (intPageSize == (int)EdbEngine.PageSize.PAGE_8K)
                 return new Edb2007(p_objCreateParam.m_strSourcePath, p_objCreateParam.m_strDestinationPath, intPageSize, p_strkey);
             return new Edb2010(p_objCreateParam.m_strSourcePath, p_objCreateParam.m_strDestinationPath, intPageSize, p_strkey);
+        }
+
+        /// <summary>
+        /// The page size of a saved reader, from its state file: the application variables written after
+        /// the reader's guid, mapping table and offset tables (the examiner restores with no source path).
+        /// </summary>
+        internal static int GetStatePageSize(string p_strStatePath)
+        {
+            BinaryFormatter objFormatter = new BinaryFormatter();
+            using (FileStream objStream = File.OpenRead(p_strStatePath))
+            {
+                for (int i = 0; i < 4; i++)
+                    objFormatter.Deserialize(objStream);
+                return ((EdbEngine.ApplicationVariables)objFormatter.Deserialize(objStream)).m_intPageSize;
+            }
         }
 
         /// <summary>
