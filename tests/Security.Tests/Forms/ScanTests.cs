@@ -136,5 +136,44 @@ namespace Security.Tests.Forms
                 Stop(objView);
             }
         }
+
+        [Fact]
+        public void EudoraFolderComesBackOnReopenAndListsItsMails()
+        {
+            string strAttachment = Path.Combine(Readers.ReaderHarness.NewTempDir(), "note.txt");
+            File.WriteAllText(strAttachment, "note text");
+            string strSource = Path.Combine(Readers.EudoraReaderTests.EudoraFolder(strAttachment), "descmap.pce");
+            using (V.Dialogs objDialogs = new V.Dialogs())
+            using (OutlookView objView = V.OpenBehindLicenceCheck())
+            {
+                NewCase(objView, objDialogs);
+                string strCase = MessageClass.str_CurrentCaseName;
+                Assert.True(AddFile(objView, objDialogs, "Eudora", strSource));
+                Assert.True(ScanEnded(objView, objDialogs, "descmap.pce"), string.Join("|", objDialogs.Texts));
+
+                // Saved, closed and opened again, the case shows the Eudora file; a click on In reads its two
+                // mails, the second with its attachment, into the list and the folder ends with their count.
+                V.Click(objView, "toolStripButton_SaveCase_Click");
+                V.Click(objView, "toolStripButton_CloseCase_Click");
+                TreeView trvFolder = V.Field<TreeView>(objView, "trvFolder");
+                Assert.True(V.PumpUntil(() => trvFolder.Nodes.Count == 0));
+                objDialogs.Actions[typeof(RecentCases)] = f =>
+                {
+                    DataGridView objCases = f.Controls.OfType<DataGridView>().Single();
+                    objCases.CurrentCell = objCases.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[0].Value) == strCase).Cells[0];
+                    ((RecentCases)f).OpenSelectedCase();
+                };
+                V.Click(objView, "toolStripLabel_OpenCase_Click");
+                Assert.True(V.PumpUntil(() => !MessageClass.IsDeserializationInProgress && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1
+                    && trvFolder.Nodes[0].Nodes[0].Nodes.Count == 1 && trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Count > 0), string.Join("|", objDialogs.Texts));
+                TreeNode objIn = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.StartsWith("In"));
+                trvFolder.SelectedNode = objIn;
+                var objGrid = V.Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").dataGridView_MailItems;
+                Assert.True(V.PumpUntil(() => objIn.Text == "In (2)" && objGrid.RowCount == 2), objIn.Text);
+                Assert.Equal(new[] { "First", "Second+" }, objGrid.m_dtCacheSource.Rows.Cast<System.Data.DataRow>().Select(r => r[MessageClass.constants.MailsDTCols.SUBJECT]
+                    + (r[MessageClass.constants.MailsDTCols.ATTACHMENT] is DBNull ? "" : "+")).OrderBy(t => t).ToArray());
+                Stop(objView);
+            }
+        }
     }
 }

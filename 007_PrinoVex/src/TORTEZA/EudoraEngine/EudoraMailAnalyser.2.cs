@@ -298,6 +298,7 @@ namespace TORTEZA.EudoraEngine
     /// <summary>
     /// A folder of the Eudora tree: its Folder, the directory that holds it and its .mbx file name.
     /// </summary>
+    [Serializable]
     internal class FolderObject
     {
         internal Folder m_oFolder;
@@ -315,6 +316,7 @@ namespace TORTEZA.EudoraEngine
     /// <summary>
     /// Where a mail listed in a .toc file lies in its .mbx file.
     /// </summary>
+    [Serializable]
     internal class MessageOffset
     {
         internal MailID mailId;
@@ -336,6 +338,7 @@ namespace TORTEZA.EudoraEngine
     /// <summary>
     /// A contact listed in a nickname .toc file.
     /// </summary>
+    [Serializable]
     internal class ContactOffset
     {
         internal ContactEntry ContactEntry;
@@ -375,6 +378,7 @@ namespace TORTEZA.EudoraEngine
     /// One entry of a nickname .toc file (CONTACT_ENTRY_SIZE bytes): where the address and the note of a nickname lie.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [Serializable]
     internal struct ContactEntry
     {
         internal int Address_Offset;

@@ -1724,6 +1724,7 @@ namespace TORTEZA.EudoraEngine
                     p_oMailList.Add(mailId.m_strMailID, objOffset);
 
                 //Event to send mai to users.
+                m_uiSuccessMailCnt++;
                 if (eGetMail != null)
                 {
                     eGetMail(objMailObj);
@@ -2083,7 +2084,7 @@ namespace TORTEZA.EudoraEngine
             if (m_objScanType.Equals(ScanType.QUICK))
             {
                 QuickScanGetFolderItems(p_oGetParams, p_objFolderId);
-                return;
+                // On to the completion the examiner waits for: the thread below hands on nothing here (m_objFolder stays null).
             }
             GetFolderItemsParams objGetFolderItemsParams = default(GetFolderItemsParams);
             ThreadParams objThreadParam = new ThreadParams();
@@ -2183,6 +2184,13 @@ namespace TORTEZA.EudoraEngine
                     }
                 }
             }
+            if (m_objFolderList != null && eGetFolder != null)
+            {
+                foreach (FolderObject objFolderObject in m_objFolderList.Values)
+                {
+                    eGetFolder(objFolderObject.m_oFolder);
+                }
+            }
             return 0;
         }
 
@@ -2262,7 +2270,7 @@ namespace TORTEZA.EudoraEngine
                 bFormatter.Serialize(stream, m_objHelperClass.GetSourceFilePath());
                 bFormatter.Serialize(stream, m_objHelperClass.GetDestinationPath());
                 bFormatter.Serialize(stream, m_objMailbox);
-                bFormatter.Serialize(stream, m_objFolder);
+                bFormatter.Serialize(stream, new object[] { m_objFolder, m_objScanType, m_objFolderList, m_objScannedFolderList });
                 return true;
             }
             catch (Exception ex)
@@ -2324,7 +2332,11 @@ namespace TORTEZA.EudoraEngine
                     m_strDestFolderPath = destinationPath;
                 }
                 m_objMailbox = (Mailbox)bFormatter.Deserialize(stream);
-                m_objFolder = (Folder)bFormatter.Deserialize(stream);
+                object[] objState = (object[])bFormatter.Deserialize(stream);
+                m_objFolder = (Folder)objState[0];
+                m_objScanType = (ScanType)objState[1];
+                m_objFolderList = (LeafNodeDictionary<string, FolderObject>)objState[2];
+                m_objScannedFolderList = (LeafNodeDictionary<string, OrderedDictionary>)objState[3];
                 return true;
             }
             catch (Exception ex)

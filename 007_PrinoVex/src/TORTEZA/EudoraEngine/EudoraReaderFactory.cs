@@ -20,7 +20,10 @@ namespace TORTEZA.EudoraEngine
                 objDeSerialiseParams.m_strSourcePath = p_objCreateParam.m_strSourcePath;
                 objDeSerialiseParams.m_strDestinationPath = p_objCreateParam.m_strDestinationPath;
                 objDeSerialiseParams.m_strType = p_objCreateParam.m_strFileType;
-                return new EudoraMailAnalyser(objDeSerialiseParams, p_strkey);
+                EudoraMailAnalyser objRestored = new EudoraMailAnalyser(objDeSerialiseParams, p_strkey);
+                // The examiner finds a restored reader by its source path: the descmap.pce it added, not the data folder read.
+                objRestored.m_strSrcFilePath = Path.Combine(objRestored.m_strSrcFilePath, "descmap.pce");
+                return objRestored;
             }
             string strSource = p_objCreateParam.m_strSourcePath;
             if (File.Exists(strSource) && Path.GetFileName(strSource).Equals("descmap.pce", StringComparison.OrdinalIgnoreCase))
