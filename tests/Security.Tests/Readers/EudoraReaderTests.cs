@@ -24,7 +24,7 @@ namespace Security.Tests.Readers
             {
                 "From ???@??? Mon Jan 01 10:00:00 2024\r\nFrom: Alice <alice@example.com>\r\nTo: bob@example.com\r\nSubject: First\r\n\r\nHello Bob\r\n\r\n",
                 "From ???@??? Mon Jan 01 11:00:00 2024\r\nFrom: Carol <carol@example.com>\r\nTo: bob@example.com\r\nSubject: Second\r\n" +
-                "X-Attachments: " + p_strAttachmentPath + ";\r\n\r\nSee the note\r\n\r\n"
+                "X-Attachments: " + p_strAttachmentPath + ";\r\n\r\nSee the note about the report\r\n\r\n"
             };
             MemoryStream objToc = new MemoryStream();
             byte[] bytHeader = new byte[104];
@@ -72,7 +72,7 @@ namespace Security.Tests.Readers
             Assert.Equal(2, objHarness.Mails.Count);
             Assert.Equal("alice@example.com", objHarness.MailWithSubject("First").SenderEmailAddress);
             Mail objSecond = objHarness.MailWithSubject("Second");
-            Assert.Equal("See the note", objSecond.Body.Trim());
+            Assert.Equal("See the note about the report", objSecond.Body.Trim());
             Attachment objAttachment = ((IReader)objHarness.Reader).GetAttachment(((Attachment)objSecond.Attachments.Cast<object>().Single()).Attachment_ID);
             Assert.Equal("note.txt", objAttachment.FileName);
 

@@ -581,6 +581,7 @@ namespace TORTEZA.EudoraEngine
         private Boolean IsAttachmentPathFound2(byte[] p_bytMailData, ref int p_iIndex, ref ArrayList p_objAttachmentPath)
         {
             m_objHelperClass.m_objLogFile.Info("EudoraMailAnalyser -> IsAttachmentPathFound2()");
+            int iPathCount = p_objAttachmentPath.Count;
             if (p_bytMailData.Length >= (p_iIndex + 21))
             {
                 if (p_bytMailData[p_iIndex] == 'A' || p_bytMailData[p_iIndex] == 'a')
@@ -669,7 +670,7 @@ namespace TORTEZA.EudoraEngine
                 return false;
             }
 
-            if (p_objAttachmentPath.Count > 0)
+            if (p_objAttachmentPath.Count > iPathCount)
             {
                 return true;
             }
