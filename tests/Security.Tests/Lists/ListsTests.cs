@@ -103,22 +103,27 @@ namespace Security.Tests.Lists
                 objMailsList.OnDataBindingComplete();
                 DataGridView objGrid = objMailsList.dataGridView_MailItems;
                 Assert.True(PumpUntil(() => objGrid.Rows.Count == objCase.Mails.Rows.Count && !MessageClass.MailPreviewInProgress));
-                // a click in the row's tick box, as the mouse gives it to the grid
                 DataGridViewCell objCell = objGrid[MessageClass.constants.MailsDTCols.SELECT_ALL, 0];
-                Rectangle rctCell = objGrid.GetCellDisplayRectangle(objCell.ColumnIndex, 0, false);
-                MouseEventArgs objClick = new MouseEventArgs(MouseButtons.Left, 1, rctCell.X + rctCell.Width / 2, rctCell.Y + rctCell.Height / 2, 0);
-                foreach (string strHandler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
-                {
-                    typeof(Control).GetMethod(strHandler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(objGrid, new object[] { objClick });
-                }
+                ClickTickBox(objGrid, objCell);
                 Assert.True(PumpUntil(() => !MessageClass.MailPreviewInProgress && Convert.ToBoolean(objCell.Value)));
                 // the box shows what the program holds
                 Assert.Equal(true, objCell.EditedFormattedValue);
             }
         }
 
+        /// <summary>A click in the row's tick box, as the mouse gives it to the grid.</summary>
+        static void ClickTickBox(DataGridView p_objGrid, DataGridViewCell p_objCell)
+        {
+            Rectangle rctCell = p_objGrid.GetCellDisplayRectangle(p_objCell.ColumnIndex, p_objCell.RowIndex, false);
+            MouseEventArgs objClick = new MouseEventArgs(MouseButtons.Left, 1, rctCell.X + rctCell.Width / 2, rctCell.Y + rctCell.Height / 2, 0);
+            foreach (string strHandler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+            {
+                typeof(Control).GetMethod(strHandler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(p_objGrid, new object[] { objClick });
+            }
+        }
+
         [Fact]
-        public void EvidenceListPaintsItsAttachmentWithTheIcon()
+        public void EvidenceListPaintsItsAttachmentWithTheIconAndTicksItInOneClick()
         {
             Examiner.BusinessLogicTests.ScannedCase objCase = Examiner.BusinessLogicTests.NewScannedCase();
             Examiner.BusinessLogicTests.AddEvidence(objCase);
@@ -139,6 +144,11 @@ namespace Security.Tests.Lists
                 Assert.Equal("note.txt", Convert.ToString(objGrid.Rows[0].Cells[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_NAME].Value));
                 Assert.NotNull(objGrid.Rows[0].Cells[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_ICON].Value);
                 objGrid.DrawToBitmap(new Bitmap(objGrid.Width, objGrid.Height), new Rectangle(Point.Empty, objGrid.Size));
+                // one click ticks the attachment and its box alike
+                DataGridViewCell objCell = objGrid[MessageClass.constants.AttachmentsDTCols.SELECT_ALL, 0];
+                ClickTickBox(objGrid, objCell);
+                Assert.True(PumpUntil(() => Convert.ToBoolean(objCell.Value)));
+                Assert.Equal(true, objCell.EditedFormattedValue);
             }
         }
 

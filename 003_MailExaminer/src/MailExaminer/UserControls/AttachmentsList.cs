@@ -2364,6 +2364,7 @@ namespace MailExaminer.UserControls
                                 // Width 10 is the first width of new tick-box columns. After
                                 // binding, the select column is set to SelectAllColumnWidth (28).
                                 column.Width = 10;
+                                column.ReadOnly = dc.ColumnName.ToLower() == MessageClass.constants.AttachmentsDTCols.SELECT_ALL.ToLower();
 
                                 dataGridView_AttachmentsItems.Columns.Add(column);
                             }
@@ -2570,6 +2571,7 @@ namespace MailExaminer.UserControls
                     col.Name = ColumnName;
                     col.HeaderText = HeaderText;
                     col.Visible = Visible;
+                    col.ReadOnly = ColumnName.ToLower() == MessageClass.constants.AttachmentsDTCols.SELECT_ALL.ToLower();
                     dataGridView_AttachmentsItems.Columns.Add(col);
                     dataGridView_AttachmentsItems.Update();
                 }
