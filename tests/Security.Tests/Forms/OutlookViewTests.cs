@@ -141,18 +141,7 @@ namespace Security.Tests.Forms
                 Assert.True(strCase == MessageClass.str_CurrentCaseName, string.Join("|", objDialogs.Texts) + " db=" + MessageClass.str_DataBasePath);
                 Assert.Equal(strCase, MessageClass.str_CaseName);
 
-                objDialogs.Actions[typeof(AddFile)] = f =>
-                {
-                    ListView objTypes = (ListView)typeof(AddFile).GetField("listView_SupportedTypes", Members).GetValue(f);
-                    foreach (ListViewItem objItem in objTypes.Items)
-                    {
-                        objItem.Selected = objItem.Text.StartsWith("MBOX");
-                    }
-                    Set(f, "txtSelectedFilePath", strSource);
-                    ((RadioButton)typeof(AddFile).GetField("radioButton_Quick", Members).GetValue(f)).Checked = true;
-                    Press(f, "btnAddFile");
-                };
-                Click(objView, "toolStripButton_AddFile_Click");
+                AddFile(objView, objDialogs, "MBOX", strSource);
                 TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
                 Assert.True(PumpUntil(() => !MessageClass.IsScanningGoingOn && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1
                     && trvFolder.Nodes[0].Nodes[0].Nodes.Count == 1 && trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Count == 1, 60), string.Join("|", objDialogs.Texts));
@@ -256,18 +245,7 @@ namespace Security.Tests.Forms
                 }
                 List<string> lstFolders = objFolders();
 
-                Click(objView, "toolStripButton_SaveCase_Click");
-                Assert.Contains(MessageClass.constants.UTIL_MSG_CASE_SAVED_SUCCESSFULLY, objDialogs.Texts);
-                Click(objView, "toolStripButton_CloseCase_Click");
-                Assert.True(PumpUntil(() => trvFolder.Nodes.Count == 0));
-
-                objDialogs.Actions[typeof(RecentCases)] = f =>
-                {
-                    DataGridView objCases = f.Controls.OfType<DataGridView>().Single();
-                    objCases.CurrentCell = objCases.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[0].Value) == strCase).Cells[0];
-                    ((RecentCases)f).OpenSelectedCase();
-                };
-                Click(objView, "toolStripLabel_OpenCase_Click");
+                SaveCloseAndReopen(objView, objDialogs, strCase);
                 PumpUntil(() => !MessageClass.IsDeserializationInProgress && objFolders().SequenceEqual(lstFolders), 60);
                 Assert.Equal(lstFolders, objFolders());
                 Assert.Equal(strCase, trvFolder.Nodes[0].Text);
@@ -428,6 +406,25 @@ namespace Security.Tests.Forms
         }
 
         /// <summary>
+        /// Save Case, Close Case, and the case opened again from Recent Cases, through the window's handlers.
+        /// </summary>
+        internal static void SaveCloseAndReopen(OutlookView p_objView, Dialogs p_objDialogs, string p_strCase)
+        {
+            Click(p_objView, "toolStripButton_SaveCase_Click");
+            Assert.Contains(MessageClass.constants.UTIL_MSG_CASE_SAVED_SUCCESSFULLY, p_objDialogs.Texts);
+            Click(p_objView, "toolStripButton_CloseCase_Click");
+            Assert.True(PumpUntil(() => Field<TreeView>(p_objView, "trvFolder").Nodes.Count == 0));
+
+            p_objDialogs.Actions[typeof(RecentCases)] = f =>
+            {
+                DataGridView objCases = f.Controls.OfType<DataGridView>().Single();
+                objCases.CurrentCell = objCases.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[0].Value) == p_strCase).Cells[0];
+                ((RecentCases)f).OpenSelectedCase();
+            };
+            Click(p_objView, "toolStripLabel_OpenCase_Click");
+        }
+
+        /// <summary>
         /// A tree's nodes, depth first.
         /// </summary>
         internal static IEnumerable<TreeNode> Nodes(TreeNodeCollection p_objNodes)
@@ -456,24 +453,12 @@ namespace Security.Tests.Forms
             {
                 objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", "Case " + DateTime.Now.Ticks); Press(f, "btnAddCase"); };
                 Click(objView, "toolStrip_NewCase_Click");
-                objDialogs.Actions[typeof(AddFile)] = f =>
-                {
-                    foreach (ListViewItem objItem in ((ListView)typeof(AddFile).GetField("listView_SupportedTypes", Members).GetValue(f)).Items)
-                    {
-                        objItem.Selected = objItem.Text.StartsWith("PST");
-                    }
-                    Set(f, "txtSelectedFilePath", strSource);
-                    ((RadioButton)typeof(AddFile).GetField("radioButton_Quick", Members).GetValue(f)).Checked = true;
-                    Press(f, "btnAddFile");
-                };
-                Click(objView, "toolStripButton_AddFile_Click");
+                AddFile(objView, objDialogs, "PST", strSource);
                 // A click on Inbox lists its mails (and hands on what the scan queued), a click on Journal reads its entries.
                 TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
-                Func<TreeNodeCollection, IEnumerable<TreeNode>> objAll = null;
-                objAll = c => c.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(objAll(n.Nodes)));
                 TreeNode objJournal = null;
-                Assert.True(PumpUntil(() => (objJournal = objAll(trvFolder.Nodes).FirstOrDefault(n => n.Text.StartsWith("Journal"))) != null, 60), string.Join("|", objDialogs.Texts));
-                TreeNode objInbox = objAll(trvFolder.Nodes).Single(n => n.Text.StartsWith("Inbox"));
+                Assert.True(PumpUntil(() => (objJournal = Nodes(trvFolder.Nodes).FirstOrDefault(n => n.Text.StartsWith("Journal"))) != null, 60), string.Join("|", objDialogs.Texts));
+                TreeNode objInbox = Nodes(trvFolder.Nodes).Single(n => n.Text.StartsWith("Inbox"));
                 trvFolder.SelectedNode = objInbox;
                 Assert.True(PumpUntil(() => objInbox.Text.StartsWith("Inbox (") && !objInbox.Text.Contains("Processing")), objInbox.Text);
                 trvFolder.SelectedNode = objJournal;

@@ -153,17 +153,8 @@ namespace Security.Tests.Forms
 
                 // Saved, closed and opened again, the case shows the Eudora file; a click on In reads its two
                 // mails, the second with its attachment, into the list and the folder ends with their count.
-                V.Click(objView, "toolStripButton_SaveCase_Click");
-                V.Click(objView, "toolStripButton_CloseCase_Click");
+                V.SaveCloseAndReopen(objView, objDialogs, strCase);
                 TreeView trvFolder = V.Field<TreeView>(objView, "trvFolder");
-                Assert.True(V.PumpUntil(() => trvFolder.Nodes.Count == 0));
-                objDialogs.Actions[typeof(RecentCases)] = f =>
-                {
-                    DataGridView objCases = f.Controls.OfType<DataGridView>().Single();
-                    objCases.CurrentCell = objCases.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[0].Value) == strCase).Cells[0];
-                    ((RecentCases)f).OpenSelectedCase();
-                };
-                V.Click(objView, "toolStripLabel_OpenCase_Click");
                 Assert.True(V.PumpUntil(() => !MessageClass.IsDeserializationInProgress && trvFolder.Nodes.Count == 1 && trvFolder.Nodes[0].Nodes.Count == 1
                     && trvFolder.Nodes[0].Nodes[0].Nodes.Count == 1 && trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Count > 0), string.Join("|", objDialogs.Texts));
                 TreeNode objIn = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text.StartsWith("In"));
