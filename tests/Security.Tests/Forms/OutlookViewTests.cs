@@ -167,6 +167,24 @@ namespace Security.Tests.Forms
             }
         }
 
+        [Fact]
+        public void ToolbarNewCaseStartsNoCaseWhileOneIsLoaded()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                string strCase = AddMbox(objView, objDialogs);
+                int intCaseID = MessageClass.i_CurrentCaseID;
+                objDialogs.Actions[typeof(NewCase)] = f => { Set(f, "txtCaseName", strCase + " second"); Press(f, "btnAddCase"); };
+                Click(objView, "toolStrip_NewCase_Click");
+                PumpUntil(() => false, 2);
+                Assert.Equal(intCaseID, MessageClass.i_CurrentCaseID);
+                Assert.Equal(strCase, MessageClass.str_CurrentCaseName);
+                Assert.Contains(MessageClass.constants.UTIL_PLEASE_CLOSE_EXISTING_CASE, objDialogs.Texts);
+                StopReadersAndDispose(objView);
+            }
+        }
+
         /// <summary>
         /// What Close Case stops, so no reader or dequeuing thread outlives the test, and the
         /// window's controls disposed: the lists stay subscribed to BusinessLogic's shared events

@@ -17,7 +17,7 @@ namespace Security.Tests.Search
     public class SearchAfterScanTests
     {
         [Fact]
-        public void SearchRightAfterAddFileFindsTheNewMails()
+        public void SearchRightAfterAddFileFindsTheNewMailsAndSavesOnlyItsOwnHits()
         {
             using (V.Dialogs objDialogs = new V.Dialogs())
             using (OutlookView objView = V.OpenBehindLicenceCheck())
@@ -40,12 +40,24 @@ namespace Security.Tests.Search
 
                 SearchUserControl objPanel = V.Field<SearchUserControl>(objView, "m_objSearchControl");
                 ToolStrip objToolStrip = (ToolStrip)objPanel.Controls.Find("toolStripSearch", true)[0];
+                TabControl objTabs = (TabControl)objPanel.Controls.Find("tabResults", true)[0];
+                Func<string, DataGridView> objGrid = p_strTab => objTabs.TabPages.ContainsKey("tabPage" + p_strTab) ? objTabs.TabPages["tabPage" + p_strTab].Controls.Find(p_strTab, true).OfType<DataGridView>().SingleOrDefault() : null;
+                // "text" is only in the second mail's attachment; "Hello" only in the first mail.
+                objToolStrip.Items["txtSearchWord"].Text = "text";
+                objToolStrip.Items["btnSearch"].PerformClick();
+                Assert.True(UiPump.Until(() => objGrid("Attachment") != null && objGrid("Attachment").Rows.Count == 1, 30), string.Join("|", objTabs.TabPages.Cast<TabPage>().Select(t => t.Name)));
                 objToolStrip.Items["txtSearchWord"].Text = "Hello";
                 objToolStrip.Items["btnSearch"].PerformClick();
-                TabControl objTabs = (TabControl)objPanel.Controls.Find("tabResults", true)[0];
-                Func<DataGridView> objGrid = () => objTabs.TabPages.ContainsKey("tabPageMail") ? objTabs.TabPages["tabPageMail"].Controls.Find("Mail", true).OfType<DataGridView>().SingleOrDefault() : null;
-                Assert.True(UiPump.Until(() => objGrid() != null && objGrid().Rows.Count == 1, 30));
-                Assert.Equal("First", Convert.ToString(objGrid().Rows[0].Cells["Subject"].Value));
+                Assert.True(UiPump.Until(() => objGrid("Mail") != null && objGrid("Mail").Rows.Count == 1, 30));
+                Assert.Equal("First", Convert.ToString(objGrid("Mail").Rows[0].Cells["Subject"].Value));
+
+                // Saved and opened again, the result holds that mail and no attachment of the search before.
+                objToolStrip.Items["cmbResultName"].Text = "hello-2";
+                objToolStrip.Items["btnSaveResult"].PerformClick();
+                objToolStrip.Items["btnOpenResult"].PerformClick();
+                Assert.True(UiPump.Until(() => objGrid("Mail") != null && objGrid("Mail").Rows.Count == 1, 30));
+                UiPump.Until(() => false, 3);
+                Assert.Equal(0, objGrid("Attachment") == null ? 0 : objGrid("Attachment").Rows.Count);
 
                 BusinessLogic objBL = V.Field<BusinessLogic>(objView, "m_objBusinessLogic");
                 objBL.StopProcessOfAllReaders();

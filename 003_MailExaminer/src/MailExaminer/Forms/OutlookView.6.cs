@@ -391,6 +391,13 @@ namespace MailExaminer.Forms
         {
             try
             {
+                // Like File > New Case and Open Case, no other case is started while one is loaded.
+                bool blnCaseLoaded;
+                objRecentCases_SaveAndCloseCase(out blnCaseLoaded);
+                if (blnCaseLoaded)
+                {
+                    return;
+                }
                 NewCase objNewCase = new NewCase(m_objBusinessLogic,m_font,m_objSYSLocal);
                 objNewCase.sendCaseDetails += new NewCase.CaseDetailsEventHandler(objNewCase_sendCaseDetails);
                 objNewCase.ShowDialog();

@@ -280,6 +280,10 @@ namespace SelriVel.Tools.SearchUI
                 {
                     l_searchID = generateID();
                     m_searchID = l_searchID;
+                    // A type this search finds nothing of keeps no hits of the search before it.
+                    foreach (ProcessResultItem.ProcessResultItem l_objProcessResultItem in new ProcessResultItem.ProcessResultItem[] { m_ProcessMailResultItem, m_ProcessContactResult, m_ProcessAttachmentResult })
+                        if (l_objProcessResultItem != null)
+                            l_objProcessResultItem.m_ResultArray = null;
                     int l_searchResultCount = 0;
                     int l_TotalResultCountCounter = 0;
                     m_highlightingTokensDictionary = createHighlightingTokens(l_objQueryBuilder);
