@@ -305,7 +305,7 @@ namespace HTMLWriter
                         break;
                     case MessageClass.PropertyNames.BusyStatus:
                         strValue = objMethods.GetBusyString(objAppointmentItem.BusyStatus);
-                        bAppendFlag = false;
+                        bAppendFlag = true;
                         break;
                     case MessageClass.PropertyNames.Importance:
                         strValue = objMethods.GetImportanceString(objAppointmentItem.Importance);
@@ -317,6 +317,7 @@ namespace HTMLWriter
                         break;
                     case MessageClass.PropertyNames.RecurrenceType:
                         strValue = objMethods.GetRecurrenceTypeString(objAppointmentItem.RecurrenceType);
+                        bAppendFlag = true;
                         break;
                     case MessageClass.PropertyNames.RecurrenceObject:
                         bAppendFlag = false;
