@@ -276,6 +276,7 @@ namespace HTMLWriter
                         // A new ItemInfo for each entry keeps one item's subject or path from
                         // showing up in the next item's event.
                         f_objInfo = new ItemInfo();
+                        f_blnToThrowExportSuccessEvent = false;
                         if (p_Params[f_iItemCount].objGenericMsgItem != null)
                         {
                             // The flags are passed in the opposite order to AddItem. The per-item
@@ -303,6 +304,7 @@ namespace HTMLWriter
                         }
                         else
                         {
+                            f_blnExportStatus = false;
                             f_objInfo.ErrorMsg = "Fail To Export";
                             RaiseOnExportFailure(f_objInfo);
                         }
