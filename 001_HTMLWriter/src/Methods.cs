@@ -985,8 +985,7 @@ namespace HtmlWriter
                     float AvailableFreeSpace = drive.AvailableFreeSpace / (1024 * 1024);
 
                     // Only an IOException on a drive with under 10 MB free leads to a retry; any
-                    // other IOException is swallowed here and the method goes on to check
-                    // ErrorMessage and may still return true.
+                    // other IOException is logged and the method returns false.
                     if (AvailableFreeSpace < 10)
                     {
                         // The event is raised on a separate thread so that handlers run while this
@@ -1003,6 +1002,13 @@ namespace HtmlWriter
                         // IOException escapes to the outer catch, which returns false.
                         objMailConverter.Convert(SourceFilePath,
                             DestinationHtmlFilePath, OptionString + PrattoLibraryString);
+                    }
+                    else
+                    {
+                        MessageClass.ObjLogger.Error("Methods->convertToHtml :: " + e.Message);
+                        MessageClass.ObjLogger.Error("Stack Strace :: " + e.StackTrace);
+                        bReturn = false;
+                        return bReturn;
                     }
                 }
 
