@@ -201,6 +201,7 @@ namespace MailExaminer.Classes
                     // The filter is set on the cached table's DefaultView. The filter stays on
                     // that view after this call returns.
                     dtView_Atts = dtAllAttachmentForSelectedFilePath.DefaultView;
+                    dtView_Atts.RowFilter = string.Empty;
                     string strFormatString = null;
                     string _colQuery = null;
                     if (p_objExtensions != null && p_objExtensions.Count > 0)
