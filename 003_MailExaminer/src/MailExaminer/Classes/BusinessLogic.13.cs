@@ -852,7 +852,7 @@ namespace MailExaminer.Classes
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "f_objBackGrndWorker_DoWork_SendForReview", ex);
-
+                ErrorWhileSendingMail = true;
             }
         }
 
@@ -923,13 +923,17 @@ namespace MailExaminer.Classes
                     fileSize = new System.IO.FileInfo(MessageClass.str_AppDestinationPathWithoutCase + 
                         "\\" + fileName + ".pdf").Length;
                     // 20971520 bytes is 20 MiB (20 * 1024 * 1024); a larger exported PDF is not
-                    // mailed, and the method returns before the delete below, so the exported file
-                    // stays on disk and the progress dialog stays open.
+                    // mailed; the progress dialog is closed and the exported file is deleted
+                    // before the method returns.
                     if (fileSize > 20971520)
                     {
+                        m_objUploadPrg.Close();
+                        m_objUploadPrg.Dispose();
+                        m_objUploadPrg = null;
                         Util.ShowAlert(MessageClass.str_CompanyName, MessageClass.str_ProductName,
                             MessageClass.constants.UTIL_MSG_ATTACHMENT_SIZE_EXCEEDS,
                             Choice.Ok, IconType.Information);
+                        System.IO.File.Delete(MessageClass.str_AppDestinationPathWithoutCase + "\\" + fileName + ".pdf");
                         return;
                     }
 
@@ -968,7 +972,7 @@ namespace MailExaminer.Classes
                 }
 
                 // The exported PDF is removed after a send attempt, whether it succeeded or
-                // failed; the oversize early return skips this delete.
+                // failed; the oversize early return deletes it before returning.
                 System.IO.File.Delete(MessageClass.str_AppDestinationPathWithoutCase + "\\" + fileName + ".pdf");
             }
             catch (Exception ex)
