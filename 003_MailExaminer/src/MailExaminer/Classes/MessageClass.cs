@@ -366,7 +366,7 @@ namespace MailExaminer.Classes
                     {
                         imageIn.Save(ms, imageIn.RawFormat);
                     }
-                    if (imageIn.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Bmp))
+                    else if (imageIn.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Bmp))
                     {
                         imageIn.Save(ms, System.Drawing.Imaging.ImageFormat.Bmp);
                     }
