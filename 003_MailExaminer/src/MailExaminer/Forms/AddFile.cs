@@ -108,7 +108,8 @@ namespace MailExaminer.Forms
                 // The note is hidden until a type whose item Name contains ".edb" is selected.
                 this.pnlEdbMessage.Visible = false;
                 RegisterControlEvents(this.Controls);
-                initLocalizationStrings();
+                if (m_objLocalLibrary != null)
+                    initLocalizationStrings();
                 this.m_objBusinessLogic = objBusinessLogic;
                 f_objCommonFont = f_objFont;
                 // SetFont applies the common font to every control first. The bold font is set
