@@ -57,7 +57,8 @@ namespace MailExaminer.Forms
                 RegisterControlEvents(this.Controls);
 
                 m_objBusinessLogic = objBusinessLogic;    // Initialising business logic
-                initLocalizationStrings();      // Localising the UI strings
+                if (m_objLocalLibrary != null)
+                    initLocalizationStrings();      // Localising the UI strings
                 // Setting the font to all controls
                 m_objBusinessLogic.SetFont(f_objCommonFont, this.Controls);
                 // The bold variant is applied after SetFont because SetFont would otherwise
@@ -77,9 +78,8 @@ namespace MailExaminer.Forms
             try
             {
                 // The localisation manager must be set before initLocalizationStrings runs. The
-                // two-argument constructor never sets it, so there GetString is called on a null
-                // field and the exception is caught and logged, which leaves the designer texts
-                // and skips the font setup.
+                // two-argument constructor never sets it, so there the localisation is skipped
+                // and the designer texts are kept.
                 m_objLocalLibrary = p_objLocalMgr;
 
                 InitializeComponent();
