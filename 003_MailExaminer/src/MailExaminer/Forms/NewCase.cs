@@ -697,7 +697,12 @@ namespace MailExaminer.Forms
                 bool l_blnIfCaseExists = false;
                 if (l_CaseInfo != null)
                 {
-                    l_blnIfCaseExists = m_objBusinessLogic.CheckIfCaseAlreadyExists(l_CaseInfo.Tables[0], txtCaseName.Text.Trim());
+                    DataTable l_OtherCases = l_CaseInfo.Tables[0].Clone();
+                    foreach (DataRow l_Row in l_CaseInfo.Tables[0].Select("CaseID <> " + MessageClass.i_CurrentCaseID))
+                    {
+                        l_OtherCases.ImportRow(l_Row);
+                    }
+                    l_blnIfCaseExists = m_objBusinessLogic.CheckIfCaseAlreadyExists(l_OtherCases, txtCaseName.Text.Trim());
                 }
 
                 if (l_blnIfCaseExists == true)
