@@ -706,6 +706,7 @@ internal void ExportSingleItem(exportType p_objExprtType)
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "ExportSingleItem", ex);
+                MessageClass.ExportFlag = false;
             }
             finally
             {
