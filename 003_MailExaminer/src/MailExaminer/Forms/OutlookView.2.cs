@@ -670,6 +670,7 @@ namespace MailExaminer.Forms
                                 newNode.isCountShown = MBData.isCountShown;
                                 newNode.isProcessingShown = MBData.isProcessingShown;
                                 newNode.m_strCnt = MBData.m_strCnt;
+                                newNode.Tag = MBData.Tag;
 
                                 BusinessLogic.TagValue TagNewNode = new BusinessLogic.TagValue();
                                 TagNewNode.FolderType = MBTagValueData.FolderType;
@@ -685,6 +686,7 @@ namespace MailExaminer.Forms
                                 newNode.isCountShown = true; ;
                                 newNode.isProcessingShown = MBData.isProcessingShown;
                                 newNode.m_strCnt = MBData.m_strCnt;
+                                newNode.Tag = MBData.Tag;
 
                                 BusinessLogic.TagValue TagNewNode = new BusinessLogic.TagValue();
                                 TagNewNode.FolderType = MBTagValueData.FolderType;
