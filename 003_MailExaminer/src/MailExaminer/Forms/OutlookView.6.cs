@@ -532,8 +532,8 @@ namespace MailExaminer.Forms
                                 // thread until SaveComponentsOfCase signals the event after its
                                 // last step. Because of this, the search control is closed, the
                                 // case name is applied and the success alert is shown only once
-                                // every component has been written. If the worker thread throws
-                                // before it calls Set, this wait never returns.
+                                // every component has been written. The worker sets the event
+                                // even when a step throws, so this wait always returns.
                                 m_CaseSavedEvent.WaitOne();
                                 if (m_objSearchControl != null)
                                     m_objSearchControl.CloseSearch(true);
@@ -638,14 +638,24 @@ namespace MailExaminer.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveComponentsOfCase()
         {
-            UpdateStatusOfSourceFilesAsInUse();
-            m_objContactList.Serialize_Contact();
-            m_objBusinessLogic.SerailizeAllReaders();
-            m_objBusinessLogic.SerializeUIDataStructures();
-            m_objBusinessLogic.SaveUIDataStructuresList();
-            m_objBusinessLogic.SaveEvidenceList();
-            m_objBusinessLogic.SaveSearchResultsArchiveFile(ref m_objSearchControl);
-            m_CaseSavedEvent.Set();
+            try
+            {
+                UpdateStatusOfSourceFilesAsInUse();
+                m_objContactList.Serialize_Contact();
+                m_objBusinessLogic.SerailizeAllReaders();
+                m_objBusinessLogic.SerializeUIDataStructures();
+                m_objBusinessLogic.SaveUIDataStructuresList();
+                m_objBusinessLogic.SaveEvidenceList();
+                m_objBusinessLogic.SaveSearchResultsArchiveFile(ref m_objSearchControl);
+            }
+            catch (Exception objException)
+            {
+                m_objLogFile.LogError(CLASS_NAME, "SaveComponentsOfCase", objException);
+            }
+            finally
+            {
+                m_CaseSavedEvent.Set();
+            }
         }
 
         /// <summary>
