@@ -119,8 +119,9 @@ namespace MailExaminer.Forms
                         m_objAttachmentList.UncheckOnlyCkBox();
                         m_objAttachmentList.DisableHeaderCheckBox();
                     }
-                    // Returning here skips the hide-progress and disable-loading steps at the end
-                    // of the method, so both stay shown on this path.
+                    // The progress and loading strips are cleared before returning here.
+                    m_objBusinessLogic.HideToolStripProgressOnStatucStrip();
+                    m_objBusinessLogic_DisableLoadingToolStrip();
                     return;
                 }
                 else
@@ -168,8 +169,9 @@ namespace MailExaminer.Forms
                                     m_objAttachmentList.DisableHeaderCheckBox();
                                 }
                                 m_objBusinessLogic.HideToolStripProgressOnStatucStrip();
-                                // Hides the progress strip but returns before the loading strip is
-                                // disabled at the end of the method.
+                                // Hides the progress strip and disables the loading strip before
+                                // returning.
+                                m_objBusinessLogic_DisableLoadingToolStrip();
                                 return;
                             }
                             else
