@@ -992,6 +992,7 @@ namespace MailExaminer.UserControls
             }
             catch (Exception err)
             {
+                ErrorWhileSendingMail = true;
                 m_objLogFile.LogError(CLASS_NAME, "f_objBackGrndWorker_DoWork_SendForReview", err);
 
             }
@@ -1096,8 +1097,12 @@ namespace MailExaminer.UserControls
                     // created dont allow to send ...
                     if (llfilesize > (1024 * 1024 * 20))
                     {
+                        m_objUploadPrg.Close();
+                        m_objUploadPrg.Dispose();
+                        m_objUploadPrg = null;
                         // Show message if the file size is more than 20 MB...
                         Util.ShowAlert(MessageClass.str_CompanyName, MessageClass.str_ProductName, MessageClass.constants.UTIL_MSG_ATTACHMENT_SIZE_EXCEEDS, Choice.OK, IconType.Information);
+                        File.Delete(MessageClass.str_AppDestinationPathWithoutCase + "\\" + lstrzipfilename);
                         return;
                     }
                     // Else start sending the mail along with the attached file
@@ -1126,9 +1131,9 @@ namespace MailExaminer.UserControls
                     Util.ShowAlert(MessageClass.str_CompanyName, MessageClass.str_ProductName, MessageClass.constants.UTIL_MSG_ERROR_EXPOTING_FILE_WHILE_SENDFORREVIEW_VIAMAIL, Choice.OK, IconType.Information);
                 }
                 // The review file is deleted after every path, whether the send succeeded, failed
-                // or the file was missing. The early return for an oversized file skips this
-                // delete.
-                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + lobjsendformailargs.FileName);
+                // or the file was missing; the early return for an oversized file deletes it
+                // before returning.
+                File.Delete(MessageClass.str_AppDestinationPathWithoutCase + "\\" + lstrzipfilename);
 
             }
             catch (Exception err)
@@ -1285,6 +1290,7 @@ namespace MailExaminer.UserControls
             catch (Exception err)
             {
                 m_objLogFile.LogError(CLASS_NAME, "f_exportMenuItem_Click", err);
+                MessageClass.ExportFlag = false;
             }
         }
 
