@@ -473,6 +473,11 @@ namespace MailExaminer.UserControls
                         case exportType.Contact:
                             ObjExpArg.ExportItem = "contact";
                             dr = m_objContactListView.Get_Current_Selected_Row();
+                            if (null == dr)
+                            {
+                                MessageClass.ExportFlag = false;
+                                return;
+                            }
                             objContactID = (ContactID)dr["ContactID"];
                             if (m_objBusinessLogic.m_dicExpSingleMail.ContainsKey(objContactID.m_objFolderID.m_strFolderID))
                             {
@@ -505,6 +510,7 @@ namespace MailExaminer.UserControls
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "f_exportMenuItem_DropDownItemClicked", ex);
+                MessageClass.ExportFlag = false;
             }
             finally
             {
