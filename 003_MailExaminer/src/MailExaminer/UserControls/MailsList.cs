@@ -1607,7 +1607,7 @@ namespace MailExaminer.UserControls
                                     m_objBusinessLogic.AddOrDeleteSelectedItemFromEvidenceDict(objDataGridViewRow.Cells[MessageClass.constants.MailsDTCols.ID].Value, false);
                                 }
                             }
-                            else if (Convert.ToBoolean(objDataGridViewRow.Cells[MessageClass.constants.MailsDTCols.IMPORTANCE].Value))
+                            else
                             {
                                 m_objBusinessLogic.AddMailIdToSelectedList(objDataGridViewRow.Cells[MessageClass.constants.MailsDTCols.ID].Value, false);
 
@@ -2222,6 +2222,7 @@ namespace MailExaminer.UserControls
                     // stops.
                     m_objLogFile.LogError(CLASS_NAME, "f_exportMenuItem_Click", "Unable to retrieve dllName");
                     Util.ShowAlert(MessageClass.str_CompanyName, MessageClass.str_ProductName, MessageClass.constants.UTIL_MSG_ERROR_OPENING_FILE, Choice.OK, IconType.ERROR);
+                    MessageClass.ExportFlag = false;
                     return;
                 }
 
@@ -2288,6 +2289,7 @@ namespace MailExaminer.UserControls
             catch (Exception ex)
             {
                 m_objLogFile.LogError(CLASS_NAME, "f_exportMenuItem_Click", ex);
+                MessageClass.ExportFlag = false;
             }
         }
 
