@@ -721,7 +721,7 @@ namespace MailExaminerManager.Classes
                             objIReader2 = (TORTEZA.Reader.Reader2.IReader2)objReader;
                             RegisterEvents(ref objIReader2);
                             Guid objReaderGuid = ((TORTEZA.Reader.IReader)objIReader2).GetReaderGuid();
-                            DataRow objRow = GetReaderMapping(Message.ReaderMappingDTCols.FILE_PATH + "='" + BitConverter.ToString(GetBytes(FilePath)).Replace("-", "") + "'" + " AND "
+                            DataRow objRow = GetReaderMapping(Message.ReaderMappingDTCols.FILE_PATH_IN_BYTES + "='" + BitConverter.ToString(GetBytes(FilePath)).Replace("-", "") + "'" + " AND "
                                 + Message.ReaderMappingDTCols.READER_GUID + "='" + objReaderGuid + "'", false);
                             if (objRow == null)
                             {
