@@ -757,7 +757,7 @@ namespace MailExaminerManager.Classes
             try
             {
                 p_expargs = p_objSaveWithNameConv.ExportArgs;
-                if (p_expargs.ExportType == "EML")
+                if (p_expargs.ExportType.ToUpper() == "EML")
                 {
                     // A path over 254 characters is moved into the issue folder directly under the
                     // destination, which drops the mailbox folder levels.
@@ -1009,7 +1009,7 @@ namespace MailExaminerManager.Classes
                 strBaseName = strFileName;
                 strFileExt = Path.GetExtension(strNewFilePath);
                 //Rename if already exits.
-                while (File.Exists(strNewFilePath))
+                while (File.Exists(strNewFilePath) || (((Attachment)p_obj).IsEmbeded && File.Exists(strNewFilePath + ".eml")))
                 {
                     LocIntCnt++;
                     strFileName = strBaseName + "(" + LocIntCnt.ToString() + ")" + strFileExt;
@@ -1025,8 +1025,8 @@ namespace MailExaminerManager.Classes
                 else
                 {
                     // For an embedded message, ".eml" is added to the whole chosen name, so
-                    // "Invoice.pdf" becomes "Invoice.pdf.eml". The free-name check above was done
-                    // on the name without ".eml".
+                    // "Invoice.pdf" becomes "Invoice.pdf.eml". The free-name check above also
+                    // covered the name with ".eml".
                     strFileExt = ".eml";
                     strNewFilePath = strNewFilePath + strFileExt;
                     objMailManipultr = new MailManipulator();
