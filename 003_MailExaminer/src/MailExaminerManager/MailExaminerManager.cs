@@ -216,7 +216,7 @@ namespace MailExaminerManager
                 m_objSearchManager.eventResumeIndex += new SearchManager.ResumeIndex(m_objSearchManager_eventResumeIndex);
                 m_objSearchManager.eventIndexComplete += new SearchManager.IndexComplete(m_objSearchManager_eventIndexComplete);
                 m_objExpArgs = null;
-                m_IndexingQueue = new Queue();
+                m_IndexingQueue = Queue.Synchronized(new Queue());
                 myIndexAutoResetEvent = new AutoResetEvent(false);
             }
             catch (Exception ex)
@@ -494,7 +494,7 @@ namespace MailExaminerManager
                                             }
                                             else
                                             {
-                                                m_uintTotalMailsToExport += kvp.Value.MailIdList.Count;
+                                                Interlocked.Add(ref m_uintTotalMailsToExport, kvp.Value.MailIdList.Count);
                                             }
                                             blIsNoItemInFolder = false;
                                             objMailIDs = new MailID[kvp.Value.MailIdList.Count];
@@ -533,7 +533,7 @@ namespace MailExaminerManager
                                             }
                                             else
                                             {
-                                                m_uintTotalMailsToExport += kvp.Value.MailIdList.Count;
+                                                Interlocked.Add(ref m_uintTotalMailsToExport, kvp.Value.MailIdList.Count);
                                             }
 
                                             blIsNoItemInFolder = false;
@@ -557,6 +557,10 @@ namespace MailExaminerManager
                     // event lets the consumer drain what is left instead of waiting for more.
                     m_bComplete = true;
                     m_objReaderManager.m_objMailManualResetEvt.Set();
+                    if (Interlocked.CompareExchange(ref m_uintTotalMailsToExport, 0, 0) == 0)
+                    {
+                        ExportCompleted.Set();
+                    }
                     //Calling this call back method because in case of PGP decryption of EPS and OST mails, we are not 
                     //getting any mails and ExportComplete is not getting triggered; otherwise it follows the last saved item
                     if (!blIsNoItemInFolder) { ExportCompleted.WaitOne(); }
@@ -643,6 +647,7 @@ namespace MailExaminerManager
                     p_arrLstAttachmentIds.Keys.CopyTo(arrLstAttachIDs, 0);
                     m_objReaderManager.GetAttachment(arrLstAttachIDs);
                     m_bComplete = true;
+                    m_objReaderManager.m_objAttachResetEvent.Set();
                 }
                 ExportCompleted.WaitOne();
                 m_objReaderManager.eGetAttachment += new ReaderManager.Attachment_Found(m_objReaderManager_eGetAttachment);
@@ -730,6 +735,7 @@ namespace MailExaminerManager
                     if (m_blStopExport)
                     {
                         m_blStopExport = false;
+                        ExportCompleted.Set();
                         return;
                     }
                     if (m_objReaderManager.m_objAttachmentsQueue.Count <= 0)
@@ -751,6 +757,7 @@ namespace MailExaminerManager
                         if (m_blStopExport)
                         {
                             m_blStopExport = false;
+                            ExportCompleted.Set();
                             return;
                         }
                         m_objExpArgs.ReaderID = objAttachemnt.Attachment_ID.m_objItemID.m_objFolderID.m_objMailboxId.m_strReaderID;
@@ -771,6 +778,7 @@ namespace MailExaminerManager
                         if (m_blStopExport)
                         {
                             m_blStopExport = false;
+                            ExportCompleted.Set();
                             return;
                         }
                     }
@@ -842,9 +850,9 @@ namespace MailExaminerManager
                     strZipFileName = Message.CompanyName + "_" + strTempTime;
                 }
                 strZipFileName = strZipFileName + ".zip";
+                string[] strFilesInDirectory = Directory.GetFiles(p_objExportArg.Destination, "*.*", SearchOption.AllDirectories);
                 // This creates or truncates the zip file to empty before the stream opens it.
                 File.Create(strDestinationPath + @"\" + strZipFileName).Close();
-                string[] strFilesInDirectory = Directory.GetFiles(p_objExportArg.Destination, "*.*", SearchOption.AllDirectories);
                 objFileOutputStream = new java.io.FileOutputStream(strDestinationPath + @"\" + strZipFileName);
                 objZipOutputStream = new java.util.zip.ZipOutputStream(objFileOutputStream);
                 // Level 9 is the highest deflate compression that java.util.zip allows.
@@ -909,10 +917,10 @@ namespace MailExaminerManager
             {
                 m_objWriterManager.ExportGenericMsgItem(p_objSaveConv, p_objGenericMsg);
                 // Each saved item decrements the pending total atomically. The save that brings it
-                // to exactly 0 sets ExportCompleted, which releases the wait in
-                // ExportGenericMsgItem. If the total was never raised above 0, the count passes 0
-                // going negative and the event is not set here.
-                if (Interlocked.Decrement(ref m_uintTotalMailsToExport) == 0)
+                // to exactly 0 after reading has been flagged complete sets ExportCompleted, which
+                // releases the wait in ExportGenericMsgItem. If the total was never raised above 0,
+                // the count passes 0 going negative and the event is not set here.
+                if (Interlocked.Decrement(ref m_uintTotalMailsToExport) == 0 && m_bComplete)
                 {
                     ExportCompleted.Set();
                 }
@@ -1388,7 +1396,10 @@ namespace MailExaminerManager
                                             eIndexingThreadRunning(true, Objth.m_FolderID, Objth.m_FilePath);
                                         }
                                     }
-                                    objItem = (object)m_IndexingQueue.Dequeue();
+                                    lock (m_IndexingQueue.SyncRoot)
+                                    {
+                                        objItem = m_IndexingQueue.Count > 0 ? m_IndexingQueue.Dequeue() : null;
+                                    }
                                     if (objItem != null)
                                     {
                                         DequeueItem(objItem, objWorkerCount, Objth.m_FolderID);
@@ -1431,7 +1442,11 @@ namespace MailExaminerManager
                 {
                     while (m_IndexingQueue.Count > 0)
                     {
-                        objItem = (object)m_IndexingQueue.Dequeue();
+                        lock (m_IndexingQueue.SyncRoot)
+                        {
+                            objItem = m_IndexingQueue.Count > 0 ? m_IndexingQueue.Dequeue() : null;
+                        }
+                        if (objItem == null) { break; }
                         intItemNumber++;
                         // This is a progress step on a 15-point scale. For example, with 30 items
                         // the 10th gives 10 × 15 / 30 = 5.
@@ -3415,7 +3430,7 @@ namespace MailExaminerManager
                     int intCntr = m_IndexingQueue.Count;
                     // A contact is queued for indexing only when indexing is on and the clone
                     // succeeds. The subscriber always receives the clone object either way.
-                    if (m_IndexingInProcess && objItem.Clone(((ContactItem)p_obj)))
+                    if (objItem.Clone(((ContactItem)p_obj)) && m_IndexingInProcess)
                     {
                         m_IndexingQueue.Enqueue(objItem);
                         myIndexAutoResetEvent.Set();
