@@ -664,9 +664,15 @@ namespace Reviewer
                     //changing status of evidence to closed
                     m_objBusinessLogic.ChangeReviewStatusinEvidenceDt();
                     //Serializing data file file to the path
-                    m_objBusinessLogic.SerializeReviewFile();
+                    if (!m_objBusinessLogic.SerializeReviewFile())
+                    {
+                        return;
+                    }
                     //Sending mail function called here
-                    m_objBusinessLogic.SendMail();
+                    if (!m_objBusinessLogic.SendMail())
+                    {
+                        return;
+                    }
                     //disabling the toolstrips
                     toolStripButton_Save.Enabled = false;
                     // The same controls are disabled as when loading a review that is already
@@ -676,8 +682,8 @@ namespace Reviewer
                     closeReviewToolStripMenuItem.Enabled = false;
                     //Setting the "Saved status" as true in Reviewer.exe.config file
                     m_objBusinessLogic.SaveReviewSavedStatus();
-                    // This message is shown once the preceding steps return without throwing. The
-                    // return values of SerializeReviewFile and SendMail are not checked.
+                    // This message is shown once the preceding steps return without throwing and
+                    // both SerializeReviewFile and SendMail report success.
                     Util.ShowAlert(MessageClass.str_CompanyName, MessageClass.str_ProductName, "Review closed successfully.", Choice.OK, IconType.Information);
                 }
             }
