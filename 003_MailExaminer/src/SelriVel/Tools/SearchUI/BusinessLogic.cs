@@ -157,13 +157,13 @@ namespace SelriVel.Tools.SearchUI
 
                 foreach (Process proc in allProcesses)
                 {
-                    if (proc.ProcessName.ToString().Equals("EXCEL"))
+                    if (proc.ProcessName.ToString().Equals("EXCEL") && proc.MainWindowHandle == IntPtr.Zero)
                         proc.Kill();
 
-                    if (proc.ProcessName.Equals("WINWORD"))
+                    if (proc.ProcessName.Equals("WINWORD") && proc.MainWindowHandle == IntPtr.Zero)
                         proc.Kill();
 
-                    if (proc.ProcessName.Equals("POWERPNT"))
+                    if (proc.ProcessName.Equals("POWERPNT") && proc.MainWindowHandle == IntPtr.Zero)
                         proc.Kill();
                 }
             }
