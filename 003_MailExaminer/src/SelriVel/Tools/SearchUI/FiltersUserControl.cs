@@ -874,10 +874,9 @@ namespace SelriVel.Tools.SearchUI
                     }
                     else
                     {
-                        // A new date row passes empty text to both pickers, so they show their own
-                        // defaults rather than the one-month range set by the parameterless
-                        // overload.
-                        addDateFilterControls(ref l_dynamicPanel, string.Empty, string.Empty);
+                        // A new date row uses the parameterless overload, so the pickers show the
+                        // one-month range it sets.
+                        addDateFilterControls(ref l_dynamicPanel);
                     }
                     isEnabled = false;
                 }
