@@ -447,14 +447,14 @@ namespace SelriVel.Tools.SearchUI.ProcessResultItem
                 IsInProcess = true;
                 if (OnShowProcessing != null) OnShowProcessing(TableName);
                 base.UpdateDataTable(p_dataTableUpdateEventArgs);
-                // If base.UpdateDataTable throws, IsInProcess stays true, and every later update
-                // call is then ignored.
+                // If base.UpdateDataTable throws, the catch block clears IsInProcess instead.
                 IsInProcess = false;
 
             }
             catch (Exception ex)
             {
                 SearchUserControl.LogError(CLASS_NAME, "UpdateDataTable", ex);
+                IsInProcess = false;
             }
             finally
             {
