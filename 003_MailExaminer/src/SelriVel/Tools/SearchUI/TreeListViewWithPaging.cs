@@ -411,6 +411,15 @@ namespace SelriVel.Tools.SearchUI
 
             try
             {
+                if (this.InvokeRequired)
+                {
+                    // A stopped table's row is dropped without Invoke, as StopSearch can hold the
+                    // UI thread while it waits for the result processing that raised it.
+                    if (m_objDataTableWithPaging.Stop == false)
+                        Invoke(new DataTableWithPaging.RowInserted(m_objDataTableWithPaging_OnRowInserted), new object[] { p_updatePosition, p_dataRow });
+                    return;
+                }
+
                 // The row is built before the Stop check, so a stopped table still costs one row
                 // construction, but the row is never added to the grid.
                 treeListRow = createTreeListRow(p_dataRow);
@@ -453,6 +462,11 @@ namespace SelriVel.Tools.SearchUI
         {
             try
             {
+                if (this.InvokeRequired)
+                {
+                    Invoke(new DataTableWithPaging.RowRemoved(m_objDataTableWithPaging_OnRowRemoved), new object[] { p_updatePosition });
+                    return;
+                }
                 switch (p_updatePosition)
                 {
                     case DataTableWithPaging.UpdatePosition.Start:
