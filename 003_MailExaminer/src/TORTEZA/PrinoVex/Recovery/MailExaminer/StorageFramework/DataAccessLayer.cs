@@ -441,7 +441,7 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
                         }
                         else
                         {
-                            updateQuery.Append(fields[counter] + " = '" + data[counter].Replace("'","''").Replace("\0","\\0") + "' ,");
+                            updateQuery.Append(fields[counter] + " = '" + (data[counter] ?? "").Replace("'","''").Replace("\0","\\0") + "' ,");
                         }
                     }
                 }
@@ -853,11 +853,43 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
                 StringBuilder createQuery =
                     this.PrepareCreateTableQuery(tableName, columnInfo);
 
-                return this.ExecuteQuery(createQuery);
+                return this.ExecuteStatement(createQuery);
             }
             catch (Exception exp)
             {
                 m_objLogFile.Error(System.DateTime.Now.ToString() + " DataAccessLayer    ->  CreateTable    ->  " + exp.StackTrace + System.Environment.NewLine + exp.Message);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Executes a statement that reports no affected rows
+        /// </summary>
+        /// <param name="query">Statement to execute</param>
+        /// <returns>Returns true if the statement ran without error</returns>
+        private bool ExecuteStatement(StringBuilder query)
+        {
+            IDbConnection connection = null;
+
+            try
+            {
+                connection = this.getConnection();
+                IDbCommand command = this.getCommand(query.ToString(), connection);
+                connection.Open();
+                command.ExecuteNonQuery();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error(" DataAccessLayer    ->  ExecuteStatement    ->  " + ex.StackTrace + System.Environment.NewLine + ex.Message +
+                    System.Environment.NewLine + query);
+            }
+            finally
+            {
+                if (connection != null && connection.State == ConnectionState.Open)
+                {
+                    connection.Close();
+                }
             }
             return false;
         }
