@@ -122,7 +122,7 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
         #region Schema Structure
 
         /// <summary>Number of columns in the table.</summary>
-        internal const int COL_COUNT = 3;
+        internal const int COL_COUNT = 4;
         //1
         public int CaseID;
         //2
