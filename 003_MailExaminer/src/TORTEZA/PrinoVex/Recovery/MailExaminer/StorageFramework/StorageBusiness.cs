@@ -797,8 +797,8 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
 			try
 			{
 				caseTab = new CaseTab();
-				// Each pass tries the next name, "Untitled 1", "Untitled 2" and so on. The same
-				// object is reused, and the loop ends once SaveCase returns an ID greater than 0.
+				// The case is named "Untitled " plus the counter. The loop ends after one pass:
+				// either SaveCase returns an ID greater than 0, or it returns 0 and 0 is returned.
 				do
 				{
 					counter++;
@@ -814,6 +814,8 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
 						iAffectedID = caseTab.CaseID;
 						break;
 					}
+					// CaseName has no unique constraint, so a failed insert is not retried.
+					break;
 				}while(caseTab.CaseID == DEFAULT_CASE_ID);
 			}
 			catch(Exception ex)
@@ -1034,8 +1036,8 @@ namespace TORTEZA.PrinoVex.Recovery.MailExaminer.StorageFramework
 			int i = 0;
 			try
 			{
-				string[] tempFields = new string[3];
-				string[] tempData = new string[3];
+				string[] tempFields = new string[4];
+				string[] tempData = new string[4];
 
 				if(uiBusinessStore.CaseID != DEFAULT_CASE_ID) 
 				{
