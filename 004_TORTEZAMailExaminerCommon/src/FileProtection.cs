@@ -59,7 +59,7 @@ namespace TORTEZA.MailExaminerCommon
                 File.Delete(p_FilePath);
                 File.Move(strTempEncryptedFilePath, p_FilePath);
             }
-            catch (Exception) { }
+            catch (Exception) { return false; }
             return true;
         }
 
