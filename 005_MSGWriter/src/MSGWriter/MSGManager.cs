@@ -217,8 +217,8 @@ namespace MSGWriter
         /// <returns></returns>
         public override bool AddFolderItems(TORTEZA.SysMessagingItems.Folder p_objFolder, TORTEZA.Writer.CreateParams[] p_Params)
         {
-            // Stays true unless Add reports a failed item or the loop itself fails. An empty array
-            // returns true; a null array is caught below and returns false.
+            // Stays true unless an item fails or the loop itself fails. An empty array returns
+            // true; a null array is caught below and returns false.
             string MethodName = "AddFolderItems"; 
             bool bcreated = true;
             string savedFilePath = string.Empty;
@@ -235,8 +235,9 @@ namespace MSGWriter
                     {
                         // A new ItemInfo per item, so each listener call receives its own object.
                         itemInfo = new TORTEZA.Writer.ItemInfo();
-                        // Entries without a message item are only logged; they never set the
-                        // return value to false.
+                        itemCreated = false;
+                        // Entries without a message item are only logged here and reported as
+                        // failed below.
                         if (p_Params[i].objGenericMsgItem != null)
                         {
                             Add(p_Params[i], ref itemCreated, ref bcreated, ref itemInfo);
@@ -262,6 +263,7 @@ namespace MSGWriter
                         }
                         else
                         {
+                            bcreated = false;
                             itemInfo.ErrorMsg = "Fail To Export";
                             RaiseOnExportFailure(itemInfo);
                         }
