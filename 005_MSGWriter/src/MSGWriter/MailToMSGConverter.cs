@@ -128,12 +128,14 @@ namespace MSGWriter
                 // The file name is the given name plus ".msg", joined to the folder with a single
                 // backslash, then shortened when the whole path is over 242 characters.
                 DestFileName = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd('\\') + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension);
+                // ConvertEmlToMSG writes to a numbered name such as "a(1).msg" when "a.msg" already
+                // exists, so that name is taken here and is the path reported.
+                DestFileName = DestFileName.Substring(0, DestFileName.LastIndexOf("\\") + 1) + objMethods.GetNewFileName(DestFileName);
                 // The cast assumes the item is a Mail; any other item type throws here and is only
                 // logged.
                 RetVal = objMethods.ConvertEmlToMSG((((Mail)ObjParams.objGenericMsgItem).m_strEMLFilePath), DestFileName);
-                // This is the requested path; ConvertEmlToMSG may write to a numbered name such as
-                // "a(1).msg" when "a.msg" already exists.
-                SavedFilePath = DestFileName;
+                if (RetVal)
+                    SavedFilePath = DestFileName;
             }
             catch (Exception e)
             {
