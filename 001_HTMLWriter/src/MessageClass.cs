@@ -161,9 +161,9 @@ namespace HtmlWriter
         #region Methods
 
         /// <summary>
-        /// Joins folder and file with a backslash. When the result is longer than 255 characters it
-        /// is cut to 250 and the extension is put back. For example, a 260-character path ending in
-        /// ".html" becomes its first 250 characters plus ".html", which is 255.
+        /// Joins folder and file with a backslash. When the result is longer than 255 characters
+        /// only the file name is cut, to 250 characters of path, and the extension is put back. For
+        /// example, a 260-character path ending in ".html" in a short folder becomes 255.
         /// </summary>
         public static string CompressFileNameLength(string p_strFilePath, string p_strFileName)
         {
@@ -177,8 +177,11 @@ namespace HtmlWriter
                     // A file name with no dot makes LastIndexOf return -1 and Substring throw; the
                     // catch below then returns the joined path without shortening it.
                     strExtenion = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
-                    strFilePath = strFilePath.Substring(0, 250);
-                    strFilePath += strExtenion;
+                    int iNameLength = Math.Max(250 - p_strFilePath.Length - 1, 1);
+                    string strName = p_strFileName.Substring(0, p_strFileName.LastIndexOf("."));
+                    if (strName.Length > iNameLength)
+                        strName = strName.Substring(0, iNameLength);
+                    strFilePath = p_strFilePath + "\\" + strName + strExtenion;
                 }
             }
             catch (Exception ex)

@@ -42,8 +42,8 @@ namespace MSGWriter
         #endregion
 
         /// <summary>
-        /// Joins folder and file name; above 255 characters it keeps the first 250 and appends the
-        /// file's extension.
+        /// Joins folder and file name; above 255 characters it shortens only the file name so the
+        /// path keeps at most 250 characters before the file's extension, leaving the folder whole.
         /// </summary>
         public static string CompressFileNameLength(string p_strFilePath, string p_strFileName)
         {
@@ -51,7 +51,7 @@ namespace MSGWriter
             string strFileExt = null;
             try
             {
-                // Example: a 300-character path to "x.msg" becomes its first 250 characters plus
+                // Example: a 300-character path in a short folder becomes 250 characters plus
                 // ".msg", 254 in all.
                 strFilePath = p_strFilePath + "\\" + p_strFileName;
                 if (strFilePath.Length > 255)
@@ -59,10 +59,12 @@ namespace MSGWriter
                     // A file name with no dot makes Substring throw; the catch then returns the
                     // uncut joined path.
                     strFileExt = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
-                    // Cutting at 250 may drop all of the original file name and part of the
-                    // folder.
-                    strFilePath = strFilePath.Substring(0, 250);
-                    strFilePath += strFileExt;
+                    // Only the file name is cut; the folder stays whole.
+                    int iNameLength = Math.Max(250 - p_strFilePath.Length - 1, 1);
+                    string strName = p_strFileName.Substring(0, p_strFileName.LastIndexOf("."));
+                    if (strName.Length > iNameLength)
+                        strName = strName.Substring(0, iNameLength);
+                    strFilePath = p_strFilePath + "\\" + strName + strFileExt;
                 }
             }
             catch (Exception ex)

@@ -114,12 +114,15 @@ namespace MailExaminerManager.Classes
                     // LastIndexOf returns -1, Substring throws, the catch swallows it and the
                     // untruncated full path over 255 characters is returned.
                     l_strFileExtension = p_strFileName.Substring(p_strFileName.LastIndexOf("."));
-                    // Keeps the first 250 characters and re-appends the extension, so the result
-                    // is 250 plus the extension length; a ".eml" name becomes 254 characters,
-                    // while an extension longer than five characters gives a result still over
-                    // 255.
-                    l_strFullFilePath = l_strFullFilePath.Substring(0, 250);
-                    l_strFullFilePath = l_strFullFilePath + l_strFileExtension;
+                    // Cuts only the file name so that 250 characters are kept before the
+                    // re-appended extension; a ".eml" name in a short folder becomes 254
+                    // characters, while an extension longer than five characters gives a result
+                    // still over 255. The folder stays whole.
+                    int l_iNameLength = Math.Max(250 - p_strFilePath.Length - 1, 1);
+                    string l_strName = p_strFileName.Substring(0, p_strFileName.LastIndexOf("."));
+                    if (l_strName.Length > l_iNameLength)
+                        l_strName = l_strName.Substring(0, l_iNameLength);
+                    l_strFullFilePath = p_strFilePath + @"\" + l_strName + l_strFileExtension;
                 }
             }
             catch (Exception p_ex)
