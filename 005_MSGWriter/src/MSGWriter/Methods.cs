@@ -447,6 +447,10 @@ namespace MSGWriter
                       // false.
                       objMailBee.EmlToMsg(EMLFilePath, destFilePath);
                     }
+                    else
+                    {
+                        throw;
+                    }
 
                 }
 
