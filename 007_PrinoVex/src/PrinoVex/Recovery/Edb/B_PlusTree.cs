@@ -433,7 +433,7 @@ namespace PrinoVex.Recovery.Edb
                 // For these two page sizes the tag flag is taken from the record's first two
                 // bytes. The position is then moved back 2 so the key-size field is read from
                 // those same bytes.
-                if (m_appVariables.m_intPageSize == 32768 || m_appVariables.m_intPageSize == 16318)
+                if (m_appVariables.m_intPageSize == 32768 || m_appVariables.m_intPageSize == 16384)
                 {
                     UInt16 ui16TagFld = binReader.ReadUInt16();
                     p_i16TagFlg = (short)EdbTable.GetPageTagFlag(ref ui16TagFld);
