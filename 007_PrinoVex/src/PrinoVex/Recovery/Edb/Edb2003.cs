@@ -466,9 +466,12 @@ namespace PrinoVex.Recovery.Edb
                                 {
                                     attachment = null;
                                     attachment = GetAttachment(attachId);
-                                    eGetAttachment(attachment);
+                                    if (attachment != null)
+                                    {
+                                        eGetAttachment(attachment);
+                                        uiAttachmentCnt++;
+                                    }
                                     attachment = null;
-                                    uiAttachmentCnt++;
                                 }
                                 catch (Exception ex)
                                 {
@@ -3267,7 +3270,10 @@ namespace PrinoVex.Recovery.Edb
                 {
                     oContact = readContact(objId, p_objGetParams);
                     if (oContact != null && eventContactFound != null)
+                    {
                         eventContactFound(oContact);
+                        uiRetVal++;
+                    }
                 }
 
             }
@@ -3290,7 +3296,10 @@ namespace PrinoVex.Recovery.Edb
                 {
                     oCalender = readCalendar(objId, p_objGetParams);
                     if (oCalender != null && eventCalendarFound != null)
+                    {
                         eventCalendarFound(oCalender);
+                        uiRetVal++;
+                    }
                 }
 
             }
@@ -3313,7 +3322,10 @@ namespace PrinoVex.Recovery.Edb
                 {
                     oNote = readNote(objId, p_objGetParams);
                     if (oNote != null && eventNoteFound != null)
+                    {
                         eventNoteFound(oNote);
+                        uiRetVal++;
+                    }
                 }
 
             }
@@ -3336,7 +3348,10 @@ namespace PrinoVex.Recovery.Edb
                 {
                     oTask = readTask(objId, p_objGetParams);
                     if (oTask != null && eventTaskFound != null)
+                    {
                         eventTaskFound(oTask);
+                        uiRetVal++;
+                    }
 
                 }
             }
@@ -3360,7 +3375,10 @@ namespace PrinoVex.Recovery.Edb
                 {
                     oJournal = readJournal(objId, p_objGetParams);
                     if (oJournal != null && eventJournalFound != null)
+                    {
                         eventJournalFound(oJournal);
+                        uiRetVal++;
+                    }
                 }
 
             }

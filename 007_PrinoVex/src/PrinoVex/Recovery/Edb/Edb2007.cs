@@ -523,9 +523,12 @@ namespace PrinoVex.Recovery.Edb
                                 {
                                     Attachment oAttachment = null;
                                     oAttachment = GetAttachment(objAttID);
-                                    this.eGetAttachment(oAttachment);
+                                    if (oAttachment != null)
+                                    {
+                                        this.eGetAttachment(oAttachment);
+                                        uiTotalAttachmentCount++;
+                                    }
                                     oAttachment = null;
-                                    uiTotalAttachmentCount++;
                                 }
                                 catch (Exception v_edbEx)
                                 {
@@ -3366,6 +3369,7 @@ namespace PrinoVex.Recovery.Edb
                     if (objTemp!=null && eventContactFound!=null)
                     {
                         eventContactFound(objTemp);
+                        retValue++;
                     }
                 }
             }
@@ -3395,6 +3399,7 @@ namespace PrinoVex.Recovery.Edb
                     if (objTemp!=null && eventCalendarFound!=null)
                     {
                         eventCalendarFound(objTemp);
+                        retValue++;
                     }
                 }
             }
@@ -3424,6 +3429,7 @@ namespace PrinoVex.Recovery.Edb
                     if (objTemp!=null && eventNoteFound!=null)
                     {
                         eventNoteFound(objTemp);
+                        retValue++;
                     }
                 }
             }
@@ -3453,6 +3459,7 @@ namespace PrinoVex.Recovery.Edb
                     if (objTemp!=null && eventTaskFound!=null)
                     {
                         eventTaskFound(objTemp);
+                        retValue++;
                     }
                 }
             }
@@ -3482,6 +3489,7 @@ namespace PrinoVex.Recovery.Edb
                     if (objTemp!=null && eventJournalFound!=null)
                     {
                         eventJournalFound(objTemp);
+                        retValue++;
                     }
                 }
             }

@@ -471,9 +471,12 @@ namespace PrinoVex.Recovery.Edb
                             {
                                 objAttachment = null;
                                 objAttachment = GetAttachment(objAttachmentId);
-                                m_attachmentFound(objAttachment);
+                                if (objAttachment != null)
+                                {
+                                    m_attachmentFound(objAttachment);
+                                    uiTotalRecoverablesMails++;
+                                }
                                 objAttachment = null;
-                                uiTotalRecoverablesMails++;
                             }
                             catch (Exception e)
                             {
