@@ -3272,6 +3272,7 @@ namespace PrinoVex.Recovery.Edb
                         if (ac != null)
                         {
                             ac(objContactItem);
+                            oTotalRecoverable++;
                         }
                     }
                 }
@@ -3297,6 +3298,7 @@ namespace PrinoVex.Recovery.Edb
                         if (ab != null)
                         {
                             ab(objCalendarItem);
+                            oTotalRecoverable++;
                         }
                     }
                 }
@@ -3322,6 +3324,7 @@ namespace PrinoVex.Recovery.Edb
                         if (ae != null)
                         {
                             ae(objNoteItem);
+                            oTotalRecoverable++;
                         }
                     }
                 }
@@ -3347,6 +3350,7 @@ namespace PrinoVex.Recovery.Edb
                         if (ad != null)
                         {
                             ad(objTaskItem);
+                            oTotalRecoverable++;
                         }
                     }
                 }
@@ -3372,6 +3376,7 @@ namespace PrinoVex.Recovery.Edb
                         if (af != null)
                         {
                             af(objJournalItem);
+                            oTotalRecoverable++;
                         }
                     }
                 }
