@@ -253,12 +253,12 @@ namespace PrinoVex.Recovery.Edb
                             if (m_strAttachmentFileName == null ||
                                 m_strAttachmentFileName == "")
                             {
-                                // If GetEmbeddedAttachment found no message, Message is null here.
-                                // The NullReferenceException is caught by the outer handler, and
-                                // the method returns false.
-                                m_strAttachmentFileName = Message.strSubject;
+                                // If GetEmbeddedAttachment found no message, Message is null here
+                                // and the name is left unset.
+                                if (Message != null)
+                                    m_strAttachmentFileName = Message.strSubject;
                             }
-                            else
+                            else if (Message != null)
                                 Message.strSubject = m_strAttachmentFileName;
 
                             try
@@ -784,9 +784,10 @@ namespace PrinoVex.Recovery.Edb
                             GetEmbeddedAttachment(
                                 strId, p_objTable.m_strTableName, out objMsg);
                             Message = objMsg;
-                            // The subject is always replaced with the attachment file name, even
-                            // when that name is null.
-                            Message.strSubject = m_strAttachmentFileName;
+                            // When a message was recovered, its subject is replaced with the
+                            // attachment file name, even when that name is null.
+                            if (Message != null)
+                                Message.strSubject = m_strAttachmentFileName;
                             try
                             {
                                 Message.SentOn = DateTime.FromFileTime(long.Parse(strDate));
