@@ -675,11 +675,15 @@ namespace PrinoVex.Recovery.Edb
                                             string strArrListReceipent = list[0].ToString();
                                             // Values beginning with "0000", or empty values, are
                                             // treated as having no recipients. The parsed To, CC
-                                            // and BCC here are discarded and never assigned to the
-                                            // item, unlike in the 2010 variant.
+                                            // and BCC are assigned to the item, as in the 2010
+                                            // variant.
                                             if (!(strArrListReceipent.StartsWith("0000")) && (strArrListReceipent != ""))
                                             {
                                                 EdbRecipient.GetRecepients(strArrListReceipent, ref strToRecepient, ref strCCRecepient, ref strBCCRecepient);
+
+                                                m_oJournal.To = strToRecepient;
+                                                m_oJournal.CC = strCCRecepient;
+                                                m_oJournal.BCC = strBCCRecepient;
 
                                                 strArrListReceipent = null;
                                                 strToRecepient = null;
@@ -858,15 +862,14 @@ namespace PrinoVex.Recovery.Edb
                         iCatLen = int.Parse(arrStrLen[i].ToString());
                         arrLen = binReader.ReadBytes(iCatLen);
 
-                        // The bytes are decoded as UTF-7, not UTF-8, so the characters read back
-                        // can differ from the original text for non-ASCII input.
-                        strReturnCategory = strReturnCategory + System.Text.Encoding.UTF7.GetString(arrLen) + ",";
+                        // The bytes are decoded as UTF-8, matching the encoding used above.
+                        strReturnCategory = strReturnCategory + System.Text.Encoding.UTF8.GetString(arrLen) + ",";
                     }
 
                     // Whatever follows the last listed length is appended as the final category,
                     // with no trailing comma.
                     arrLen = binReader.ReadBytes((Int32)(binReader.BaseStream.Length - binReader.BaseStream.Position));
-                    strReturnCategory = strReturnCategory + System.Text.Encoding.UTF7.GetString(arrLen);
+                    strReturnCategory = strReturnCategory + System.Text.Encoding.UTF8.GetString(arrLen);
                 }
                 catch (Exception ex)
                 {
