@@ -938,10 +938,8 @@ namespace PrinoVex.Recovery.Edb
                                 {
                                     arrBytes = EdbHelper.HexStringToByteArray(objTempColVal[0].ToString());
                                 }
-                                // The indexer throws when L3fde is absent. The catch below then
-                                // swallows it, so the sender is set here only when the L3fde key
-                                // exists.
-                                objArrayListForCodePage = p_dictColVal["L3fde"];
+                                // When L3fde is absent the default code page of -1 is kept.
+                                p_dictColVal.TryGetValue("L3fde", out objArrayListForCodePage);
                                 if (objArrayListForCodePage != null && objArrayListForCodePage[0] != null)
                                 {
                                     intCodePage = Int32.Parse(objArrayListForCodePage[0].ToString());

@@ -927,10 +927,8 @@ namespace PrinoVex.Recovery.Edb
                                 {
                                     bytValue = EdbHelper.HexStringToByteArray(objValues[0].ToString());
                                 }
-                                // This lookup uses the indexer, so N67b6 without an L3fde column
-                                // throws. The catch below then ends the sender block and skips the
-                                // NUL trim.
-                                objCodePage = p_dictColVal["L3fde"];
+                                // When L3fde is absent the mail's code page is kept.
+                                p_dictColVal.TryGetValue("L3fde", out objCodePage);
                                 if (objCodePage != null && objCodePage[0] != null)
                                 {
                                     p_emailItem.InternetCodepage = int.Parse(objCodePage[0].ToString());
