@@ -1727,11 +1727,11 @@ namespace PrinoVex.Recovery.Edb
                                 strEdbCols[j] = i64ExtendedVal.ToString();
                                 break;
                             case "JET_coltypIEEESingle":
-                                float f32Val = objMemBinRead.ReadInt32();
+                                float f32Val = objMemBinRead.ReadSingle();
                                 strEdbCols[j] = f32Val.ToString();
                                 break;
                             case "JET_coltypIEEEDouble":
-                                double f64Val = objMemBinRead.ReadInt64();
+                                double f64Val = objMemBinRead.ReadDouble();
                                 strEdbCols[j] = f64Val.ToString();
                                 break;
                             case "JET_coltypDateTime":
@@ -2027,7 +2027,8 @@ namespace PrinoVex.Recovery.Edb
                                     strData = "";
 
                                     byte[] longData = this.GatherLongValueDataArray(extID, objColumn.m_strColType, blIsCompressed);
-                                    hszResult.Add((int)objTaggedColumns[i].m_ui16TagID, longData);
+                                    if (!hszResult.ContainsKey((int)objTaggedColumns[i].m_ui16TagID))
+                                        hszResult.Add((int)objTaggedColumns[i].m_ui16TagID, longData);
                                 }
                                 else
                                 {
@@ -2255,10 +2256,12 @@ namespace PrinoVex.Recovery.Edb
                         // Long types cannot be decoded from the variable section here, so a marker
                         // text is stored in their place.
                         strResult[j] = objColumn.m_strColType + " datain Variable length section";
+                        p_objBinRead.BaseStream.Position += i16Size[j];
                     }
                     else
                     {
                         strResult[j] = "Unknown";
+                        p_objBinRead.BaseStream.Position += i16Size[j];
                     }
                 }
             }
@@ -2710,9 +2713,9 @@ namespace PrinoVex.Recovery.Edb
                     strLongValue = "Unknown";
                 }
                 // For hex output, half the string length is the byte count. Example: "0A1B" gives
-                // 2. This count is added to the next chunk key, so it must match the bytes held in
-                // the chunk.
-                p_intRecSize = (int)((double)strLongValue.Length / 2);
+                // 2. For text the stored byte count of the chunk is used. This count is added to
+                // the next chunk key, so it must match the bytes held in the chunk.
+                p_intRecSize = (p_strColtype == "JET_coltypLongText" || p_strColtype == "JET_coltypText") ? btRec.Length : (int)((double)strLongValue.Length / 2);
             }
             catch (Exception objErr)
             {
