@@ -536,6 +536,10 @@ namespace PrinoVex.Recovery.Edb
                 EdbEngine.ObjectHolder.m_objLogFile.Info(e.Message);
                 EdbEngine.ObjectHolder.m_objLogFile.Info(e.StackTrace);
             }
+            if (blIsSucceed)
+            {
+                m_iTotalCount++;
+            }
             return blIsSucceed;
         }//end Add
 
@@ -650,6 +654,7 @@ namespace PrinoVex.Recovery.Edb
                                     KyFile = (TKey)m_arlLocalKeys[j][intIndexFound - 1];
                                     value2 = m_DictArrList[j][KyFile];
                                 }
+                                blIsSucceed = true;
                             }
 
                         }//end if indexFound
@@ -678,6 +683,7 @@ namespace PrinoVex.Recovery.Edb
                         ArrayList arl = new ArrayList();
                         ArrayList alAllKeys = new ArrayList();
                         Dictionary<IntX, TValue> dictKeyValue = new Dictionary<IntX, TValue>();
+                        OleDbDataReader objDataReader = null;
                         try
                         {
                             if (m_appVariables.isStopEventRaised)
@@ -688,7 +694,7 @@ namespace PrinoVex.Recovery.Edb
                             strQuery = "select * from " + TableId;
                             m_appVariables.m_oleDbObjects.m_objCommand = new OleDbCommand(strQuery, m_appVariables.m_oleDbObjects.m_objConnection);
                             OleDbDataAdapter adapter = new OleDbDataAdapter(m_appVariables.m_oleDbObjects.m_objCommand);
-                            OleDbDataReader objDataReader = m_appVariables.m_oleDbObjects.m_objCommand.ExecuteReader();
+                            objDataReader = m_appVariables.m_oleDbObjects.m_objCommand.ExecuteReader();
                             while (objDataReader.Read())
                             {
                                 if (m_appVariables.isStopEventRaised)
@@ -705,6 +711,7 @@ namespace PrinoVex.Recovery.Edb
 
                                 alAllKeys.Add(objDataReader.GetValue(0));
                             }
+                            objDataReader.Close();
                             // The keys are read from the table in no set order, so they must be
                             // sorted with CustomComparer before the binary search. That order has
                             // to agree with SearchKey's hex comparison.
@@ -755,11 +762,19 @@ namespace PrinoVex.Recovery.Edb
                                     dictKeyValue.TryGetValue(IntX.Parse(strKey2, 16), out value2);
                                 }
                             }//end while datarecordread
+                            blIsSucceed = true;
                         }
                         catch (Exception e)
                         {
                             EdbEngine.ObjectHolder.m_objLogFile.Info(e.Message);
                             EdbEngine.ObjectHolder.m_objLogFile.Info(e.StackTrace);
+                        }
+                        finally
+                        {
+                            if (objDataReader != null)
+                            {
+                                objDataReader.Close();
+                            }
                         }
 
 
@@ -838,7 +853,7 @@ namespace PrinoVex.Recovery.Edb
         public ArrayList GetAllLeafPages()
         {
             ArrayList arlPages = new ArrayList();
-            OleDbDataReader objDataReader;
+            OleDbDataReader objDataReader = null;
             string strQuery = "";
             try
             {
@@ -864,6 +879,13 @@ namespace PrinoVex.Recovery.Edb
             {
                 EdbEngine.ObjectHolder.m_objLogFile.Info(e.Message);
                 EdbEngine.ObjectHolder.m_objLogFile.Info(e.StackTrace);
+            }
+            finally
+            {
+                if (objDataReader != null)
+                {
+                    objDataReader.Close();
+                }
             }
 
 
@@ -914,7 +936,7 @@ namespace PrinoVex.Recovery.Edb
                             KyFile = (TKey)m_arlLocalKeys[j][intIndexFound - 1];
                             value2 = m_DictArrList[j][KyFile];
                         }
-                        if ((intIndexFound + 1) <= (m_arlLocalKeys.Length - 1))
+                        if ((intIndexFound + 1) <= (m_arlLocalKeys[j].Count - 1))
                         {
                             KyFile = (TKey)m_arlLocalKeys[j][intIndexFound + 1];
                             value3 = m_DictArrList[j][KyFile];
@@ -944,12 +966,13 @@ namespace PrinoVex.Recovery.Edb
                         ArrayList arl = new ArrayList();
                         ArrayList alAllKeys = new ArrayList();
                         Dictionary<IntX, TValue> dictKeyValue = new Dictionary<IntX, TValue>();
+                        OleDbDataReader objDataReader = null;
                         try
                         {
                             strQuery = "select * from " + TableId;
                             m_appVariables.m_oleDbObjects.m_objCommand = new OleDbCommand(strQuery, m_appVariables.m_oleDbObjects.m_objConnection);
                             OleDbDataAdapter adapter = new OleDbDataAdapter(m_appVariables.m_oleDbObjects.m_objCommand);
-                            OleDbDataReader objDataReader = m_appVariables.m_oleDbObjects.m_objCommand.ExecuteReader();
+                            objDataReader = m_appVariables.m_oleDbObjects.m_objCommand.ExecuteReader();
                             while (objDataReader.Read())
                             {
                                 if (!dictKeyValue.ContainsKey(IntX.Parse(objDataReader.GetValue(0).ToString(), 16)))
@@ -959,6 +982,7 @@ namespace PrinoVex.Recovery.Edb
 
                                 alAllKeys.Add(objDataReader.GetValue(0));
                             }
+                            objDataReader.Close();
                             alAllKeys.Sort(new CustomComparer());
 
                             // The same two-key neighbour logic as Search, so value3 is never set
@@ -996,6 +1020,13 @@ namespace PrinoVex.Recovery.Edb
                         {
                             EdbEngine.ObjectHolder.m_objLogFile.Info(e.Message);
                             EdbEngine.ObjectHolder.m_objLogFile.Info(e.StackTrace);
+                        }
+                        finally
+                        {
+                            if (objDataReader != null)
+                            {
+                                objDataReader.Close();
+                            }
                         }
 
 
