@@ -35,11 +35,10 @@ namespace PrinoVex.Recovery.Edb
                 standardOutputStream.Position = 4;
                 int charStartPos = 5;
                 lenCount = standardOutputReader.ReadByte();
-                // When the name length is zero, objFrom stays null, so storing an address later
-                // throws and the method returns false.
+                // When the name length is zero, the name is left unset and only the address is read.
+                objFrom = new EdbRecipient();
                 if (lenCount > 0)
                 {
-                    objFrom = new EdbRecipient();
                     objFrom.strName = standardASCIIEncoding.GetString(p_btData, charStartPos, lenCount);
                 }
                 // Skips past the name so the reader sits on the byte after it. For example, a
@@ -144,9 +143,9 @@ namespace PrinoVex.Recovery.Edb
                 standardOutputStream.Position = 4;
                 int charStartPos = 5;
                 lenCount = standardOutputReader.ReadByte();
+                objFrom = new EdbRecipient();
                 if (lenCount > 0)
                 {
-                    objFrom = new EdbRecipient();
                     // A Unicode code page is replaced by 28591 (Latin-1), because the name and
                     // address lengths count single bytes.
                     if (standardASCIIEncoding.EncodingName.StartsWith("Unicode"))
