@@ -25,7 +25,7 @@ namespace PrinoVex.Recovery.Email
         private int m_LastEmailIndex;
         /// <summary>
         /// Index of the subfolder last returned by GetNextSubFolder. It starts at 0, which matches
-        /// the folder GetFirstSubFolder returns, and GetFirstSubFolder never resets it.
+        /// the folder GetFirstSubFolder returns, and GetFirstSubFolder resets it to 0.
         /// </summary>
         private int m_LastFolderIndex;
         private bool m_HasSubFolder;
@@ -721,14 +721,14 @@ namespace PrinoVex.Recovery.Email
                         {
 
                             case "Folder ID":
-                                // The value is unboxed straight to long, so this only works when
-                                // the column holds Int64. For any other type the cast throws and
+                                // The value is converted to long, so the column may hold Int64 or
+                                // numeric text. For any other value the conversion throws and
                                 // the id stays 0.
-                                p_FolderArrObj[iIndex].m_FolderID = (long)drTempRow["Folder ID"];
+                                p_FolderArrObj[iIndex].m_FolderID = Convert.ToInt64(drTempRow["Folder ID"]);
                                 continue;
 
                             case "Parent ID":
-                                p_FolderArrObj[iIndex].m_ParentID = (long)drTempRow["Parent ID"];
+                                p_FolderArrObj[iIndex].m_ParentID = Convert.ToInt64(drTempRow["Parent ID"]);
                                 continue;
 
                             case "Absolute Path":
@@ -744,9 +744,8 @@ namespace PrinoVex.Recovery.Email
                                 break;
                         }
 
-                        // Parsed as decimal here, so "3001" gives 3001. The row constructor parses
-                        // the same kind of name as hex, which gives 12289.
-                        iPropertyTag = int.Parse(strColName);
+                        // Parsed as hex here, as in the row constructor, so "3001" gives 12289.
+                        iPropertyTag = int.Parse(strColName, System.Globalization.NumberStyles.HexNumber);
 
                         #region property tags
                         if (PSTReader32Bit.getItemNameFrmItemType(iPropertyTag, ref strTempColVal))
@@ -1014,6 +1013,7 @@ namespace PrinoVex.Recovery.Email
             if (m_allSubFolderObj != null && m_allSubFolderObj.Length > 0)
             {
                 p_FirstSubFolder = m_allSubFolderObj[0];
+                m_LastFolderIndex = 0;
 
                 return (true);
             }
