@@ -44,6 +44,7 @@ namespace PrinoVex.Recovery.Email
 
         #region b5 Header
 
+        [global::System.Serializable]
         internal struct b5Header
         {
             internal byte Type;
