@@ -330,6 +330,7 @@ namespace PrinoVex.Recovery.Email
             {
                 m_objLogFile.Fatal(ex.Message);
                 m_objLogFile.Fatal(ex.StackTrace);
+                p_objReaderManager = null;
             }
             return p_objReaderManager;
         }
