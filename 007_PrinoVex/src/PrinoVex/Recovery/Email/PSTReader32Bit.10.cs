@@ -1085,7 +1085,7 @@ namespace PrinoVex.Recovery.Email
                         GenericItem item = new GenericItem();
                         item.FileOffset = (long)m_arrSIBlockMarkLst[iIndex];
                         item.Id = NID;
-                        item.itemType = BlockType.SLBlockType;
+                        item.itemType = BlockType.SIBlockType;
                         item.size = (int)slEntryStart;
                         GenericItem existItem;
                         // When the key already exists, this hit is attached as a child of the

@@ -19,7 +19,7 @@ namespace PrinoVex.Recovery.Email
     /// </summary>
     public enum BlockType
     {
-        BCNorType, BCCompType, _7CNorType, _7CCompType, XBlockType, XXBlockType, SLBlockType
+        BCNorType, BCCompType, _7CNorType, _7CCompType, XBlockType, XXBlockType, SLBlockType, SIBlockType
     }
 
     /// <summary>
