@@ -556,6 +556,17 @@ namespace PrinoVex.Recovery.Email
                         i64NumBlocks = 0;
                         i32Ref = 0;
 
+                        objByteData = objBinaryReader.ReadBytes((int)i64BlockSize);
+                        if (objByteData.Length != i64BlockSize)
+                        {
+                            m_arr7CTabCompMarkLst.RemoveAt(i32Index);
+                            continue;
+                        }
+                        DecryptCompressibleBlk(ref objByteData, objByteData.Length);
+
+                        objMemStream = new MemoryStream(objByteData);
+                        objMemBinaryReader = new BinaryReader(objMemStream);
+
                         objMemStream.Position = 0;
                         // The first 16-bit value is the offset of the row index within the block.
                         // It must leave room for the count and the following fields inside the
