@@ -176,11 +176,14 @@ namespace PrinoVex.Recovery.Email
                                         dr[PAGE_OFFSET] = p_i64MarkerOffset - LeafItemCountOffset;
                                         dr[USED_REC_CNT] = LeafItemCount;
 
-                                        if (i64LastObjectPageOffset > 0 && i64LastObjectPageOffset < fileSize && (Int64)dr[FIRST_ID] >= 4 && i16LastObjectPageSize >= 4 && i16LastObjectPageSize <= 8192)
+                                        if (i64LastObjectPageOffset > 0 && i64LastObjectPageOffset < fileSize && (Int64)dr[LAST_ID] >= 4 && i16LastObjectPageSize >= 4 && i16LastObjectPageSize <= 8192)
                                         {
                                             // The page is added only when both the first and the
                                             // last record pass the same checks.
-                                            m_dTblIndexNodes.Rows.Add(dr);
+                                            lock (m_ObjLock)
+                                            {
+                                                m_dTblIndexNodes.Rows.Add(dr);
+                                            }
                                         }
                                     }
                                 }
@@ -435,6 +438,7 @@ namespace PrinoVex.Recovery.Email
                             mMappedMemoryStream.Close();
                             mMappedMemoryStream = null;
                             bBuffer = null;
+                            offset += tempoffset;
                             tempoffset = offset;
 
                             // Keeps the last window inside the file. For example, with fileSize
@@ -475,7 +479,7 @@ namespace PrinoVex.Recovery.Email
                                 indexLeafNode.Offset = binReader.ReadInt32() + m_lngOffsetDiff;
                                 indexLeafNode.Size = binReader.ReadInt16();
                                 indexLeafNode.Unknown = binReader.ReadInt16();
-                                indexLeafNode.AllocTableOffset = binReader.ReadInt32();
+                                indexLeafNode.AllocTableOffset = 0;
                                 indexLeafNode.ChildNodes = null;
 
                                 // A record is accepted when its ID is at least 4, its offset is at
@@ -500,7 +504,8 @@ namespace PrinoVex.Recovery.Email
                             memStream = null;
                             bPagebuffer = null;
 
-                            p_dTblIndexes.Rows.RemoveAt(0);
+                            p_dTblIndexes.Rows.RemoveAt(iCntr);
+                            iCntr--;
                         }
                     }
                 }
@@ -598,8 +603,7 @@ namespace PrinoVex.Recovery.Email
                             indexLeafNode.Offset = binRead.ReadInt32() + m_lngOffsetDiff;
                             indexLeafNode.Size = binRead.ReadInt16();
                             // This layout reads the last 2 bytes into AllocTableOffset, while
-                            // getDataBlkOffsetsInAdvance reads them into Unknown and then reads 4
-                            // more bytes.
+                            // getDataBlkOffsetsInAdvance reads them into Unknown.
                             indexLeafNode.AllocTableOffset = binRead.ReadInt16();
                             indexLeafNode.ChildNodes = null;
 
