@@ -244,8 +244,8 @@ namespace PrinoVex.Recovery.Email
                 DataRow[] dRows;
                 // Rows are processed in ascending Folder ID order so that, where possible, a
                 // parent's Absolute Path is already set before its children are built from it. The
-                // sort is on the string column, so "290" comes before "34".
-                dRows = m_dTblFolders.Select("", "[Folder ID] asc");
+                // IDs are ordered by digit count and then by text, so "34" comes before "290".
+                dRows = m_dTblFolders.Select("", "[Folder ID] asc").OrderBy(r => r["Folder ID"].ToString().Length).ThenBy(r => r["Folder ID"].ToString(), StringComparer.Ordinal).ToArray();
 
                 for (int i = 0; i < dRows.Length; i++)
                 {
