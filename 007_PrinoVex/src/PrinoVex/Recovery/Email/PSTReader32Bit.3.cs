@@ -759,7 +759,7 @@ namespace PrinoVex.Recovery.Email
                             {
                                 if (!readXXBlockFromBuffer(bytArrNodeBuffer, ref arrXBlockNodes, ref dataSize))
                                 {
-                                    bRes = false;
+                                    return false;
                                 }
                                 else
                                 {
@@ -798,7 +798,7 @@ namespace PrinoVex.Recovery.Email
 
                                 if (arrIndexNodes != null && arrIndexNodes.Count != iNoofRecs)
                                 {
-                                    bRes = false;
+                                    return false;
                                 }
                             }
                             {
