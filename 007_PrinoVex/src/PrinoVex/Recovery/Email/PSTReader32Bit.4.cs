@@ -61,6 +61,7 @@ namespace PrinoVex.Recovery.Email
                 // returns true with an empty table.
                 if (wIbHnid > 0 && wIbHnid < 0x2000 && wClientSig == 0x7cec)
                 {
+                    if (wIbHnid + 2 > bytHN.Length) return false;
                     objHN.Seek(wIbHnid, SeekOrigin.Begin);
                     // The page map starts with an entry count, and the stored count is two less
                     // than the number of offsets read. For example, a count of 3 gives 5 offsets,
