@@ -468,6 +468,10 @@ namespace PrinoVex.Recovery.Email
                         // For example, a marker at 10000 in a 12000-byte file gives a window of
                         // 2000 bytes.
                         lDataLength = ((long)m_arrBCTabCompMarkLst[index] + 8192) >= fileSize ? fileSize - (long)m_arrBCTabCompMarkLst[index] : 8192;
+                        TempBuffer = binReader.ReadBytes((int)lDataLength);
+                        DecryptCompressibleBlk(ref TempBuffer, TempBuffer.Length);
+                        TempStream = new System.IO.MemoryStream(TempBuffer);
+                        TempBinReader = new System.IO.BinaryReader(TempStream);
                         iInternalOffsetFlag = 0;
                         iComputeOffsetFlag = 0;
                         iTempOffset = 0;
