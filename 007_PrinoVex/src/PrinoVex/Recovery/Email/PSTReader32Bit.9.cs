@@ -222,10 +222,11 @@ namespace PrinoVex.Recovery.Email
                         bIndexNode.ItemCount = iTemp;
                         bIndexNode.NodeCRC = iCRC;
                         bIndexNode.Childs = new ArrayList();
-                        // The page is buffered, but in this variant its entries are never parsed,
-                        // so m_uniqueDescDictList gets nothing new from here.
+                        // The page is buffered, then the reader is returned to the page start so
+                        // that readDescLeafNode32bit parses its entries into m_uniqueDescDictList.
                         bIndexNode.Data = binReader.ReadBytes(NODE_PAGE_SIZE);
                         fStrm.Position = (long)m_arrDescMarkLst[i] - 500;
+                        readDescLeafNode32bit(bIndexNode, binReader);
                     }
                     catch (Exception)
                     {
