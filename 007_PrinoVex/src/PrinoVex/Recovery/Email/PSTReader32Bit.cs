@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Security;
 using System.Text;
 using System.Data;
@@ -148,8 +149,9 @@ namespace PrinoVex.Recovery.Email
                     ItemFound(35, 0);
                 }
 
-                if (SearchDescNodeRecord(2097188, out descNodeObj))
+                foreach (KeyValuePair<long, BTreeDescLeafNode> item in m_uniqueDescDictList)
                 {
+                    descNodeObj = item.Value;
                     try
                     {
                         iEncryptionType = 0;
@@ -169,7 +171,7 @@ namespace PrinoVex.Recovery.Email
 
                             readListBlock(ref iIterRecover, ref indexNodeChild, ref mailItemObj);
                         }
-                        addRowToTable(ref mailItemObj, iEncryptionType, new DataTable());
+                        addRowToTable(ref mailItemObj, iEncryptionType, m_dTblEmail);
                         // Releases the page buffers once the row has been added.
                         mailItemObj.ByteArrPages = null;
                         if (ItemFound != null)
@@ -419,12 +421,13 @@ namespace PrinoVex.Recovery.Email
                             }
 
                             BTreeIndexLeafNode indexNodeParent;
+                            MessageItem previewItemObj = new MessageItem();
                             // In preview mode only the descriptor block is read, and it is read
-                            // into the parent item's object. No attachments or recipients are
+                            // into a separate item object. No attachments or recipients are
                             // built for the embedded message.
-                            if (lItemId > 0 && SearchIndexNodeRecord(lItemId, out indexNodeParent) && indexNodeParent.Offset + indexNodeParent.Size <= fileSize && readDescBlock(ref iTempItemType, ref iEncryptionType, ref indexNodeParent, ref f_contItemObj))
+                            if (lItemId > 0 && SearchIndexNodeRecord(lItemId, out indexNodeParent) && indexNodeParent.Offset + indexNodeParent.Size <= fileSize && readDescBlock(ref iTempItemType, ref iEncryptionType, ref indexNodeParent, ref previewItemObj))
                             {
-                                ReadDataRowFromMessageItem(ref f_contItemObj, ref p_embedRow);
+                                ReadDataRowFromMessageItem(ref previewItemObj, ref p_embedRow);
                             }
                         }
                         p_embedTable.Rows.Add(p_embedRow);
@@ -432,10 +435,7 @@ namespace PrinoVex.Recovery.Email
                         // message's own attachment table.
                         if (p_emeddItem != null && p_emeddItem.m_dictEmbeddedMessagesNodes != null && p_emeddItem.m_dictEmbeddedMessagesNodes.Count > 0)
                         {
-                            for (int i = 0; i < p_emeddItem.m_dictEmbeddedMessagesNodes.Count; i++)
-                            {
-                                p_emeddItem = recoverEmbeddedAttachments(ref p_emedAllAttachments, p_emeddItem);
-                            }
+                            p_emeddItem = recoverEmbeddedAttachments(ref p_emedAllAttachments, p_emeddItem);
                         }
                         object p_objEmbeddItem = null;
                         p_objEmbeddItem = MapObjectByItemType(tempNode, p_emedAllAttachments, p_emedAllRecipients, p_embedRow, iTempItemType, ref p_objEmbeddItem);
