@@ -310,17 +310,17 @@ namespace PrinoVex.Recovery.Email
 					byte[] curPage = new byte[0];
 					foreach (BTreeIndexLeafNode curBTreeLeafNode in arrListIndexNodeOffset)
 					{
-						// A child that fails to decrypt is skipped without failing the whole
-						// block. The joined page then lacks that piece, and the method still
-						// returns true.
-						if (decryptNodePageSimple(p_iEncryption, curBTreeLeafNode, ref curPage))
+						// A child that fails to decrypt fails the whole block, so no partial
+						// joined page is returned.
+						if (decryptNodePageSimple(p_iEncryption, curBTreeLeafNode, ref curPage) && curPage.Length == curBTreeLeafNode.Size)
 						{
 							pageArrayTemp.Add(curPage);
 							// A child whose decrypted length does not match its node size comes
-							// back as an empty array. It adds nothing to the total, so the pages
-							// after it shift down in the joined buffer.
+							// back as an empty array, and is refused by the length test above.
 							ArrayTotalSize += curPage.Length;
 						}
+						else
+							return false;
 					}
 					
 					// now combine all the pages into a single one;
