@@ -286,7 +286,7 @@ namespace PrinoVex.Recovery.Edb
                     {
                         //process a control set of 8 blocks
                         int ctr = ((int)p_InBufferArr[index++]) & 0xFF;
-                        for (int block = 0; bytesWritten < OutBufferArr_v2.Length && block < 8; block++)
+                        for (int block = 0; bytesWritten < OutBufferArr_v2.Length && block < 8 && index < p_InBufferArr.Length; block++)
                         {
                             // The low bit of the control byte marks the next item: 1 means a
                             // two-byte reference and 0 means a literal byte. Shifting right moves
@@ -297,6 +297,8 @@ namespace PrinoVex.Recovery.Edb
 
                             if (isRef)
                             {
+                                if (index + 1 >= p_InBufferArr.Length)
+                                    break;
                                 //get the next two bytes
                                 int first = ((int)p_InBufferArr[index++]) & 0xFF;
                                 int second = ((int)p_InBufferArr[index++]) & 0xFF;

@@ -1158,13 +1158,15 @@ namespace PrinoVex.Recovery.Edb
                         // Each tag byte holds 8 flags, read lowest bit first. A 1 bit means a
                         // two-byte reference and a 0 bit means one literal byte.
                         int bTag = p_InBufferArr[iOffset++] & 0xFF;
-                        for (int cbitCount = 0; (cbitCount < 8) && (iOut < bOut.Length); cbitCount++)
+                        for (int cbitCount = 0; (cbitCount < 8) && (iOut < bOut.Length) && (iOffset < p_InBufferArr.Length); cbitCount++)
                         {
                             Boolean isReference = (bTag & 0x01) == 0x01;
                             bTag >>= 1;
 
                             if (isReference)
                             {
+                                if (iOffset + 1 >= p_InBufferArr.Length)
+                                    break;
                                 int theByte1 = p_InBufferArr[iOffset++] & 0xFF;
                                 int theByte2 = p_InBufferArr[iOffset++] & 0xFF;
                                 // The offset is 12 bits and the length is 4 bits plus 2, so the

@@ -276,12 +276,16 @@ namespace PrinoVex.Recovery.Email
                 while (j < p_InBufferArr.Length - 2 && uncompressed_rtf_length < uncompressed_rtf.Length) //last 2 index 00 00
                 {
                     int flag_byte = ((int)p_InBufferArr[j++]) & 0xff; //Put it in int so we can test bits in the next loop                
-                    for (int k = 0; k < 8 && uncompressed_rtf_length < uncompressed_rtf.Length; k++)
+                    for (int k = 0; k < 8 && j < p_InBufferArr.Length && uncompressed_rtf_length < uncompressed_rtf.Length; k++)
                     {
                         bool bMatch = (flag_byte & 1) == 1;
                         flag_byte >>= 1;
                         if (bMatch)
                         {   // Match detected
+                            if (j + 1 >= p_InBufferArr.Length)
+                            {
+                                break;
+                            }
                             int nodeOffset = ((int)p_InBufferArr[j++]) & 0xff;
                             int nodeLength = ((int)p_InBufferArr[j++]) & 0xff;
 
