@@ -509,7 +509,7 @@ namespace TORTEZA.OLMReader
             FileStream zipFile = null;
             XmlDocument doc = null;
             
-            SysMessagingItems.ContactID objContactId = null;
+            SysMessagingItems.ContactID objContactId = p_objContactId;
             string folder = null;
             try
             {
