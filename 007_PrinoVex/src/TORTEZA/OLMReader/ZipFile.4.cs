@@ -292,9 +292,10 @@ namespace TORTEZA.OLMReader
                 try
                 {
 
-                    // m_strZone and m_strTimeToReturn are fields, not locals. If this lookup or
-                    // the substring below fails, the start and end times are parsed with whatever
-                    // offset the previous appointment left behind.
+                    // m_strZone and m_strTimeToReturn are fields, not locals. The offset is cleared
+                    // first, so if this lookup or the substring below fails, the start and end
+                    // times are parsed without an offset.
+                    m_strTimeToReturn = null;
                     m_strZone = RetrieveProperties("OPFCalendarEventCopyTimeZone", oCalendarElement);
 
                     try
