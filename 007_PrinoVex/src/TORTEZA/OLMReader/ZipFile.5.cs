@@ -980,9 +980,9 @@ namespace TORTEZA.OLMReader
                 try
                 {
                     nCounter++;
-                    // Task_ID is set to null on the reloaded task; p_objTaskId is used only for
-                    // the position lookup.
-                    p_objTask.Task_ID = null;
+                    // Task_ID is set from p_objTaskId, which is also used for the position
+                    // lookup.
+                    p_objTask.Task_ID = p_objTaskId;
                     p_objTask.m_objIPMClassType = IPMClassType.IPM_Task;
                     p_objTask.FolderPath = folderPath2;
                     folderPath2 = null;
