@@ -601,9 +601,9 @@ namespace TORTEZA.OLMReader
                     {
                         break;
                     }
-                    // Each result is discarded and uintResult is never incremented, so this always
-                    // returns 0.
-                    GetAttachment(l_oAI);
+                    // Each attachment that comes back non-null is counted.
+                    if (GetAttachment(l_oAI) != null)
+                        uintResult++;
                 }
             }
             catch (Exception Ex)
