@@ -407,12 +407,12 @@ namespace TORTEZA.OLMReader
                     return;
                 }
                 //find any existing local file header locations in the specific boundary...
-                while (l_lStartPoint + 4 <= l_objThreadParams.m_lEndChunk && !m_bStopProcess)
+                while (l_lStartPoint - 3 < l_objThreadParams.m_lEndChunk && l_lStartPoint + 3 <= l_objThreadParams.m_lTotalFileSize && !m_bStopProcess)
                 {
-                    // Each new chunk starts 3 bytes before the previous scan stopped, so a 4-byte
-                    // signature lying across the chunk edge is seen again. This is skipped at
-                    // offset 3 or below so the position never becomes negative.
-                    if (l_lStartPoint - 3 > 0)
+                    // Each new chunk starts at the first byte the previous scan left unscanned, so
+                    // a signature lying across the chunk edge is still found. This is skipped at
+                    // the area start so no byte before the area is scanned.
+                    if (l_lStartPoint - 3 > l_objThreadParams.m_lStartChunk)
                         l_lStartPoint -= 3;
 
                     int i;
@@ -421,13 +421,13 @@ namespace TORTEZA.OLMReader
                     {                        
                         for (i = 0; i < l_bytarrDatachunk.Length; i++)
                         {
-                            // IsPKMarkerFound reads up to 5 bytes past i, so scanning stops 4
-                            // bytes before the end of the chunk. The position is moved on by 4 to
-                            // account for the bytes not scanned; together with the 3-byte step
-                            // back the next chunk overlaps the unscanned tail.
-                            if (i + 4 >= l_bytarrDatachunk.Length || m_bStopProcess == true)
+                            // IsPKMarkerFound reads up to 5 bytes past i, so scanning stops 5
+                            // bytes before the end of the chunk, or at the end of the area. The
+                            // position is moved on by 3; together with the 3-byte step back the
+                            // next chunk starts at the first byte not scanned.
+                            if (i + 5 >= l_bytarrDatachunk.Length || l_lStartPoint >= l_objThreadParams.m_lEndChunk || m_bStopProcess == true)
                             {
-                                l_lStartPoint += 4;//shifting 4 bytes
+                                l_lStartPoint += 3;//shifting 3 bytes
                                 break;
                             }
 
@@ -485,10 +485,9 @@ namespace TORTEZA.OLMReader
                         l_lStartPoint = l_lStart;
                         l_bFoundTail = false;
                         bool l_bExit = false;
-                        // This second pass is bounded by the same area end as the first. So when
-                        // the open entry started near the end of the area, the loop may not run
-                        // and the entry is queued to end of file instead.
-                        while (l_lStartPoint + 4 <= l_objThreadParams.m_lEndChunk && !m_bStopProcess && !l_bExit)
+                        // This second pass runs past the area end until the next header closes
+                        // the open entry.
+                        while (l_lStartPoint + 4 <= l_objThreadParams.m_lTotalFileSize && !m_bStopProcess && !l_bExit)
                         {
                             if (l_lStartPoint - 3 > 0)
                                 l_lStartPoint -= 3;
@@ -498,9 +497,9 @@ namespace TORTEZA.OLMReader
                             {
                                 for (i = 0; i < l_bytarrDatachunk.Length; i++)
                                 {
-                                    if (i + 4 >= l_bytarrDatachunk.Length || m_bStopProcess == true)
+                                    if (i + 5 >= l_bytarrDatachunk.Length || m_bStopProcess == true)
                                     {
-                                        l_lStartPoint += 4;//shifting 4 bytes
+                                        l_lStartPoint += 3;//shifting 3 bytes
                                         break;
                                     }
                                     if (l_bFoundHeader && !l_bFoundTail)
@@ -517,6 +516,8 @@ namespace TORTEZA.OLMReader
                                                     l_objZipEntryOffset = null;
                                                     m_objDqueueWaitEvent.Set();
                                                 }
+                                                l_bExit = true;
+                                                break;
                                             }
                                             l_bFoundHeader = true;
                                             l_bFoundTail = false;
@@ -539,8 +540,8 @@ namespace TORTEZA.OLMReader
                                 }
                             }
                         }/*end while*/
-                        // l_bExit is never set here, so any entry still open is queued as running
-                        // to the end of the file.
+                        // l_bExit is set once the next header closes the entry; an entry still
+                        // open is queued as running to the end of the file.
                         if (l_lStart < l_objThreadParams.m_lTotalFileSize && !l_bExit)
                         {
                             l_objZipEntryOffset = new ZipEntryOffset(l_lStart, l_objThreadParams.m_lTotalFileSize);
@@ -759,7 +760,7 @@ namespace TORTEZA.OLMReader
                                 //Signal to process the Queue.
                                 m_objDqueueWaitEvent.Set();
                             }
-                            if (!l_objZipFileEntry.FileName.Contains("Calendar.xml") && !l_objZipFileEntry.FileName.Contains("Tasks.xml") && !l_objZipFileEntry.FileName.Contains("Contacts.xml"))
+                            if (l_objEntryOffset != null && !l_objZipFileEntry.FileName.Contains("Calendar.xml") && !l_objZipFileEntry.FileName.Contains("Tasks.xml") && !l_objZipFileEntry.FileName.Contains("Contacts.xml"))
                             {
                                 lock (m_objQueue)
                                 {
@@ -769,7 +770,7 @@ namespace TORTEZA.OLMReader
                                     m_objDqueueWaitEvent.Set();
                                 }
                             }
-                            if (l_objZipFileEntry.FileName.Contains("Calendar.xml"))
+                            if (l_objEntryOffset != null && l_objZipFileEntry.FileName.Contains("Calendar.xml"))
                             {
                                 lock (m_objQueue)
                                 {
@@ -779,7 +780,7 @@ namespace TORTEZA.OLMReader
                                     m_objDqueueWaitEvent.Set();
                                 }
                             }
-                            if (l_objZipFileEntry.FileName.Contains("Contacts.xml"))
+                            if (l_objEntryOffset != null && l_objZipFileEntry.FileName.Contains("Contacts.xml"))
                             {
                                 lock (m_objQueue)
                                 {
@@ -789,7 +790,7 @@ namespace TORTEZA.OLMReader
                                     m_objDqueueWaitEvent.Set();
                                 }
                             }
-                            if (l_objZipFileEntry.FileName.Contains("Tasks.xml"))
+                            if (l_objEntryOffset != null && l_objZipFileEntry.FileName.Contains("Tasks.xml"))
                             {
                                 lock (m_objQueue)
                                 {
@@ -802,9 +803,9 @@ namespace TORTEZA.OLMReader
 
                         }
 
-                        // When no entry was read l_objZipFileEntry is null and this check throws.
-                        // The loop's catch logs it and goes on to the next pass.
-                        if (!l_objZipFileEntry.FileName.Contains("Calendar.xml") && !l_objZipFileEntry.FileName.Contains("Tasks.xml") && !l_objZipFileEntry.FileName.Contains("Contacts.xml"))
+                        // When no entry was read, or its offset is already queued,
+                        // l_objEntryOffset is null and nothing more is queued here.
+                        if (l_objEntryOffset != null && !l_objZipFileEntry.FileName.Contains("Calendar.xml") && !l_objZipFileEntry.FileName.Contains("Tasks.xml") && !l_objZipFileEntry.FileName.Contains("Contacts.xml"))
                         {
                             lock (m_objQueue)
                             {
