@@ -51,7 +51,8 @@ namespace GalneVan.Widgets.SysMessagingPreviewList
                 if ((dataTableCol.ColumnName == "Select All") ||
                     (dataTableCol.ColumnName == EnumPreviewListWidget.Image.ToString()))
                 {
-                    newColumn.Name = string.Empty;
+                    newColumn.Name = (dataTableCol.ColumnName == "Select All") ? dataTableCol.ColumnName : string.Empty;
+                    newColumn.HeaderText = string.Empty;
                     newColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
                     newColumn.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                     newColumn.Width = 20;
