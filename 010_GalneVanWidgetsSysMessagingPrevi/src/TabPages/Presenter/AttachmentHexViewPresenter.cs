@@ -81,6 +81,7 @@ namespace GalneVan.Widgets.SysMessagingPreviewList.TabPages.Presenter
             catch (Exception ex)
             {
                 MainUserControl.LogError(CLASS_NAME, "ConvertAttachmentItemToEml", ex);
+                strAttachmentFilePath = null;
             }
             finally
             {
