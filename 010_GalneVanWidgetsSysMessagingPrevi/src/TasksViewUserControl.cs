@@ -182,7 +182,7 @@ namespace GalneVan.Widgets.SysMessagingPreviewList
         {
             try
             {
-                if (!this.sysDataGridViewTasks.Columns["Select All"].Visible)
+                if (!this.sysDataGridViewTasks.Columns[0].Visible)
                 {
                     return;
                 }
