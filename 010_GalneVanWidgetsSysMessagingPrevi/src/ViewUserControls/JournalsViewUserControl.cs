@@ -353,10 +353,10 @@ namespace GalneVan.Widgets.SysMessagingPreviewList.ViewUserControls
             try
             {
 
-                // The name lookup returns null when no column has this name; reading Visible then
-                // throws, and the catch logs it. The checkbox is only added when the column is
-                // shown.
-                if (!sysDataGridViewJournals.Columns["Select All"].Visible)
+                // The select-all column sits at index 0 and has an empty name; with no columns
+                // the index lookup throws, and the catch logs it. The checkbox is only added
+                // when the column is shown.
+                if (!sysDataGridViewJournals.Columns[0].Visible)
                     return;
 
                 // Add header custom checkbox               
