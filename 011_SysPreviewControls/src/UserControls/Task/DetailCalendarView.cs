@@ -250,18 +250,17 @@ namespace SysPreviewControls.UserControls.Task
         /// <param name="objComboBox">objComboBox</param>
         private void SetTimeToComboBox(DateTime objDateTime, ComboBox objComboBox)
         {
-            // The AM/PM choice comes from the current culture's default DateTime text, while Hour
-            // is 0 to 23 and Minute is not zero-padded. For example, 9:05 in an English culture
-            // gives "9:5 AM".
-            if (objDateTime.ToString().ToLower().Contains("am"))
+            // The AM/PM choice comes from Hour, which is shown on a 12-hour clock with zero-padded
+            // minutes, the same form as the list entries. For example, 9:05 gives "9:05 AM".
+            if (objDateTime.Hour < 12)
             {
                 // SelectedText writes the text into the editable part. It does not select one of
                 // the filled list entries.
-                objComboBox.SelectedText = objDateTime.Hour + ":" + objDateTime.Minute + " AM";
+                objComboBox.SelectedText = ((objDateTime.Hour + 11) % 12 + 1) + ":" + objDateTime.Minute.ToString("00") + " AM";
             }
             else
             {
-                objComboBox.SelectedText = objDateTime.Hour + ":" + objDateTime.Minute + " PM";
+                objComboBox.SelectedText = ((objDateTime.Hour + 11) % 12 + 1) + ":" + objDateTime.Minute.ToString("00") + " PM";
             }
         }
 
