@@ -235,6 +235,22 @@ namespace Security.Tests.Examiner
             Assert.Single(dtEvidence.Select(MessageClass.constants.EvidenceListDTCols.TYPE + "='mails'"));
         }
 
+        [Fact]
+        public void AttachmentCategoryWithNoExtensionsListsEveryAttachmentAfterAFilteredOne()
+        {
+            ScannedCase objCase = NewScannedCase();
+            WaitFor(() =>
+            {
+                DataTable dt = objCase.BL.GetAllAttachmentsFromFile(objCase.Source);
+                return dt != null && dt.Rows.Count > 0 ? dt : null;
+            });
+
+            // an attachment category click, as OutlookViewEvents hands on its node's extensions
+            Assert.Empty(objCase.BL.GetAttachmentsListForGivenExtensions(objCase.Source, new ArrayList { "pdf" }).Rows);
+            DataTable dtAll = objCase.BL.GetAttachmentsListForGivenExtensions(objCase.Source, new ArrayList());
+            Assert.Equal("note.txt", dtAll.Rows.Cast<DataRow>().Single()[MessageClass.constants.AttachmentsDTCols.ATTACHMENT_NAME]);
+        }
+
         [Theory]
         [InlineData("EML", "*.eml")]
         [InlineData("HTML", "*.htm*")]
