@@ -66,11 +66,11 @@ namespace Security.Tests.Readers
         /// <summary>
         /// An .olm file: an attachment, a mail of folder Inbox that lists it (sent by p_strSender), an address book and a folder entry.
         /// </summary>
-        internal static byte[] Olm(string p_strSender = "Alice")
+        internal static byte[] Olm(string p_strSender = "Alice", string p_strAttachmentText = "note text")
         {
             const string strAttachment = "Local/com.microsoft.__Attachments/note.txt";
             return StoredZip(
-                Entry(strAttachment, "note text"),
+                Entry(strAttachment, p_strAttachmentText),
                 Entry("Local/com.microsoft.__Messages/Inbox/__message_attachment__1.xml",
                     "<?xml version=\"1.0\" encoding=\"UTF-8\"?><emails><email>" +
                     "<OPFMessageCopySubject>First</OPFMessageCopySubject><OPFMessageCopyBody>Hello Bob</OPFMessageCopyBody>" +
@@ -128,6 +128,25 @@ namespace Security.Tests.Readers
             Assert.Equal("bob@example.com", objMail.To);
             Assert.Equal("Hello Bob", objMail.Body);
             Assert.Contains("From: Alice Smith <alice@example.com>", objMail.TransportMessageHeader);
+        }
+
+        /// <summary>
+        /// The mail's local header lies at the end of the first 1 MB read chunk: at the last byte the
+        /// signature check can read there, or just past it.
+        /// </summary>
+        [Theory]
+        [InlineData(1048571)]
+        [InlineData(1048572)]
+        public void MailWhoseHeaderEndsTheFirstReadChunkIsFound(int p_iHeaderOffset)
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Outlook.olm");
+            int iAttachmentLength = p_iHeaderOffset - 30 - "Local/com.microsoft.__Attachments/note.txt".Length;
+            File.WriteAllBytes(strSource, Olm("Alice", new string('a', iAttachmentLength)));
+
+            ReaderHarness objHarness = ReaderHarness.Open("OLM", strSource, Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
         }
 
         [Fact]
