@@ -1,10 +1,14 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GalneVan.Widgets.SysMessagingPreviewList.Contacts;
+using GalneVan.Widgets.SysMessagingPreviewList;
 using GalneVan.Widgets.SysMessagingPreviewList.TabControls;
+using GalneVan.Widgets.SysMessagingPreviewList.ViewUserControls;
 using TORTEZA.SysMessagingItems;
 using Xunit;
 
@@ -98,6 +102,28 @@ namespace Security.Tests.Widgets
                 objList.ContactDataTable.Rows[1]["CheckBox"] = true;
                 ArrayList arrSelected = objList.GetSelectedContactArrayList(false);
                 Assert.Same(objSecondID, Assert.Single(arrSelected));
+            }
+        }
+
+        /// <summary>
+        /// A list built from a column table that starts with the "Select All" column puts the
+        /// select-all check box on that column's header when it loads.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(ContactsViewUserControl))]
+        [InlineData(typeof(TasksViewUserControl))]
+        [InlineData(typeof(JournalsViewUserControl))]
+        public void ListWithSelectAllColumnShowsTheHeaderCheckBox(Type p_objListType)
+        {
+            DataTable objColumns = new DataTable();
+            objColumns.Columns.Add("Select All", typeof(bool));
+            objColumns.Columns.Add("Image", typeof(byte[]));
+            objColumns.Columns.Add("Subject", typeof(string));
+            Control objList = (Control)Activator.CreateInstance(p_objListType, objColumns);
+            using (Show(objList))
+            {
+                DataGridView objGrid = AllControls(objList).OfType<DataGridView>().Single();
+                Assert.Single(objGrid.Controls.OfType<CheckBox>());
             }
         }
     }
