@@ -84,6 +84,37 @@ namespace Security.Tests.Writers
         }
 
         [Fact]
+        public void MsgWriterReportsNumberedFileWhenNameIsTaken()
+        {
+            IWriter writer = LoadWriter("MSG");
+            Export(writer, MailWithAttachment(), "mail1");
+            Export(writer, MailWithAttachment(), "mail1");
+
+            Assert.Null(m_objFailure);
+            Assert.EndsWith("mail1(1).msg", m_objSuccess.SavedFilePath);
+            Assert.True(File.Exists(Path.Combine(m_strDest, "mail1(1).msg")));
+        }
+
+        [Theory]
+        [InlineData("HTML")]
+        [InlineData("MSG")]
+        public void WriterReportsBatchEntryWithoutItemAsFailed(string p_strExportType)
+        {
+            IWriter writer = LoadWriter(p_strExportType);
+            Mail mail = MailWithAttachment();
+
+            bool status = writer.AddFolderItems(null, new[]
+            {
+                new CreateParams { DestinationFolderPath = m_strDest, DestinationFileNameWithoutExtension = "mail1", objGenericMsgItem = mail, TempStorageFolderPath = Path.GetTempPath() },
+                new CreateParams { DestinationFolderPath = m_strDest, DestinationFileNameWithoutExtension = "mail2", TempStorageFolderPath = Path.GetTempPath() },
+            });
+
+            Assert.False(status);
+            Assert.Equal("reader1", m_objSuccess.ReaderID);
+            Assert.Equal("Fail To Export", m_objFailure.ErrorMsg);
+        }
+
+        [Fact]
         public void HtmlWriterExportsContactAndRecurringAppointmentAsPropertyTables()
         {
             IWriter writer = LoadWriter("HTML");
