@@ -60,6 +60,15 @@ namespace Security.Tests.Search
         }
 
         [Fact]
+        public void ANewDateRowSpansTheLastMonth()
+        {
+            MessageClass.m_FiltersXMLFileName = Path.Combine(XmlFolder, "IndexAttribute.xml");
+            var filters = new FiltersUserControl(null);
+            ((ToolStripMenuItem)filters.BtnAddCriteria.DropDownItems["MAIL"]).DropDownItems["SentOn"].PerformClick();
+            Assert.Equal(DateTime.Today.AddMonths(-1), ((DateTimePicker)filters.Controls.Find("StartDate", true).Single()).Value);
+        }
+
+        [Fact]
         public void SavedSearchReopensWithTheSameHits()
         {
             MessageClass.m_FiltersXMLFileName = Path.Combine(XmlFolder, "IndexAttribute.xml");

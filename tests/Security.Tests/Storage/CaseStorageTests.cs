@@ -82,6 +82,19 @@ namespace Security.Tests.Storage
         }
 
         [Fact]
+        public void AUIBusinessStoreWithEveryFieldSetIsSaved()
+        {
+            string master = NewFolder() + "\\MailXaminer.mdb";
+            int currentCaseID = 0;
+            var manager = new Manager();
+            int caseID = manager.Save(master, TableType.Case, Row(CaseTabInfo.getTableWithCaseCols(), "CaseName", "Case A"), ref currentCaseID);
+
+            Assert.Equal(7, manager.Save(master, TableType.UIBusinessStore, Row(UIBusinessStoreInfo.getTableWithUIBusinessStoreCols(),
+                "CaseID", caseID, "UIBusinessStoreID", "7", "UIBusinessStoreArchivePath", "_1_UI.dat", "UIBusinessStoreArchiveDeleted", "false"), ref currentCaseID));
+            Assert.Equal("_1_UI.dat", manager.Get(master, TableType.UIBusinessStore, new[] { new Filter("CaseID", Operator.EQUALTO, caseID) }).Tables[0].Rows[0]["UIBusinessStoreArchivePath"]);
+        }
+
+        [Fact]
         public void AMissingCaseGivesNoRows()
         {
             string master = NewFolder() + "\\MailXaminer.mdb";
