@@ -132,6 +132,32 @@ namespace Security.Tests.Reviewer
         }
 
         [Fact]
+        public void ClosingTheReviewIsNotReportedDoneWhenItsMailCannotGo()
+        {
+            BusinessLogicTests.ScannedCase objCase;
+            string strReviewFile = SendForReview(out objCase);
+            try
+            {
+                using (MessageBoxes objBoxes = new MessageBoxes(DialogResult.Yes))
+                using (global::Reviewer.FrmMain objReviewer = OpenReviewer())
+                {
+                    // the mail settings name a server that no longer listens
+                    using (SmtpSink objSink = new SmtpSink())
+                    {
+                        BusinessLogicTests.SetMailSettings(objSink);
+                    }
+                    Field<ToolStripButton>(objReviewer, "toolStripButton_CloseReview").PerformClick();
+                    Assert.DoesNotContain("Review closed successfully.", objBoxes.Texts);
+                    Assert.True(Field<ToolStripButton>(objReviewer, "toolStripButton_CloseReview").Enabled);
+                }
+            }
+            finally
+            {
+                File.Delete(strReviewFile);
+            }
+        }
+
+        [Fact]
         public void ClosingTheReviewWithoutMailSettingsIsRefused()
         {
             BusinessLogicTests.ScannedCase objCase;
