@@ -317,6 +317,49 @@ namespace Security.Tests.Forms
         }
 
         [Fact]
+        public void MailboxNodeShowsItsFileOnceItsFolderIsCounted()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                AddMbox(objView, objDialogs);
+                TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
+                TreeNode objFolderNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                trvFolder.SelectedNode = objFolderNode;
+                Assert.True(PumpUntil(() => objFolderNode.Text.StartsWith("Inbox.mbox (") && !objFolderNode.Text.Contains("Processing")));
+                Label lblFile = Field<Label>(objView, "lblSelectedFileName");
+                // The case node shows no file; its folder's mailbox, its count raised, shows the file again.
+                trvFolder.SelectedNode = trvFolder.Nodes[0];
+                Assert.True(PumpUntil(() => lblFile.Text == ""));
+                trvFolder.SelectedNode = objFolderNode.Parent;
+                Assert.True(PumpUntil(() => lblFile.Text == "Inbox.mbox", 10), objFolderNode.Parent.Text);
+                PumpUntil(() => false, 3);
+                StopReadersAndDispose(objView);
+            }
+        }
+
+        [Fact]
+        public void AttachmentsTreeClickLeavesNoLoadingCircle()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                AddMbox(objView, objDialogs);
+                ExNavigationBarSelect(objView, "exNavigationPanel_Attachments");
+                TreeView objTree = Field<TreeView>(objView, "treeView_Attachments");
+                Control objCircle = Field<Control>(objView, "mgr_loadingCircle");
+                // The top node lists every attachment, a file's node the file's own.
+                foreach (TreeNode objNode in new[] { objTree.Nodes[0], objTree.Nodes[0].Nodes[0] })
+                {
+                    objTree.SelectedNode = objNode;
+                    PumpUntil(() => false, 3);
+                    Assert.False(objCircle.Visible, objNode.Text);
+                }
+                StopReadersAndDispose(objView);
+            }
+        }
+
+        [Fact]
         public void MailSettingsAreSavedAndReadBack()
         {
             // The handler keeps the settings in the configuration file of the running program
