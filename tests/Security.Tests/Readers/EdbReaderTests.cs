@@ -205,17 +205,19 @@ namespace Security.Tests.Readers
         /// <summary>
         /// A private store with the tables the reader names: mailbox Alice, folders Top of Information Store,
         /// Inbox (view table 1-2) and Contacts (1-3); in Msg a mail (sender, 7-bit compressed body, an
-        /// attachment in 1-23) and a contact (XPRESS compressed name).
+        /// attachment in 1-23) and a contact (XPRESS compressed name). The sender's display name may be
+        /// empty, and the Msg table may lack the code page column L3fde.
         /// </summary>
-        internal static string BuildStore(int p_intPageSize = 4096, string p_strName = "priv1.edb")
+        internal static string BuildStore(int p_intPageSize = 4096, string p_strName = "priv1.edb", string p_strSenderName = "Alice Example", bool p_blCodePage = true)
         {
+            int intSkip = p_blCodePage ? 0 : 1;
             EdbBuilder objBuilder = new EdbBuilder(p_intPageSize);
             objBuilder.Table("Mailbox", new Column(128, 10, "S3001"), new Column(129, 9, "Q6764"));
             objBuilder.Table("Folders", new Column(128, 10, "S3001"), new Column(129, 9, "Q6748"), new Column(130, 9, "Q6749"), new Column(131, 9, "Q6764"), new Column(132, 10, "S3613"));
             objBuilder.Table("1-2", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"), new Column(130, 10, "S42"), new Column(131, 10, "Se1d"));
             objBuilder.Table("1-3", new Column(128, 9, "Q6748"), new Column(129, 9, "N67b0"));
-            objBuilder.Table("Msg", new Column(1, 4, "L3fde"), new Column(128, 9, "N67b0"), new Column(129, 10, "S3003"), new Column(130, 9, "N67b3"), new Column(131, 9, "N67b6"),
-                new Column(256, 12, "S1000"), new Column(257, 12, "S3001"));
+            objBuilder.Table("Msg", new[] { new Column(1, 4, "L3fde"), new Column(128, 9, "N67b0"), new Column(129, 10, "S3003"), new Column(130, 9, "N67b3"), new Column(131, 9, "N67b6"),
+                new Column(256, 12, "S1000"), new Column(257, 12, "S3001") }.Skip(intSkip).ToArray());
             objBuilder.Table("1-23", new Column(128, 9, "Q3f88"), new Column(129, 10, "S3707"), new Column(130, 9, "N3701"));
             objBuilder.Row("Mailbox", Id(0x20), "Alice", Id(0x20));
             objBuilder.Row("Folders", Id(1), "Top of Information Store", Id(1), Id(9), Id(0x20), "");
@@ -223,12 +225,12 @@ namespace Security.Tests.Readers
             objBuilder.Row("Folders", Id(3), "Contacts", Id(3), Id(1), Id(0x20), "IPF.Contact");
             objBuilder.Row("1-2", Id(0x10), Id(2), Id(0x10), "Alice Example", "First");
             objBuilder.Row("1-3", Id(0x11), Id(3), Id(0x11));
-            byte[] btSender = new byte[] { 0, 0, 0, 0, 13 }.Concat(Encoding.ASCII.GetBytes("Alice Example")).Concat(new byte[] { 17 }).Concat(Encoding.ASCII.GetBytes("alice@example.com")).ToArray();
-            objBuilder.Row("Msg", Key(0x10), 1252, Id(0x10), "", Id(0x30).Concat(new byte[4]).ToArray(), btSender, new Tagged(256, SevenBit("Hello Bob")));
+            byte[] btSender = new byte[] { 0, 0, 0, 0, (byte)p_strSenderName.Length }.Concat(Encoding.ASCII.GetBytes(p_strSenderName)).Concat(new byte[] { 17 }).Concat(Encoding.ASCII.GetBytes("alice@example.com")).ToArray();
+            objBuilder.Row("Msg", Key(0x10), new object[] { 1252, Id(0x10), "", Id(0x30).Concat(new byte[4]).ToArray(), btSender, new Tagged(256, SevenBit("Hello Bob")) }.Skip(intSkip).ToArray());
             objBuilder.Row("1-23", Key(0x30), Id(0x30), "note.txt", Encoding.ASCII.GetBytes("note text"));
             // XPRESS: 0x18, size 14, flags (8 literals, then a match), "Dan " in UTF-16, match of 6 bytes 8 back.
             byte[] btXpress = { 0x18, 14, 0, 0, 0, 0x80, 0, 0x44, 0, 0x61, 0, 0x6E, 0, 0x20, 0, 0x3B, 0 };
-            objBuilder.Row("Msg", Key(0x11), 1252, Id(0x11), "dan@example.com", new Tagged(257, btXpress));
+            objBuilder.Row("Msg", Key(0x11), new object[] { 1252, Id(0x11), "dan@example.com", new Tagged(257, btXpress) }.Skip(intSkip).ToArray());
             string strDir = ReaderHarness.NewTempDir();
             string strSource = Path.Combine(strDir, p_strName);
             File.WriteAllBytes(strSource, objBuilder.Build());
@@ -256,6 +258,28 @@ namespace Security.Tests.Readers
             Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[2].m_objFolderID));
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
             Assert.Equal("Dan Dan", objHarness.Contacts.Single().FullName);
+        }
+
+        [Fact]
+        public void SenderWithoutDisplayNameOrCodePageKeepsItsAddress()
+        {
+            foreach (string strSource in new[] { BuildStore(p_strSenderName: ""), BuildStore(p_blCodePage: false) })
+            {
+                ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
+                Assert.True(objHarness.Scan(ScanType.Smart));
+                ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[1].m_objFolderID);
+                Assert.Equal("alice@example.com", objHarness.Mails.Single().SenderEmailAddress);
+            }
+        }
+
+        [Fact]
+        public void ContactListCountsTheContactsItRaises()
+        {
+            string strSource = BuildStore();
+            ReaderHarness objHarness = ReaderHarness.Open("Exchange EDB", strSource, Path.GetDirectoryName(strSource));
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            ((IReader)objHarness.Reader).GetFolderItems(objHarness.Folders[2].m_objFolderID);
+            Assert.Equal(1u, objHarness.Reader.GetContactList(new GetParams(), new[] { objHarness.Contacts.Single().Contact_ID }));
         }
 
         [Fact]
