@@ -595,9 +595,11 @@ namespace Security.Tests.Readers
         /// <summary>
         /// A store with folders Inbox (two mails, the first with a recipient and an attachment, the
         /// second with a long body) and Contacts (one contact), under the root folder; with p_bJournal
-        /// also Journal (two entries, "Call" and "Visit", of one and two hours from JournalStart).
+        /// also Journal (two entries, "Call" and "Visit", of one and two hours from JournalStart); with p_bNested
+        /// also a mail "Third" in Inbox with the attached message "Outer", which itself has the two attached messages
+        /// "Inner one" and "Inner two".
         /// </summary>
-        internal static byte[] Sample(bool p_bUnicode, byte p_bCryptMethod, bool p_bJournal = false)
+        internal static byte[] Sample(bool p_bUnicode, byte p_bCryptMethod, bool p_bJournal = false, bool p_bNested = false)
         {
             PstBuilder objPst = new PstBuilder(p_bUnicode, p_bCryptMethod);
             const uint ROOT = 0x122, INBOX = 0x8022, CONTACTS = 0x8042, MAIL1 = 0x200024, MAIL2 = 0x200044, CONTACT = 0x200064;
@@ -615,7 +617,18 @@ namespace Security.Tests.Readers
             if (p_bJournal)
                 objChildren.Add(new object[] { JOURNAL, "Journal", 2, "IPF.Journal" });
             objPst.folder(ROOT, ROOT, "", "IPF.Note", objChildren.ToArray(), new object[0][]);
-            objPst.folder(INBOX, ROOT, "Inbox", "IPF.Note", new object[0][], new[] { new object[] { MAIL1, "First" }, new object[] { MAIL2, "Second" } });
+            List<object[]> objInbox = new List<object[]> { new object[] { MAIL1, "First" }, new object[] { MAIL2, "Second" } };
+            if (p_bNested)
+            {
+                const uint MAIL3 = 0x2000C4;
+                objInbox.Add(new object[] { MAIL3, "Third" });
+                ulong ulOuter = objPst.Block(objPst.PropertyContext(objPst.mail("IPM.Note", "Outer", "Eve", "eve@example.com", "Outer body", dtSent)), false);
+                ulong ulOuterSub = objPst.attachedMessages(new[] { objPst.Block(objPst.PropertyContext(objPst.mail("IPM.Note", "Inner one", "Eve", "eve@example.com", "One", dtSent)), false),
+                    objPst.Block(objPst.PropertyContext(objPst.mail("IPM.Note", "Inner two", "Eve", "eve@example.com", "Two", dtSent)), false) }, new ulong[] { 0, 0 });
+                objPst.Node(MAIL3, objPst.Block(objPst.PropertyContext(objPst.mail("IPM.Note", "Third", "Eve", "eve@example.com", "Third body", dtSent)), false),
+                    objPst.attachedMessages(new[] { ulOuter }, new[] { ulOuterSub }), INBOX);
+            }
+            objPst.folder(INBOX, ROOT, "Inbox", "IPF.Note", new object[0][], objInbox.ToArray());
             objPst.folder(CONTACTS, ROOT, "Contacts", "IPF.Contact", new object[0][], new[] { new object[] { CONTACT, "Dan Brown" } });
 
             List<Prop> objMail = objPst.mail("IPM.Note", "First", "Alice", "alice@example.com", "Hello Bob", dtSent);
@@ -646,6 +659,25 @@ namespace Security.Tests.Readers
                 }
             }
             return objPst.ToArray();
+        }
+
+        /// <summary>
+        /// The subnode block of a message whose attachments (0x8025, 0x8045, ...) each hold one attached message (data and
+        /// subnode block given), listed in its attachment table.
+        /// </summary>
+        private ulong attachedMessages(ulong[] p_ulMessages, ulong[] p_ulMessageSubs)
+        {
+            List<ulong[]> objEntries = new List<ulong[]>();
+            List<Dictionary<ushort, object>> objRows = new List<Dictionary<ushort, object>>();
+            for (int i = 0; i < p_ulMessages.Length; i++)
+            {
+                uint uiAttach = (uint)(0x8025 + 0x20 * i);
+                ulong ulAttach = Block(PropertyContext(new[] { Int(0x3705, 5), Str(0x3001, "Message " + i) }), false);
+                objEntries.Add(new ulong[] { uiAttach, ulAttach, SubnodeBlock(new List<ulong[]> { new ulong[] { (ulong)(0x2004 + 0x20 * i), p_ulMessages[i], p_ulMessageSubs[i] } }) });
+                objRows.Add(new Dictionary<ushort, object> { { 0x67F2, (int)uiAttach }, { 0x3705, 5 } });
+            }
+            objEntries.Add(new ulong[] { 0x671, Block(TableContext(new[] { Int(0x3705, 0) }, objRows), false), 0 });
+            return SubnodeBlock(objEntries);
         }
 
         private List<Prop> mail(string p_strClass, string p_strSubject, string p_strSender, string p_strAddress, string p_strBody, DateTime p_dtSent)

@@ -12,12 +12,12 @@ namespace Security.Tests.Readers
 {
     public class PstReaderTests
     {
-        private static ReaderHarness scan(bool p_bUnicode, byte p_bCryptMethod, out string p_strName)
+        private static ReaderHarness scan(bool p_bUnicode, byte p_bCryptMethod, out string p_strName, bool p_bNested = false)
         {
             string strDir = ReaderHarness.NewTempDir();
             p_strName = p_bUnicode ? "Unicode.pst" : "Ansi.pst";
             string strSource = Path.Combine(strDir, p_strName);
-            File.WriteAllBytes(strSource, PstBuilder.Sample(p_bUnicode, p_bCryptMethod));
+            File.WriteAllBytes(strSource, PstBuilder.Sample(p_bUnicode, p_bCryptMethod, false, p_bNested));
             string strDest = Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName;
             ReaderHarness objHarness = ReaderHarness.Open("PST", strSource, strDest);
             Assert.True(objHarness.Scan(ScanType.QuickScan));
@@ -65,6 +65,21 @@ namespace Security.Tests.Readers
             Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
             Assert.Equal(PstBuilder.LongBody, objHarness.MailWithSubject("Second").Body);
             Assert.Equal("dan@example.com", objHarness.Contacts.Single().Email1Address);
+        }
+
+        /// <summary>
+        /// An attached message with two attached messages of its own lists each of them once.
+        /// </summary>
+        [Fact]
+        public void NestedAttachedMessagesAreListedOnce()
+        {
+            string strName;
+            ReaderHarness objHarness = scan(false, 0, out strName, true);
+            Attachment objOuter = objHarness.MailWithSubject("Third").Attachments.Cast<Attachment>().Single(a => a.EmbeddedMessage != null);
+            Mail objOuterMail = (Mail)objOuter.EmbeddedMessage;
+            Assert.Equal("Outer", objOuterMail.Subject);
+            Assert.Equal(new[] { "Inner one", "Inner two" }, objOuterMail.Attachments.Cast<Attachment>().Where(a => a.EmbeddedMessage != null)
+                .Select(a => ((Mail)a.EmbeddedMessage).Subject).OrderBy(n => n));
         }
 
         [Fact]
