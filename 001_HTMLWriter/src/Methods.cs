@@ -897,7 +897,7 @@ namespace HtmlWriter
         {
             string DestinationPath;
             string ApplicationPath = "";
-            string PrattoLibraryString = null;
+            string CssOptionString = null;
             string OptionString = null;
             string ConversionFormat = "-c HTML";
             DestinationHtmlFilePath = null;
@@ -930,11 +930,11 @@ namespace HtmlWriter
                 // CreateFile when the application folder is not writable.
                 if (File.Exists(ApplicationPath))
                 {
-                    PrattoLibraryString = " -css \"" + ApplicationPath + "\"";
+                    CssOptionString = " -css \"" + ApplicationPath + "\"";
                 }
                 else
                 {
-                    PrattoLibraryString = "";
+                    CssOptionString = "";
                 }
 
                 OptionString = GetOptionStringForPDFFormat(ConversionFormat,objParams.ShowSender,
@@ -955,7 +955,7 @@ namespace HtmlWriter
                         if (Directory.Exists(TempFilePath))
                         {
                             objMailConverter.Convert(SourceFilePath,
-                                DestinationHtmlFilePath, OptionString + PrattoLibraryString);
+                                DestinationHtmlFilePath, OptionString + CssOptionString);
                             // Success is judged by whether the output file exists after
                             // conversion, because Convert signals failure through ErrorMessage
                             // rather than by throwing.
@@ -968,7 +968,7 @@ namespace HtmlWriter
                         else
                         {
                             objMailConverter.Convert(SourceFilePath,
-                                    DestinationHtmlFilePath, OptionString + PrattoLibraryString);
+                                    DestinationHtmlFilePath, OptionString + CssOptionString);
                             if (!File.Exists(DestinationHtmlFilePath))
                             {
                                 bReturn = false;
@@ -1001,7 +1001,7 @@ namespace HtmlWriter
                         // The retry runs outside m_objLock and is attempted once; a second
                         // IOException escapes to the outer catch, which returns false.
                         objMailConverter.Convert(SourceFilePath,
-                            DestinationHtmlFilePath, OptionString + PrattoLibraryString);
+                            DestinationHtmlFilePath, OptionString + CssOptionString);
                     }
                     else
                     {
