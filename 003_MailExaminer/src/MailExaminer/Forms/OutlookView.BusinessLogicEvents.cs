@@ -409,7 +409,7 @@ namespace MailExaminer.Forms
         }
 
         /// <summary>
-        /// ENH-98 Wait until all messages are completey loaded then
+        /// Wait until all messages are completey loaded then
         /// Include header checkbox to allow select all option
         /// </summary>
         /// <param name="node"></param>
@@ -748,7 +748,6 @@ namespace MailExaminer.Forms
         }
 
         delegate void ChangeTreeNodeImageIndexAdvanceScan(bool p_isRunning, string p_folderId, string p_filePath);
-        //ENH-069
         private void updateSearchTreeForAdvanceScan(bool p_isRunning, string p_folderId, string p_filePath)
         {
             try

@@ -350,7 +350,7 @@ namespace MailExaminer.Forms
         #region Details After Every Five Second
 
         /// <summary>
-        /// When ever the time get elapsed for the object UsageTimer, this method updates the CPU usage on the tool strip(NQ-184)
+        /// When ever the time get elapsed for the object UsageTimer, this method updates the CPU usage on the tool strip
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]         
         private void objUsageTimer_Elapsed(object sender, ElapsedEventArgs e)
@@ -684,7 +684,7 @@ namespace MailExaminer.Forms
             }
         }
 
-        #region NQ-94
+        #region Export Checked Mails
 
 
         /// <summary>
