@@ -768,7 +768,7 @@ namespace Reviewer
                 //getting Password from config file
                 if (config.AppSettings.Settings["Password"] != null)
                 {
-                    // The password is stored and read back as plain config text.
+                    // The settings section is kept encrypted; it is read back decrypted.
                     MailExaminer.Classes.MessageClass.MailSetting.Password = Convert.ToString(config.AppSettings.Settings["Password"].Value);
                 }
                 //getting Port from config file
@@ -850,6 +850,11 @@ namespace Reviewer
                 {
                     //Updating Port
                     config.AppSettings.Settings["Port"].Value = MailExaminer.Classes.MessageClass.MailSetting.Port;
+                }
+                //Keep the application settings, including the mail password, encrypted in the configuration file.
+                if (!config.AppSettings.SectionInformation.IsProtected)
+                {
+                    config.AppSettings.SectionInformation.ProtectSection("DataProtectionConfigurationProvider");
                 }
                 //Saving ConfigFile
                 config.Save(ConfigurationSaveMode.Modified);      

@@ -4,8 +4,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MailExaminer.Classes;
+using MailExaminer.Forms;
 using MailExaminer.UserControls;
 using Security.Tests.Examiner;
+using Security.Tests.Forms;
 using Security.Tests.Lists;
 using Xunit;
 
@@ -154,6 +156,52 @@ namespace Security.Tests.Reviewer
             finally
             {
                 File.Delete(strReviewFile);
+            }
+        }
+
+        [Fact]
+        public void MailSettingsOfTheReviewerAreKeptEncryptedAndReadBack()
+        {
+            // The handler keeps the settings in the configuration file of the running program
+            // (Application.ExecutablePath), in a test the runner's: it is put back afterwards.
+            string strConfig = Application.ExecutablePath + ".config";
+            string strKept = File.ReadAllText(strConfig);
+            BusinessLogicTests.ScannedCase objCase;
+            string strReviewFile = SendForReview(out objCase);
+            try
+            {
+                using (OutlookViewTests.Dialogs objDialogs = new OutlookViewTests.Dialogs())
+                using (global::Reviewer.FrmMain objReviewer = OpenReviewer())
+                {
+                    string strPassword = "pw" + System.DateTime.Now.Ticks;
+                    objDialogs.Actions[typeof(MailSettings)] = f =>
+                    {
+                        OutlookViewTests.Set(f, "textBox_SmtpServer", "127.0.0.1");
+                        OutlookViewTests.Set(f, "textBox_SenderEmailAddress", "reviewer@example.com");
+                        OutlookViewTests.Set(f, "textBox_Password", strPassword);
+                        OutlookViewTests.Set(f, "textBox_Port", "2525");
+                        OutlookViewTests.Press(f, "button_Save");
+                    };
+                    OutlookViewTests.Call(objReviewer, "mailSettingsToolStripMenuItem1_Click", objReviewer, System.EventArgs.Empty);
+                    Assert.Contains("Mail settings added successfully.", objDialogs.Texts);
+                    Assert.DoesNotContain(strPassword, File.ReadAllText(strConfig));
+
+                    // The next opening of the dialog shows the password the configuration file holds.
+                    MessageClass.MailSetting.Password = null;
+                    string strShown = null;
+                    objDialogs.Actions[typeof(MailSettings)] = f =>
+                    {
+                        strShown = Field<Control>(f, "textBox_Password").Text;
+                        OutlookViewTests.Press(f, "button_Cancel");
+                    };
+                    OutlookViewTests.Call(objReviewer, "mailSettingsToolStripMenuItem1_Click", objReviewer, System.EventArgs.Empty);
+                    Assert.Equal(strPassword, strShown);
+                }
+            }
+            finally
+            {
+                File.Delete(strReviewFile);
+                File.WriteAllText(strConfig, strKept);
             }
         }
 
