@@ -274,6 +274,7 @@ namespace PrinoVex.Recovery.Email
 
                             readListBlock(ref iIterRecover, ref indexNodeChild, ref contItemObj);
                         }
+                        addRowToTable(ref contItemObj, iEncryptionType, m_dTblEmail);
                         contItemObj.ByteArrPages = null;
                         if (ItemFound != null)
                         {
@@ -294,7 +295,7 @@ namespace PrinoVex.Recovery.Email
                         return false;
                     }
                 }
-                getContTblActualName(new DataTable());
+                getContTblActualName(m_dTblEmail);
                 reorderContactTblColumn(new DataTable());
                 if (ItemFound != null)
                 {
@@ -676,12 +677,12 @@ namespace PrinoVex.Recovery.Email
                     try
                     {
                         // Column names are parsed as hex, so "8005" becomes 0x8005. Names that are
-                        // not hex map to 0.
+                        // not hex, such as a column already renamed, are skipped.
                         iColValue = int.Parse(dColObj.ColumnName, System.Globalization.NumberStyles.AllowHexSpecifier);
                     }
                     catch (Exception)
                     {
-                        iColValue = 0;
+                        continue;
                     }
                     string strFieldName = string.Empty;
                     if (m_IDToNameDictList.TryGetValue(iColValue, out idToNameObj))
@@ -733,7 +734,7 @@ namespace PrinoVex.Recovery.Email
                     }
                     catch (Exception)
                     {
-                        iColValue = 0;
+                        continue;
                     }
                     string strFieldName = string.Empty;
                     if (m_IDToNameDictList.TryGetValue(iColValue, out idToNameObj))
