@@ -315,8 +315,8 @@ namespace PrinoVex.Recovery.Email
 						if (decryptNodePageSimple(p_iEncryption, curBTreeLeafNode, ref curPage) && curPage.Length == curBTreeLeafNode.Size)
 						{
 							pageArrayTemp.Add(curPage);
-							// A child whose decrypted length does not match its node size comes
-							// back as an empty array, and is refused by the length test above.
+							// A child whose decrypted length does not match its node size is
+							// refused as a failed decryption.
 							ArrayTotalSize += curPage.Length;
 						}
 						else
@@ -384,8 +384,7 @@ namespace PrinoVex.Recovery.Email
 				{
 					getBuffer(p_IndexNodeObj.Offset, p_IndexNodeObj.Size, out p_page);
 					
-					// A size mismatch is not treated as failure. The caller gets an empty page
-					// with true, so callers must check the length themselves.
+					// A size mismatch leaves an empty page and fails the read below.
 					if (p_page == null || p_page.Length != p_IndexNodeObj.Size)
 						p_page = new byte[0];
 				}
@@ -409,9 +408,9 @@ namespace PrinoVex.Recovery.Email
 						p_page = new byte[0];
 				}
 				
-				// Only an encryption code outside the accepted set, or a failed decryption,
-				// returns false. Size mismatches still return true with an empty page.
-				blRet =  true;
+				// An encryption code outside the accepted set, a failed decryption or a page
+				// whose length is not the node size returns false.
+				blRet =  p_page.Length == p_IndexNodeObj.Size;
 			}
 			catch(Exception ex)
 			{
