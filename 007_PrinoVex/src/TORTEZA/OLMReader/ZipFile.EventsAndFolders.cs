@@ -58,17 +58,17 @@ namespace TORTEZA.OLMReader
                             objIds = ((KeyValuePair<string, ZipFileObjectEntry>)objFolderWiseMailList.Current).Value;
                             objMail = null;
                             objMail = ReadMail2(objIds, p_objGetParams);
-                            objMail.m_objMailID = (MailID)objIds.m_objId;
-                            objIds = null;
 
                             if (objMail != null)
                             {
+                                objMail.m_objMailID = (MailID)objIds.m_objId;
                                 if (eMail != null)
                                 {
                                     eMail(objMail);
                                 }
                                 ++iRetValue;
                             }
+                            objIds = null;
                         }
                     }
 
@@ -122,7 +122,7 @@ namespace TORTEZA.OLMReader
                                 {
                                     AppointmentID appointId = AppointmentID.GetAppointmentIDObject(strAppointId);
                                     objMeeting = new AppointmentItem();
-                                    CreateCalendarOnDemand(objIds, appointId, ref objMeeting, p_objGetParams.EnumMode);
+                                    CreateCalendarOnDemand(objIds, appointId, ref objMeeting, p_objGetParams != null ? p_objGetParams.EnumMode : Mode.EXTRACT);
                                     objMeeting.Appointment_ID = appointId;
                                     try
                                     {
@@ -222,7 +222,7 @@ namespace TORTEZA.OLMReader
                     }
 
                     // notes
-                    if (m_objScanObject.m_bTask && m_objFolderWiseList[p_objFolderIds.m_strFolderID].m_objListNote.Count > 0)
+                    if (m_objScanObject.m_bNote && m_objFolderWiseList[p_objFolderIds.m_strFolderID].m_objListNote.Count > 0)
                     {
                         PrinoVexDictEnum<string, ZipFileObjectEntry> objFolderWiseNoteList =
                             m_objFolderWiseList[p_objFolderIds.m_strFolderID].m_objListNote.GetEnumerator();
