@@ -644,9 +644,7 @@ namespace TORTEZA.OLMReader
                         if (l_objOestEntry.m_objIdList.ContainsKey(l_sId))
                         {
                             l_objCalendarItem = new AppointmentItem();//CR#6720
-                            // p_objGetParams is dereferenced before the null check below, so a
-                            // null GetParams is logged as an error and null is returned.
-                            CreateCalendarOnDemand((ZipFileObjectEntry)l_objOestEntry, p_objAppointmentId, ref l_objCalendarItem, p_objGetParams.EnumMode);
+                            CreateCalendarOnDemand((ZipFileObjectEntry)l_objOestEntry, p_objAppointmentId, ref l_objCalendarItem, p_objGetParams != null ? p_objGetParams.EnumMode : Mode.EXTRACT);
                             //This method create the calander object when corresponding key found
 
                             //Applying filters for calander
