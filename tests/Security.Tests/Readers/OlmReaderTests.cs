@@ -149,6 +149,113 @@ namespace Security.Tests.Readers
             Assert.Equal("Hello Bob", objHarness.MailWithSubject("First").Body);
         }
 
+        /// <summary>
+        /// The reader of an .olm file that holds p_objEntries and a folder entry.
+        /// </summary>
+        private static ReaderHarness OpenOlm(params KeyValuePair<string, byte[]>[] p_objEntries)
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Outlook.olm");
+            File.WriteAllBytes(strSource, StoredZip(p_objEntries.Concat(new[] { Entry("Local/", "") }).ToArray()));
+            return ReaderHarness.Open("OLM", strSource, Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName);
+        }
+
+        private static KeyValuePair<string, byte[]> MailEntry(int p_iNumber, string p_strSubject, string p_strSentTime)
+        {
+            return Entry("Local/com.microsoft.__Messages/Inbox/__message_attachment__" + p_iNumber + ".xml",
+                "<?xml version=\"1.0\" encoding=\"UTF-8\"?><emails><email><OPFMessageCopySubject>" + p_strSubject + "</OPFMessageCopySubject>" +
+                "<OPFMessageCopySentTime>" + p_strSentTime + "</OPFMessageCopySentTime></email></emails>");
+        }
+
+        /// <summary>
+        /// A mail that the reader hands back as none (here: left out by the date filter) does not end
+        /// the folder's read: the mail after it still comes.
+        /// </summary>
+        [Fact]
+        public void FolderItemsGoOnAfterAMailThatIsLeftOut()
+        {
+            ReaderHarness objHarness = OpenOlm(MailEntry(1, "Old", "2020-01-01T10:00:00"), MailEntry(2, "New", "2024-01-01T10:00:00"));
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Folder objInbox = objHarness.Folders.Single(f => f.m_strFolderName == "Inbox");
+            objHarness.Mails.Clear();
+            GetParams objParams = new GetParams();
+            objParams.ObjectFilter = new FilterOption();
+            objParams.ObjectFilter.bIsEmailFilter = true;
+            objParams.ObjectFilter.ObjDateMailFrom = new DateTime(2023, 1, 1);
+
+            Assert.Equal(1u, objHarness.Reader.GetFolderItems(objParams, objInbox.m_objFolderID));
+            Assert.Equal("New", objHarness.Mails.Single().Subject);
+        }
+
+        /// <summary>
+        /// The reader of an .olm file with one appointment, scanned for all item kinds; the scan's
+        /// appointments and later ones go to p_objAppointments.
+        /// </summary>
+        private static ReaderHarness ScanCalendar(List<AppointmentItem> p_objAppointments)
+        {
+            ReaderHarness objHarness = OpenOlm(Entry("Local/Calendar/Calendar.xml",
+                "<?xml version=\"1.0\" encoding=\"UTF-8\"?><appointments><appointment><OPFCalendarEventCopySummary>Review</OPFCalendarEventCopySummary>" +
+                "<OPFCalendarEventCopyStartTime>2024-02-01T09:00:00</OPFCalendarEventCopyStartTime><OPFCalendarEventCopyEndTime>2024-02-01T10:00:00</OPFCalendarEventCopyEndTime>" +
+                "</appointment></appointments>"));
+            objHarness.Reader.eventCalendarFound += o => p_objAppointments.Add(o);
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bChkAll = true;
+            Assert.True(((IReader)objHarness.Reader).Scan(new ScanParams(ScanType.Smart, 1, Mode.Tree, objCheck, null)));
+            Assert.Equal("Review", p_objAppointments.Single().Subject);
+            return objHarness;
+        }
+
+        /// <summary>
+        /// The folder read that takes no GetParams (the examiner's) hands on the folder's appointment.
+        /// </summary>
+        [Fact]
+        public void FolderItemsWithoutGetParamsGiveTheAppointment()
+        {
+            List<AppointmentItem> objAppointments = new List<AppointmentItem>();
+            ReaderHarness objHarness = ScanCalendar(objAppointments);
+            AppointmentID objId = objAppointments.Single().Appointment_ID;
+            objAppointments.Clear();
+
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objId.m_objFolderID));
+            Assert.Equal("Review", objAppointments.Single().Subject);
+        }
+
+        /// <summary>
+        /// GetCalendar and GetCalendarList without GetParams give the appointment.
+        /// </summary>
+        [Fact]
+        public void CalendarWithoutGetParamsIsGiven()
+        {
+            List<AppointmentItem> objAppointments = new List<AppointmentItem>();
+            ReaderHarness objHarness = ScanCalendar(objAppointments);
+            AppointmentID objId = objAppointments.Single().Appointment_ID;
+            objAppointments.Clear();
+
+            Assert.Equal("Review", objHarness.Reader.GetCalendar(null, objId).Subject);
+            Assert.Equal(1u, objHarness.Reader.GetCalendarList(null, new AppointmentID[] { objId }));
+            Assert.Equal("Review", objAppointments.Single().Subject);
+        }
+
+        /// <summary>
+        /// A scan for notes alone: the folder read hands on the notes folder's note.
+        /// </summary>
+        [Fact]
+        public void FolderItemsOfANotesOnlyScanGiveTheNote()
+        {
+            ReaderHarness objHarness = OpenOlm(Entry("Local/Notes/Notes.xml",
+                "<?xml version=\"1.0\" encoding=\"UTF-8\"?><notes><note><OPFNoteCopyTitle>Reminder</OPFNoteCopyTitle></note></notes>"));
+            List<NoteItem> objNotes = new List<NoteItem>();
+            objHarness.Reader.eventNoteFound += o => objNotes.Add(o);
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhNote = true;
+            Assert.True(((IReader)objHarness.Reader).Scan(new ScanParams(ScanType.Smart, 1, Mode.Tree, objCheck, null)));
+            FolderID objFolderId = objNotes.Single().Note_ID.m_objFolderID;
+            objNotes.Clear();
+
+            Assert.Equal(1u, ((IReader)objHarness.Reader).GetFolderItems(objFolderId));
+            Assert.Equal("Reminder", objNotes.Single().Subject);
+        }
+
         [Fact]
         public void EmptyFileIsRefused()
         {
