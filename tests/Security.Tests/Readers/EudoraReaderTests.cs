@@ -83,6 +83,31 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void ThreadedScanOfMbxGivesEachMailOnceWithItsOwnBody()
+        {
+            // Nine mails of 144112 bytes: over the 1 MB a scan needs to share the file among its threads,
+            // and the chunk ends fall inside mails.
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "In.mbx");
+            StringBuilder objMbx = new StringBuilder();
+            for (int i = 0; i < 9; i++)
+            {
+                objMbx.Append("From ???@??? Mon Jan 01 10:00:00 2024\r\nFrom: Alice <alice@example.com>\r\nTo: bob@example.com\r\nSubject: Mail " + i + "\r\n\r\n");
+                objMbx.Append(string.Concat(Enumerable.Repeat("Text of mail " + i + "\r\n", 9000)));
+            }
+            File.WriteAllText(strSource, objMbx.ToString(), Encoding.ASCII);
+            string strDest = Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName;
+
+            ReaderHarness objHarness = ReaderHarness.Open("Eudora", strSource, strDest);
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhMail = true;
+            Assert.True(((IReader)objHarness.Reader).Scan(new ScanParams(ScanType.Advance, 4, Mode.Tree, objCheck, null)));
+            Assert.Equal(Enumerable.Range(0, 9).Select(i => "Mail " + i), objHarness.Mails.Select(m => m.Subject).OrderBy(s => s));
+            foreach (Mail objMail in objHarness.Mails)
+                Assert.Equal(string.Concat(Enumerable.Repeat("Text of mail " + objMail.Subject.Substring(5) + "\n", 9000)).Trim(), objMail.Body.Replace("\r\n", "\n").Trim());
+        }
+
+        [Fact]
         public void FolderWithoutDescmapIsRefused()
         {
             string strDir = ReaderHarness.NewTempDir();

@@ -1175,7 +1175,7 @@ namespace TORTEZA.EudoraEngine
                                             m_objQOptimizationEvent.Set();
                                             lStartMailOffset = lEndMailOffset + 1;
                                             lEndMailOffset = -1;
-                                            bStartMailOffsetFoundOnce = true;
+                                            bStartMailOffsetFoundOnce = lStartMailOffset < tParams.m_lEndChunk;//A mail starting past the chunk is the next thread's
                                             bEndMailOffsetFoundOnce = false;
                                         }
                                         else
@@ -1185,8 +1185,8 @@ namespace TORTEZA.EudoraEngine
                                     }
                                 }
                             }
-                            //If Mail Marker is detected.
-                            else if (!bStartMailOffsetFoundOnce && IsStartFromMarkerFound(bufToRead, j))
+                            //If Mail Marker is detected in the chunk.
+                            else if (!bStartMailOffsetFoundOnce && i >= tParams.m_lStartChunk && i < tParams.m_lEndChunk && IsStartFromMarkerFound(bufToRead, j))
                             {
                                 lStartMailOffset = i;
                                 bStartMailOffsetFoundOnce = true;
@@ -1205,7 +1205,7 @@ namespace TORTEZA.EudoraEngine
                         i = lStartMailOffset;
                         bEndMailOffsetFoundOnce = false;
                         Boolean bFilechunkOver = false;
-                        while (i + 13 <= tParams.m_lEndChunk && !m_bStopProcess && !bFilechunkOver)
+                        while (i + 13 <= tParams.m_lTotalFileSize && !m_bStopProcess && !bFilechunkOver)
                         {
                             if (i - 12 > 0)//Add 12bytes to previous sweep
                             {
@@ -1238,7 +1238,8 @@ namespace TORTEZA.EudoraEngine
                                                     lStartMailOffset = lEndMailOffset + 1;
                                                     lEndMailOffset = -1;
                                                     bStartMailOffsetFoundOnce = true;
-                                                    bEndMailOffsetFoundOnce = false;
+                                                    bFilechunkOver = lStartMailOffset >= tParams.m_lEndChunk;//The next thread's mails start here
+                                                    bEndMailOffsetFoundOnce = bFilechunkOver;
                                                 }
                                                 else
                                                 {
