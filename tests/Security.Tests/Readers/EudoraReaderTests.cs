@@ -108,6 +108,24 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void RestoredReaderScansItsMbxAgain()
+        {
+            string strAttachment = Path.Combine(ReaderHarness.NewTempDir(), "note.txt");
+            File.WriteAllText(strAttachment, "note text");
+            string strSource = Path.Combine(EudoraFolder(strAttachment), "In.mbx");
+            string strDest = ReaderHarness.NewTempDir();
+            ReaderHarness objHarness = ReaderHarness.Open("Eudora", strSource, strDest);
+            Assert.True(objHarness.Scan(ScanType.Advance));
+            Assert.Equal(2, objHarness.Mails.Count);
+            string strState = Path.Combine(strDest, "reader.bin");
+            Assert.True(((IReader)objHarness.Reader).Serialize(strState));
+
+            ReaderHarness objRestored = ReaderHarness.Open("Eudora", new CreateParam(strSource, strDest, null, strState));
+            Assert.True(objRestored.Scan(ScanType.Advance));
+            Assert.Equal(new[] { "First", "Second" }, objRestored.Mails.Select(m => m.Subject).OrderBy(s => s));
+        }
+
+        [Fact]
         public void FolderWithoutDescmapIsRefused()
         {
             string strDir = ReaderHarness.NewTempDir();

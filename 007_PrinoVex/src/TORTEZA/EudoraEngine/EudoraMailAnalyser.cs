@@ -242,6 +242,7 @@ namespace TORTEZA.EudoraEngine
             {
                 m_objHelperClass.SetDestinationFilePath(ref p_objDeSerialiseParams.m_strDestinationPath);
             }
+            m_objQMailObjToWrite = Queue.Synchronized(new Queue());
             DeSerialize(p_objDeSerialiseParams);
         }
         #endregion
