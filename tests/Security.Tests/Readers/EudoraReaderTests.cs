@@ -126,6 +126,25 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void ScanOfMbxFindsTheMailStartingTwelveBytesBeforeAReadEnds()
+        {
+            // The scan reads 1 MB at a time; the second mail starts 12 bytes before the first read ends.
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "In.mbx");
+            const string strHead = "From ???@??? Mon Jan 01 10:00:00 2024\r\nFrom: Alice <alice@example.com>\r\nTo: bob@example.com\r\nSubject: Mail ";
+            StringBuilder objMbx = new StringBuilder(strHead + "0\r\n\r\n");
+            while (objMbx.Length < 1048564 - 18)
+                objMbx.Append("Text of mail 0\r\n");
+            objMbx.Append(new string(' ', 1048564 - 2 - objMbx.Length)).Append("\r\n");
+            objMbx.Append(strHead + "1\r\n\r\nText of mail 1\r\n");
+            File.WriteAllText(strSource, objMbx.ToString(), Encoding.ASCII);
+
+            ReaderHarness objHarness = ReaderHarness.Open("Eudora", strSource, Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName);
+            Assert.True(objHarness.Scan(ScanType.Advance));
+            Assert.Equal(new[] { "Mail 0", "Mail 1" }, objHarness.Mails.Select(m => m.Subject).OrderBy(s => s));
+        }
+
+        [Fact]
         public void FolderWithoutDescmapIsRefused()
         {
             string strDir = ReaderHarness.NewTempDir();

@@ -1154,7 +1154,7 @@ namespace TORTEZA.EudoraEngine
                     {
                         for (int j = 0; j < bufToRead.Length; j++)
                         {
-                            if ((j + 12) > bufToRead.Length || m_bStopProcess)
+                            if ((j + 12) >= bufToRead.Length || m_bStopProcess)
                             {
                                 i = i + 12;//Subtract 12bytes
                                 break;
@@ -1216,7 +1216,7 @@ namespace TORTEZA.EudoraEngine
                             {
                                 for (int j = 0; j < bufToRead.Length; j++)
                                 {
-                                    if ((j + 12) > bufToRead.Length || m_bStopProcess)
+                                    if ((j + 12) >= bufToRead.Length || m_bStopProcess)
                                     {
                                         i = i + 12;//Subtract 12bytes
                                         break;
