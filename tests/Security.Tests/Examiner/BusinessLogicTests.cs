@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
 using MailExaminer.Classes;
@@ -375,6 +376,40 @@ namespace Security.Tests.Examiner
             Assert.Equal("not relevant", drReviewed[MessageClass.constants.MailsDTCols.COMMENTS]);
             Assert.Equal(MessageClass.constants.ReviewStatus.ReviewClose, drReviewed[MessageClass.constants.MailsDTCols.REVIEW_STATUS]);
             Assert.Equal(MessageClass.ReviewStatus.ReviewClose, MessageClass.DeserializedReviewFileValues.ReviewStatus);
+        }
+
+        [Fact]
+        public void ReviewFileWithAnotherTypeInItsTagsIsRefused()
+        {
+            ScannedCase objCase = NewScannedCase();
+            AddEvidence(objCase);
+            string strShare = Directory.CreateDirectory(Path.Combine(objCase.Dir, "share")).FullName;
+            using (SmtpSink objSink = new SmtpSink())
+            using (SendReviewAnswers objAnswers = new SendReviewAnswers { Location = strShare })
+            {
+                SetMailSettings(objSink);
+                objCase.BL.SendForReview("Via shared location", null);
+            }
+            string strReviewFile = Directory.GetFiles(strShare, "*.rew", SearchOption.AllDirectories).Single();
+            string strMessage;
+            Assert.True(objCase.BL.DeserializeReviewFile(strReviewFile, out strMessage));
+
+            // the same review file, with a FileInfo as the tag of its first item
+            List<object> lstObjects = new List<object>();
+            BinaryFormatter objFormatter = new BinaryFormatter();
+            using (FileStream objStream = File.OpenRead(strReviewFile))
+            {
+                while (objStream.Position < objStream.Length)
+                    lstObjects.Add(objFormatter.Deserialize(objStream));
+            }
+            Hashtable htblTags = (Hashtable)lstObjects[8];
+            htblTags[htblTags.Keys.Cast<object>().First()] = new FileInfo(strReviewFile);
+            using (FileStream objStream = File.Create(strReviewFile))
+            {
+                foreach (object objValue in lstObjects)
+                    objFormatter.Serialize(objStream, objValue);
+            }
+            Assert.False(objCase.BL.DeserializeReviewFile(strReviewFile, out strMessage));
         }
 
         [Fact]

@@ -398,6 +398,16 @@ namespace MailExaminer.Classes
         #region Reviewer
 
         /// <summary>
+        /// The types a review file holds: the case id and counts, the evidence table, the tag store
+        /// (the NodeDetails of the evidence's mails and attachments and their ids) and the contacts
+        /// table, which is written in binary form (its column types as UnitySerializationHolder).
+        /// </summary>
+        internal static readonly Type[] ReviewFileTypes = { typeof(int), typeof(Hashtable), typeof(DataTable), typeof(Version),
+            typeof(NodeDetails), typeof(MailID), typeof(AttachmentID), typeof(ContactID), typeof(FolderID), typeof(MailboxID), typeof(IPMClassType),
+            typeof(ArrayList), typeof(BitArray), typeof(PropertyCollection), typeof(SerializationFormat), typeof(MappingType), typeof(DataSetDateTime),
+            typeof(object).Assembly.GetType("System.UnitySerializationHolder") };
+
+        /// <summary>
         /// Reads the review file (written by SerializeEvidenceDataTable or SerializeReviewFile)
         /// into the evidence list.
         /// </summary>
@@ -409,6 +419,7 @@ namespace MailExaminer.Classes
                 try
                 {
                     BinaryFormatter objBinForm = new BinaryFormatter();
+                    objBinForm.Binder = new AllowedTypesBinder(ReviewFileTypes);
                     MessageClass.DeserializedReviewFileValues.CaseID = (int)objBinForm.Deserialize(objFS);
                     MessageClass.DeserializedReviewFileValues.ReviewStatus = (string)objBinForm.Deserialize(objFS);
                     MessageClass.DeserializedReviewFileValues.SendersEmailAddress = (string)objBinForm.Deserialize(objFS);

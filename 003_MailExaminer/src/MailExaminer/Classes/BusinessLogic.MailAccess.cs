@@ -105,6 +105,7 @@ namespace MailExaminer.Classes
             {
                 m_objFileStream = new FileStream(p_strReviewFilePath, FileMode.Open, FileAccess.Read);
                 BinaryFormatter m_binaryFormatter = new BinaryFormatter();
+                m_binaryFormatter.Binder = new AllowedTypesBinder(ReviewFileTypes);
 
                 int caseID = (int)m_binaryFormatter.Deserialize(m_objFileStream);
 
