@@ -258,6 +258,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter objFormatter = new BinaryFormatter();
+                objFormatter.Binder = new AllowedTypesBinder(EdbReaderFactory.StateTypes);
 
                 if (String.IsNullOrEmpty(f_filePath))
                 {

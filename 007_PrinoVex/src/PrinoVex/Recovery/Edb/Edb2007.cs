@@ -291,6 +291,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter oFormatter = new BinaryFormatter();
+                oFormatter.Binder = new AllowedTypesBinder(EdbReaderFactory.StateTypes);
 
                 if (string.IsNullOrEmpty(f_filePath))
                 {

@@ -283,6 +283,7 @@ namespace PrinoVex.Recovery.Edb
             try
             {
                 BinaryFormatter objBinaryFormatter = new BinaryFormatter();
+                objBinaryFormatter.Binder = new AllowedTypesBinder(EdbReaderFactory.StateTypes);
                 if (String.IsNullOrEmpty(f_filePath))
                 {
                     return (false);

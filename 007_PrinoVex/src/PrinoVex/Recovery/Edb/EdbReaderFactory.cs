@@ -1,8 +1,14 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Numerics;
 using System.Runtime.Serialization.Formatters.Binary;
+using Oyster.Math;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader.Reader2;
+using TORTEZA.SysReader2Helper;
 
 namespace PrinoVex.Recovery.Edb
 {
@@ -43,12 +49,24 @@ namespace PrinoVex.Recovery.Edb
         }
 
         /// <summary>
+        /// The types a state file holds (Serialize of Edb2003, Edb2007, Edb2010): the reader's guid, the mapping
+        /// table, the offset tables and the application variables with the tables and their columns, the mailboxes,
+        /// the folders and the leaf pages an advance scan keeps (IntX keys, over BigInteger).
+        /// </summary>
+        internal static readonly Type[] StateTypes = { typeof(Guid), typeof(DataTable), typeof(Version), typeof(Hashtable), typeof(ArrayList), typeof(object),
+            typeof(EdbEngine.ApplicationVariables), typeof(scanObject), typeof(EdbTable), typeof(EdbColumn), typeof(MsgParam), typeof(EdbMailbox), typeof(EdbFolder),
+            typeof(EDBPublicFolder), typeof(EdbEngine.EdbMessageOffset), typeof(EdbEngine.AttachmentOffset), typeof(IntX), typeof(BigInteger),
+            typeof(LeafNodeDictionaryCollection<IntX, int>), typeof(PrinoVexDictEnum<IntX, int>), typeof(Dictionary<IntX, int>), typeof(KeyValuePair<IntX, int>),
+            EqualityComparer<IntX>.Default.GetType() };
+
+        /// <summary>
         /// The page size of a saved reader, from its state file: the application variables written after
         /// the reader's guid, mapping table and offset tables (the examiner restores with no source path).
         /// </summary>
         internal static int GetStatePageSize(string p_strStatePath)
         {
             BinaryFormatter objFormatter = new BinaryFormatter();
+            objFormatter.Binder = new AllowedTypesBinder(StateTypes);
             using (FileStream objStream = File.OpenRead(p_strStatePath))
             {
                 for (int i = 0; i < 4; i++)
