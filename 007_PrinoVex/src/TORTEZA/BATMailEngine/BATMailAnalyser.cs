@@ -1272,6 +1272,7 @@ namespace TORTEZA.BATMailEngine
                 this.m_objAllMails = null;
                 objStream = System.IO.File.Open(p_strDeSerialiseFilePath, System.IO.FileMode.Open);
                 BinaryFormatter objBinaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                objBinaryFormatter.Binder = new AllowedTypesBinder(typeof(System.Collections.Hashtable), typeof(MboxMailInfo));
                 this.m_objAllMails = (System.Collections.Hashtable)objBinaryFormatter.Deserialize(objStream);
                 return true;
             }
@@ -1347,6 +1348,7 @@ namespace TORTEZA.BATMailEngine
                 this.m_objAllMails = null;
                 objStream = System.IO.File.Open(p_objDeSerialiseParams.m_strDeserialiseFilePath, System.IO.FileMode.Open);
                 BinaryFormatter objBinaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                objBinaryFormatter.Binder = new AllowedTypesBinder(typeof(System.Collections.Hashtable), typeof(MboxMailInfo), typeof(System.Guid), typeof(Mailbox), typeof(MailboxID), typeof(Folder), typeof(FolderID), typeof(FolderType));
                 this.m_objAllMails = (System.Collections.Hashtable)objBinaryFormatter.Deserialize(objStream);
                 this.m_ReaderGuid = (System.Guid)objBinaryFormatter.Deserialize(objStream);
                 this.m_strSrcFilePath = this.m_objHelperClass.GetSourceFilePath();
