@@ -1067,6 +1067,7 @@ namespace TORTEZA.MboxEngine
                 m_objAllMails = null;
                 openFileStream = System.IO.File.Open(p_strDeSerialiseFilePath, System.IO.FileMode.Open);
                 BinaryFormatter binFormatter = new BinaryFormatter();
+                binFormatter.Binder = new AllowedTypesBinder(typeof(Hashtable), typeof(MboxMailInfo), typeof(Guid));
                 m_objAllMails = (Hashtable)binFormatter.Deserialize(openFileStream);
                 m_ReaderGuid = (Guid)binFormatter.Deserialize(openFileStream);
 
@@ -1141,6 +1142,7 @@ namespace TORTEZA.MboxEngine
                 m_objAllMails = null;
                 openFileStream = System.IO.File.Open(p_objDeSerialiseParams.m_strDeserialiseFilePath, System.IO.FileMode.Open);
                 BinaryFormatter binFormatter = new BinaryFormatter();
+                binFormatter.Binder = new AllowedTypesBinder(typeof(Hashtable), typeof(MboxMailInfo), typeof(Guid), typeof(Mailbox), typeof(MailboxID), typeof(Folder), typeof(FolderID), typeof(FolderType));
 
 
                 m_objAllMails = (Hashtable)binFormatter.Deserialize(openFileStream);
