@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -2233,6 +2234,7 @@ namespace TORTEZA.EudoraEngine
                 m_objAllMails = null;
                 stream = File.Open(p_strDeSerialiseFilePath, FileMode.Open);
                 BinaryFormatter bFormatter = new BinaryFormatter();
+                bFormatter.Binder = new AllowedTypesBinder(typeof(Hashtable), typeof(MboxMailInfo));
                 m_objAllMails = (Hashtable)bFormatter.Deserialize(stream);
 
                 return true;
@@ -2318,6 +2320,10 @@ namespace TORTEZA.EudoraEngine
                 m_objAllMails = null;
                 stream = File.Open(p_objDeSerialiseParams.m_strDeserialiseFilePath, FileMode.Open);
                 BinaryFormatter bFormatter = new BinaryFormatter();
+                bFormatter.Binder = new AllowedTypesBinder(typeof(Hashtable), typeof(MboxMailInfo), typeof(Guid), typeof(Mailbox), typeof(MailboxID), typeof(Folder), typeof(FolderID), typeof(FolderType),
+                    typeof(ScanType), typeof(LeafNodeDictionary<string, FolderObject>), typeof(KeyValuePair<string, FolderObject>), typeof(FolderObject), typeof(LeafNodeDictionary<string, OrderedDictionary>),
+                    typeof(KeyValuePair<string, OrderedDictionary>), typeof(OrderedDictionary), typeof(DictionaryEntry), typeof(MessageOffset), typeof(MailID), typeof(ContactOffset), typeof(ContactEntry), typeof(ContactID),
+                    EqualityComparer<string>.Default.GetType());
                 m_objAllMails = (Hashtable)bFormatter.Deserialize(stream);
                 m_ReaderGuid = (Guid)bFormatter.Deserialize(stream);
                 m_strSrcFilePath = m_objHelperClass.GetSourceFilePath();
