@@ -586,9 +586,10 @@ namespace TORTEZA.BATMailEngine
                     {
                         for (int i = 0; i < bytMailData.Length; i++)
                         {
-                            if ((i + 7) > bytMailData.Length || this.m_bStopProcess)
+                            //the 8-byte marker must lie wholly in the buffer; the next read starts (6 back) where this one stopped
+                            if ((i + 7) >= bytMailData.Length || this.m_bStopProcess)
                             {
-                                lMailStartOffset = lMailStartOffset + 7;
+                                lMailStartOffset = lMailStartOffset + 6;
                                 break;
                             }
 
@@ -646,9 +647,9 @@ namespace TORTEZA.BATMailEngine
                             {
                                 for (int i = 0; i < bytMailData.Length; i++)
                                 {
-                                    if ((i + 7) > bytMailData.Length || this.m_bStopProcess)
+                                    if ((i + 7) >= bytMailData.Length || this.m_bStopProcess)
                                     {
-                                        lMailStartOffset = lMailStartOffset + 7;
+                                        lMailStartOffset = lMailStartOffset + 6;
                                         break;
                                     }
 
