@@ -563,7 +563,8 @@ namespace TORTEZA.BATMailEngine
             int iReadSize = 1048576;
             bool bMarkerStartFound = true;
             bool bMarkerNewStartFound = false;
-            long portion = 0;
+            //a later thread's first mail starts at the first marker in its own chunk
+            long portion = (objThreadParams.m_lStartChunk > 0) ? -1 : 0;
             long portionEnd = -1;
             string strImportance = string.Empty;
             MboxMailInfo objMailObject = null;
@@ -578,7 +579,7 @@ namespace TORTEZA.BATMailEngine
                 }
                 while (((lMailStartOffset + 7) <= objThreadParams.m_lEndChunk) && (false == this.m_bStopProcess))
                 {
-                    if ((lMailStartOffset - 6) > 0)
+                    if ((lMailStartOffset - 6) > objThreadParams.m_lStartChunk)
                     {
                         lMailStartOffset = lMailStartOffset - 6;
                     }
@@ -586,8 +587,9 @@ namespace TORTEZA.BATMailEngine
                     {
                         for (int i = 0; i < bytMailData.Length; i++)
                         {
-                            //the 8-byte marker must lie wholly in the buffer; the next read starts (6 back) where this one stopped
-                            if ((i + 7) >= bytMailData.Length || this.m_bStopProcess)
+                            //the 8-byte marker must lie wholly in the buffer; the next read starts (6 back) where this one stopped;
+                            //markers from the chunk end on are the next thread's
+                            if ((i + 7) >= bytMailData.Length || this.m_bStopProcess || lMailStartOffset >= objThreadParams.m_lEndChunk)
                             {
                                 lMailStartOffset = lMailStartOffset + 6;
                                 break;
@@ -600,7 +602,7 @@ namespace TORTEZA.BATMailEngine
                                 //  BAT marker found this time
 
                                 portionEnd = lMailStartOffset - 1;
-                                if (portion < portionEnd)
+                                if (portion >= 0 && portion < portionEnd)
                                 {
                                     if (portion > 0)
                                     {
@@ -635,9 +637,11 @@ namespace TORTEZA.BATMailEngine
                 {
                     if (bMarkerStartFound)
                     {
-                        lMailStartOffset = portion;
+                        //the last mail runs past the chunk end to the next marker: start the
+                        //search just past its own marker (the read steps 6 back)
+                        lMailStartOffset = portion + 7;
                         bMarkerNewStartFound = false;
-                        while (((lMailStartOffset + 7) <= objThreadParams.m_lEndChunk) && (false == this.m_bStopProcess))
+                        while (((lMailStartOffset + 7) <= objThreadParams.m_lTotalFileSize) && (false == this.m_bStopProcess) && (false == bMarkerNewStartFound))
                         {
                             if ((lMailStartOffset - 6) > 0)
                             {
@@ -674,14 +678,14 @@ namespace TORTEZA.BATMailEngine
                                         portion = lMailStartOffset;
                                         portionEnd = -1;
                                         bMarkerStartFound = true;
-                                        bMarkerNewStartFound = false;
+                                        bMarkerNewStartFound = true;
 
                                     }
                                     lMailStartOffset = lMailStartOffset + 1;
                                 }
                             }
                         }
-                        if (portion < objThreadParams.m_lTotalFileSize)
+                        if (false == bMarkerNewStartFound && portion < objThreadParams.m_lTotalFileSize)
                         {
                             if (portion > 0)
                             {
@@ -1100,7 +1104,8 @@ namespace TORTEZA.BATMailEngine
                     this.m_objThreadParams[i].m_iThreadContext = i;
                     this.m_objThreadParams[i].m_lTotalFileSize = lFileSize;
                     this.m_objThreadParams[i].m_lStartChunk = lStartOffset;
-                    this.m_objThreadParams[i].m_lEndChunk = lStartOffset + lChunkSize;
+                    //the last chunk also takes what the division leaves over
+                    this.m_objThreadParams[i].m_lEndChunk = (i == p_objScanParams.m_iNumOfThreadsInPool - 1) ? lFileSize : lStartOffset + lChunkSize;
                     this.m_objThreadParams[i].m_doneEvent = new ManualResetEvent(false);
                     ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadProcSearchMails), this.m_objThreadParams[i]);
                     lStartOffset = lStartOffset + lChunkSize;
