@@ -124,6 +124,7 @@ namespace TORTEZA.BATMailEngine
             this.m_uiSuccessAttachmentCnt = 0;
             this.m_uiSuccessMailCnt = 0;
             this.m_objHelperClass = new HelperClass();
+            this.m_objQMailObjToWrite = Queue.Synchronized(new Queue());
 
             if (!string.IsNullOrEmpty(p_objDeSerialiseParams.m_strSourcePath) && System.IO.File.Exists(p_objDeSerialiseParams.m_strSourcePath))
             {
