@@ -58,6 +58,71 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void ScanWithSeveralThreadsGivesEachMailOnce()
+        {
+            // over 1 MB, so that Scan splits the file between the two threads it is given
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Big.tbb");
+            string[] strSubjects = { "First", "Second", "Third" };
+            string strLines = string.Concat(Enumerable.Repeat(new string('x', 76) + "\r\n", 4600));
+            File.WriteAllBytes(strSource, Tbb(strSubjects.Select(s =>
+                "From: alice@example.com\r\nTo: bob@example.com\r\nSubject: " + s + "\r\n\r\nStart " + s + "\r\n" + strLines + "End " + s + "\r\n").ToArray()));
+            string strDest = Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName;
+
+            ReaderHarness objHarness = ReaderHarness.Open("The Bat!", strSource, strDest);
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhMail = true;
+            Assert.True(((IReader)objHarness.Reader).Scan(new ScanParams(ScanType.Smart, 2, Mode.Tree, objCheck, null)));
+
+            Assert.Equal(3, objHarness.Mails.Count);
+            foreach (string strSubject in strSubjects)
+            {
+                string strBody = objHarness.MailWithSubject(strSubject).Body.Trim();
+                Assert.StartsWith("Start " + strSubject, strBody);
+                Assert.EndsWith("End " + strSubject, strBody);
+            }
+        }
+
+        [Fact]
+        public void MarkerAtTheEndOfAReadIsFound()
+        {
+            // the second record's marker takes the last 7 bytes of the first 1 MB read and one byte after it
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Inbox.tbb");
+            string strFirst = "From: alice@example.com\r\nTo: bob@example.com\r\nSubject: First\r\n\r\nHello Bob\r\n";
+            strFirst = strFirst + new string('x', 1048576 - 7 - strFirst.Length - 2) + "\r\n";
+            File.WriteAllBytes(strSource, Tbb(strFirst,
+                "From: carol@example.com\r\nTo: bob@example.com\r\nSubject: Second\r\n\r\nSee the note\r\n"));
+            string strDest = Directory.CreateDirectory(Path.Combine(strDir, "dest")).FullName;
+
+            ReaderHarness objHarness = ReaderHarness.Open("The Bat!", strSource, strDest);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+
+            Assert.Equal(2, objHarness.Mails.Count);
+            Assert.StartsWith("Hello Bob", objHarness.MailWithSubject("First").Body.Trim());
+            Assert.Equal("See the note", objHarness.MailWithSubject("Second").Body.Trim());
+        }
+
+        [Fact]
+        public void ReaderRestoredFromItsStateFileScans()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Inbox.tbb");
+            File.WriteAllBytes(strSource, Tbb(
+                "From: alice@example.com\r\nTo: bob@example.com\r\nSubject: First\r\n\r\nHello Bob\r\n",
+                "From: carol@example.com\r\nTo: bob@example.com\r\nSubject: Second\r\n\r\nSee the note\r\n"));
+            ReaderHarness objHarness = ReaderHarness.Open("The Bat!", strSource, strDir);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            string strState = Path.Combine(strDir, "reader.bin");
+            Assert.True(((IReader)objHarness.Reader).Serialize(strState));
+
+            ReaderHarness objRestored = ReaderHarness.Open("The Bat!", new CreateParam(strSource, strDir, null, strState));
+            Assert.True(objRestored.Scan(ScanType.Smart));
+            Assert.Equal(2, objRestored.Mails.Count);
+            Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body.Trim());
+        }
+
+        [Fact]
         public void EmptyFileGivesNoMails()
         {
             string strDir = ReaderHarness.NewTempDir();
