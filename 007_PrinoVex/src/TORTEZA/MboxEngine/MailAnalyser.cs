@@ -136,6 +136,7 @@ namespace TORTEZA.MboxEngine
             {
                 m_objHelperClass.SetDestinationFilePath(ref p_objDeSerialiseParams.m_strDestinationPath);
             }
+            m_objQMailObjToWrite = Queue.Synchronized(new Queue());
 
             DeSerialize(p_objDeSerialiseParams);
         }
