@@ -601,6 +601,9 @@ namespace TORTEZA.MboxEngine
                 {
                     return;
                 }
+                //a later chunk takes the separator form from the file's start
+                if (lOffset > 0 && objFile.ReadData(out bytChunk, 0, 6))
+                    isMBOX = !IsStartMailMarkerFound(ref bytChunk, ref iCount) && IsMBOXStartMarkerFound(ref bytChunk, ref iCount);
 
                 //Traversing through each chunk
                 while (lOffset + 11 <= objThreadParams.m_lEndChunk && !m_bStopProcess)
