@@ -659,7 +659,7 @@ namespace TORTEZA.MboxEngine
                                         m_objQOptimizationEvent.Set();
                                     }
 
-                                    if (lTempBoolOffset >= 0)
+                                    if (lTempBoolOffset >= 0 && lTempBoolOffset < objThreadParams.m_lEndChunk)
                                     {
                                         bAreWeTraversingForMailData = true;
                                         lStartMailOffset = lTempBoolOffset;
@@ -671,7 +671,7 @@ namespace TORTEZA.MboxEngine
                                     }
                                 }
                             }
-                            else if (!bAreWeTraversingForMailData)
+                            else if (!bAreWeTraversingForMailData && lOffset >= objThreadParams.m_lStartChunk && lOffset < objThreadParams.m_lEndChunk)
                             {
                                 if (!isMBOX && IsStartMailMarkerFound(ref bytChunk, ref iIndex) || (isMBOX && IsMBOXStartMarkerFound(ref bytChunk, ref iIndex)))
                                 {
@@ -702,7 +702,7 @@ namespace TORTEZA.MboxEngine
                         lOffset = lStartMailOffset;
                         bStartMailMarkerFound = false;
                         bool bEOFfound = false;
-                        while (lOffset + 11 <= objThreadParams.m_lEndChunk && !m_bStopProcess && !bEOFfound)
+                        while (lOffset + 11 <= objThreadParams.m_lTotalFileSize && !m_bStopProcess && !bEOFfound)
                         {
                             if ((lOffset - 10) > 0)
                                 lOffset -= 10;
@@ -711,7 +711,7 @@ namespace TORTEZA.MboxEngine
                             {
                                 for (int iIndex = 0; iIndex < bytChunk.Length; iIndex++)
                                 {
-                                    if ((iIndex + 12) >= bytChunk.Length || m_bStopProcess)
+                                    if ((iIndex + 12) >= bytChunk.Length || m_bStopProcess || bEOFfound)
                                     {
                                         lOffset += 12;
                                         break;
@@ -743,6 +743,7 @@ namespace TORTEZA.MboxEngine
                                                 objMboxMailInfo.m_lSize = (lEndMailOffset - lStartMailOffset);
                                                 m_objQMailObjToWrite.Enqueue(objMboxMailInfo);
                                                 m_objQOptimizationEvent.Set();
+                                                bEOFfound = true;
                                             }
 
                                             if (lTempBoolOffset >= 0)
