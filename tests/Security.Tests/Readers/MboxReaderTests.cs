@@ -82,5 +82,45 @@ namespace Security.Tests.Readers
             Assert.False(objHarness.Scan(ScanType.Smart));
             Assert.Empty(objHarness.Mails);
         }
+
+        [Fact]
+        public void ScanWithSeveralThreadsReadsEveryMailOfAPlainMboxOnce()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Inbox.mbox");
+            // over 1 MB, so the file is shared out among the threads
+            StringBuilder objText = new StringBuilder();
+            for (int i = 0; i < 300; i++)
+                objText.Append("From alice@example.com Mon Jan  1 10:00:00 2024\n" +
+                    "From: Alice <alice@example.com>\nTo: bob@example.com\nSubject: Mail " + i + "\n" +
+                    "Message-ID: <" + i + "@example.com>\nMIME-Version: 1.0\nContent-Type: text/plain\n\n" + new string('x', 4000) + "\n\n");
+            File.WriteAllText(strSource, objText.ToString(), Encoding.ASCII);
+
+            ReaderHarness objHarness = ReaderHarness.Open("MBOX", strSource, strDir);
+            CheckItemType objCheck = new CheckItemType();
+            objCheck.bCkhMail = true;
+            Assert.True(((IReader)objHarness.Reader).Scan(new ScanParams(ScanType.Smart, 3, Mode.Tree, objCheck, null)));
+
+            Assert.Equal(Enumerable.Range(0, 300).Select(i => "Mail " + i), objHarness.Mails.Select(m => m.Subject).OrderBy(s => int.Parse(s.Substring(5))));
+            Assert.All(objHarness.Mails, m => Assert.Equal(new string('x', 4000), m.Body.Trim()));
+        }
+
+        [Fact]
+        public void ReaderRestoredFromItsStateFileScansAgain()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Inbox.mbox");
+            File.WriteAllText(strSource, Mbox, Encoding.ASCII);
+            ReaderHarness objHarness = ReaderHarness.Open("MBOX", strSource, strDir);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            string strState = Path.Combine(strDir, "reader.bin");
+            Assert.True(((IReader)objHarness.Reader).Serialize(strState));
+
+            // as the examiner restores a case's reader: only the state file is named
+            ReaderHarness objRestored = ReaderHarness.Open("MBOX", new CreateParam(null, null, null, strState));
+            Assert.True(objRestored.Scan(ScanType.Smart));
+            Assert.Equal(2, objRestored.Mails.Count);
+            Assert.Equal("Hello Bob", objRestored.MailWithSubject("First").Body.Trim());
+        }
     }
 }
