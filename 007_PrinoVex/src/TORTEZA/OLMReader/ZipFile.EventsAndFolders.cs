@@ -318,6 +318,10 @@ namespace TORTEZA.OLMReader
                     return false;
                 }
                 objBinFormatter = new BinaryFormatter();
+                objBinFormatter.Binder = new AllowedTypesBinder(typeof(Guid), typeof(LeafNodeDictionary<string, Folder>), typeof(KeyValuePair<string, Folder>), typeof(Folder), typeof(FolderID), typeof(MailboxID), typeof(FolderType),
+                    typeof(LeafNodeDictionary<string, AttachmentEntry>), typeof(KeyValuePair<string, AttachmentEntry>), typeof(AttachmentEntry), typeof(ZipEntryOffset), typeof(AttachmentID), typeof(MailID), typeof(IPMClassType),
+                    typeof(LeafNodeDictionary<string, ObjectList>), typeof(KeyValuePair<string, ObjectList>), typeof(ObjectList), typeof(LeafNodeDictionary<string, ZipFileObjectEntry>), typeof(KeyValuePair<string, ZipFileObjectEntry>),
+                    typeof(ZipFileObjectEntry), typeof(Hashtable), typeof(scanObject), typeof(Mailbox), EqualityComparer<string>.Default.GetType());
                 strProcFileName = p_strDeSerialiseFilePath;
 
                 if (!File.Exists(strProcFileName))
