@@ -1012,7 +1012,7 @@ namespace PrinoVex.Recovery.Email
                 string[] strState;
                 using (FileStream objStream = new FileStream(p_strDeSerialiseFilePath, FileMode.Open, FileAccess.Read))
                 {
-                    strState = (string[])new BinaryFormatter().Deserialize(objStream);
+                    strState = (string[])new BinaryFormatter { Binder = new AllowedTypesBinder(typeof(string[])) }.Deserialize(objStream);
                 }
                 bool bIsReader = m_IsReadersInstance;
                 m_IsReadersInstance = false;
