@@ -292,6 +292,36 @@ namespace Security.Tests.Examiner
             string strFile = Directory.GetFiles(strDest, p_strPattern, SearchOption.AllDirectories).Single();
             Assert.Contains(p_strType == "EML" ? "Hello Bob" : "First", File.ReadAllText(strFile));
         }
+
+        [Fact]
+        public void AttachmentExportReportsEachAttachmentOnce()
+        {
+            ScannedCase objCase = NewScannedCase();
+            DataTable dtAttachments = WaitFor(() =>
+            {
+                DataTable dt = objCase.BL.GetAllAttachmentsFromFile(objCase.Source);
+                return dt != null && dt.Rows.Count > 0 ? dt : null;
+            });
+
+            // as AttachmentsList.f_exportMenuItem_Click and its export worker do
+            BusinessLogic.NodeDetails objNode = (BusinessLogic.NodeDetails)dtAttachments.Rows[0][MessageClass.constants.AttachmentsDTCols.ATTACHMENT_ID_CLASS_OBJECT];
+            MailExaminerManager.Classes.Message.ExportValue objAttach = new MailExaminerManager.Classes.Message.ExportValue();
+            objAttach.Subject = "Second";
+            objCase.BL.m_arrLstSingleEvidenceAttachmentList.Clear();
+            objCase.BL.m_arrLstSingleEvidenceAttachmentList.Add(((AttachmentID)objNode.Tag).GetUniqueID(), objAttach);
+            ExportArguments objArgs = new ExportArguments();
+            objArgs.ExportType = string.Empty;
+            objArgs.Destination = Directory.CreateDirectory(Path.Combine(objCase.Dir, "outAttachments")).FullName;
+            objArgs.Extension = string.Empty;
+            objArgs.ExportItem = "attachment";
+            List<WriterExportInfo> lstStatus = new List<WriterExportInfo>();
+            objCase.BL.eExportStatus += i => { lock (lstStatus) lstStatus.Add(i); };
+            objCase.BL.ExportSingleEvidenceItem(objArgs);
+
+            // one progress status and one report row for the one attachment
+            Assert.Single(lstStatus);
+            Assert.Equal("Success", objCase.BL.m_objExportReportDt.Rows.Cast<DataRow>().Single()["Export Status"]);
+        }
     
         [Fact]
         public void SavedCaseOpensAgainWithTheSameEvidence()

@@ -866,10 +866,7 @@ namespace MailExaminer.Classes
             string strExportStatus = string.Empty;
             try
             {
-                // eExportStatus is raised both before and after the report row is
-                // added. With no subscriber the first call throws NullReferenceException, so no
-                // row is added.
-                eExportStatus(p_objWriterExpPrgInfo);
+                // eExportStatus is raised once, after the report row is added.
                 string strMessage = p_objWriterExpPrgInfo.Status;
                 if (p_objWriterExpPrgInfo.ExportStatus)
                 {
@@ -890,7 +887,10 @@ namespace MailExaminer.Classes
                 // AddColumnsToExportReportDataTable: source file, subject, exported file (here the
                 // status message), export status.
                 m_objExportReportDt.Rows.Add(new object[] { strSourceFilePath, p_objWriterExpPrgInfo.Subject, strMessage, strExportStatus });
-                eExportStatus(p_objWriterExpPrgInfo);
+                if (eExportStatus != null)
+                {
+                    eExportStatus(p_objWriterExpPrgInfo);
+                }
             }
             catch (Exception objException)
             {
