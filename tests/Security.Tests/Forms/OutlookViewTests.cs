@@ -339,6 +339,24 @@ namespace Security.Tests.Forms
         }
 
         [Fact]
+        public void CaseNodeChosenRightAfterAFolderListsNoMails()
+        {
+            using (Dialogs objDialogs = new Dialogs())
+            using (OutlookView objView = OpenBehindLicenceCheck())
+            {
+                AddMbox(objView, objDialogs);
+                TreeView trvFolder = Field<TreeView>(objView, "trvFolder");
+                // the folder, then the case node before the folder's click is done
+                trvFolder.SelectedNode = trvFolder.Nodes[0].Nodes[0].Nodes[0].Nodes[0];
+                trvFolder.SelectedNode = trvFolder.Nodes[0];
+                PumpUntil(() => false, 5);
+                Assert.Equal("", Field<Label>(objView, "lblSelectedFileName").Text);
+                Assert.Equal(0, Field<MailExaminer.UserControls.MailsList>(objView, "m_objMailsList").dataGridView_MailItems.RowCount);
+                StopReadersAndDispose(objView);
+            }
+        }
+
+        [Fact]
         public void AttachmentsTreeClickLeavesNoLoadingCircle()
         {
             using (Dialogs objDialogs = new Dialogs())

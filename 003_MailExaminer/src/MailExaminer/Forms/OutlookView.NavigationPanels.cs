@@ -714,11 +714,13 @@ namespace MailExaminer.Forms
                 }
 
                 // The folder selection work runs on a separate STA thread so this handler returns
-                // at once. Nothing stops a second selection from starting another thread while the
-                // first is still running.
+                // at once. A second selection starts another thread while the first is still
+                // running; the threads take turns, and one whose node is no longer the last selected
+                // stops before it shows or records its folder.
                 Thread objt = new Thread(TreeViewFolderAfterSelectThread);
                 objt.SetApartmentState(ApartmentState.STA);
                 object objSelectedNode = e.Node;
+                m_objLastSelectedFolderNode = e.Node;
                 objt.Start(objSelectedNode);
             }
             catch (Exception ex)
@@ -731,7 +733,10 @@ namespace MailExaminer.Forms
         {
             try
             {
-                TreeViewFolderAfterSelect(objSelectedNode);
+                lock (m_objFolderSelectionLock)
+                {
+                    TreeViewFolderAfterSelect(objSelectedNode);
+                }
             }
             catch (Exception ex)
             {

@@ -28,6 +28,11 @@ namespace MailExaminer.Forms
         {
             try
             {
+                // A newer selection has started its own thread; this one leaves the view to it.
+                if (objSelectedNode != m_objLastSelectedFolderNode)
+                {
+                    return;
+                }
                 m_objMailsList.UnCheckTopCkBox();
                 m_objMailsList.ClearGridViewRows();
                 m_objMailsList.ClearAllControlsData();

@@ -179,6 +179,14 @@ namespace MailExaminer.Forms
         /// Node to refer Contact Case Node
         /// </summary>
         System.Windows.Forms.TreeNode m_objContactCaseNode = null;
+        /// <summary>
+        /// The folder tree node selected last; only its worker thread fills the selected-folder globals.
+        /// </summary>
+        System.Windows.Forms.TreeNode m_objLastSelectedFolderNode = null;
+        /// <summary>
+        /// Lets one folder-selection thread at a time fill the selected-folder globals.
+        /// </summary>
+        private readonly object m_objFolderSelectionLock = new object();
 
         private System.ComponentModel.BackgroundWorker m_backgroundAttachmentWorker = new System.ComponentModel.BackgroundWorker();
         /// <summary>
