@@ -106,6 +106,22 @@ namespace Security.Tests.Readers
         }
 
         [Fact]
+        public void MailStartingTwelveBytesBeforeAReadEndsIsFound()
+        {
+            string strDir = ReaderHarness.NewTempDir();
+            string strSource = Path.Combine(strDir, "Inbox.mbox");
+            string strFirst = "From alice@example.com Mon Jan  1 10:00:00 2024\nFrom: Alice <alice@example.com>\nSubject: First\n" +
+                "Message-ID: <1@example.com>\nMIME-Version: 1.0\nContent-Type: text/plain\n\n";
+            // the second mail's separator starts 12 bytes before the end of the first 1 MB read
+            strFirst += new string('x', 1048576 - 12 - strFirst.Length - 2) + "\n\n";
+            File.WriteAllText(strSource, strFirst + Mbox.Substring(Mbox.IndexOf("From carol")), Encoding.ASCII);
+
+            ReaderHarness objHarness = ReaderHarness.Open("MBOX", strSource, strDir);
+            Assert.True(objHarness.Scan(ScanType.Smart));
+            Assert.Equal(new[] { "First", "Second" }, objHarness.Mails.Select(m => m.Subject).OrderBy(s => s));
+        }
+
+        [Fact]
         public void ReaderRestoredFromItsStateFileScansAgain()
         {
             string strDir = ReaderHarness.NewTempDir();

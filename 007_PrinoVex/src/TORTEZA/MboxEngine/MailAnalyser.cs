@@ -627,7 +627,8 @@ namespace TORTEZA.MboxEngine
                         {
                             if ((iIndex + 12) >= bytChunk.Length || m_bStopProcess)
                             {
-                                lOffset += 12;
+                                //the next read, 10 bytes back, starts at the first byte not checked
+                                lOffset += 10;
                                 break;
                             }
                             if (bAreWeTraversingForMailData && !bStartMailMarkerFound)
@@ -713,7 +714,7 @@ namespace TORTEZA.MboxEngine
                                 {
                                     if ((iIndex + 12) >= bytChunk.Length || m_bStopProcess || bEOFfound)
                                     {
-                                        lOffset += 12;
+                                        lOffset += 10;
                                         break;
                                     }
 
