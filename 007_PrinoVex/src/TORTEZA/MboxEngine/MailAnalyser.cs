@@ -481,7 +481,7 @@ namespace TORTEZA.MboxEngine
                 }
             }
             catch (Exception ex)
-            { m_objHelperClass.m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace); }
+            { m_objHelperClass.m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace); return false; }
             finally
             {
                 if (m_objFile != null)
@@ -694,6 +694,8 @@ namespace TORTEZA.MboxEngine
 
                         }
                     }
+                    else
+                        break;
                 }
 
                 if (lStartMailOffset >= 0 && lStartMailOffset < objThreadParams.m_lTotalFileSize && lEndMailOffset == -1)
@@ -764,6 +766,8 @@ namespace TORTEZA.MboxEngine
                                     lOffset++;
                                 }
                             }
+                            else
+                                break;
                         }
                         if ((lStartMailOffset < objThreadParams.m_lTotalFileSize) && !bEOFfound)
                         {
@@ -834,6 +838,7 @@ namespace TORTEZA.MboxEngine
                 catch (System.Exception ex)
                 {
                     m_objHelperClass.m_objLogFile.Error("MailAnalyser : SaveEML() ->" + ex.Message + "\n" + ex.StackTrace);
+                    return false;
                 }
                 finally
                 {
@@ -858,6 +863,7 @@ namespace TORTEZA.MboxEngine
                 catch (System.Exception ex)
                 {
                     m_objHelperClass.m_objLogFile.Error("MailAnalyser : SaveEML() ->" + ex.Message + "\n" + ex.StackTrace);
+                    return false;
                 }
             }
 
