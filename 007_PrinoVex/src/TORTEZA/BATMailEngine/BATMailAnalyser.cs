@@ -463,6 +463,7 @@ namespace TORTEZA.BATMailEngine
             catch (System.Exception ex)
             {
                 this.m_objHelperClass.m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace);
+                return false;
             }
             finally
             {
@@ -631,6 +632,10 @@ namespace TORTEZA.BATMailEngine
                             lMailStartOffset = lMailStartOffset + 1;
                         }
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
 
                 //For last portion
@@ -684,6 +689,10 @@ namespace TORTEZA.BATMailEngine
                                     }
                                     lMailStartOffset = lMailStartOffset + 1;
                                 }
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                         if (false == bMarkerNewStartFound && portion < objThreadParams.m_lTotalFileSize)
