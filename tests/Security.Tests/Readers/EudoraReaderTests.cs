@@ -42,7 +42,7 @@ namespace Security.Tests.Readers
             File.WriteAllText(Path.Combine(strDir, "In.mbx"), objMbx.ToString(), Encoding.ASCII);
             File.WriteAllBytes(Path.Combine(strDir, "In.TOC"), objToc.ToArray());
 
-            const string strAddress = "dan@example.com", strNote = "<name:Dan Doe>";
+            const string strAddress = "dan@example.com", strNote = "<name:Dan Doe><web:http://dan.example.com>";
             File.WriteAllText(Path.Combine(strDir, "NNdbase.txt"), strAddress + strNote, Encoding.ASCII);
             MemoryStream objNick = new MemoryStream();
             objNick.Write(new byte[2], 0, 2);
@@ -80,6 +80,7 @@ namespace Security.Tests.Readers
             ContactItem objContact = objHarness.Contacts.Single();
             Assert.Equal("dan@example.com", objContact.Email1Address);
             Assert.Equal("Dan Doe", objContact.FullName);
+            Assert.Equal("http://dan.example.com", objContact.WebPage);
         }
 
         [Fact]

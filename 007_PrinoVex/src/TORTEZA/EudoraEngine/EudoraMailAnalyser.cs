@@ -2475,7 +2475,11 @@ namespace TORTEZA.EudoraEngine
                     }
                     if (str.Contains(":"))
                     {
-                        strValues = str.Split(':');
+                        strValues = str.Split(new char[] { ':' }, 2);
+                    }
+                    else
+                    {
+                        continue;
                     }
                     if (strValues[0].Contains("<"))
                     {
