@@ -1198,6 +1198,10 @@ namespace TORTEZA.EudoraEngine
                             i++;
                         }
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
                 //Check Left Over Bytes To Find Mail
                 if (lStartMailOffset >= 0 && lStartMailOffset < tParams.m_lTotalFileSize && lEndMailOffset == -1)
@@ -1259,6 +1263,10 @@ namespace TORTEZA.EudoraEngine
                                     }
                                     i++;
                                 }
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                         if (lStartMailOffset < tParams.m_lTotalFileSize && !bFilechunkOver)
