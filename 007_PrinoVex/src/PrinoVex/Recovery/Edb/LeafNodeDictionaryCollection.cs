@@ -608,9 +608,10 @@ namespace PrinoVex.Recovery.Edb
                     {
 
 
-                        // Lists are tried in creation order, and the first one that gives an index
-                        // wins. Because SearchKey returns Count rather than -1 when the key is not
-                        // found, the first non-empty list normally ends the loop.
+                        // Lists are tried in creation order, and the first one that holds a key at
+                        // or above the target wins. SearchKey returns Count when every key of a list
+                        // is below the target; the search then goes on to the next list, and only
+                        // the last list takes such a result.
                         for (j = 0; j <= m_iCurrentDictInUse; j++)
                         {
                             if (m_appVariables.isStopEventRaised)
@@ -622,7 +623,7 @@ namespace PrinoVex.Recovery.Edb
                             // already be sorted by SortAllArrayLists, in an order that matches
                             // SearchKey's numeric hex comparison.
                             intIndexFound = SearchKey(0, m_arlLocalKeys[j].Count, m_arlLocalKeys[j], key);
-                            if (intIndexFound != -1)
+                            if (intIndexFound != -1 && (intIndexFound < m_arlLocalKeys[j].Count || j == m_iCurrentDictInUse))
                             {
                                 break;
                             }
@@ -921,7 +922,7 @@ namespace PrinoVex.Recovery.Edb
                     for (j = 0; j <= m_iCurrentDictInUse; j++)
                     {
                         intIndexFound = SearchKey(0, m_arlLocalKeys[j].Count, m_arlLocalKeys[j], key);
-                        if (intIndexFound != -1)
+                        if (intIndexFound != -1 && (intIndexFound < m_arlLocalKeys[j].Count || j == m_iCurrentDictInUse))
                         {
                             break;
                         }
