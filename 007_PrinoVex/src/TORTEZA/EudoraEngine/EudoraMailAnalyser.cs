@@ -993,6 +993,7 @@ namespace TORTEZA.EudoraEngine
             catch (Exception ex)
             {
                 m_objHelperClass.m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace);
+                return false;
             }
             finally
             {
